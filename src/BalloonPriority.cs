@@ -1,0 +1,10 @@
+public enum BalloonPriority
+{
+	/// <summary>
+	/// None is zero and so the default balloon priority.
+	/// </summary>
+	None,
+	Closest,
+	Drag,
+	Deflate
+}

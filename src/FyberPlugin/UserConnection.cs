@@ -1,0 +1,11 @@
+namespace FyberPlugin
+{
+	public enum UserConnection
+	{
+		/// <summary>
+		/// wifi is zero and so the default connection value.
+		/// </summary>
+		wifi,
+		three_g
+	}
+}

@@ -1,0 +1,11 @@
+public enum RandomMoveCoordinates
+{
+	/// <summary>
+	/// None is zero and is the default when unset.
+	/// </summary>
+	None,
+	XY,
+	XZ,
+	YZ,
+	XYZ
+}

@@ -1,0 +1,8 @@
+public enum StoryType
+{
+	Example,
+	/// <summary>
+	/// NumStoreys is 1, the count of story types above it.
+	/// </summary>
+	NumStoreys
+}
