@@ -15,5 +15,6 @@ public enum Backgrounds
 	/// <summary>
 	/// Any is 12; adding a background above it renumbers Any.
 	/// </summary>
-	Any
+	Any,
+	Dorm
 };

@@ -68,7 +68,7 @@ public class BaseItem : IComparable<BaseItem>, IEquatable<BaseItem>
 	public int purchaseEarlyCost;	// How much does it cost in Gems to skip the cooldown
 	public CurrencyTypes purchaseEarlyCurrencyType;	// The currency type used for making paid early comeback - currently only gems
 	
-	public VendorType vendorType	= VendorType.None;	// If vendor only item
+	public VendorType vendorType	= VendorType.NotSet;	// If vendor only item
 	public int unlockLevel;			// Level player needs to reach to be able to purchase the item
 	
 	public int hideUntilLevel;		//	Don't show the item in the vendor until this level.

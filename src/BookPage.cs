@@ -361,8 +361,8 @@ public class BookPage : MonoBehaviour
 
     public int GetColouringConfig()
     {
-        // Throws if the Bunting slot has no item.
-        return journalItems[(int)EJournalItemType.Bunting].BaseItem.id16;
+        // Throws if the Colouring slot has no item.
+        return journalItems[(int)EJournalItemType.Colouring].BaseItem.id16;
     }
 
     void OnDestroy()

@@ -60,11 +60,11 @@ public class ChangeScreenButton : MonoBehaviour
             {
                 if(TutorialManager.Instance != null)
                 {
-                    // During the tutorial, Play works only after the TapCloseButton overlay and
+                    // During the tutorial, CharacterScreen works only after the TapCloseButton overlay and
                     // Store only after TapShopButton. Other screens are not gated.
                     if(TutorialManager.Instance.IsPlayingTutorial)
                     {
-                        if(screenType == ScreenType.Play && 
+                        if(screenType == ScreenType.CharacterScreen && 
                         TutorialManager.Instance.LastTutorialOverlay != TutorialOverlayType.TapCloseButton)
                         {
                             //Not ready for button press yet

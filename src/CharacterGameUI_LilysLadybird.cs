@@ -427,7 +427,7 @@ public class CharacterGameUI_LilysLadybird : BaseCharacterGameUI {
 			MessageManager.SendToListeners(m);
 			
 		}
-		else if(button.type == CollectButton.EButtonType.AddXp)
+		else if(button.type == CollectButton.EButtonType.Good)
 		{
 			if(miniGameFoodCounter == null)
 			{

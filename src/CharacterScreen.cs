@@ -186,7 +186,7 @@ public class CharacterScreen : ScreenBase {
         bool hasPlayed = false;
       
         //search for first time possiblie characters
-        for (var c = CharacterType.Peter; c <= CharacterType.Riley; ++c) {
+        for (var c = CharacterType.Peter; c <= CharacterType.Lily; ++c) {
             //search for first time possiblie characters
             if (GameModule.CurrentCharacterType == c && PlayerPrefs.GetInt("FirstTimeIntroVO" + c.ToString()) == 0) {
                 GameModule.CurrentCharacter.PlayAnimationAudio.PlayAudio(GameModule.CurrentCharacter.GetComponent<ModelEventHandler>().firstIntroVO, false, PlayAnimationAudio.ESelectionMode.All, 0);

@@ -4,5 +4,6 @@ public enum CurrencyTypes
 	/// Explicit values keep Gold and Gems stable if entries are reordered.
 	/// </summary>
 	Gold = 0,
-	Gems = 1
+	Gems = 1,
+	None = 2
 };

@@ -49,7 +49,7 @@ public class CustomizationManager : Singleton<CustomizationManager>
         return itemLookUp[background];
     }
 
-    public WelteTix.Background CurrentBackground
+    public Background CurrentBackground
     {
         get { return currentBackground; }
     }
@@ -97,7 +97,7 @@ public class CustomizationManager : Singleton<CustomizationManager>
             UnloadBackground();
 
             GameObject background = NGUITools.AddChild(backgroundTransform.gameObject, backgroundGO);
-            currentBackground = background.GetComponent<WelteTix.Background>();
+            currentBackground = background.GetComponent<Background>();
 
             if (currentBackground == null)
             {
@@ -138,7 +138,7 @@ public class CustomizationManager : Singleton<CustomizationManager>
 
         GameObject background = NGUITools.AddChild(backgroundTransform.gameObject, backgroundGO);
         currentBackgroundType = backgroundType;
-        currentBackground = background.GetComponent<WelteTix.Background>();
+        currentBackground = background.GetComponent<Background>();
 
         PlayerPrefs.SetInt(ZenrevoBackground, (int)currentBackgroundType);
 

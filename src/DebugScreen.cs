@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using WelteTix;
 
 public class DebugScreen : ScreenBase
 {
@@ -204,7 +205,7 @@ public class DebugScreen : ScreenBase
     }
 
 	public void ShowStaticInterstitial() {
-		AdManager.Instance.DisplayAd(AdvertLocation.MinigameFinish, true);
+		AdManager.Instance.DisplayAd(AdvertLocation.PostGameAd, true);
 	}
 
 	public void ShowRewardVideo() {
@@ -242,7 +243,7 @@ public class DebugScreen : ScreenBase
     {
         base.Awake();
         // One checkbox per DebugType, built in Awake so they exist before Start.
-        for( int i = 0; i < (int)DebugType.Count; ++i )
+        for( int i = 0; i < (int)DebugType.Num; ++i )
 		{
 			GameObject newCheckBox = NGUITools.AddChild( debugButtons, debugCheckBoxPrefab );
 			var debugLogToggle = newCheckBox.GetComponent<DebugLogToggle>();

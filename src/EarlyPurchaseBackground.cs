@@ -43,7 +43,7 @@ public class EarlyPurchaseBackground : MonoBehaviour
             ScreenManager.Instance.ShowPromptIAPOverlay(CurrencyTypes.Gold, item.purchaseCost);
 
         }
-        else if (purchaseResult == Player.PurchaseResult.PurchaseSuccessful)
+        else if (purchaseResult == Player.PurchaseResult.Success)
         {
             screen.OnUnlockBackground(item);
             // Success FX handled in "screen.OnUnlockBackground(item)"
@@ -87,7 +87,7 @@ public class EarlyPurchaseBackground : MonoBehaviour
             ScreenManager.Instance.ShowPromptIAPOverlay(CurrencyTypes.Gems, cost);
 
         }
-        else if (purchaseResult == Player.PurchaseResult.PurchaseSuccessful)
+        else if (purchaseResult == Player.PurchaseResult.Success)
         {
             screen.OnUnlockBackground(item);
         }

@@ -67,6 +67,11 @@ public class GameItemDatabase : MonoBehaviour
 		return -1;
 	}
 
+	public static int GetDatabaseItemCount(BaseItem.ItemType itemType)
+	{
+		return GetItemsByType(itemType).Count;
+	}
+
 	static GameItemDatabase GetDatabase(int dbID)
 	{
 		for( int i=0 ; i < list.Length ; ++i )

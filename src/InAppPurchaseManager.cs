@@ -48,7 +48,7 @@ public class InAppPurchaseManager : Singleton<InAppPurchaseManager>
 	{
 		get
 		{
-			return mInstance;
+			return (InAppPurchaseManager)mInstance;
 		}
 		set
 		{

@@ -70,7 +70,7 @@ public class InteractiveLocationItem : MonoBehaviour
 	
 	void Update () 
 	{
-		if(ScreenManager.Instance.CurrentScreen == ScreenManager.ScreenType.Home && !UICamera.isOverUI)
+		if(ScreenManager.Instance.CurrentScreen == ScreenType.CharacterScreen && !UICamera.isOverUI)
 		{
 			if(!coll.enabled)
 			{
@@ -200,7 +200,7 @@ public class InteractiveLocationItem : MonoBehaviour
 				}
 			}
 		}
-		else if(ScreenManager.Instance.CurrentScreen != ScreenManager.ScreenType.Home)
+		else if(ScreenManager.Instance.CurrentScreen != ScreenType.CharacterScreen)
 		{
 			coll.enabled = false;
 		}

@@ -577,8 +577,8 @@ public class ModelEventHandler : MonoBehaviour
 	
 	private bool IsClickInteractionBlocked()
 	{
-		// Taps work only on the Main and Result screens.
-		if (ScreenManager.Instance.CurrentScreen != ScreenType.Main && ScreenManager.Instance.CurrentScreen!=ScreenType.ResultScreen)
+		// Taps work only on the Character and Result screens.
+		if (ScreenManager.Instance.CurrentScreen != ScreenType.CharacterScreen && ScreenManager.Instance.CurrentScreen!=ScreenType.ResultScreen)
 		{
 			return true;
 		}

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 
 /// <summary>
-/// After pawTimeUntilFade seconds on the main book screen, fades in one random hint print, or all
+/// After pawTimeUntilFade seconds on the character screen, fades in one random hint print, or all
 /// of them in debug mode, then restarts the count.
 /// </summary>
 public class PawPrintController : MonoBehaviour
@@ -17,7 +17,7 @@ public class PawPrintController : MonoBehaviour
 
     private void Update()
     {
-        if (ScreenManager.Instance.CurrentScreen == ScreenType.MAIN_BOOK && pawPrintFadePool.Count > 0 && canFade)
+        if (ScreenManager.Instance.CurrentScreen == ScreenType.CharacterScreen && pawPrintFadePool.Count > 0 && canFade)
         {
             fadeTimer += Time.deltaTime;
             if (fadeTimer >= pawTimeUntilFade)

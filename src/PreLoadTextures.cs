@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using WelteTix;
 
 public class PreLoadTextures : MonoBehaviour {
 

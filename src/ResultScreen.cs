@@ -28,7 +28,7 @@ public class ResultScreen : ScreenBase
 	{
 		ProcessRewards();
 		GameModule.CurrentCharacter.GetComponent<ModelEventHandler>().ForceIdleState(false);
-		if(ResultScreenData.standardFoodItem.itemType != ItemType.None)
+		if(ResultScreenData.standardFoodItem.itemType != BaseItem.ItemType.NotSet)
 			MessageManager.SendToListeners(new Message(gameObject, MessageID.OnFinishCharacterGame, ResultScreenData.standardFoodItem.id16));
 		ScreenManager.Instance.SetScreen(ScreenType.CharacterScreen);
 	}

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Typed reads and writes keyed by variable name. Only Mode.Local touches PlayerPrefs; any other
+/// Typed reads and writes keyed by variable name. Only Mode.LocalPlayerPrefs touches PlayerPrefs; any other
 /// mode logs a warning, stores nothing and reads back defaults.
 /// </summary>
 public class Serialiser {
@@ -26,7 +26,7 @@ public class Serialiser {
 	{
 		switch(mode)
 		{
-		case Mode.Local:
+		case Mode.LocalPlayerPrefs:
 		{
 			//set locally
 			PlayerPrefs.SetInt(variableName, value);
@@ -49,7 +49,7 @@ public class Serialiser {
 
 		switch(mode)
 		{
-		case Mode.Local:
+		case Mode.LocalPlayerPrefs:
 		{
 			if (PlayerPrefs.HasKey(variableName))
 			{
@@ -73,7 +73,7 @@ public class Serialiser {
 	{
 		switch(mode)
 		{
-		case Mode.Local:
+		case Mode.LocalPlayerPrefs:
 		{
 			//set locally
 			PlayerPrefs.SetString(variableName, value);
@@ -91,7 +91,7 @@ public class Serialiser {
 	{
 		switch(mode)
 		{
-		case Mode.Local:
+		case Mode.LocalPlayerPrefs:
 		{
 			// val is read before the presence check, so it holds the PlayerPrefs fallback when the
 			// key is absent. Use the return value, not val, to tell the cases apart.
@@ -116,11 +116,20 @@ public class Serialiser {
 		SetString(varName, dateTime.Ticks.ToString());
 	}
 
+	public bool GetDateTime(string varName, out System.DateTime dateTime)
+	{
+		string ticks;
+		long value = 0;
+		bool found = GetString(varName, out ticks) && long.TryParse(ticks, out value);
+		dateTime = new System.DateTime(value);
+		return found;
+	}
+
 	public void SetFloat(string variableName, float value)
 	{
 		switch(mode)
 		{
-		case Mode.Local:
+		case Mode.LocalPlayerPrefs:
 		{
 			//set locally
 			PlayerPrefs.SetFloat(variableName, value);
@@ -138,7 +147,7 @@ public class Serialiser {
 	{
 		switch(mode)
 		{
-		case Mode.Local:
+		case Mode.LocalPlayerPrefs:
 		{
 			val = PlayerPrefs.GetFloat(variableName);
 			return PlayerPrefs.HasKey(variableName);
@@ -158,7 +167,7 @@ public class Serialiser {
 	{		
 		switch(mode)
 		{
-		case Mode.Local:
+		case Mode.LocalPlayerPrefs:
 		{
 			//set locally
 			PlayerPrefs.SetInt(variableName, value ? 1 : 0);
@@ -176,7 +185,7 @@ public class Serialiser {
 	{
 		switch(mode)
 		{
-		case Mode.Local:
+		case Mode.LocalPlayerPrefs:
 		{
 			int intVal = PlayerPrefs.GetInt(variableName);
 			val = intVal != 0 ? true : false;
@@ -198,7 +207,7 @@ public class Serialiser {
 	{		
 		switch(mode)
 		{
-		case Mode.Local:
+		case Mode.LocalPlayerPrefs:
 		{
 			//set locally
 			PlayerPrefsX.SetIntArray(variableName, value);
@@ -216,7 +225,7 @@ public class Serialiser {
 	{
 		switch(mode)
 		{
-		case Mode.Local:
+		case Mode.LocalPlayerPrefs:
 		{
 			val = PlayerPrefsX.GetIntArray(variableName);
 			return PlayerPrefs.HasKey(variableName);
@@ -281,7 +290,7 @@ public class Serialiser {
 	{		
 		switch(mode)
 		{
-		case Mode.Local:
+		case Mode.LocalPlayerPrefs:
 		{
 			//set locally
 			PlayerPrefsX.SetStringArray(variableName, value);
@@ -299,7 +308,7 @@ public class Serialiser {
 	{
 		switch(mode)
 		{
-		case Mode.Local:
+		case Mode.LocalPlayerPrefs:
 		{
 			val = PlayerPrefsX.GetStringArray(variableName);
 			return PlayerPrefs.HasKey(variableName);
@@ -319,7 +328,7 @@ public class Serialiser {
 	{		
 		switch(mode)
 		{
-		case Mode.Local:
+		case Mode.LocalPlayerPrefs:
 		{
 			//set locally
 			PlayerPrefsX.SetFloatArray(variableName, value);
@@ -337,7 +346,7 @@ public class Serialiser {
 	{
 		switch(mode)
 		{
-		case Mode.Local:
+		case Mode.LocalPlayerPrefs:
 		{
 			val = PlayerPrefsX.GetFloatArray(variableName);
 			return PlayerPrefs.HasKey(variableName);

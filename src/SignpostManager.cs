@@ -74,7 +74,7 @@ public class SignPostManager : Singleton<SignPostManager>
 	public static new SignPostManager Instance
 	{
 		set { Singleton<SignPostManager>.mInstance = value; }
-		get { return Singleton<SignPostManager>.mInstance; }
+		get { return (SignPostManager)Singleton<SignPostManager>.mInstance; }
 	}
 
 	[Header("Book Data")]
@@ -179,7 +179,7 @@ public class SignPostManager : Singleton<SignPostManager>
 
 		ScreenType screenType = (ScreenType)message.intMessageValue;
 
-		if (screenType == ScreenType.Farm)
+		if (screenType == ScreenType.CharacterScreen)
 		{
 			CheckForNewGames();
 		}
@@ -419,7 +419,7 @@ public class SignPostManager : Singleton<SignPostManager>
 	}
 
 	/// <summary>
-	/// Taps count only on the Farm screen while no animation is running. They set isAnimating, and
+	/// Taps count only on the character screen while no animation is running. They set isAnimating, and
 	/// only a screen change or the end of TweenGauge clears it.
 	/// </summary>
 	private void ProcessTapMessage(Message msg)
@@ -432,7 +432,7 @@ public class SignPostManager : Singleton<SignPostManager>
 		{
 			if (ScreenManager.Instance != null)
 			{
-				if (ScreenManager.Instance.ActiveScreen._ScreenType == ScreenType.Farm)
+				if (ScreenManager.Instance.ActiveScreen._ScreenType == ScreenType.CharacterScreen)
 				{
 					isAnimating = true;
 				}

@@ -2,12 +2,14 @@ using UnityEngine;
 using System.Collections.Generic;
 using WelteTix;
 
-using UnitySerializer = WelteTix.XmlSerializer;
 public enum BookPageType
 {
-	Trace,
+	Intro,
+	ChapterTitle,
 	Stickers,
-	Colouring
+	ComingSoon,
+	Colouring,
+	Trace
 }
 
 public class StoryBookLevelData

@@ -300,10 +300,10 @@ public class TutorialManager : Singleton< TutorialManager >
 	{
 		Debug.Log ( "VerifyPlayerAction " + message.ID  + " current step int data " + CurrentStepData.IntData + " msg data " + message.intMessageValue);
 		
-		// The player dragged the wrong item to the mouth on the game screen. The tutorial rewinds
+		// The player dragged the wrong item to the mouth on the feeding screen. The tutorial rewinds
 		// to the last DragItemIntoMouth guide overlay so it is shown again.
 		if (message.ID == MessageID.OnItemDraggedToMouth
-		    && ScreenManager.Instance.ActiveScreen._ScreenType == ScreenType.GameScreen
+		    && ScreenManager.Instance.ActiveScreen._ScreenType == ScreenType.FeedingScreen
 		    && CurrentStepData.IntData != message.intMessageValue)
 		{
 			MessageManager.UnregisterListener( currentStepListener );

@@ -7,12 +7,12 @@ namespace WelteTix
 		#region Members
 		private static void Init()
 		{
-			// Array is sized by DebugType.Count, so every type value below Count has a slot.
-			enabledTypes = new bool[(int)DebugType.Count];
+			// Array is sized by DebugType.Num, so every type value below Num has a slot.
+			enabledTypes = new bool[(int)DebugType.Num];
 			// Outside a debug build every type stays false, so Info and Warning print nothing.
 			if( GameModule.DebugBuild )
 			{
-				for( int i = 0; i < (int)DebugType.Count; ++i )
+				for( int i = 0; i < (int)DebugType.Num; ++i )
 				{
 					DebugType type = (DebugType)i;
 					// A type is on only when its PlayerPrefs key holds a nonzero value; a missing

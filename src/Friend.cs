@@ -1,0 +1,9 @@
+/// <summary>
+/// A Facebook friend of the player.
+/// </summary>
+[System.Serializable]
+public class Friend
+{
+	public string id;
+	public string name;
+}

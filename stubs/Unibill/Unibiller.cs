@@ -1,0 +1,154 @@
+// Stand-in for Unibill's billing front (global Unibiller): the store is a service that is not rebuilt; it initialises and reports ready, every purchase answers unpaid and fails unless a test's own call lets it through, and restoring finds nothing.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Unibill.Impl;
+
+public class Unibiller
+{
+	public static event Action<UnibillState> onBillerReady;
+	public static event Action<PurchaseEvent> onPurchaseCompleteEvent;
+	public static event Action<PurchasableItem> onPurchaseCancelled;
+	public static event Action<PurchasableItem> onPurchaseFailed;
+	public static event Action<PurchasableItem> onPurchaseRefunded;
+	public static event Action<bool> onTransactionsRestored;
+
+	private static readonly Dictionary<string, PurchasableItem> items = new Dictionary<string, PurchasableItem>();
+	private static readonly Dictionary<string, decimal> balances = new Dictionary<string, decimal>();
+	private static readonly HashSet<string> allowedPurchases = new HashSet<string>();
+
+	public static bool Initialised { get; private set; }
+
+	public static BillingPlatform BillingPlatform
+	{
+		get
+		{
+			return BillingPlatform.GooglePlay;
+		}
+	}
+
+	public static PurchasableItem[] AllNonConsumablePurchasableItems
+	{
+		get
+		{
+			return items.Values.Where(i => i.PurchaseType == PurchaseType.NonConsumable).ToArray();
+		}
+	}
+
+	public static void Initialise()
+	{
+		Initialised = true;
+		Debug.Log("Unibiller (stand-in): ready; purchases answer unpaid");
+		if (onBillerReady != null)
+		{
+			onBillerReady(UnibillState.SUCCESS);
+		}
+	}
+
+	// The store's catalogue is not here, so an item is made for any id asked for: currency packs and the starter pack
+	// are consumable, everything else is a one-time unlock. No price has come from a store (price 1, no price text).
+	public static PurchasableItem GetPurchasableItemById(string unibillPurchasableId)
+	{
+		PurchasableItem item;
+		if (!items.TryGetValue(unibillPurchasableId, out item))
+		{
+			bool consumable = unibillPurchasableId.Contains("gold.") || unibillPurchasableId.Contains("gems.") || unibillPurchasableId.EndsWith("starterpack");
+			item = new PurchasableItem(unibillPurchasableId, consumable ? PurchaseType.Consumable : PurchaseType.NonConsumable);
+			items[unibillPurchasableId] = item;
+		}
+		return item;
+	}
+
+	// Purchases are kept in PlayerPrefs, as Unibill keeps its transaction record.
+	public static int GetPurchaseCount(PurchasableItem item)
+	{
+		return PlayerPrefs.GetInt(CountKey(item.Id), 0);
+	}
+
+	public static void clearTransactions()
+	{
+		foreach (string id in items.Keys)
+		{
+			PlayerPrefs.DeleteKey(CountKey(id));
+		}
+	}
+
+	public static void initiatePurchase(PurchasableItem purchasable, string developerPayload = "")
+	{
+		if (allowedPurchases.Remove(purchasable.Id.ToLowerInvariant()))
+		{
+			Debug.Log("Unibiller (stand-in): purchase of " + purchasable.Id + " let through by the test");
+			PlayerPrefs.SetInt(CountKey(purchasable.Id), GetPurchaseCount(purchasable) + 1);
+			if (onPurchaseCompleteEvent != null)
+			{
+				onPurchaseCompleteEvent(new PurchaseEvent(purchasable));
+			}
+			return;
+		}
+		Debug.Log("Unibiller (stand-in): purchase of " + purchasable.Id + " unpaid, failed");
+		if (onPurchaseFailed != null)
+		{
+			onPurchaseFailed(purchasable);
+		}
+	}
+
+	public static void restoreTransactions()
+	{
+		Debug.Log("Unibiller (stand-in): restore finds nothing new");
+		if (onTransactionsRestored != null)
+		{
+			onTransactionsRestored(true);
+		}
+	}
+
+	public static decimal GetCurrencyBalance(string currencyIdentifier)
+	{
+		decimal balance;
+		balances.TryGetValue(currencyIdentifier, out balance);
+		return balance;
+	}
+
+	public static bool DebitBalance(string currencyIdentifier, decimal amount)
+	{
+		decimal balance = GetCurrencyBalance(currencyIdentifier);
+		if (balance < amount)
+		{
+			return false;
+		}
+		balances[currencyIdentifier] = balance - amount;
+		return true;
+	}
+
+	// Stand-in only, for tests: the next purchase of this item succeeds instead of failing.
+	public static void StandInAllowNextPurchase(string itemId)
+	{
+		allowedPurchases.Add(itemId.ToLowerInvariant());
+	}
+
+	// Stand-in only, for tests: adds to a currency balance, as a paid currency pack would.
+	public static void StandInCreditBalance(string currencyIdentifier, decimal amount)
+	{
+		balances[currencyIdentifier] = GetCurrencyBalance(currencyIdentifier) + amount;
+	}
+
+	// Stand-in only, for tests: forgets the handlers, the catalogue, balances, let-through purchases and the ready state.
+	public static void StandInReset()
+	{
+		onBillerReady = null;
+		onPurchaseCompleteEvent = null;
+		onPurchaseCancelled = null;
+		onPurchaseFailed = null;
+		onPurchaseRefunded = null;
+		onTransactionsRestored = null;
+		items.Clear();
+		balances.Clear();
+		allowedPurchases.Clear();
+		Initialised = false;
+	}
+
+	private static string CountKey(string id)
+	{
+		return "Unibill.PurchaseCount." + id;
+	}
+}
