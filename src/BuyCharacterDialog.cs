@@ -7,8 +7,8 @@ public class BuyCharacterDialog : MonoBehaviour
 
     void Start()
     {
-        // Key is "Character." followed by the enum value's name.
-        int unlockLevel = Player.Instance.GetUnlockItemLevel("Character." + character);
+        // The catalogue names the characters' unlock features "Character.Donkey" and "Character.Puss".
+        int unlockLevel = Player.Instance.GetUnlockItemLevel(character == CharacterType.Benjamin ? "Character.Donkey" : "Character.Puss");
         unlockLevelLabel.text = unlockLevel.ToString();
     }
 }

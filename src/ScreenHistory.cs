@@ -12,9 +12,8 @@ public class ScreenHistory
 
 	public void Push(ScreenManager.ChangeScreenData changeScreenData)
 	{
-		// The oldest entry is dropped only when Count is above maxHistory before adding, so up to
-		// 12 entries can be kept.
-		if (screenHistory.Count > maxHistory)
+		// The oldest entry is dropped when the history is full, so at most maxHistory are kept.
+		if (screenHistory.Count >= maxHistory)
 		{
 			screenHistory.RemoveAt(0);
 		}

@@ -1,22 +1,258 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
 namespace GameStart
 {
-	// The scenes and prefabs that the host (Unity) would hold: each builds the objects the code reads,
-	// with the inspector values it needs, and no more.
+	// The scenes that the host (Unity) would hold: each builds the objects the code reads, with the inspector
+	// values it needs, and no more. Objects are created in the order Unity's script execution order would run them.
 	public static class Scenes
 	{
 		public const string First = "First";
+		public const string Start = "Start";
+		public const string GameModules = "GameModules";
+		public const string UnloadScene = "UnloadScene";
 
+		public static readonly string[] ConfigTables = { "CharacterDataConfig", "LevelXPTableConfig", "AdvertisingConfig", "TutorialConfig", "ScheduledTaskConfig", "PlayerInitConfig", "DailyRewards", "StoryBookDataConfig" };
+
+		// Every scene and prefab the start-up loads by name.
 		public static void Register()
 		{
-			EngineHost.RegisterScene( First, () => { } );
+			EngineHost.RegisterScene(First, BuildFirst);
+			EngineHost.RegisterScene(Start, BuildStart);
+			EngineHost.RegisterScene(GameModules, BuildGameModules);
+			EngineHost.RegisterScene(UnloadScene, () => { });
+			foreach (CharacterType c in new[] { CharacterType.Peter, CharacterType.Benjamin, CharacterType.Lily })
+			{
+				CharacterType character = c;
+				EngineHost.RegisterScene(c.ToString(), () => BuildCharacter(character));
+			}
+			Prefabs.Register();
 		}
 
+		// As the installer would have: the main expansion file in place, then the first scene.
 		public static void LoadFirst()
 		{
-			SceneManager.LoadScene( First );
+			PlaceExpansionFile();
+			SceneManager.LoadScene(First);
+		}
+
+		public static void PlaceExpansionFile()
+		{
+			string dir = GooglePlayDownloader.GetExpansionFilePath();
+			Directory.CreateDirectory(dir);
+			string file = Path.Combine(dir, "main.1.com.example.game.obb");
+			if (!File.Exists(file))
+			{
+				File.WriteAllBytes(file, new byte[0]);
+			}
+		}
+
+		// ---- the first scene: the permission and expansion-file gate ----
+
+		public static void BuildFirst()
+		{
+			new GameObject("DownloadAndroidObb").AddComponent<DownloadAndroidObb>();
+		}
+
+		// ---- "Start": the UI root, its camera and the screen manager ----
+
+		public static void BuildStart()
+		{
+			GameObject root = new GameObject("UI Root");
+			root.AddComponent<UIRoot>();
+			root.AddComponent<DontDestroyOnLoad>();
+			int uiLayer = LayerMask.NameToLayer("2D_UI");
+			root.layer = uiLayer;
+
+			GameObject camGo = Child(root, "Camera");
+			camGo.tag = "UICam";
+			camGo.layer = uiLayer;
+			Camera cam = camGo.AddComponent<Camera>();
+			cam.orthographic = true;
+			cam.cullingMask = 1 << uiLayer;
+			camGo.AddComponent<UICamera>();
+
+			GameObject smGo = Child(root, "ScreenManager");
+			smGo.AddComponent<UIWidget>();
+			GameObject safeArea = Child(smGo, "SafeArea");
+			ScreenManager sm = smGo.AddComponent<ScreenManager>();
+			sm.safeArea = safeArea;
+			sm.screenPrefabPaths = Prefabs.ScreenNames;
+			sm.debugScreenPrefabPaths = Prefabs.DebugScreenNames;
+			sm.dragDropPanelPrefab = Prefabs.Plain("DragDropPanel", typeof(UIPanel));
+			sm.fpsCounterPrefab = Prefabs.Plain("FPSCounter", typeof(UILabel));
+			sm.exitGameDialogPrefab = Prefabs.Plain("ExitGameDialog", typeof(ExitGameDialog));
+			sm.itemFiltersBuyGems = new List<int>();
+			sm.itemFiltersBuyGold = new List<int>();
+
+			GameObject atlases = new GameObject("AtlasManager");
+			atlases.AddComponent<DontDestroyOnLoad>();
+			atlases.AddComponent<AtlasManager>().referenceAtlases = new List<AtlasData>();
+		}
+
+		// ---- "GameModules": the game's modules and managers ----
+
+		public static void BuildGameModules()
+		{
+			// Read by SystemModule.Awake, so it comes first.
+			InternetReachabilityVerifier verifier = Root("InternetReachabilityVerifier").AddComponent<InternetReachabilityVerifier>();
+			verifier.customMethodURL = Settings.CheckUrl;
+
+			// ConfigFileManager is internal to the game's assembly: its inspector list is filled by name.
+			Component configs = Root("ConfigFileManager").AddComponent(typeof(GameModule).Assembly.GetType("ConfigFileManager"));
+			List<ConfigSetup> setups = new List<ConfigSetup>();
+			foreach (string table in ConfigTables)
+			{
+				ConfigSetup setup = new ConfigSetup();
+				setup.configFileType = (ConfigFileType)Enum.Parse(typeof(ConfigFileType), table);
+				setup.textAsset = Resources.Load<TextAsset>("Config/" + table);
+				setup.download = Settings.DownloadConfigs;
+				setups.Add(setup);
+			}
+			SetField(configs, "configSetups", setups);
+
+			GameObject gmGo = new GameObject("GameModule");
+			MetricTimeMilestone playTime = gmGo.AddComponent<MetricTimeMilestone>();
+			GameModule gm = gmGo.AddComponent<GameModule>();
+			gm._GameItemDatabasePrefab = Prefabs.ItemDatabase();
+			gm._ShopsPrefab = Prefabs.Vendors();
+			gm._LevelXPTablePrefab = Prefabs.Plain("LevelXPTable", typeof(LevelXPTable));
+			gm.metricPlayTime = playTime;
+
+			Root("SoundManager").AddComponent<SoundManager>();
+			BuildLanguageManager();
+			Root("GameItemFactory").AddComponent<GameItemFactory>();
+
+			GameItems items = Root("GameItems").AddComponent<GameItems>();
+			GameObject playerGo = Root("Player");
+			Player player = playerGo.AddComponent<Player>();
+			player.gameItems = items;
+			player.StartCharacters = new List<CharacterType>();
+			playerGo.AddComponent<PlayerConfig>();
+
+			Root("CharacterDataManager").AddComponent<CharacterDataManager>();
+			GameObject daily = Root("DailyRewardManager");
+			daily.AddComponent<DailyRewardManager>();
+			daily.AddComponent<DailyRewardConfig>();
+			GameObject book = Root("StoryBookDataManager");
+			book.AddComponent<StoryBookDataManager>().storyBookData = book.AddComponent<StoryBookData>();
+
+			GameObject custom = Root("CustomizationManager");
+			custom.AddComponent<CustomizationManager>().backgroundTransform = Child(custom, "Background").transform;
+
+			GameObject tutorial = Root("TutorialManager");
+			tutorial.AddComponent<TutorialManager>().config = tutorial.AddComponent<TutorialConfig>();
+			GameObject tasks = Root("ScheduledTaskManager");
+			tasks.AddComponent<ScheduledTaskManager>().sheduledTaskConfig = tasks.AddComponent<ScheduledTaskConfig>();
+			Root("SignPostManager").AddComponent<SignPostManager>();
+
+			GameObject ads = Root("AdManager");
+			ads.AddComponent<AdManager>().adManagerConfig = ads.AddComponent<AdManagerConfig>();
+			ads.AddComponent<FyberAPI>();
+
+			InAppPurchaseManager iap = Root("InAppPurchaseManager").AddComponent<InAppPurchaseManager>();
+			iap.inAppPurchaseFeedbackPrefab = Prefabs.IAPFeedback();
+			iap.IAPInProgressPrefab = Prefabs.Plain("IAPInProgress");
+			iap.IAPNotReadyPrefab = Prefabs.IAPNotReady();
+
+			FacebookUtility facebook = Root("FacebookUtility").AddComponent<FacebookUtility>();
+			LoginUtility login = Root("LoginUtility").AddComponent<LoginUtility>();
+
+			GameObject sysGo = Root("SystemModule");
+			SystemModule sys = sysGo.AddComponent<SystemModule>();
+			sys.facebookUtility = facebook;
+			sys.loginUtility = login;
+			sys.ReleaseDownloadURL = Settings.DownloadUrl;
+			sys.DevelopmentDownloadURL = Settings.DownloadUrl;
+
+			// Its Start loads the save game, after CharacterDataManager.Start and Player.Start (jobs.md 1.7).
+			SaveGameUtility save = Root("SaveGameUtility").AddComponent<SaveGameUtility>();
+			save.player = player;
+			save.gameItems = items;
+			sys._SaveGameUtility = save;
+		}
+
+		static void BuildLanguageManager()
+		{
+			GameObject go = Root("LanguageManager");
+			LanguageManager lm = go.AddComponent<LanguageManager>();
+			lm.body1Ref = Child(go, "Body1").AddComponent<UIFont>();
+			lm.header1Ref = Child(go, "Header1").AddComponent<UIFont>();
+			lm.body1ReplacementDefault = Child(go, "Body1Default").AddComponent<UIFont>();
+			lm.header1ReplacementDefault = Child(go, "Header1Default").AddComponent<UIFont>();
+			lm.body1ReplacementCyrillic = Child(go, "Body1Cyrillic").AddComponent<UIFont>();
+			lm.header1ReplacementCyrillic = Child(go, "Header1Cyrillic").AddComponent<UIFont>();
+			lm.supportedLanguages = new List<SystemLanguage> { SystemLanguage.English, SystemLanguage.Spanish, SystemLanguage.German, SystemLanguage.French, SystemLanguage.Italian, SystemLanguage.Russian };
+		}
+
+		// ---- the character scenes ("Peter", "Benjamin", "Lily") ----
+
+		public static void BuildCharacter(CharacterType type)
+		{
+			GameObject camGo = new GameObject("Main Camera");
+			camGo.tag = "MainCamera";
+			camGo.AddComponent<ParralaxCameraEffect>();
+			GameObject normalCamera = new GameObject("NormalCamera");
+			GameObject feedingCamera = new GameObject("FeedingCamera");
+
+			GameObject go = new GameObject(type.ToString());
+			go.AddComponent<Animator>();
+			go.AddComponent<PlayAnimationAudio>();
+			MainCharacter character = go.AddComponent<MainCharacter>();
+			SetField(character, "characterType", type);
+			character.normalCamera = normalCamera;
+			character.feedingCamera = feedingCamera;
+
+			ModelEventHandler handler = go.AddComponent<ModelEventHandler>();
+			handler.head = Child(go, "Head").transform;
+			handler.NoseNode = Child(handler.head.gameObject, "Nose");
+			handler.LeftEye = Child(handler.head.gameObject, "LeftEye");
+			handler.RightEye = Child(handler.head.gameObject, "RightEye");
+			handler.MouthNode = Child(handler.head.gameObject, "Mouth");
+			handler.BellyNode = Child(go, "Belly");
+			handler._WakeUpVO = new[] { Clip("VO/" + type + "_WakeUp") };
+			handler.firstIntroVO = new[] { Clip("VO/" + type + "_FirstIntro") };
+			handler.introVO = new[] { Clip("VO/" + type + "_Intro") };
+			handler._AlarmSFX = Clip("SFX/Alarm");
+		}
+
+		// ---- helpers ----
+
+		public static GameObject Root(string name)
+		{
+			GameObject go = new GameObject(name);
+			go.AddComponent<DontDestroyOnLoad>();
+			return go;
+		}
+
+		public static GameObject Child(GameObject parent, string name)
+		{
+			GameObject go = new GameObject(name);
+			go.transform.parent = parent.transform;
+			go.layer = parent.layer;
+			return go;
+		}
+
+		public static AudioClip Clip(string path)
+		{
+			return Resources.Load<AudioClip>(path);
+		}
+
+		// An inspector value of a private [SerializeField] field.
+		public static void SetField(object target, string name, object value)
+		{
+			Type t = target.GetType();
+			FieldInfo f = null;
+			while (f == null && t != null)
+			{
+				f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				t = t.BaseType;
+			}
+			f.SetValue(target, value);
 		}
 	}
 }

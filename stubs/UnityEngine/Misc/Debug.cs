@@ -7,8 +7,11 @@ namespace UnityEngine
 	{
 		public static bool isDebugBuild
 		{
-			get { return true; }
+			get { return !StandInReleaseBuild; }
 		}
+
+		// Test hook: answer as a release build (EngineHost.Reset sets it back to false).
+		public static bool StandInReleaseBuild;
 
 		static void Write(string prefix, object message)
 		{

@@ -1,0 +1,62 @@
+using GameStart;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// J1-J3 through the start: the first scene's gate to the character screen, the save game's defaults and
+	// the quit path's hard save restored on the next launch.
+	public class StartTests : EngineTest
+	{
+		public StartTests()
+		{
+			Unibiller.StandInReset();
+		}
+
+		static int OwnedCount(int itemId)
+		{
+			return Player.Instance.gameItems.GetNumberOfItemsOwned(GameModule.Instance.GameItemDatabase.GetItem(itemId));
+		}
+
+		[Fact]
+		public void LaunchReachesCharacterScreenWithPlayerInitDefaults()
+		{
+			Assert.True(Program.Boot());
+
+			Assert.Equal(ScreenType.CharacterScreen, ScreenManager.Instance.ActiveScreen._ScreenType);
+			Assert.Equal(CharacterType.Peter, GameModule.CurrentCharacterType);
+			Assert.Equal(Backgrounds.PetersHouseExterior, CustomizationManager.Instance.CurrentBackgroundType);
+			// PlayerInitConfig: 200 gold, 10 gems, Peter only; Player.InitDefault: level 2 and three carrots.
+			Assert.Equal(200, Player.Instance.gold);
+			Assert.Equal(10, Player.Instance.gems);
+			Assert.Equal(2, Player.Instance.Level);
+			Assert.True(Player.Instance.IsCharacterAvailable(CharacterType.Peter));
+			Assert.False(Player.Instance.IsCharacterAvailable(CharacterType.Benjamin));
+			Assert.Equal(3, OwnedCount(Prefabs.Carrot));
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void QuitHardSavesAndNextLaunchRestoresIt()
+		{
+			Assert.True(Program.Boot());
+			// Progress after the last screen change's soft save: only the quit's hard save keeps it.
+			Player.Instance.AddGold(55);
+			Player.Instance.UnlockCharacter(CharacterType.Benjamin);
+			Player.Instance.AddItems(Prefabs.Lettuce, 2);
+
+			// SystemModule cancels this quit, hard-saves, and quits again on SaveComplete.
+			Application.Quit();
+			Assert.True(EngineHost.RunUntil(() => EngineHost.HasQuit, 60));
+
+			Program.ResetKeepingData();
+			Assert.True(Program.Boot());
+
+			Assert.Equal(255, Player.Instance.gold);
+			Assert.True(Player.Instance.IsCharacterAvailable(CharacterType.Benjamin));
+			Assert.Equal(3, OwnedCount(Prefabs.Carrot));
+			Assert.Equal(2, OwnedCount(Prefabs.Lettuce));
+			Assert.Empty(EngineHost.Exceptions);
+		}
+	}
+}
