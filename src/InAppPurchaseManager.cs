@@ -172,6 +172,7 @@ public class InAppPurchaseManager : Singleton<InAppPurchaseManager>
 		if( restoringTransactionsOnFirstRun )
 		{
 			isFirstRun = true;
+			restoringTransactionsOnFirstRun = false;
 		}
 		
 		inAppPurchaseFeedback.title.text = Localization.Get( transactionsRestoredTitleStrID ).ToUpper();
