@@ -156,6 +156,8 @@ namespace Game.Tests
 		[Fact]
 		public void J10_CharactersUpToThePlayersLevelBecomeAvailableOnLoad()
 		{
+			// A debug build, for its level cheat.
+			Debug.StandInReleaseBuild = false;
 			BootGame();
 			Assert.False( Player.Instance.IsCharacterAvailable( CharacterType.Benjamin ) );
 			Player.Instance.DebugAddLevels( 4 - Player.Instance.Level );

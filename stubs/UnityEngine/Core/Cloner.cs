@@ -117,6 +117,31 @@ namespace UnityEngine
 			return t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(Transform) || t == typeof(GameObject) || t == typeof(object) || t == typeof(ValueType);
 		}
 
+		// Unity's serialiser never leaves a serialized array, list or string of a script null: they start empty.
+		internal static void FillSerializedDefaults(object component)
+		{
+			foreach (FieldInfo f in FieldsOf(component.GetType()))
+			{
+				if (f.IsInitOnly || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) || f.GetValue(component) != null)
+				{
+					continue;
+				}
+				Type t = f.FieldType;
+				if (t == typeof(string))
+				{
+					f.SetValue(component, "");
+				}
+				else if (t.IsArray && t.GetArrayRank() == 1)
+				{
+					f.SetValue(component, Array.CreateInstance(t.GetElementType(), 0));
+				}
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+				{
+					f.SetValue(component, Activator.CreateInstance(t));
+				}
+			}
+		}
+
 		static FieldInfo[] FieldsOf(Type type)
 		{
 			FieldInfo[] fields;

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -630,7 +631,13 @@ namespace UnityEngine
 
 		static void StepCoroutines(Coroutine.Wait pass)
 		{
-			foreach (Coroutine c in coroutines.ToArray())
+			Coroutine[] list = coroutines.ToArray();
+			if (pass == Coroutine.Wait.NextFrame)
+			{
+				// As in Unity, routines resume in the order they fell due: those that waited a frame first, then those whose WaitForSeconds ran out, by due time.
+				list = list.OrderBy(c => c.wait == Coroutine.Wait.Seconds ? 1 : 0).ThenBy(c => c.wait == Coroutine.Wait.Seconds ? c.resumeTime : 0f).ToArray();
+			}
+			foreach (Coroutine c in list)
 			{
 				if (c.done)
 				{

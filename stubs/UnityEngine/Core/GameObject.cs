@@ -152,6 +152,10 @@ namespace UnityEngine
 		internal Component AddComponentSilently(Type componentType)
 		{
 			Component c = (Component)Activator.CreateInstance(componentType, true);
+			if (c is MonoBehaviour)
+			{
+				Cloner.FillSerializedDefaults(c);
+			}
 			c.owner = this;
 			components.Add(c);
 			if (c is Behaviour && !isAsset)

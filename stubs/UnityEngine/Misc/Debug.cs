@@ -10,8 +10,9 @@ namespace UnityEngine
 			get { return !StandInReleaseBuild; }
 		}
 
-		// Test hook: answer as a release build (EngineHost.Reset sets it back to false).
-		public static bool StandInReleaseBuild;
+		// The game runs as the release build it ships as, so the checks that debug builds skip stay in force.
+		// Test hook: a test's own call may set it false to answer as a debug build (EngineHost.Reset sets it back).
+		public static bool StandInReleaseBuild = true;
 
 		static void Write(string prefix, object message)
 		{

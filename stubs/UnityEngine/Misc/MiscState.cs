@@ -6,7 +6,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			Random.InitState(0);
-			Debug.StandInReleaseBuild = false;
+			Debug.StandInReleaseBuild = true;
 			Screen.width = 1280;
 			Screen.height = 720;
 			Screen.dpi = 160f;

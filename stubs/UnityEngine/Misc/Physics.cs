@@ -98,12 +98,12 @@ namespace UnityEngine
 				near = Math.Max(near, Math.Min(t1, t2));
 				far = Math.Min(far, Math.Max(t1, t2));
 			}
-			if (near > far || far < 0f)
+			// A ray that starts inside the box does not hit it, as in Unity.
+			if (near > far || near < 0f)
 			{
 				return -1f;
 			}
-			float hit = near >= 0f ? near : 0f;
-			return hit <= maxDistance ? hit : -1f;
+			return near <= maxDistance ? near : -1f;
 		}
 
 		internal Bounds WorldBoxBounds(Vector3 center, Vector3 size)
@@ -160,7 +160,8 @@ namespace UnityEngine
 			Vector3 m = ray.origin - c;
 			float b = Vector3.Dot(m, ray.direction);
 			float k = Vector3.Dot(m, m) - r * r;
-			if (k > 0f && b > 0f)
+			// A ray that starts inside the sphere does not hit it, as in Unity.
+			if (k <= 0f || b > 0f)
 			{
 				return -1f;
 			}

@@ -1,0 +1,446 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using GameStart;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Jobs J35-J47: the game booted as the start does, with the screen prefabs these jobs read built here.
+	public class BookAndMoreJobTests : EngineTest
+	{
+		public const int Sticker = 501;
+		public const int Postcard = 502;
+		public const int ColouringPic = 503;
+
+		static GameObject Go(string name, GameObject parent = null)
+		{
+			GameObject go = new GameObject(name);
+			if (parent != null)
+			{
+				go.transform.parent = parent.transform;
+			}
+			return go;
+		}
+
+		static T Add<T>(string name, GameObject parent) where T : Component
+		{
+			return Go(name, parent).AddComponent<T>();
+		}
+
+		static T Tween<T>(string name, GameObject parent) where T : UITweener
+		{
+			T t = Add<T>(name, parent);
+			t.enabled = false;
+			return t;
+		}
+
+		// The story book's journal items, added to the start's catalogue.
+		static IEnumerable<BaseItem> ExtraItems()
+		{
+			yield return Prefabs.Item(Sticker, BaseItem.ItemType.Postcard, "ITEM_STICKER");
+			yield return Prefabs.Item(Postcard, BaseItem.ItemType.Print, "ITEM_POSTCARD");
+			yield return Prefabs.Item(ColouringPic, BaseItem.ItemType.Colouring, "ITEM_COLOURING");
+		}
+
+		// Boots as GameStart.Program.Boot does, with this file's screen prefabs and catalogue items.
+		static void Boot(Action registerPrefabs = null)
+		{
+			Unibiller.StandInReset();
+			Scenes.Register();
+			registerPrefabs?.Invoke();
+			Scenes.LoadFirst();
+			Assert.True(EngineHost.RunUntil(Program.IsCharacterScreenUp, 3000));
+			GameModule.Instance.GameItemDatabase.items.AddRange(ExtraItems());
+			// Unity's serialiser leaves an inspector array empty, never null.
+			foreach (BaseItem item in GameModule.Instance.GameItemDatabase.items)
+			{
+				item.voClips = item.voClips ?? new AudioClip[0];
+			}
+		}
+
+		static void ShowScreen(ScreenType type, int data = 0)
+		{
+			ScreenManager.Instance.SetScreen(type, data);
+			Assert.True(EngineHost.RunUntil(() => ScreenManager.Instance.ActiveScreen._ScreenType == type && !ScreenManager.Instance.IsTransitioningScreen, 300));
+		}
+
+		static int Owned(int id)
+		{
+			BaseItem item = GameItemDatabase.FindByID(id);
+			return Player.Instance.HasItem(item) ? Player.Instance.gameItems.GetNumberOfItemsOwned(item) : 0;
+		}
+
+		// ---- J41 daily chest ----
+
+		static GameObject DailyScreen()
+		{
+			DailyPrizeScreen s = Prefabs.Screen<DailyPrizeScreen>(ScreenType.DailyRewardScreen);
+			GameObject go = s.gameObject;
+			s.screenCamera = Add<Camera>("Camera", go);
+			Go("Light", s.screenCamera.gameObject);
+			s.chestPos = new GameObject[4];
+			for (int i = 0; i < 4; i++)
+			{
+				s.chestPos[i] = Go("ChestPos" + i, go);
+			}
+			s.TimeLabel = Add<UILabel>("Time", go);
+			s.TimeLeftLabel = Add<UILabel>("TimeLeft", go);
+			s.pickRewardTextAlphaTween = Tween<TweenAlpha>("Pick", go);
+			s.nextGiftTimerTween = Tween<TweenPosition>("NextGift", go);
+			s.prizeItemPrefab = Prefabs.Plain("DailyPrizeItem", c =>
+			{
+				DailyPrizeItem p = c.AddComponent<DailyPrizeItem>();
+				p.faceCamera = Add<FaceCamera>("Face", c);
+				p.tweenChestRotation = Tween<TweenRotation>("Rot", c);
+				p.chestCenter = Go("Centre", c);
+				p.radial = Go("Radial", c);
+				p.chestAnimator = Add<Animator>("Chest", c);
+				p.tweenChestPos = Go("ChestPos", c).transform;
+				p.chestBodyRenderer = Add<MeshRenderer>("Body", c);
+				p.chestLidRenderer = Add<MeshRenderer>("Lid", c);
+				p.chestBodyRenderer.sharedMaterial = new Material((Shader)null);
+				p.chestLidRenderer.sharedMaterial = p.chestBodyRenderer.sharedMaterial;
+				p.confetti = Add<ParticleSystem>("Confetti", c);
+				p.questionMarkAlphaTween = Tween<TweenAlpha>("Question", c);
+				p.revealItemNotWon = Tween<TweenAlpha>("Reveal", c);
+				p.revealItemNotWon.gameObject.AddComponent<UISprite>();
+				p.layerObject = c;
+				p.tweenItemUpDown = Tween<TweenPosition>("UpDown", c);
+				p.tweenItemScale = Tween<TweenScale>("Scale", c);
+				p.wonItemSprite = Add<UISprite>("Won", c);
+				p.numItemTweenAlpha = Tween<TweenAlpha>("NumAlpha", c);
+				p.numItemText = Add<UILabel>("Num", c);
+			});
+			return go;
+		}
+
+		[Fact]
+		public void J41_DailyChestScreenCountsDownAndAClaimGrantsNothing()
+		{
+			Boot(() => EngineHost.RegisterPrefab("Screens/DailyPrizeScreen", DailyScreen));
+			MiniGameWorld.Set(DailyRewardManager.Instance, "nextRewardDue", DateTime.Now.AddHours(2));
+			int foods = Owned(Prefabs.Carrot) + Owned(Prefabs.Lettuce) + Owned(Prefabs.Radish);
+			ShowScreen(ScreenType.DailyRewardScreen);
+			DailyPrizeScreen screen = UnityEngine.Object.FindObjectOfType<DailyPrizeScreen>();
+			EngineHost.RunFrames(40);
+			Assert.Matches("^0[12]:[0-5][0-9]:[0-5][0-9]$", screen.TimeLeftLabel.text);
+			Assert.NotEqual("", screen.GetComponentInChildren<DailyPrizeItem>().numItemText.text);
+
+			foreach (DailyPrizeItem chest in screen.GetComponentsInChildren<DailyPrizeItem>())
+			{
+				chest.gameObject.SendMessage("OnTap");
+			}
+			EngineHost.RunFrames(120);
+			Assert.Equal(foods, Owned(Prefabs.Carrot) + Owned(Prefabs.Lettuce) + Owned(Prefabs.Radish));
+			Assert.Equal(0, MiniGameWorld.Get<int>(DailyRewardManager.Instance, "dailyRewardIndex"));
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		// ---- J44 rate the app ----
+
+		static RateAppModal RateModal(GameObject parent)
+		{
+			GameObject box = Prefabs.Plain("MessageBox", b =>
+			{
+				MessageBox m = b.AddComponent<MessageBox>();
+				m.TextLabel = Add<UILabel>("Text", b);
+			});
+			GameObject go = Go("RateAppModal", parent);
+			go.SetActive(false);
+			RateAppModal modal = go.AddComponent<RateAppModal>();
+			modal.modalPrefab = box;
+			modal.localizationStrings = new[] { "RATE_ENJOYING", "RATE_RATE_US", "RATE_FEEDBACK" };
+			return modal;
+		}
+
+		[Fact]
+		public void J44_RatePromptShowsOnceAfterLongPlayAndOpensTheStore()
+		{
+			Boot();
+			RateUsManager manager = Go("RateUsManager").AddComponent<RateUsManager>();
+			RateAppModal modal = RateModal(manager.gameObject);
+			manager.modalRateAppObj = modal.gameObject;
+			EngineHost.RunFrame();
+			MiniGameWorld.Set(Player.Instance, "currentPlayTime", 2000);
+
+			MessageManager.SendToListeners(new Message(Go("Save"), MessageID.OnFinishLoadSaveGame));
+			MessageManager.SendToListeners(new Message(Go("Loading"), MessageID.OnLoadingScreenComplete));
+			EngineHost.RunFrames(2);
+			Assert.True(modal.gameObject.activeSelf);
+			Assert.True(Player.Instance.GetHasShownRateUsPopUp());
+
+			modal.CustomResponse("yes");
+			Assert.Equal(RateAppModal.Steps.AskRateGame, modal.step);
+			modal.CustomResponse("yes");
+			Assert.Contains(EngineHost.OpenedUrls, u => u.Contains("play.google.com"));
+
+			// Shown once: a later load does not show it again.
+			modal.gameObject.SetActive(false);
+			MessageManager.SendToListeners(new Message(Go("Save2"), MessageID.OnFinishLoadSaveGame));
+			EngineHost.RunFrames(2);
+			Assert.False(modal.gameObject.activeSelf);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		// ---- J45 language, settings, debug-log toggles ----
+
+		[Fact]
+		public void J45_RussianGetsCyrillicFontsUnsupportedFallsBackToEnglish()
+		{
+			EngineHost.Language = SystemLanguage.Russian;
+			Boot();
+			LanguageManager lm = LanguageManager.Instance;
+			Assert.Equal("Russian", Localization.language);
+			Assert.Same(lm.body1ReplacementCyrillic, lm.body1Ref.replacement);
+
+			EngineHost.Reset();
+			EngineHost.Language = SystemLanguage.Japanese;
+			Boot();
+			lm = LanguageManager.Instance;
+			Assert.Equal("English", Localization.language);
+			Assert.Same(lm.header1ReplacementDefault, lm.header1Ref.replacement);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void J45_SettingsBackReturnsAndDebugLogToggleIsSaved()
+		{
+			Boot();
+			ShowScreen(ScreenType.SettingsScreen);
+			EngineHost.QueueKeyDown(KeyCode.Escape);
+			Assert.True(EngineHost.RunUntil(Program.IsCharacterScreenUp, 300));
+
+			GameObject toggleGo = Go("Toggle");
+			UIToggle toggle = toggleGo.AddComponent<UIToggle>();
+			Add<UILabel>("Label", toggleGo);
+			DebugLogToggle debugToggle = toggleGo.AddComponent<DebugLogToggle>();
+			debugToggle.SetDebugType(WelteTix.DebugType.Metrics);
+			toggle.value = !WelteTix.DebugLog.GetEnabled(WelteTix.DebugType.Metrics);
+			bool want = toggle.value;
+			debugToggle.OnToggle();
+			Assert.Equal(want, WelteTix.DebugLog.GetEnabled(WelteTix.DebugType.Metrics));
+			Assert.Equal(want ? 1 : 0, PlayerPrefs.GetInt("DebugLog_Metrics", -1));
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		// The story book's table fed as the config file manager delivers it (pages 1-3 unlocked, 4 in the next group).
+		const string StoryBook = "version:1\nPage,JournalItem1,JournalItem2,JournalItem3,JournalItem4,Title,Notes,PageType,UnlockGroup\n"
+			+ "1,-1,-1,-1,-1,Intro,,Intro,1\n2,501,502,-1,-1,Stickers,,Stickers,1\n3,-1,-1,-1,503,Colour,,Colouring,1\n4,-1,-1,-1,-1,Soon,,ComingSoon,2\n";
+
+		static void FeedStoryBook()
+		{
+			StoryBookData data = StoryBookDataManager.Instance.storyBookData;
+			data.dictUnlockGroup.Clear();
+			data.SendMessage("SetConfig", ConfigFile.ParseTextFile(StoryBook));
+			MiniGameWorld.Set(StoryBookDataManager.Instance, "highestPage", -1);
+		}
+
+		// ---- J35 food quests ----
+
+		[Fact]
+		public void J35_FeedingTheQuestFoodCompletesItAndAwardsAJournalItem()
+		{
+			Boot();
+			FeedStoryBook();
+			CharacterScreen screen = UnityEngine.Object.FindObjectOfType<CharacterScreen>();
+			// The award display (job J16, not built out by the start) is left off, so the award stays queued.
+			screen.GetComponentInChildren<AwardManager>().gameObject.SetActive(false);
+			QuestManager quests = Add<QuestManager>("Quests", screen.gameObject);
+			quests.thoughtBubbleRoot = Go("Bubble", quests.gameObject);
+			quests.thoughtBubbleIcon = Add<UISprite>("Icon", quests.thoughtBubbleRoot);
+			quests.thoughtBubbleTexture = Add<UITexture>("Texture", quests.thoughtBubbleRoot);
+			quests.thoughtBubbleCount = Add<UILabel>("Count", Go("CountRoot", quests.thoughtBubbleRoot));
+			Player.Instance.CurrentQuest = new Quest(CharacterType.Peter, Prefabs.Carrot, 1);
+			Assert.True(EngineHost.RunUntil(() => quests.thoughtBubbleRoot.activeSelf, 120));
+
+			Player.Instance.AddItem(Prefabs.Carrot);
+			Player.Instance.gameItems.GetOwnedItem(GameItemDatabase.FindByID(Prefabs.Carrot)).UseItem();
+			EngineHost.RunFrames(2);
+			Assert.Equal(1, Player.Instance.QuestsCompleted);
+			Assert.Single(Player.Instance.QueuedAwards, id => id == Sticker || id == Postcard);
+			Assert.True(Player.Instance.LastTimeQuestCompleted(CharacterType.Peter) > 0);
+			// Peter's next quest waits out his cool-off.
+			EngineHost.RunFrames(10);
+			Assert.True(Player.Instance.CurrentQuest == null || Player.Instance.CurrentQuest.character != CharacterType.Peter);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		// ---- J40 level-up gifts ----
+
+		static GameObject LevelUpScreenPrefab()
+		{
+			LevelUpScreen s = Prefabs.Screen<LevelUpScreen>(ScreenType.LevelUpScreen);
+			GameObject go = s.gameObject;
+			s.LevelLabel = Add<UILabel>("Level", go);
+			s.ItemIcon = Add<UISprite>("ItemIcon", go);
+			s.ItemLabel = Add<UILabel>("ItemLabel", go);
+			s.WonBlock = Go("Won", go);
+			s.UnlockBlock = Go("Unlock", go);
+			s.RewardGrid = Add<UIGrid>("Grid", go);
+			s.RewardCountLabel = Add<UILabel>("RewardCount", s.RewardGrid.gameObject);
+			s.GemsLabel = Add<UILabel>("Gems", go);
+			s.RewardItem = Add<UISprite>("RewardItem", go);
+			s.ItemCell = Add<UIWidget>("ItemCell", s.RewardGrid.gameObject);
+			s.GemsCell = Add<UIWidget>("GemsCell", s.RewardGrid.gameObject);
+			return go;
+		}
+
+		[Fact]
+		public void J40_LevelUpScreenShowsTheLevelsItemsAndGiftsThemOnLeaving()
+		{
+			Boot(() => EngineHost.RegisterPrefab("Screens/LevelUpScreen", LevelUpScreenPrefab));
+			MiniGameWorld.Set(Player.Instance, "level", 3);
+			int gems = Player.Instance.gems;
+			int lettuce = Owned(Prefabs.Lettuce);
+			ScreenManager.Instance.SetLevelUpScreen();
+			Assert.True(EngineHost.RunUntil(() => ScreenManager.Instance.ActiveScreen._ScreenType == ScreenType.LevelUpScreen && !ScreenManager.Instance.IsTransitioningScreen, 300));
+			LevelUpScreen screen = UnityEngine.Object.FindObjectOfType<LevelUpScreen>();
+			Assert.Equal("3", screen.LevelLabel.text);
+			Assert.Contains("x2", screen.RewardCountLabel.text);
+
+			for (int i = 0; i < 5 && !Program.IsCharacterScreenUp(); i++)
+			{
+				screen.gameObject.SendMessage("OnClick");
+				EngineHost.RunUntil(() => !ScreenManager.Instance.IsTransitioningScreen, 300);
+			}
+			Assert.True(Program.IsCharacterScreenUp());
+			Assert.Equal(lettuce + 2, Owned(Prefabs.Lettuce));
+			Assert.Equal(gems + LevelUpRewards.gems, Player.Instance.gems);
+			Assert.True(LevelUpRewards.gems > 0);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		// ---- J42 guided tutorial ----
+
+		const string TutorialSteps = "version:1\nStepType,StringData,IntData\n"
+			+ "AddItem,,26\nWaitForPlayerToCompleteAction,OnConsumeItemDoAction,26\nChangeScreen,SettingsScreen,0\n";
+
+		[Fact]
+		public void J42_TutorialRunsItsCsvStepsEachWaitingForItsMessage()
+		{
+			Boot();
+			TutorialManager.Instance.config.SendMessage("SetConfig", ConfigFile.ParseTextFile(TutorialSteps));
+			bool finished = false;
+			GameObject ear = Go("Ear");
+			ear.AddComponent<MessageProbe>().OnMessage = () => finished = true;
+			MessageManager.RegisterListener(new Listener(MessageID.OnTutorialFinished, ear, "Heard"));
+
+			TutorialManager.Instance.StartTutorial();
+			Assert.Equal(1, Owned(Prefabs.Lettuce));
+			MessageManager.SendToListeners(new Message(ear, MessageID.OnConsumeItemDoAction, Prefabs.Carrot));
+			EngineHost.RunFrames(30);
+			Assert.True(TutorialManager.Instance.IsPlayingTutorial);
+			Assert.True(Program.IsCharacterScreenUp());
+
+			MessageManager.SendToListeners(new Message(ear, MessageID.OnConsumeItemDoAction, Prefabs.Lettuce));
+			Assert.True(EngineHost.RunUntil(() => finished, 300));
+			Assert.False(TutorialManager.Instance.IsPlayingTutorial);
+			Assert.Equal(ScreenType.SettingsScreen, ScreenManager.Instance.CurrentScreen);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		// ---- J43 "new" markers ----
+
+		[Fact]
+		public void J43_NewItemLightsTheShopMarkerUntilSeen()
+		{
+			Boot();
+			SignPostManager signs = SignPostManager.Instance;
+			signs.SetNewUnlockedItems(new List<BaseItem> { GameItemDatabase.FindByID(Prefabs.Lettuce) });
+			ShowScreen(ScreenType.SettingsScreen);
+			Assert.True(SignPostManager.isEnabled(SignPostManager.SignPostType.ItemShop));
+			Assert.Equal(1, PlayerPrefs.GetInt("SIGNPOST_MANAGER_ItemShop"));
+			Assert.StartsWith(Prefabs.Lettuce + "_", PlayerPrefs.GetString("SIGNPOST_MANAGER__ITEM"));
+
+			Assert.True(signs.IsItemNewUnlock(GameItemDatabase.FindByID(Prefabs.Lettuce)));
+			Assert.False(signs.IsItemNewUnlock(GameItemDatabase.FindByID(Prefabs.Lettuce)));
+			ShowScreen(ScreenType.CharacterScreen);
+			Assert.False(SignPostManager.isEnabled(SignPostManager.SignPostType.ItemShop));
+			Assert.Equal(0, PlayerPrefs.GetInt("SIGNPOST_MANAGER_ItemShop"));
+			Assert.False(PlayerPrefs.HasKey("SIGNPOST_MANAGER__ITEM"));
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		// ---- J46 debug screen ----
+
+		static GameObject DebugScreenPrefab()
+		{
+			DebugScreen s = Prefabs.Screen<DebugScreen>(ScreenType.DebugScreen);
+			s.versionLabel = Add<UILabel>("Version", s.gameObject);
+			s.debugButtons = Go("Buttons", s.gameObject);
+			s.debugCheckBoxPrefab = Prefabs.Plain("DebugCheckBox", c =>
+			{
+				c.AddComponent<UIToggle>();
+				Add<UILabel>("Label", c);
+				c.AddComponent<DebugLogToggle>();
+			});
+			return s.gameObject;
+		}
+
+		[Fact]
+		public void J46_DebugCheatsChangeCurrencyLevelCharactersAndItems()
+		{
+			// The debug screen opens only in a debug build.
+			Debug.StandInReleaseBuild = false;
+			Boot(() => EngineHost.RegisterPrefab("Screens/DebugScreen", DebugScreenPrefab));
+			ShowScreen(ScreenType.DebugScreen);
+			DebugScreen debug = UnityEngine.Object.FindObjectOfType<DebugScreen>();
+			Assert.Equal((int)WelteTix.DebugType.Num, debug.debugButtons.GetComponentsInChildren<DebugLogToggle>().Length);
+			int gold = Player.Instance.gold, gems = Player.Instance.gems, level = Player.Instance.Level, carrots = Owned(Prefabs.Carrot);
+
+			debug.AddGoldAndGems();
+			debug.AddOneLevels();
+			debug.UnlockDonkey();
+			debug.GiveOneOfEachFood();
+			Assert.Equal(gold + 1000, Player.Instance.gold);
+			Assert.Equal(gems + 50, Player.Instance.gems);
+			Assert.Equal(level + 1, Player.Instance.Level);
+			Assert.True(Player.Instance.IsCharacterAvailable(CharacterType.Benjamin));
+			Assert.Equal(carrots + 1, Owned(Prefabs.Carrot));
+
+			// Outside a debug build the level cheat does nothing.
+			Debug.StandInReleaseBuild = true;
+			debug.AddOneLevels();
+			Debug.StandInReleaseBuild = false;
+			Assert.Equal(level + 1, Player.Instance.Level);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		// ---- J47 analytics ----
+
+		[Fact]
+		public void J47_TrackedEventIsLoggedWithTheCommonFields()
+		{
+			// Events are logged only in a debug build.
+			Debug.StandInReleaseBuild = false;
+			Boot();
+			WelteTix.DebugLog.SetEnabled(WelteTix.DebugType.Metrics, true);
+			StringWriter log = new StringWriter();
+			TextWriter old = Console.Out;
+			Console.SetOut(log);
+			try
+			{
+				MetricsManager.Instance.TrackEvent(MetricsManager.TrackingEvent.TutorialStarted, "x");
+			}
+			finally
+			{
+				Console.SetOut(old);
+			}
+			Assert.Contains("TutorialStarted=>Value=x;UserLevel=" + Player.Instance.Level + ";PlayTimeTotal=", log.ToString());
+			Assert.Empty(EngineHost.Exceptions);
+		}
+	}
+
+	// Hears a bus message sent to its object.
+	public class MessageProbe : MonoBehaviour
+	{
+		public Action OnMessage;
+
+		void Heard()
+		{
+			OnMessage();
+		}
+	}
+}
