@@ -142,6 +142,8 @@ namespace GameStart
 			item.itemType = type;
 			item.nameStrID = nameKey;
 			item.iconName = nameKey.ToLowerInvariant();
+			// Unity's serialiser leaves an inspector array empty, never null.
+			item.voClips = new AudioClip[0];
 			return item;
 		}
 

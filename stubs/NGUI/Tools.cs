@@ -390,14 +390,19 @@ public static class Localization
 	}
 }
 
+[Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
 
 	public bool oneShot;
 
+	// A callback on a script is kept as its target and method name, so a cloned prefab calls its own copy.
+	[NonSerialized]
 	Callback mCallback;
+	[SerializeField]
 	MonoBehaviour mTarget;
+	[SerializeField]
 	string mMethodName;
 
 	public EventDelegate()
@@ -406,7 +411,16 @@ public class EventDelegate
 
 	public EventDelegate(Callback call)
 	{
-		mCallback = call;
+		MonoBehaviour target = call.Target as MonoBehaviour;
+		if (target != null && !call.Method.IsStatic)
+		{
+			mTarget = target;
+			mMethodName = call.Method.Name;
+		}
+		else
+		{
+			mCallback = call;
+		}
 	}
 
 	public EventDelegate(MonoBehaviour target, string methodName)

@@ -53,11 +53,6 @@ namespace Game.Tests
 			Scenes.LoadFirst();
 			Assert.True(EngineHost.RunUntil(Program.IsCharacterScreenUp, 3000));
 			GameModule.Instance.GameItemDatabase.items.AddRange(ExtraItems());
-			// Unity's serialiser leaves an inspector array empty, never null.
-			foreach (BaseItem item in GameModule.Instance.GameItemDatabase.items)
-			{
-				item.voClips = item.voClips ?? new AudioClip[0];
-			}
 		}
 
 		static void ShowScreen(ScreenType type, int data = 0)

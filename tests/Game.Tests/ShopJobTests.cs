@@ -421,11 +421,6 @@ namespace Game.Tests
 			GameStart.Scenes.LoadFirst();
 			Assert.True(EngineHost.RunUntil(GameStart.Program.IsCharacterScreenUp, 600));
 
-			// Unity's serializer gives every catalogue entry an empty clip list; the start's catalogue leaves it null.
-			foreach (BaseItem item in GameModule.Instance.GameItemDatabase.items)
-			{
-				item.voClips = item.voClips ?? new AudioClip[0];
-			}
 			BaseItem honey = new BaseItem { id16 = Honey, itemType = BaseItem.ItemType.BonusFood, nameStrID = "ITEM_HONEY", rewardFood = 30, numUses = 2, unlockLevel = 1, voClips = new AudioClip[0] };
 			honey.usableCharacters.Add(CharacterType.Lily);
 			honey.actions.Add(Actions.Food_Special);

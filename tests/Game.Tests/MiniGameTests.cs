@@ -1,0 +1,884 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using W = Game.Tests.MiniGameWorld;
+
+namespace Game.Tests
+{
+	// Jobs J24-J34: the mini-games, from the item that starts them to the rewards queued on the character screen.
+	public class MiniGameTests : EngineTest
+	{
+		public MiniGameTests()
+		{
+			if (System.Environment.GetEnvironmentVariable("MG_LOG") != null) System.Console.SetOut(new System.IO.StreamWriter(System.Environment.GetEnvironmentVariable("MG_LOG")) { AutoFlush = true }); // DEBUG
+		}
+
+		static void NoExceptions()
+		{
+			Assert.True(EngineHost.Exceptions.Count == 0, string.Join("\n", EngineHost.Exceptions.Select(e => e.ToString())));
+		}
+
+		// ---- Match items / match characters ----
+
+		static GameObject MatchTile()
+		{
+			GameObject tile = W.Go("Tile");
+			tile.AddComponent<UITexture>();
+			tile.AddComponent<TweenRotation>().enabled = false;
+			PatchTileButton button = tile.AddComponent<PatchTileButton>();
+			button.tileBackfaceSprites = new Texture2D[] { new Texture2D(1, 1) };
+			W.Set(button, "itemTexture", W.Go("Item", tile).AddComponent<UITexture>());
+			return tile;
+		}
+
+		static void RegisterMatch(string prefab, Actions action, CharacterMiniGameScreen.CharacterGameType type, bool withTutorial, int maxFood = 15)
+		{
+			GameObject game = EngineHost.RegisterPrefab("Test/Game_" + prefab, () => W.Game<CharacterGame_Match>(prefab, action, 120, maxFood, 1).gameObject);
+			GameObject countdown = EngineHost.RegisterPrefab("Test/Countdown_" + prefab, () => W.Countdown(3));
+			GameObject tile = EngineHost.RegisterPrefab("Test/Tile_" + prefab, MatchTile);
+			GameObject tutorial = withTutorial ? EngineHost.RegisterPrefab("Test/Tutorial_" + prefab, () => TutorialPanels(2)) : null;
+			EngineHost.RegisterPrefab("CharacterGames/Prefab UIs/UI_" + prefab, () =>
+			{
+				CharacterGameUI_Match ui = W.GameUI<CharacterGameUI_Match>("UI_" + prefab, game, type);
+				ui.counter = countdown;
+				ui.exitCollider = W.ExitCollider(ui.gameObject).GetComponent<Collider>();
+				ui.patchBackgroundBase = W.Widget("PatchBase", ui.gameObject);
+				ui.patchBackgroundBase.AddComponent<TweenScale>().enabled = false;
+				ui.patchBackground = W.Widget("Patch", ui.gameObject);
+				ui.patchBackground.AddComponent<TweenScale>().enabled = false;
+				GameObject grid = W.Widget("Grid", ui.patchBackground);
+				grid.AddComponent<GridCreator>().cellPrefab = tile;
+				if (tutorial != null)
+				{
+					ui.tutorialPrefab = tutorial.GetComponent<BaseCharacterGameTutorial>();
+				}
+				return ui.gameObject;
+			});
+		}
+
+		static GameObject TutorialPanels(int count)
+		{
+			GameObject go = W.Widget("Tutorial", null);
+			Tutorial_Panels t = go.AddComponent<Tutorial_Panels>();
+			t.checkIcon = new List<GameObject>();
+			for (int i = 0; i < count; i++)
+			{
+				GameObject panel = W.Widget("Panel" + i, go);
+				panel.AddComponent<TweenAlpha>().enabled = false;
+				t.panelList.Add(panel);
+				t.checkIcon.Add(W.Go("Check" + i, panel));
+			}
+			return go;
+		}
+
+		// Waits for the first board to appear and finish its tween in, as the player does before tapping.
+		static void WaitForBoard(CharacterGameUI_Match ui, int tiles)
+		{
+			Assert.True(EngineHost.RunUntil(() => ui.miniGameCounter != null && Tiles(ui).Count == tiles, 300));
+			TweenScale tween = ui.patchBackground.GetComponent<TweenScale>();
+			EngineHost.RunSeconds(tween.duration + tween.delay + 0.1f);
+		}
+
+		static List<PatchTileButton> Tiles(CharacterGameUI_Match ui)
+		{
+			return ui.GetComponentsInChildren<PatchTileButton>().Where(t => t.BaseItem != null).ToList();
+		}
+
+		// Turns up both tiles of one pair, as the player's taps do.
+		static void MatchOnePair(CharacterGameUI_Match ui)
+		{
+			List<PatchTileButton> tiles = Tiles(ui);
+			PatchTileButton first = tiles[0];
+			PatchTileButton second = tiles.First(t => t != first && t.BaseItem == first.BaseItem);
+			first.SendMessage("TilePressed");
+			second.SendMessage("TilePressed");
+			EngineHost.RunSeconds(0.6f);
+		}
+
+		[Fact]
+		public void J24_GameItemOpensMiniGameScreenPlaysAndQueuesRewardsOnTheCharacterScreen()
+		{
+			RegisterMatch("MatchItems", Actions.EnterMiniGame_MatchItems, CharacterMiniGameScreen.CharacterGameType.MatchItems, true);
+			W w = W.Build();
+			Assert.Equal(ScreenType.CharacterScreen, w.Screens.CurrentScreen);
+			w.SetTutorialDue(CharacterMiniGameScreen.CharacterGameType.MatchItems);
+
+			CharacterGameUI_Match ui = w.Open<CharacterGameUI_Match>(Actions.EnterMiniGame_MatchItems);
+			Assert.Equal(ScreenType.CharacterMiniGameScreen, w.Screens.CurrentScreen);
+			Assert.Same(w.Screens.CharacterMiniGameScreen.safeAreaRoot.transform, ui.transform.parent);
+
+			// The tutorial is due: its panels are shown and the countdown waits for them.
+			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<Tutorial_Panels>() != null, 30));
+			Tutorial_Panels tutorial = Object.FindObjectOfType<Tutorial_Panels>();
+			EngineHost.RunSeconds(1f);
+			Assert.Null(Object.FindObjectOfType<PreGameCounter>());
+			tutorial.NextPanelHit();
+			tutorial.NextPanelHit();
+			Assert.True(tutorial.hasFinished);
+
+			// Countdown, then the counters and the board.
+			WaitForBoard(ui, 6);
+			Assert.True(ui.gameController.IsRunning);
+
+			// A wrong pair turns back; three right pairs fill the counter (1 + 4 food each, of 15).
+			List<PatchTileButton> tiles = Tiles(ui);
+			PatchTileButton a = tiles[0];
+			PatchTileButton b = tiles.First(t => t.BaseItem != a.BaseItem);
+			a.SendMessage("TilePressed");
+			b.SendMessage("TilePressed");
+			EngineHost.RunSeconds(0.7f);
+			Assert.False(a.Revealed);
+			Assert.Equal(0, ui.gameController.currentFood);
+			for (int i = 0; i < 3; i++)
+			{
+				MatchOnePair(ui);
+			}
+			Assert.Equal(15, ui.gameController.currentFood);
+			Assert.Equal(3, ui.miniGameCounter.foodCounter.NormalItemsEarned);
+
+			// Leaving early (the exit button) finishes the game and writes the results.
+			ui.SendMessage("CancelPlaying");
+			Assert.Equal(3, ResultScreenData.foodReward);
+			Assert.Equal(MiniGameWorld.FoodId, ResultScreenData.foodItem.id16);
+			Assert.Equal(MiniGameWorld.BonusFoodId, ResultScreenData.specialItem.id16);
+
+			w.FinishToCharacterScreen();
+			Assert.Equal(ScreenType.CharacterScreen, w.Screens.CurrentScreen);
+			Assert.Equal(new[] { W.FoodId, W.FoodId, W.FoodId, W.BonusFoodId }, Player.Instance.QueuedAwards.ToArray());
+			Assert.Null(Object.FindObjectOfType<CharacterGameUI_Match>());
+			NoExceptions();
+		}
+
+		[Fact]
+		public void J28_MatchCharactersThreeStagesOfAlternateTilesThenFinishes()
+		{
+			RegisterMatch("MatchCharacters", Actions.EnterMiniGame_MatchCharacters, CharacterMiniGameScreen.CharacterGameType.MatchCharacters, false, 60);
+			W w = W.Build();
+			CharacterGameUI_Match ui = w.Open<CharacterGameUI_Match>(Actions.EnterMiniGame_MatchCharacters);
+			CharacterGame_Match game = (CharacterGame_Match)ui.gameController;
+
+			// Stages of 3x2, 4x2 and 4x3 tiles, from the alternate tiles, 1 + {4, 3, 2} food a pair.
+			int[] pairs = { 3, 4, 6 };
+			int[] food = { 15, 31, 49 };
+			for (int stage = 0; stage < 3; stage++)
+			{
+				WaitForBoard(ui, pairs[stage] * 2);
+				Assert.All(Tiles(ui), t => Assert.Equal(BaseItem.ItemType.MatchTilesAlternate, t.BaseItem.itemType));
+				for (int i = 0; i < pairs[stage]; i++)
+				{
+					MatchOnePair(ui);
+				}
+				Assert.Equal(food[stage], game.currentFood);
+			}
+
+			// The last pair ends the game: 49 of 60 fills two of the three food icons.
+			Assert.True(EngineHost.RunUntil(() => ResultScreenData.name == "MatchCharacters", 60));
+			Assert.Equal(2, ResultScreenData.foodReward);
+			Assert.Null(ResultScreenData.specialItem);
+			w.FinishToCharacterScreen();
+			Assert.Equal(new[] { W.FoodId, W.FoodId }, Player.Instance.QueuedAwards.ToArray());
+			NoExceptions();
+		}
+
+		// ---- Vegetable raid ----
+
+		static void RegisterVegetableRaid(string prefab, Actions action, CharacterMiniGameScreen.CharacterGameType type)
+		{
+			GameObject game = EngineHost.RegisterPrefab("Test/Game_" + prefab, () =>
+			{
+				CharacterGame_VegetableRaid g = W.Game<CharacterGame_VegetableRaid>(prefab, action, 10, 12, 2);
+				g.foodMistake = 1;
+				g.scoreXPMultiplier = 10f;
+				g.scoreGoldMultplier = 10f;
+				g.loseScoreMultiplier = 5f;
+				g.time_Success = 3;
+				return g.gameObject;
+			});
+			GameObject countdown = EngineHost.RegisterPrefab("Test/Countdown_" + prefab, () => W.Countdown(3));
+			EngineHost.RegisterPrefab("CharacterGames/Prefab UIs/UI_" + prefab, () =>
+			{
+				CharacterGameUI_VegetableRaid ui = W.GameUI<CharacterGameUI_VegetableRaid>("UI_" + prefab, game, type);
+				ui.counter = countdown;
+				ui.exitCollider = W.ExitCollider(ui.gameObject).GetComponent<Collider>();
+				foreach (VegetableRaidButton.buttonType t in new[] { VegetableRaidButton.buttonType.RIGHT, VegetableRaidButton.buttonType.WRONG, VegetableRaidButton.buttonType.GOLD, VegetableRaidButton.buttonType.TIME })
+				{
+					GameObject b = W.Widget("Button" + t, ui.gameObject);
+					b.AddComponent<BoxCollider>();
+					b.transform.localPosition = new Vector3(100f * (int)t, 0f, 0f);
+					VegetableRaidButton button = b.AddComponent<VegetableRaidButton>();
+					button.type = t;
+					button.time = 0.2f;
+				}
+				return ui.gameObject;
+			});
+		}
+
+		[Fact]
+		public void J27_VegetableRaidBothPrefabsScoreHitsAndEndWhenTimeRunsOut()
+		{
+			RegisterVegetableRaid("VegetableRaid", Actions.EnterMiniGame_VegetableRaid, CharacterMiniGameScreen.CharacterGameType.VegetableRaid);
+			RegisterVegetableRaid("VegetableRaidMrTod", Actions.EnterMiniGame_VegetableRaidMrTod, CharacterMiniGameScreen.CharacterGameType.VegetableRaidMrTod);
+			W w = W.Build();
+
+			// The player taps every board that pops up, until the time runs out.
+			CharacterGameUI_VegetableRaid ui = w.Open<CharacterGameUI_VegetableRaid>(Actions.EnterMiniGame_VegetableRaid);
+			Assert.True(EngineHost.RunUntil(() => ui.gameController != null && ui.gameController.IsRunning, 300));
+			BaseCharacterGame game = ui.gameController;
+			int food = 0, score = 0, hits = 0, timeHits = 0;
+			while (game.IsRunning && EngineHost.FrameCount < 2000)
+			{
+				VegetableRaidButton shown = ui.buttons.FirstOrDefault(b => b.isEnabled);
+				if (shown == null)
+				{
+					EngineHost.RunFrame();
+					continue;
+				}
+				switch (shown.type)
+				{
+					case VegetableRaidButton.buttonType.RIGHT:
+						food = System.Math.Min(12, food + 2);
+						score += 20;
+						break;
+					case VegetableRaidButton.buttonType.WRONG:
+						food = System.Math.Max(0, food - 1);
+						score = System.Math.Max(0, score - 5);
+						break;
+					case VegetableRaidButton.buttonType.GOLD:
+						food = System.Math.Min(12, food + 4);
+						score += 40;
+						break;
+					default:
+						timeHits++;
+						break;
+				}
+				hits++;
+				shown.SendMessage("Hit");
+				Assert.False(shown.isEnabled);
+			}
+			Assert.True(hits > 3);
+			Assert.Equal(food, game.currentFood);
+			Assert.Equal(score, game.currentScore);
+			Assert.Equal(score.ToString(), ui.scoreLabel.text);
+			Assert.Equal(score, ResultScreenData.score);
+			Assert.Equal(score, Player.Instance.GetMiniGameHighScore(Actions.EnterMiniGame_VegetableRaid));
+			Assert.Equal(ResultScreenData.foodReward, ui.miniGameCounter.foodCounter.NormalItemsEarned);
+			int reward = ResultScreenData.foodReward;
+			w.FinishToCharacterScreen();
+			Assert.Equal(System.Math.Max(1, reward), Player.Instance.QueuedAwards.Count(id => id == W.FoodId));
+
+			// Mr Tod's board, left alone: time runs out with no food, and one food is still given.
+			Player.Instance.QueuedAwards.Clear();
+			CharacterGameUI_VegetableRaid tod = w.Open<CharacterGameUI_VegetableRaid>(Actions.EnterMiniGame_VegetableRaidMrTod);
+			Assert.NotSame(ui, tod);
+			Assert.True(EngineHost.RunUntil(() => ResultScreenData.name == "VegetableRaidMrTod", 600));
+			Assert.Equal(0, ResultScreenData.foodReward);
+			w.FinishToCharacterScreen();
+			Assert.Equal(new[] { W.FoodId }, Player.Instance.QueuedAwards.ToArray());
+			NoExceptions();
+		}
+
+		// ---- Balloons ----
+
+		static GameObject Balloon(string name, GameObject parent, Vector3 position)
+		{
+			GameObject b = W.Go(name, parent);
+			b.tag = "Balloon";
+			b.transform.position = position;
+			b.AddComponent<SphereCollider>();
+			b.AddComponent<Rigidbody>();
+			b.AddComponent<AudioSource>();
+			Balloon balloon = b.AddComponent<Balloon>();
+			balloon.node = W.Go("Node", b).transform;
+			balloon.deflateClips = new[] { new AudioClip() };
+			balloon.bounceClips = new[] { new AudioClip() };
+			return b;
+		}
+
+		[Fact]
+		public void J30_BalloonsFoodForDragBouncesAndTimeEndsWhenNoBalloonIsLeft()
+		{
+			GameObject game = EngineHost.RegisterPrefab("Test/Game_Balloons", () =>
+			{
+				CharacterGame_Activity_Balloons g = W.Game<CharacterGame_Activity_Balloons>("Balloons", Actions.EnterMiniGameActivity_Balloons, 0, 3, 1);
+				Balloon("A", g.gameObject, new Vector3(-2f, 0f, 10f));
+				Balloon("B", g.gameObject, new Vector3(0f, 0f, 10f));
+				Balloon("C", g.gameObject, new Vector3(2f, 0f, 10f));
+				GameObject spikes = W.Go("Spikes", g.gameObject);
+				spikes.AddComponent<AudioSource>();
+				spikes.AddComponent<DestroyBalloon>().popSFX = new[] { new AudioClip() };
+				return g.gameObject;
+			});
+			EngineHost.RegisterPrefab("CharacterGames/Prefab UIs/UI_Balloons", () =>
+			{
+				CharacterGameUI_Activity_Balloons ui = W.GameUI<CharacterGameUI_Activity_Balloons>("UI_Balloons", game, CharacterMiniGameScreen.CharacterGameType.Balloons);
+				ui.exitCollider = W.ExitCollider(ui.gameObject).GetComponent<Collider>();
+				return ui.gameObject;
+			});
+			W w = W.Build();
+			CharacterGameUI_Activity_Balloons ui = w.Open<CharacterGameUI_Activity_Balloons>(Actions.EnterMiniGameActivity_Balloons);
+			Assert.True(EngineHost.RunUntil(() => ui.miniGameCounter != null, 60));
+			CharacterGame_Activity_Balloons g = (CharacterGame_Activity_Balloons)ui.gameController;
+			Assert.Equal(3, g.numberOfBalloonsRemaining);
+			GameObject a = GameObject.Find("A"), b = GameObject.Find("B"), c = GameObject.Find("C");
+
+			// Dragging a balloon: one food, once.
+			W.Touch(a.transform.position, 6);
+			W.Touch(a.transform.position, 6);
+			EngineHost.RunFrame();
+			Assert.Equal(1, g.currentFood);
+			Assert.True(a != null);
+
+			// A balloon bumped by others six times: one food.
+			for (int i = 0; i < 6; i++)
+			{
+				b.SendMessage("OnCollisionEnter", new Collision(a.GetComponent<Collider>(), Vector3.one));
+			}
+			EngineHost.RunFrame();
+			Assert.Equal(2, g.currentFood);
+
+			// Balloons kept up for 25 s: one food.
+			EngineHost.RunSeconds(25f);
+			Assert.Equal(3, g.currentFood);
+			Assert.True(g.IsRunning);
+
+			// A quick tap lets one balloon down; the spikes pop the others; with none left the game ends.
+			W.Touch(c.transform.position, 0);
+			Assert.True(EngineHost.RunUntil(() => c == null, 60));
+			GameObject spikes = GameObject.Find("Spikes");
+			spikes.SendMessage("OnTriggerEnter", a.GetComponent<Collider>());
+			Assert.True(g.IsRunning);
+			spikes.SendMessage("OnTriggerEnter", b.GetComponent<Collider>());
+			Assert.True(EngineHost.RunUntil(() => !g.IsRunning, 10));
+			Assert.Equal(3, ResultScreenData.foodReward);
+			w.FinishToCharacterScreen();
+			Assert.Equal(new[] { W.FoodId, W.FoodId, W.FoodId, W.BonusFoodId }, Player.Instance.QueuedAwards.ToArray());
+			NoExceptions();
+		}
+
+		// ---- Train ----
+
+		static GameObject TrainSet()
+		{
+			GameObject set = W.Go("TrainSet");
+			set.tag = "TrainSet";
+			GameObject trainGo = W.Solid("Train", set, new Vector3(2f, 0f, 10f), "train");
+			trainGo.AddComponent<Rigidbody>();
+			trainGo.AddComponent<Animator>();
+			trainGo.AddComponent<AudioSource>();
+			Train train = trainGo.AddComponent<Train>();
+			train.speed = 10f;
+			train.lookAtTarget = W.Go("LookAt", trainGo).transform;
+			train.trainMoveAudioSource = W.Go("MoveAudio", trainGo).AddComponent<AudioSource>();
+			train.hornSFX = new[] { new AudioClip() };
+			train.whistleSFX = new[] { new AudioClip(), new AudioClip() };
+			GameObject lever = W.Solid("Controller", set, new Vector3(-2f, 0f, 10f));
+			lever.AddComponent<Animator>();
+			lever.AddComponent<AudioSource>();
+			TrainController controller = lever.AddComponent<TrainController>();
+			controller.onClips = new[] { new AudioClip() };
+			controller.offClips = new[] { new AudioClip() };
+			W.Solid("Station", set, new Vector3(6f, 0f, 10f), "Station").GetComponent<Collider>().isTrigger = true;
+			return set;
+		}
+
+		[Fact]
+		public void J33_TrainFoodForLeverTrainTapsAndStationStopUntilTheExit()
+		{
+			GameObject set = EngineHost.RegisterPrefab("Test/TrainSet", TrainSet);
+			GameObject game = EngineHost.RegisterPrefab("Test/Game_Train", () =>
+			{
+				CharacterGame_Activity_Train g = W.Game<CharacterGame_Activity_Train>("Train", Actions.EnterMiniGameActivity_Train, 0, 3, 1);
+				g.trainPrefabs = new[] { set, set, set };
+				return g.gameObject;
+			});
+			EngineHost.RegisterPrefab("CharacterGames/Prefab UIs/UI_Train", () =>
+			{
+				CharacterGameUI_Activity_Train ui = W.GameUI<CharacterGameUI_Activity_Train>("UI_Train", game, CharacterMiniGameScreen.CharacterGameType.Train);
+				ui.exitCollider = W.ExitCollider(ui.gameObject).GetComponent<Collider>();
+				return ui.gameObject;
+			});
+			W w = W.Build();
+			CharacterGameUI_Activity_Train ui = w.Open<CharacterGameUI_Activity_Train>(Actions.EnterMiniGameActivity_Train);
+
+			// The train set comes in behind the leaf wipe.
+			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<Train>() != null && !ScreenWipeManager.Instance.isInWipeState, 120));
+			EngineHost.RunFrame();
+			Train train = Object.FindObjectOfType<Train>();
+			GameObject lever = GameObject.Find("Controller");
+			BaseCharacterGame g = ui.gameController;
+
+			// Tapping the lever sets the train going: one food.
+			W.Touch(lever.transform.position, 0);
+			EngineHost.RunFrame();
+			Assert.Equal(TrainMovement.Right, train.movement);
+			Assert.Equal(1, g.currentFood);
+
+			// The train reaches the station and a second tap on the lever stops it there: one food, after it has stood 2.5 s.
+			train.SendMessage("OnTriggerEnter", GameObject.Find("Station").GetComponent<Collider>());
+			W.Touch(lever.transform.position, 0);
+			Assert.Equal(TrainMovement.None, train.movement);
+			EngineHost.RunSeconds(2f);
+			Assert.Equal(1, g.currentFood);
+			EngineHost.RunSeconds(1f);
+			Assert.Equal(2, g.currentFood);
+
+			// Tapping the train through all its whistles: one food.
+			W.Touch(train.transform.position, 0);
+			EngineHost.RunFrame();
+			Assert.Equal(2, g.currentFood);
+			W.Touch(train.transform.position, 0);
+			EngineHost.RunFrame();
+			Assert.Equal(3, g.currentFood);
+
+			// The exit ends the activity and takes the train set away.
+			ui.SendMessage("CancelPlaying");
+			Assert.Equal(3, ResultScreenData.foodReward);
+			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<Train>() == null, 60));
+			w.FinishToCharacterScreen();
+			Assert.Equal(new[] { W.FoodId, W.FoodId, W.FoodId, W.BonusFoodId }, Player.Instance.QueuedAwards.ToArray());
+			NoExceptions();
+		}
+
+		// ---- Play blocks ----
+
+		static GameObject Block(int id)
+		{
+			GameObject block = W.Go("Block" + id);
+			block.tag = "Block";
+			block.AddComponent<BoxCollider>().size = Vector3.one * 0.3f;
+			block.AddComponent<Rigidbody>();
+			block.AddComponent<AudioSource>();
+			block.AddComponent<PlayBlockMovement>().collisionClips = new[] { new AudioClip() };
+			PlayBlockReward reward = block.AddComponent<PlayBlockReward>();
+			reward.playArea = PlayBlocksCharacter.Peter;
+			reward.id = id;
+			return block;
+		}
+
+		[Fact]
+		public void J32_PlayBlocksFoodForMovingABlockAndSpellingPeterThenTheExit()
+		{
+			GameObject[] blocks = new GameObject[5];
+			for (int i = 0; i < 5; i++)
+			{
+				int id = i + 1;
+				blocks[i] = EngineHost.RegisterPrefab("Test/Block" + id, () => Block(id));
+			}
+			GameObject game = EngineHost.RegisterPrefab("Test/Game_PlayBlocks", () =>
+			{
+				CharacterGame_Activity_PlayBlocks g = W.Game<CharacterGame_Activity_PlayBlocks>("PlayBlocks", Actions.EnterMiniGameActivity_PlayBlocks, 0, 4, 1);
+				g.peterBlockPrefabs = blocks;
+				g.benjaminBlockPrefabs = blocks;
+				g.lilyBlockPrefabs = blocks;
+				return g.gameObject;
+			});
+			EngineHost.RegisterPrefab("CharacterGames/Prefab UIs/UI_PlayBlocks", () =>
+			{
+				CharacterGameUI_Activity_PlayBlocks ui = W.GameUI<CharacterGameUI_Activity_PlayBlocks>("UI_PlayBlocks", game, CharacterMiniGameScreen.CharacterGameType.PlayBlocks);
+				ui.exitCollider = W.ExitCollider(ui.gameObject).GetComponent<Collider>();
+				ui.horizontalBlocks = new bool[6];
+				ui.verticalBlocks = new bool[6];
+				return ui.gameObject;
+			});
+			W w = W.Build();
+			// The character scene's play areas and spawn points.
+			PlayArea area = W.Go("PlayArea").AddComponent<PlayArea>();
+			area.playAreas = new[] { W.Go("PeterArea"), W.Go("BenjaminArea"), W.Go("LilyArea") };
+			area.spawnPositions = new GameObject[10];
+			for (int i = 0; i < 10; i++)
+			{
+				area.spawnPositions[i] = W.Go("Spawn" + i);
+				area.spawnPositions[i].transform.position = new Vector3(-4f + 2f * (i % 5), i < 5 ? 0f : 3f, 10f);
+			}
+			CharacterGameUI_Activity_PlayBlocks ui = w.Open<CharacterGameUI_Activity_PlayBlocks>(Actions.EnterMiniGameActivity_PlayBlocks);
+			Assert.True(EngineHost.RunUntil(() => GameObject.FindGameObjectsWithTag("Block").Length == 5 && !ScreenWipeManager.Instance.isInWipeState, 120));
+			Assert.True(area.playAreas[0].activeSelf);
+			BaseCharacterGame g = ui.gameController;
+			EngineHost.RunFrame();
+
+			// Dragging a block: one food.
+			W.Touch(GameObject.Find("Block1(Clone)").transform.position, 5);
+			EngineHost.RunFrame();
+			Assert.Equal(1, g.currentFood);
+
+			// Blocks 5, 4, 3, 2, 1 side by side (each looking left at the next id up) spell the name: one food, once.
+			for (int id = 1; id <= 5; id++)
+			{
+				GameObject.Find("Block" + id + "(Clone)").transform.position = new Vector3(2f - 0.3f * id, -2f, 10f);
+			}
+			EngineHost.RunFrames(2);
+			Assert.True(ui.hasSpeltPeterHorizontal);
+			Assert.False(ui.hasSpeltPeterVertical);
+			Assert.Equal(2, g.currentFood);
+			EngineHost.RunFrames(2);
+			Assert.Equal(2, g.currentFood);
+
+			// The exit ends the activity and clears the blocks away.
+			ui.SendMessage("CancelPlaying");
+			Assert.Equal(1, ResultScreenData.foodReward);
+			Assert.True(EngineHost.RunUntil(() => GameObject.FindGameObjectsWithTag("Block").Length == 0, 60));
+			Assert.False(area.playAreas[0].activeSelf);
+			w.FinishToCharacterScreen();
+			Assert.Equal(new[] { W.FoodId }, Player.Instance.QueuedAwards.ToArray());
+			NoExceptions();
+		}
+
+		// ---- Bowling ----
+
+		static GameObject BowlingBallPrefab()
+		{
+			GameObject ball = W.Go("BowlingBall");
+			ball.tag = "BowlingBall";
+			ball.AddComponent<SphereCollider>();
+			ball.AddComponent<Rigidbody>();
+			BowlingBall b = ball.AddComponent<BowlingBall>();
+			b.bowlingArrowPivot = W.Go("Arrow", ball);
+			b.rollSfx = new[] { new AudioClip() };
+			W.Set(b, "rollAudioSource", ball.AddComponent<AudioSource>());
+			W.Set(b, "rollLoopAudioSource", ball.AddComponent<AudioSource>());
+			return ball;
+		}
+
+		// The character scene's bowling lane: ten pins and the reset trigger behind them.
+		static PlayArea BowlingLane()
+		{
+			PlayArea area = W.Go("PlayArea").AddComponent<PlayArea>();
+			GameObject lane = W.Go("Lane", area.gameObject);
+			lane.tag = "PlayArea";
+			area.playAreas = new[] { lane };
+			for (int i = 0; i < 10; i++)
+			{
+				GameObject pin = W.Solid("Pin" + i, lane, new Vector3(-1.5f + 0.35f * i, 0f, 15f), "Pin");
+				BowlingPineConePin p = pin.AddComponent<BowlingPineConePin>();
+				p.pinNumber = i;
+				p.offscreenYOffset = 50f;
+				p.volumeDampen = 10f;
+				p.pineConeHitSfx = new[] { new AudioClip() };
+				W.Set(p, "pinRigidbody", pin.AddComponent<Rigidbody>());
+				W.Set(p, "pineConeAudioSource", pin.AddComponent<AudioSource>());
+			}
+			GameObject reset = W.Solid("BowlingResetCollider", lane, new Vector3(0f, 0f, 20f));
+			reset.GetComponent<Collider>().isTrigger = true;
+			reset.AddComponent<BowlingResetTrigger>();
+			lane.SetActive(false);
+			return area;
+		}
+
+		// One roll: the player flicks the ball; the lane knocks the given pins over and the ball reaches the reset trigger.
+		static void Roll(BaseCharacterGame game, params int[] pins)
+		{
+			GameObject ball = GameObject.FindGameObjectWithTag("BowlingBall");
+			W.Touch(ball.transform.position, 0);
+			Assert.True(ball.GetComponent<Rigidbody>().velocity.z > 0f);
+			foreach (int i in pins)
+			{
+				GameObject.Find("Pin" + i).transform.localPosition += new Vector3(0f, 0f, 2f);
+			}
+			GameObject.Find("BowlingResetCollider").SendMessage("OnTriggerEnter", ball.GetComponent<Collider>());
+			EngineHost.RunSeconds(2.7f);
+		}
+
+		[Fact]
+		public void J31_BowlingFoodForFirstPinsTheRestAndAStrikeThenTheExit()
+		{
+			GameObject ballPrefab = EngineHost.RegisterPrefab("Test/BowlingBall", BowlingBallPrefab);
+			GameObject game = EngineHost.RegisterPrefab("Test/Game_Bowling", () =>
+			{
+				CharacterGame_Activity_Bowling g = W.Game<CharacterGame_Activity_Bowling>("Bowling", Actions.EnterMiniGameActivity_Bowling, 0, 5, 1);
+				g.bowlingBallPrefab = ballPrefab;
+				g.successSfx = new[] { new AudioClip() };
+				W.Set(g, "successAudioSource", g.gameObject.AddComponent<AudioSource>());
+				return g.gameObject;
+			});
+			EngineHost.RegisterPrefab("CharacterGames/Prefab UIs/UI_Bowling", () =>
+			{
+				CharacterGameUI_Activity_Bowling ui = W.GameUI<CharacterGameUI_Activity_Bowling>("UI_Bowling", game, CharacterMiniGameScreen.CharacterGameType.Bowling);
+				ui.exitCollider = W.ExitCollider(ui.gameObject).GetComponent<Collider>();
+				return ui.gameObject;
+			});
+			W w = W.Build();
+			PlayArea area = BowlingLane();
+			Vector3 characterPos = w.Character.transform.position;
+			CharacterGameUI_Activity_Bowling ui = w.Open<CharacterGameUI_Activity_Bowling>(Actions.EnterMiniGameActivity_Bowling);
+			Assert.True(EngineHost.RunUntil(() => ui.miniGameCounter != null && !ScreenWipeManager.Instance.isInWipeState, 120));
+			Assert.True(area.playAreas[0].activeSelf);
+			Assert.NotEqual(characterPos, w.Character.transform.position);
+			BaseCharacterGame g = ui.gameController;
+			EngineHost.RunFrame();
+
+			// Four pins, then the other six: one food each time; a strike with a fresh rack: three food.
+			Roll(g, 0, 1, 2, 3);
+			Assert.Equal(1, g.currentFood);
+			Assert.True(GameObject.Find("Pin0").transform.localPosition.y > 1f);
+			Roll(g, 4, 5, 6, 7, 8, 9);
+			Assert.Equal(2, g.currentFood);
+			Assert.Equal(0f, GameObject.Find("Pin0").transform.localPosition.y);
+			Roll(g, 0, 1, 2, 3, 4, 5, 6, 7, 8, 9);
+			Assert.Equal(5, g.currentFood);
+			// A roll that knocks nothing new gives nothing.
+			Roll(g);
+			Assert.Equal(5, g.currentFood);
+
+			// The exit ends the activity behind the wipe: character back in place, results written.
+			ui.SendMessage("CancelPlaying");
+			Assert.True(EngineHost.RunUntil(() => ResultScreenData.name == "Bowling", 60));
+			Assert.Equal(characterPos, w.Character.transform.position);
+			Assert.Equal(3, ResultScreenData.foodReward);
+			w.FinishToCharacterScreen();
+			Assert.Equal(new[] { W.FoodId, W.FoodId, W.FoodId, W.BonusFoodId }, Player.Instance.QueuedAwards.ToArray());
+			NoExceptions();
+		}
+
+		// ---- Music box ----
+
+		static SimplePool NotePool(GameObject parent, CharacterGame_Musicbox.NoteType type)
+		{
+			GameObject note = EngineHost.RegisterPrefab("Test/Note" + type, () =>
+			{
+				GameObject n = W.Widget("Note" + type, null);
+				n.AddComponent<BoxCollider>();
+				n.AddComponent<Rigidbody>();
+				n.AddComponent<NoteBehaviour>().type = type;
+				return n;
+			});
+			SimplePool pool = W.Go("Pool" + type, parent).AddComponent<SimplePool>();
+			pool.original = note;
+			return pool;
+		}
+
+		[Fact]
+		public void J26_MusicBoxNotesScoreAndFoodUntilTimeRunsOutWithTheGramophoneInAndOut()
+		{
+			GameObject game = EngineHost.RegisterPrefab("Test/Game_MusicBox", () =>
+			{
+				CharacterGame_Musicbox g = W.Game<CharacterGame_Musicbox>("MusicBox", Actions.EnterMiniGame_MusicBox, 8, 12, 2);
+				g.foodMistake = 1;
+				g.scoreXPMultiplier = 10f;
+				g.scoreGoldMultplier = 10f;
+				g.loseScoreMultiplier = 5f;
+				g.time_Success = 3;
+				g.timeBetweenSpawns = 0.3f;
+				g.addXPPool = NotePool(g.gameObject, CharacterGame_Musicbox.NoteType.AddXP);
+				g.goldPool = NotePool(g.gameObject, CharacterGame_Musicbox.NoteType.GoldNote);
+				g.addTimePool = NotePool(g.gameObject, CharacterGame_Musicbox.NoteType.AddTime);
+				g.loseXPPool = NotePool(g.gameObject, CharacterGame_Musicbox.NoteType.LoseXP);
+				return g.gameObject;
+			});
+			GameObject countdown = EngineHost.RegisterPrefab("Test/Countdown_MusicBox", () => W.Countdown(3));
+			EngineHost.RegisterPrefab("CharacterGames/Prefab UIs/UI_MusicBox", () =>
+			{
+				CharacterGameUI_MusicBox ui = W.GameUI<CharacterGameUI_MusicBox>("UI_MusicBox", game, CharacterMiniGameScreen.CharacterGameType.MusicBox);
+				ui.counter = countdown;
+				ui.exitCollider = W.ExitCollider(ui.gameObject).GetComponent<Collider>();
+				ui.notesSpawnPos = W.Go("NotesSpawn", ui.gameObject).transform;
+				return ui.gameObject;
+			});
+			W w = W.Build();
+			// The character scene's gramophone.
+			LerpObject gramophone = W.Go("Gramophone").AddComponent<LerpObject>();
+			gramophone.offScreenPosition = new Vector3(10f, 0f, 0f);
+			gramophone.onScreenPosition = new Vector3(2f, 0f, 0f);
+			gramophone.transform.localPosition = gramophone.offScreenPosition;
+
+			CharacterGameUI_MusicBox ui = w.Open<CharacterGameUI_MusicBox>(Actions.EnterMiniGame_MusicBox);
+			Assert.True(EngineHost.RunUntil(() => ui.gameController.IsRunning, 300));
+			Assert.True(w.Character.IsPlayingCharacterGame);
+			Assert.Equal(gramophone.onScreenPosition, gramophone.transform.localPosition);
+
+			// The player taps every note that floats up, until the time runs out.
+			BaseCharacterGame g = ui.gameController;
+			int food = 0, score = 0, hits = 0;
+			while (g.IsRunning && EngineHost.FrameCount < 3000)
+			{
+				NoteBehaviour note = Object.FindObjectsOfType<NoteBehaviour>().FirstOrDefault(n => n.GetComponent<Collider>().enabled);
+				if (note == null)
+				{
+					EngineHost.RunFrame();
+					continue;
+				}
+				switch (note.type)
+				{
+					case CharacterGame_Musicbox.NoteType.AddXP:
+						food = System.Math.Min(12, food + 2);
+						score += 20;
+						break;
+					case CharacterGame_Musicbox.NoteType.GoldNote:
+						food = System.Math.Min(12, food + 4);
+						score += 40;
+						break;
+					case CharacterGame_Musicbox.NoteType.LoseXP:
+						food = System.Math.Max(0, food - 1);
+						score = System.Math.Max(0, score - 5);
+						break;
+				}
+				hits++;
+				note.SendMessage("Hit");
+			}
+			Assert.True(hits > 5);
+			Assert.Equal(food, g.currentFood);
+			Assert.Equal(score, ResultScreenData.score);
+			Assert.Equal(score, Player.Instance.GetMiniGameHighScore(Actions.EnterMiniGame_MusicBox));
+			Assert.Equal(ui.miniGameCounter.foodCounter.NormalItemsEarned, ResultScreenData.foodReward);
+			EngineHost.RunSeconds(1.1f);
+			Assert.Equal(gramophone.offScreenPosition, gramophone.transform.localPosition);
+			Assert.Empty(Object.FindObjectsOfType<NoteBehaviour>());
+			int reward = ResultScreenData.foodReward;
+			w.FinishToCharacterScreen();
+			Assert.Equal(System.Math.Max(1, reward), Player.Instance.QueuedAwards.Count(id => id == W.FoodId));
+			NoExceptions();
+		}
+
+		// ---- Lily's ladybird ----
+
+		static SimplePool LadybirdPool(string name, GameObject ui, CollectButton.EButtonType type, int preAlloc)
+		{
+			GameObject original = EngineHost.RegisterPrefab("Test/Ladybird" + name, () =>
+			{
+				GameObject b = W.Widget(name, null);
+				b.AddComponent<BoxCollider>();
+				b.AddComponent<TweenPosition>().enabled = false;
+				CollectButton button = b.AddComponent<CollectButton>();
+				button.type = type;
+				button.movementType = CollectButton.EMovementType.Ladybird;
+				button.alphaIn = b.AddComponent<TweenAlpha>();
+				button.alphaOut = b.AddComponent<TweenAlpha>();
+				button.instantAlphaOut = b.AddComponent<TweenAlpha>();
+				button.glow = W.Go("Glow", b);
+				button.glow.AddComponent<UITexture>();
+				return b;
+			});
+			SimplePool pool = W.Go(name + "Pool", ui).AddComponent<SimplePool>();
+			pool.original = original;
+			pool.parent = pool.gameObject;
+			pool.preAlloc = preAlloc;
+			pool.setListener = true;
+			pool.listener = ui.GetComponent<CharacterGameUI_LilysLadybird>();
+			return pool;
+		}
+
+		static SimplePool ParticlePool(string name, GameObject ui)
+		{
+			GameObject original = EngineHost.RegisterPrefab("Test/Particle" + name, () =>
+			{
+				GameObject p = W.Go(name);
+				p.AddComponent<ParticleSystem>();
+				p.AddComponent<PoolableParticle>();
+				return p;
+			});
+			SimplePool pool = W.Go(name + "Pool", ui).AddComponent<SimplePool>();
+			pool.original = original;
+			return pool;
+		}
+
+		[Fact]
+		public void J25_LadybirdTapsFillTheCounterAndTheSpitEventShowsABonusPattern()
+		{
+			GameObject game = EngineHost.RegisterPrefab("Test/Game_LilysLadybird", () =>
+			{
+				CharacterGame_LilysLadybird g = W.Game<CharacterGame_LilysLadybird>("LilysLadybird", Actions.EnterMiniGame_LilysLadybird, 10, 100, 2);
+				g.foodMistake = 1;
+				return g.gameObject;
+			});
+			GameObject countdown = EngineHost.RegisterPrefab("Test/Countdown_LilysLadybird", () => W.Countdown(3));
+			GameObject droplet = EngineHost.RegisterPrefab("Test/SpitDroplet", () =>
+			{
+				GameObject d = W.Go("Spit");
+				d.AddComponent<UISprite>();
+				d.AddComponent<TweenAlpha>().enabled = false;
+				d.AddComponent<SpitDroplet>().move_time = 1f;
+				return d;
+			});
+			GameObject patternParticle = EngineHost.RegisterPrefab("Test/PatternParticle", () => W.Widget("PatternComplete", null));
+			EngineHost.RegisterPrefab("CharacterGames/Prefab UIs/UI_LilysLadybird", () =>
+			{
+				CharacterGameUI_LilysLadybird ui = W.GameUI<CharacterGameUI_LilysLadybird>("UI_LilysLadybird", game, CharacterMiniGameScreen.CharacterGameType.LilysLadybird);
+				GameObject go = ui.gameObject;
+				ui.counter = countdown;
+				ui.exitCollider = W.ExitCollider(go).GetComponent<Collider>();
+				ui.x_Offset = 10f;
+				ui.y_Offset = 10f;
+				ui.minDist = 0f;
+				ui.maxSpawned = 4;
+				ui.timeBetweenSpawns = 0.5f;
+				ui.xpButtonChance = 70;
+				ui.looseXpButtonChance = 20;
+				ui.goldButtonChance = 10;
+				ui.patternXpButtonChance = 100;
+				ui.patternCompleteBonusMultiplier = 3;
+				ui.patternSetupTime = 0.9f;
+				ui.patternCompleteParticleGold = patternParticle;
+				ui.patternCompleteParticleXp = patternParticle;
+				ui.goldPool = LadybirdPool("Gold", go, CollectButton.EButtonType.AddGold, 1);
+				ui.addXpPool = LadybirdPool("Ladybird", go, CollectButton.EButtonType.Good, 0);
+				ui.addXpPoolBlue = LadybirdPool("BlueLadybird", go, CollectButton.EButtonType.Good, 0);
+				ui.loseXpool = LadybirdPool("Bug", go, CollectButton.EButtonType.Bad, 0);
+				ui.goodParticlePool = ParticlePool("Good", go);
+				ui.badParticlePool = ParticlePool("Bad", go);
+				ui.goldParticlePool = ParticlePool("GoldSparkle", go);
+				GameObject spit = W.Go("SpitCreator", go);
+				SimplePool spitPool = spit.AddComponent<SimplePool>();
+				spitPool.original = droplet;
+				ui.spitSpawn = spit.AddComponent<SpitCreator>();
+				ui.spitSpawn.spitDroplet = droplet;
+				W.Go("SpitPosition0", spit);
+				W.Go("SpitPosition1", spit);
+				GameObject pattern = W.Go("Pattern", go);
+				for (int i = 0; i < 3; i++)
+				{
+					W.Go("PatternPoint" + i, pattern).transform.localPosition = new Vector3(-200f + 200f * i, 300f, 0f);
+				}
+				ui.patterns = new List<GameObject> { pattern };
+				return go;
+			});
+			W w = W.Build();
+			CharacterGameUI_LilysLadybird ui = w.Open<CharacterGameUI_LilysLadybird>(Actions.EnterMiniGame_LilysLadybird);
+			Assert.True(EngineHost.RunUntil(() => ui.gameController.IsRunning, 300));
+			BaseCharacterGame g = ui.gameController;
+
+			// The player taps every ladybird, bug and gold coin; half way, Lily spits (the animation event) and a pattern of three appears.
+			int food = 0, hits = 0, patternHits = 0, patternsDone = 0;
+			bool spat = false;
+			while (g.IsRunning && EngineHost.FrameCount < 3000)
+			{
+				if (!spat && g.currentTime >= 3)
+				{
+					spat = true;
+					w.Character.SendMessage("AnimEvent", "Spit");
+					Assert.Equal(4, Object.FindObjectsOfType<SpitDroplet>().Length);
+					// The player sees the whole pattern before tapping.
+					EngineHost.RunSeconds(1f);
+				}
+				CollectButton button = Object.FindObjectsOfType<CollectButton>().FirstOrDefault(b => b.GetComponent<Collider>().enabled);
+				EngineHost.RunFrame();
+				if (button == null || !button.GetComponent<Collider>().enabled || !g.IsRunning)
+				{
+					continue;
+				}
+				int gain = button.type == CollectButton.EButtonType.Bad ? -1 : button.type == CollectButton.EButtonType.AddGold ? 4 : 2;
+				if (button.isPattern)
+				{
+					patternHits++;
+					if (patternHits == 3)
+					{
+						gain *= 3;
+						patternHits = 0;
+						patternsDone++;
+					}
+				}
+				food = System.Math.Max(0, System.Math.Min(100, food + gain));
+				hits++;
+				button.SendMessage("Hit");
+				Assert.False(button.GetComponent<Collider>().enabled);
+			}
+			Assert.True(hits > 5);
+			Assert.Equal(1, patternsDone);
+			Assert.Equal(food, g.currentFood);
+			Assert.Equal(ui.miniGameCounter.foodCounter.NormalItemsEarned, ResultScreenData.foodReward);
+			int reward = ResultScreenData.foodReward;
+			w.FinishToCharacterScreen();
+			Assert.Equal(System.Math.Max(1, reward), Player.Instance.QueuedAwards.Count(id => id == W.FoodId));
+			NoExceptions();
+		}
+	}
+}
