@@ -123,7 +123,7 @@ namespace GameStart
 			gm._LevelXPTablePrefab = Prefabs.Plain("LevelXPTable", typeof(LevelXPTable));
 			gm.metricPlayTime = playTime;
 
-			Root("SoundManager").AddComponent<SoundManager>();
+			BuildSoundManager();
 			BuildLanguageManager();
 			Root("GameItemFactory").AddComponent<GameItemFactory>();
 
@@ -174,6 +174,14 @@ namespace GameStart
 			save.player = player;
 			save.gameItems = items;
 			sys._SaveGameUtility = save;
+		}
+
+		// The sound manager with its generic voice player, through which the book and map screens speak.
+		static void BuildSoundManager()
+		{
+			GameObject go = Root("SoundManager");
+			Child(go, "GenericVOPlayer").AddComponent<PlayAnimationAudio>();
+			go.AddComponent<SoundManager>();
 		}
 
 		static void BuildLanguageManager()

@@ -2,7 +2,50 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UIGrid : MonoBehaviour
+// The part UIGrid and UITable share: a reposition on Start and on request, over the children to lay out.
+public abstract class UIWidgetContainer : MonoBehaviour
+{
+	protected bool mReposition;
+
+	public bool repositionNow
+	{
+		set
+		{
+			if (value)
+			{
+				mReposition = true;
+				enabled = true;
+			}
+		}
+	}
+
+	void Start()
+	{
+		Reposition();
+	}
+
+	public abstract void Reposition();
+
+	protected List<Transform> LayoutChildren(bool hideInactive, bool sortByName)
+	{
+		mReposition = false;
+		List<Transform> children = new List<Transform>();
+		foreach (Transform child in transform)
+		{
+			if (!hideInactive || child.gameObject.activeSelf)
+			{
+				children.Add(child);
+			}
+		}
+		if (sortByName)
+		{
+			children.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+		}
+		return children;
+	}
+}
+
+public class UIGrid : UIWidgetContainer
 {
 	public delegate void OnReposition();
 
@@ -26,24 +69,6 @@ public class UIGrid : MonoBehaviour
 	public bool hideInactive;
 	public OnReposition onReposition;
 
-	bool mReposition;
-
-	public bool repositionNow
-	{
-		set
-		{
-			if (value)
-			{
-				mReposition = true;
-				enabled = true;
-			}
-		}
-	}
-
-	void Start()
-	{
-		Reposition();
-	}
 
 	void Update()
 	{
@@ -54,23 +79,9 @@ public class UIGrid : MonoBehaviour
 	}
 
 	// Lays the children out in cells from the grid's origin, left to right and downwards, maxPerLine to a line.
-	public virtual void Reposition()
+	public override void Reposition()
 	{
-		mReposition = false;
-		List<Transform> children = new List<Transform>();
-		Transform t = transform;
-		for (int i = 0; i < t.childCount; ++i)
-		{
-			Transform child = t.GetChild(i);
-			if (!hideInactive || child.gameObject.activeSelf)
-			{
-				children.Add(child);
-			}
-		}
-		if (sorting == Sorting.Alphabetic)
-		{
-			children.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-		}
+		List<Transform> children = LayoutChildren(hideInactive, sorting == Sorting.Alphabetic);
 		int x = 0;
 		int y = 0;
 		foreach (Transform child in children)
@@ -93,7 +104,7 @@ public class UIGrid : MonoBehaviour
 	}
 }
 
-public class UITable : MonoBehaviour
+public class UITable : UIWidgetContainer
 {
 	public delegate void OnReposition();
 
@@ -103,24 +114,6 @@ public class UITable : MonoBehaviour
 	public bool sorting;
 	public OnReposition onReposition;
 
-	bool mReposition;
-
-	public bool repositionNow
-	{
-		set
-		{
-			if (value)
-			{
-				mReposition = true;
-				enabled = true;
-			}
-		}
-	}
-
-	void Start()
-	{
-		Reposition();
-	}
 
 	void LateUpdate()
 	{
@@ -131,23 +124,9 @@ public class UITable : MonoBehaviour
 	}
 
 	// Lays the children out in rows of 'columns' cells (one row when 0); each column is as wide and each row as high as its largest widget.
-	public virtual void Reposition()
+	public override void Reposition()
 	{
-		mReposition = false;
-		List<Transform> children = new List<Transform>();
-		Transform t = transform;
-		for (int i = 0; i < t.childCount; ++i)
-		{
-			Transform child = t.GetChild(i);
-			if (!hideInactive || child.gameObject.activeSelf)
-			{
-				children.Add(child);
-			}
-		}
-		if (sorting)
-		{
-			children.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-		}
+		List<Transform> children = LayoutChildren(hideInactive, sorting);
 		int cols = columns > 0 ? columns : Mathf.Max(1, children.Count);
 		int rows = children.Count > 0 ? (children.Count + cols - 1) / cols : 0;
 		float[] colWidth = new float[cols];

@@ -14,7 +14,7 @@ namespace Game.Tests
 		public const int Postcard = 502;
 		public const int ColouringPic = 503;
 
-		static GameObject Go(string name, GameObject parent = null)
+		internal static GameObject Go(string name, GameObject parent = null)
 		{
 			GameObject go = new GameObject(name);
 			if (parent != null)
@@ -24,12 +24,12 @@ namespace Game.Tests
 			return go;
 		}
 
-		static T Add<T>(string name, GameObject parent) where T : Component
+		internal static T Add<T>(string name, GameObject parent) where T : Component
 		{
 			return Go(name, parent).AddComponent<T>();
 		}
 
-		static T Tween<T>(string name, GameObject parent) where T : UITweener
+		internal static T Tween<T>(string name, GameObject parent) where T : UITweener
 		{
 			T t = Add<T>(name, parent);
 			t.enabled = false;
@@ -45,7 +45,7 @@ namespace Game.Tests
 		}
 
 		// Boots as GameStart.Program.Boot does, with this file's screen prefabs and catalogue items.
-		static void Boot(Action registerPrefabs = null)
+		internal static void Boot(Action registerPrefabs = null)
 		{
 			Unibiller.StandInReset();
 			Scenes.Register();
@@ -55,7 +55,7 @@ namespace Game.Tests
 			GameModule.Instance.GameItemDatabase.items.AddRange(ExtraItems());
 		}
 
-		static void ShowScreen(ScreenType type, int data = 0)
+		internal static void ShowScreen(ScreenType type, int data = 0)
 		{
 			ScreenManager.Instance.SetScreen(type, data);
 			Assert.True(EngineHost.RunUntil(() => ScreenManager.Instance.ActiveScreen._ScreenType == type && !ScreenManager.Instance.IsTransitioningScreen, 300));
@@ -224,11 +224,11 @@ namespace Game.Tests
 		const string StoryBook = "version:1\nPage,JournalItem1,JournalItem2,JournalItem3,JournalItem4,Title,Notes,PageType,UnlockGroup\n"
 			+ "1,-1,-1,-1,-1,Intro,,Intro,1\n2,501,502,-1,-1,Stickers,,Stickers,1\n3,-1,-1,-1,503,Colour,,Colouring,1\n4,-1,-1,-1,-1,Soon,,ComingSoon,2\n";
 
-		static void FeedStoryBook()
+		internal static void FeedStoryBook(string table = StoryBook)
 		{
 			StoryBookData data = StoryBookDataManager.Instance.storyBookData;
 			data.dictUnlockGroup.Clear();
-			data.SendMessage("SetConfig", ConfigFile.ParseTextFile(StoryBook));
+			data.SendMessage("SetConfig", ConfigFile.ParseTextFile(table));
 			MiniGameWorld.Set(StoryBookDataManager.Instance, "highestPage", -1);
 		}
 

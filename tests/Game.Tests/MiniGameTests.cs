@@ -9,11 +9,6 @@ namespace Game.Tests
 	// Jobs J24-J34: the mini-games, from the item that starts them to the rewards queued on the character screen.
 	public class MiniGameTests : EngineTest
 	{
-		public MiniGameTests()
-		{
-			if (System.Environment.GetEnvironmentVariable("MG_LOG") != null) System.Console.SetOut(new System.IO.StreamWriter(System.Environment.GetEnvironmentVariable("MG_LOG")) { AutoFlush = true }); // DEBUG
-		}
-
 		static void NoExceptions()
 		{
 			Assert.True(EngineHost.Exceptions.Count == 0, string.Join("\n", EngineHost.Exceptions.Select(e => e.ToString())));
@@ -100,12 +95,17 @@ namespace Game.Tests
 		public void J24_GameItemOpensMiniGameScreenPlaysAndQueuesRewardsOnTheCharacterScreen()
 		{
 			RegisterMatch("MatchItems", Actions.EnterMiniGame_MatchItems, CharacterMiniGameScreen.CharacterGameType.MatchItems, true);
-			W w = W.Build();
+			W w = W.Build(CharacterType.Peter, Actions.EnterMiniGame_MatchItems);
 			Assert.Equal(ScreenType.CharacterScreen, w.Screens.CurrentScreen);
-			w.SetTutorialDue(CharacterMiniGameScreen.CharacterGameType.MatchItems);
 
-			CharacterGameUI_Match ui = w.Open<CharacterGameUI_Match>(Actions.EnterMiniGame_MatchItems);
+			// The character screen offers the owned game on its mini-game button; a tap starts it.
+			GameObject button = Object.FindObjectOfType<CharacterScreen>().miniGameButton;
+			Assert.True(button.activeSelf);
+			button.SendMessage("OnClick");
+			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<CharacterGameUI_Match>() != null && Object.FindObjectOfType<CharacterGameUI_Match>().gameController != null, 60));
 			Assert.Equal(ScreenType.CharacterMiniGameScreen, w.Screens.CurrentScreen);
+			w.PlayState("Character Game.Start");
+			CharacterGameUI_Match ui = Object.FindObjectOfType<CharacterGameUI_Match>();
 			Assert.Same(w.Screens.CharacterMiniGameScreen.safeAreaRoot.transform, ui.transform.parent);
 
 			// The tutorial is due: its panels are shown and the countdown waits for them.
@@ -140,8 +140,8 @@ namespace Game.Tests
 			// Leaving early (the exit button) finishes the game and writes the results.
 			ui.SendMessage("CancelPlaying");
 			Assert.Equal(3, ResultScreenData.foodReward);
-			Assert.Equal(MiniGameWorld.FoodId, ResultScreenData.foodItem.id16);
-			Assert.Equal(MiniGameWorld.BonusFoodId, ResultScreenData.specialItem.id16);
+			Assert.Equal(W.FoodId, ResultScreenData.foodItem.id16);
+			Assert.Equal(W.BonusFoodId, ResultScreenData.specialItem.id16);
 
 			w.FinishToCharacterScreen();
 			Assert.Equal(ScreenType.CharacterScreen, w.Screens.CurrentScreen);
@@ -183,7 +183,7 @@ namespace Game.Tests
 
 		// ---- Vegetable raid ----
 
-		static void RegisterVegetableRaid(string prefab, Actions action, CharacterMiniGameScreen.CharacterGameType type)
+		static void RegisterVegetableRaid(string prefab, Actions action, CharacterMiniGameScreen.CharacterGameType type, GameObject tutorial = null)
 		{
 			GameObject game = EngineHost.RegisterPrefab("Test/Game_" + prefab, () =>
 			{
@@ -201,6 +201,10 @@ namespace Game.Tests
 				CharacterGameUI_VegetableRaid ui = W.GameUI<CharacterGameUI_VegetableRaid>("UI_" + prefab, game, type);
 				ui.counter = countdown;
 				ui.exitCollider = W.ExitCollider(ui.gameObject).GetComponent<Collider>();
+				if (tutorial != null)
+				{
+					ui.tutorialPrefab = tutorial.GetComponent<BaseCharacterGameTutorial>();
+				}
 				foreach (VegetableRaidButton.buttonType t in new[] { VegetableRaidButton.buttonType.RIGHT, VegetableRaidButton.buttonType.WRONG, VegetableRaidButton.buttonType.GOLD, VegetableRaidButton.buttonType.TIME })
 				{
 					GameObject b = W.Widget("Button" + t, ui.gameObject);
@@ -225,7 +229,7 @@ namespace Game.Tests
 			CharacterGameUI_VegetableRaid ui = w.Open<CharacterGameUI_VegetableRaid>(Actions.EnterMiniGame_VegetableRaid);
 			Assert.True(EngineHost.RunUntil(() => ui.gameController != null && ui.gameController.IsRunning, 300));
 			BaseCharacterGame game = ui.gameController;
-			int food = 0, score = 0, hits = 0, timeHits = 0;
+			int food = 0, score = 0, hits = 0;
 			while (game.IsRunning && EngineHost.FrameCount < 2000)
 			{
 				VegetableRaidButton shown = ui.buttons.FirstOrDefault(b => b.isEnabled);
@@ -247,9 +251,6 @@ namespace Game.Tests
 					case VegetableRaidButton.buttonType.GOLD:
 						food = System.Math.Min(12, food + 4);
 						score += 40;
-						break;
-					default:
-						timeHits++;
 						break;
 				}
 				hits++;
@@ -316,6 +317,8 @@ namespace Game.Tests
 				return ui.gameObject;
 			});
 			W w = W.Build();
+			// An earlier game gave a bonus food just now: none is due this time.
+			Player.Instance.HasBeenAwardedBonusFood((int)CharacterType.Peter);
 			CharacterGameUI_Activity_Balloons ui = w.Open<CharacterGameUI_Activity_Balloons>(Actions.EnterMiniGameActivity_Balloons);
 			Assert.True(EngineHost.RunUntil(() => ui.miniGameCounter != null, 60));
 			CharacterGame_Activity_Balloons g = (CharacterGame_Activity_Balloons)ui.gameController;
@@ -351,8 +354,9 @@ namespace Game.Tests
 			spikes.SendMessage("OnTriggerEnter", b.GetComponent<Collider>());
 			Assert.True(EngineHost.RunUntil(() => !g.IsRunning, 10));
 			Assert.Equal(3, ResultScreenData.foodReward);
+			Assert.Equal(W.BonusFoodId, ResultScreenData.specialItem.id16);
 			w.FinishToCharacterScreen();
-			Assert.Equal(new[] { W.FoodId, W.FoodId, W.FoodId, W.BonusFoodId }, Player.Instance.QueuedAwards.ToArray());
+			Assert.Equal(new[] { W.FoodId, W.FoodId, W.FoodId }, Player.Instance.QueuedAwards.ToArray());
 			NoExceptions();
 		}
 
@@ -878,6 +882,206 @@ namespace Game.Tests
 			int reward = ResultScreenData.foodReward;
 			w.FinishToCharacterScreen();
 			Assert.Equal(System.Math.Max(1, reward), Player.Instance.QueuedAwards.Count(id => id == W.FoodId));
+			NoExceptions();
+		}
+
+		// ---- Food fall ----
+
+		static SimplePool FoodFallPool(string name, GameObject ui, bool label)
+		{
+			GameObject original = EngineHost.RegisterPrefab("Test/FoodFall" + name, () =>
+			{
+				GameObject p = W.Widget(name, null);
+				if (label)
+				{
+					MovingFadedLabel l = p.AddComponent<MovingFadedLabel>();
+					l.label = p.AddComponent<UILabel>();
+					l.alphaTween = p.AddComponent<TweenAlpha>();
+					l.alphaTween.enabled = false;
+				}
+				else
+				{
+					p.AddComponent<ParticleSystem>();
+					p.AddComponent<PoolableParticle>();
+				}
+				return p;
+			});
+			SimplePool pool = W.Go(name + "Pool", ui).AddComponent<SimplePool>();
+			pool.original = original;
+			return pool;
+		}
+
+		static TweenAlpha Fade(string name, GameObject parent)
+		{
+			TweenAlpha t = W.Widget(name, parent).AddComponent<TweenAlpha>();
+			t.enabled = false;
+			return t;
+		}
+
+		// No action names food fall, so no item reaches it by the screen's own mapping; its prefab is named in the
+		// screen's Mr Tod slot (an inspector string of CharacterMiniGameScreen) to open it there.
+		[Fact]
+		public void J29_FoodFallTapsGiveFoodOrCostXPAndLostTreatsEndTheGame()
+		{
+			GameObject game = EngineHost.RegisterPrefab("Test/Game_FoodFall", () =>
+			{
+				CharacterGame_FoodFall g = W.Game<CharacterGame_FoodFall>("FoodFall", Actions.EnterMiniGame_VegetableRaidMrTod, 0, 9, 1);
+				g.foodMistake = 5;
+				g.maxGameXP = 100;
+				return g.gameObject;
+			});
+			GameObject countdown = EngineHost.RegisterPrefab("Test/Countdown_FoodFall", () => W.Countdown(3));
+			GameObject holder = EngineHost.RegisterPrefab("Test/FoodFallItem", () =>
+			{
+				GameObject item = W.Widget("Falling", null);
+				item.AddComponent<BoxCollider>();
+				item.AddComponent<Rigidbody>();
+				item.AddComponent<TweenAlpha>().enabled = false;
+				item.AddComponent<FoodFallItem>();
+				return item;
+			});
+			GameObject cake = EngineHost.RegisterPrefab("Test/Cake", () => { GameObject c = W.Widget("Cake", null); c.AddComponent<UISprite>(); return c; });
+			GameObject swamp = EngineHost.RegisterPrefab("Test/Swamp", () => { GameObject c = W.Widget("Swamp", null); c.AddComponent<UISprite>(); return c; });
+			EngineHost.RegisterPrefab("CharacterGames/Prefab UIs/UI_FoodFall", () =>
+			{
+				CharacterGameUI_FoodFallNoTimer ui = W.GameUI<CharacterGameUI_FoodFallNoTimer>("UI_FoodFall", game, CharacterMiniGameScreen.CharacterGameType.VegetableRaidMrTod);
+				GameObject go = ui.gameObject;
+				ui.counter = countdown;
+				ui.StartPosition = W.Widget("StartPosition", go).GetComponent<UIWidget>();
+				ui.DefaultItem = holder;
+				ui.GoodItems = new List<GameObject> { cake };
+				ui.BadItems = new List<GameObject> { swamp };
+				ui.CakeObject = cake;
+				ui.NumberOfItemsCreated = 2;
+				ui.DelayBetweenFall = 0.5f;
+				ui.MinDelay = 0.3f;
+				ui.MinusDelayPerSecond = 0.01f;
+				ui.ForceMultiplier = 1f;
+				ui.forceRange = new Vector2(1f, 2f);
+				ui.MaxMistakes = 3;
+				ui.GoodParticles = FoodFallPool("GoodParticle", go, false);
+				ui.BadParticles = FoodFallPool("BadParticle", go, false);
+				ui.AddXpParticles = FoodFallPool("AddXpLabel", go, true);
+				ui.LoseXpParticles = FoodFallPool("LoseXpLabel", go, true);
+				ui.GoodShot = W.Go("GoodShot", go).AddComponent<SoundShot>();
+				ui.BadShot = W.Go("BadShot", go).AddComponent<SoundShot>();
+				ui.FoodLostShot = W.Go("LostShot", go).AddComponent<SoundShot>();
+				ui.InAlpha = Fade("In", go);
+				ui.OutAlpha = Fade("Out", go);
+				ui.helpPanel = Fade("Help", go);
+				ui.MistakeCounterHolder = Fade("Mistakes", go);
+				ui.MistakesLabel = W.Go("MistakesLabel", go).AddComponent<UILabel>();
+				ui.WaffleIcon = W.Widget("Waffle", go);
+				return go;
+			});
+			W w = W.Build();
+			w.Screens.CharacterMiniGameScreen.vegetableRaidMrTod = "UI_FoodFall";
+			CharacterGameUI_FoodFallNoTimer ui = w.Open<CharacterGameUI_FoodFallNoTimer>(Actions.EnterMiniGame_VegetableRaidMrTod);
+			Assert.True(EngineHost.RunUntil(() => ui.CreatedObjects.Count >= 6, 300));
+			Assert.False(GameObject.Find("TimeCounter"));
+			BaseCharacterGame g = ui.gameController;
+			g.currentXP = 12;
+
+			// Tapping treats gives food, tapping swamp food costs XP; a tapped item is used up.
+			System.Func<FoodFallItem.FoodType, FoodFallItem[]> live = type => ui.CreatedObjects.Where(o => o != null).Select(o => o.GetComponent<FoodFallItem>()).Where(i => i.canInteract && i.type == type).ToArray();
+			Assert.True(EngineHost.RunUntil(() => live(FoodFallItem.FoodType.Sweet).Length >= 3 && live(FoodFallItem.FoodType.Swamp).Length >= 2, 600));
+			FoodFallItem sweet = live(FoodFallItem.FoodType.Sweet)[0];
+			Assert.True(sweet.isCake);
+			ui.ClickItem(sweet);
+			ui.ClickItem(sweet);
+			ui.ClickItem(live(FoodFallItem.FoodType.Swamp)[0]);
+			Assert.Equal(1, g.currentFood);
+			Assert.Equal(7, g.currentXP);
+
+			// Treats reaching the floor are lost (swamp food is not); the third lost treat ends the game.
+			GameObject floor = W.Solid("Floor", null, Vector3.zero);
+			live(FoodFallItem.FoodType.Swamp)[0].SendMessage("OnTriggerEnter", floor.GetComponent<Collider>());
+			FoodFallItem[] treats = live(FoodFallItem.FoodType.Sweet);
+			treats[0].SendMessage("OnTriggerEnter", floor.GetComponent<Collider>());
+			treats[1].SendMessage("OnTriggerEnter", floor.GetComponent<Collider>());
+			Assert.Equal("1", ui.MistakesLabel.text);
+			Assert.NotEqual("FoodFall", ResultScreenData.name);
+			Assert.True(EngineHost.RunUntil(() => live(FoodFallItem.FoodType.Sweet).Length > 0, 300));
+			live(FoodFallItem.FoodType.Sweet)[0].SendMessage("OnTriggerEnter", floor.GetComponent<Collider>());
+			Assert.Equal("0", ui.MistakesLabel.text);
+			Assert.Equal("FoodFall", ResultScreenData.name);
+			Assert.Equal(0, ResultScreenData.foodReward);
+			w.FinishToCharacterScreen();
+			Assert.Equal(new[] { W.FoodId }, Player.Instance.QueuedAwards.ToArray());
+			NoExceptions();
+		}
+
+		// ---- Tutorial panels and the high score table ----
+
+		[Fact]
+		public void J34_TutorialPanelsAdvanceAndCloseAndTheHighScoreTableShowsTheSavedScore()
+		{
+			GameObject tutorial = EngineHost.RegisterPrefab("Test/Tutorial_Default", () =>
+			{
+				GameObject go = W.Widget("Tutorial", null);
+				Tutorial_Default t = go.AddComponent<Tutorial_Default>();
+				t.panel = W.Widget("Panel", go);
+				t.panel.AddComponent<TweenAlpha>().enabled = false;
+				W.Go("Text", t.panel).AddComponent<UILabel>();
+				t.collider = W.Solid("TapCollider", go, Vector3.zero);
+				return go;
+			});
+			RegisterVegetableRaid("VegetableRaid", Actions.EnterMiniGame_VegetableRaid, CharacterMiniGameScreen.CharacterGameType.VegetableRaid, tutorial);
+			W w = W.Build();
+			CharacterGameUI_VegetableRaid ui = w.Open<CharacterGameUI_VegetableRaid>(Actions.EnterMiniGame_VegetableRaid);
+
+			// A new player has not played it, so the tutorial comes first, with its panels' texts; the countdown waits.
+			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<Tutorial_Default>() != null, 30));
+			Tutorial_Default t = Object.FindObjectOfType<Tutorial_Default>();
+			string[] texts = t.GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray();
+			Assert.Equal(Localization.Get("TUTORIAL_VEGETABLERAID_PANEL_1"), texts[0]);
+			EngineHost.RunSeconds(2f);
+			Assert.Null(Object.FindObjectOfType<PreGameCounter>());
+
+			// Each tap moves to the next panel; after the last the tutorial closes and the countdown starts.
+			for (int i = 0; i < texts.Length; i++)
+			{
+				Assert.False(t.hasFinished);
+				t.ProcessHit();
+			}
+			Assert.True(t.hasFinished);
+			Assert.False(t.collider.activeSelf);
+			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<PreGameCounter>() != null, 30));
+			Assert.True(EngineHost.RunUntil(() => t == null, 90));
+			Assert.True(EngineHost.RunUntil(() => ui.gameController.IsRunning, 300));
+
+			// An earlier game's 150 stands against this one's 0 and a later 80; the score is saved with the game.
+			Assert.True(Player.Instance.SetNewMiniGameHighScore(Actions.EnterMiniGame_VegetableRaid, 150));
+			ui.SendMessage("CancelPlaying");
+			Assert.False(ResultScreenData.newHighScore);
+			Assert.Equal(150, ResultScreenData.highScore);
+			Assert.False(Player.Instance.SetNewMiniGameHighScore(Actions.EnterMiniGame_VegetableRaid, 80));
+			w.FinishToCharacterScreen();
+			EngineHost.RunFrames(2);
+			Assert.Equal(150, PlayerPrefs.GetInt(Player.GetMiniGameHighScoreTag(Actions.EnterMiniGame_VegetableRaid)));
+
+			// The high score table lists the player's best for the game.
+			GameObject entryPrefab = EngineHost.RegisterPrefab("Test/HighScoreEntry", () =>
+			{
+				GameObject go = W.Widget("Entry", null);
+				HighScoreTableEntry e = go.AddComponent<HighScoreTableEntry>();
+				e.rank = W.Go("Rank", go).AddComponent<UILabel>();
+				e.image = W.Go("Image", go).AddComponent<UITexture>();
+				e.playerName = W.Go("Name", go).AddComponent<UILabel>();
+				e.score = W.Go("Score", go).AddComponent<UILabel>();
+				return go;
+			});
+			GameObject tableGo = W.Widget("HighScores", w.UiRoot);
+			MiniGameHighScoreTable table = tableGo.AddComponent<MiniGameHighScoreTable>();
+			table.highScoreTableEntryPrefab = entryPrefab.GetComponent<HighScoreTableEntry>();
+			table.table = W.Go("Table", tableGo).AddComponent<UITable>();
+			table.scrollView = tableGo.AddComponent<UIScrollView>();
+			table.SetLeaderBoard(Actions.EnterMiniGame_VegetableRaid);
+			HighScoreTableEntry[] shown = table.table.GetComponentsInChildren<HighScoreTableEntry>();
+			Assert.Single(shown);
+			Assert.Equal("1st", shown[0].rank.text);
+			Assert.Equal(Localization.Get("YOU"), shown[0].playerName.text);
+			Assert.Equal("150", shown[0].score.text);
 			NoExceptions();
 		}
 	}
