@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using WelteTix;
 
 /// <summary>
-/// The player's achievements, saved and loaded with the rest of the save game. An achievement is
-/// named by its id and, once unlocked, stays unlocked.
+/// The player's achievements, saved and loaded with the rest of the save game: the ids of the
+/// unlocked ones.
 /// </summary>
 public class AchievementManager : AutoCreateSingleton<AchievementManager>, SaveGameEntity
 {
@@ -16,20 +16,6 @@ public class AchievementManager : AutoCreateSingleton<AchievementManager>, SaveG
 	private const string saveKey = "UnlockedAchievements";
 
 	private List<string> unlocked = new List<string>();
-
-	public void Unlock(string achievementID)
-	{
-		if (!unlocked.Contains(achievementID))
-		{
-			DebugLog.Info("Achievement unlocked: " + achievementID, DebugType.Game);
-			unlocked.Add(achievementID);
-		}
-	}
-
-	public bool IsUnlocked(string achievementID)
-	{
-		return unlocked.Contains(achievementID);
-	}
 
 	public void InitDefault()
 	{

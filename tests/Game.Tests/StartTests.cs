@@ -50,7 +50,10 @@ namespace Game.Tests
 			Assert.True(EngineHost.RunUntil(() => EngineHost.HasQuit, 60));
 
 			Program.ResetKeepingData();
+			// An achievement in the save comes back and is saved again with the boot's first soft save.
+			PlayerPrefsX.SetStringArray("UnlockedAchievements", new[] { "FirstFeed" });
 			Assert.True(Program.Boot());
+			Assert.Equal(new[] { "FirstFeed" }, PlayerPrefsX.GetStringArray("UnlockedAchievements"));
 
 			Assert.Equal(255, Player.Instance.gold);
 			Assert.True(Player.Instance.IsCharacterAvailable(CharacterType.Benjamin));

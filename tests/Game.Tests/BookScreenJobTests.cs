@@ -1,0 +1,595 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using GameStart;
+using PaintCraft.Canvas.Configs;
+using PaintCraft.Controllers;
+using PaintCraft.Tools;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.BookAndMoreJobTests;
+
+namespace Game.Tests
+{
+	// Jobs J36-J39, J42 (book tutorial), J44 (scheduled tasks): the booted game with the book, colouring,
+	// customisation and level-map screen prefabs built here.
+	public class BookScreenJobTests : EngineTest
+	{
+		const int RedPaint = 511, BluePaint = 512, Stamp = 513, Interior = 71, Bedroom = 72, GemPack = 80;
+
+		// Pages 1-3 make the first unlock group; page 4 (a sticker page) is in the next one.
+		const string Book = "version:1\nPage,JournalItem1,JournalItem2,JournalItem3,JournalItem4,Title,Notes,PageType,UnlockGroup\n"
+			+ "1,-1,-1,-1,-1,Intro,,Intro,1\n2,501,502,-1,-1,Stickers,,Stickers,1\n3,-1,-1,-1,503,Colour,,Colouring,1\n4,504,-1,-1,-1,More,,Stickers,2\n";
+
+		static void BootAll()
+		{
+			Boot(() =>
+			{
+				EngineHost.RegisterPrefab("Screens/BookScreen", BookScreenPrefab);
+				EngineHost.RegisterPrefab("Screens/ColouringScreen", ColouringScreenPrefab);
+				EngineHost.RegisterPrefab("Screens/CustomizationScreen", CustomizationScreenPrefab);
+				EngineHost.RegisterPrefab("Screens/LevelMapScreen", LevelMapScreenPrefab);
+			});
+			// The UI sound bank a scene holds (page turns play from it).
+			Go("GameUISounds").AddComponent<GameUISounds>();
+			FeedStoryBook(Book);
+			List<BaseItem> items = GameModule.Instance.GameItemDatabase.items;
+			GameItemDatabase.FindByID(ColouringPic).colouringConfig = ScriptableObject.CreateInstance<ColoringPageConfig>();
+			GameItemDatabase.FindByID(ColouringPic).colouringConfig.UniqueId = "page503";
+			items.Add(Usable(RedPaint, BaseItem.ItemType.Paints, "ITEM_RED", i => i.onUseCustom2 = Color.red));
+			items.Add(Usable(BluePaint, BaseItem.ItemType.Paints, "ITEM_BLUE", i => i.onUseCustom2 = Color.blue));
+			items.Add(Usable(Stamp, BaseItem.ItemType.Stamps, "ITEM_STAMP", i => i.iconTexture = new Texture2D(4, 4)));
+			items.Add(Background(Interior, Backgrounds.PetersHouseInterior, 1, 100, 0));
+			items.Add(Background(Bedroom, Backgrounds.PetersBedroom, 5, 300, 200));
+			BaseItem pack = Prefabs.Item(GemPack, BaseItem.ItemType.PurchaseCurrency, "ITEM_GOLD_PACK");
+			pack.purchaseCurrency = CurrencyTypes.Gems;
+			pack.purchaseCost = 100;
+			pack.rewardGold = 10000;
+			items.Add(pack);
+		}
+
+		static BaseItem Usable(int id, BaseItem.ItemType type, string key, Action<BaseItem> set)
+		{
+			BaseItem item = Prefabs.Item(id, type, key);
+			item.usableCharacters.Add(CharacterType.AnyCharacter);
+			item.voClips = new AudioClip[0];
+			set(item);
+			return item;
+		}
+
+		static BaseItem Background(int id, Backgrounds b, int level, int cost, int earlyCost)
+		{
+			BaseItem item = Prefabs.Item(id, BaseItem.ItemType.Background, "ITEM_BG_" + b.ToString().ToUpperInvariant());
+			item.onUseCustom1 = (int)b;
+			item.unlockLevel = level;
+			item.purchaseCost = cost;
+			item.purchaseEarlyCost = earlyCost;
+			item.purchaseCurrency = CurrencyTypes.Gold;
+			return item;
+		}
+
+		static T Find<T>() where T : UnityEngine.Object
+		{
+			return UnityEngine.Object.FindObjectOfType<T>();
+		}
+
+		static void SetMoney(int gold, int gems)
+		{
+			Player.Instance.AddGold(gold - Player.Instance.gold);
+			Player.Instance.AddGems(gems - Player.Instance.gems);
+		}
+
+		static bool Owns(int id)
+		{
+			return Player.Instance.HasItem(GameItemDatabase.FindByID(id));
+		}
+
+		static int[] SavedInts(string key)
+		{
+			int[] saved;
+			new Serialiser(null).GetIntArray(key, out saved);
+			return saved;
+		}
+
+		// ---- J36 story book ----
+
+		static GameObject BookScreenPrefab()
+		{
+			BookScreen s = Prefabs.Screen<BookScreen>(ScreenType.BookScreen);
+			GameObject go = s.gameObject;
+			s.fadeSceenTransition = true;
+			s.pageLabelRoot = Go("PageLabel", go);
+			Add<UILabel>("Label", s.pageLabelRoot);
+			s.TopPanel = Add<UIPanel>("Top", go);
+			s.CurrentPanel = Add<UIPanel>("Current", go);
+			s.BottomPanel = Add<UIPanel>("Bottom", go);
+			s.pageContainer = Add<UIWidget>("Container", go);
+			s.previousPageTurn = Add<PageTurn>("PrevTurn", go);
+			s.nextPageTurn = Add<PageTurn>("NextTurn", go);
+			s.nextPageTurn.forwardDirection = true;
+			s.previousPageTurn.pageTurnTex = Add<UITexture>("Tex", s.previousPageTurn.gameObject);
+			s.nextPageTurn.pageTurnTex = Add<UITexture>("Tex", s.nextPageTurn.gameObject);
+			s.pageSlider = Add<UISlider>("Slider", go);
+			s.paintIconTween = Tween<TweenScale>("PaintIcon", go);
+			s.cover = Go("Cover", go);
+			s.PagePrefab = Prefabs.Plain("BookPage", p =>
+			{
+				BookPage page = p.AddComponent<BookPage>();
+				page.backgroundWidget = p.AddComponent<UIWidget>();
+				page.imageCaptionLabel = Add<UILabel>("Caption", p);
+				page.fullPageTextLabel = Add<UILabel>("FullText", p);
+				page.tilesHolder = Go("Tiles", p);
+				page.pageTexture = Add<UITexture>("Paper", p);
+				for (int i = 0; i < page.journalItems.Length; i++)
+				{
+					page.journalItems[i] = Add<JournalItem>("Slot" + i, page.tilesHolder);
+					page.journalItems[i].itemSprite = page.journalItems[i].gameObject.AddComponent<UISprite>();
+					page.journalItems[i].lockedObject = Go("Lock", page.journalItems[i].gameObject);
+				}
+			}).GetComponent<BookPage>();
+			return go;
+		}
+
+		static BookPage CurrentPage(BookScreen book)
+		{
+			return book.CurrentPanel.GetComponentInChildren<BookPage>();
+		}
+
+		static BookScreen OpenBook()
+		{
+			ShowScreen(ScreenType.BookScreen);
+			BookScreen book = Find<BookScreen>();
+			Assert.True(EngineHost.RunUntil(() => !book.IsInteractionBlocked, 60));
+			return book;
+		}
+
+		[Fact]
+		public void J36_BookOpensOnItsPagesSticksInCollectedItemsOneByOneAndSavesThem()
+		{
+			BootAll();
+			Player.Instance.AddItem(Sticker);
+			Player.Instance.AddItem(Postcard);
+			// The first opening starts on page 1, whatever is pending.
+			BookScreen book = OpenBook();
+			Assert.Equal(1, book.CurrentPageNum);
+			Assert.True(CurrentPage(book).fullPageTextLabel.gameObject.activeSelf);
+
+			// A tap on the page corner turns to page 2, where the two items are stuck in one at a time.
+			book.nextPageTurn.MouseDown();
+			book.nextPageTurn.MouseUp();
+			Assert.True(EngineHost.RunUntil(() => book.CurrentPageNum == 2, 30));
+			JournalItem[] slots = CurrentPage(book).journalItems;
+			Assert.True(slots[0].IsLocked && slots[1].IsLocked);
+			Assert.True(EngineHost.RunUntil(() => Player.Instance.JournalItems.Contains(Sticker), 30));
+			Assert.False(slots[0].IsLocked);
+			Assert.True(slots[1].IsLocked);
+			Assert.DoesNotContain(Postcard, Player.Instance.JournalItems);
+			Assert.True(EngineHost.RunUntil(() => Player.Instance.JournalItems.Contains(Postcard), 40));
+			Assert.False(slots[1].IsLocked);
+			Assert.True(EngineHost.RunUntil(() => !book.IsInteractionBlocked, 60));
+
+			// Page 4 lies beyond the unlocked group (pages 1-3, the colouring page still open): it says so.
+			book.SetSliderValue(1f);
+			Assert.Equal(4, book.CurrentPageNum);
+			BookPage locked = CurrentPage(book);
+			Assert.False(locked.tilesHolder.activeSelf);
+			Assert.Equal("STORY_BOOK_PAGE_UNLOCKS_AT", locked.fullPageTextLabel.text);
+
+			book.OnClickExit();
+			Assert.True(EngineHost.RunUntil(Program.IsCharacterScreenUp, 120));
+			Assert.Equal(new[] { Sticker, Postcard }, SavedInts("JournalItems"));
+			Assert.Equal(1, PlayerPrefs.GetInt("BOOK_HAS_BEEN_OPENED"));
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		// ---- J37 colouring ----
+
+		static ItemList List(string name, GameObject parent)
+		{
+			// The list sits in a panel that slides in and out (the screen finds that tween above the list).
+			ItemList list = Add<ItemList>("List", Tween<TweenPosition>(name, parent).gameObject);
+			list.scrollViewPanel = Add<UIPanel>("ScrollView", list.gameObject);
+			list.scrollViewPanel.gameObject.AddComponent<UIScrollView>();
+			Add<UIGrid>("Grid", list.scrollViewPanel.gameObject).gameObject.AddComponent<UICenterOnChild>();
+			list.gameItemButtonPrefab = Prefabs.Plain(name + "Button", b =>
+			{
+				GameItemButton button = b.AddComponent<GameItemButton>();
+				button.iconSprite = Add<SpriteOrTextureController>("Icon", b);
+				Add<UITexture>("Texture", button.iconSprite.gameObject);
+				button.NumItemsBackground = Add<UISprite>("Count", b);
+				button.usesRemainingLabel = Add<UILabel>("Label", button.NumItemsBackground.gameObject);
+				button.signPosting = Go("SignPost", b);
+			});
+			return list;
+		}
+
+		static GameObject CanvasRoot(string name, GameObject parent)
+		{
+			GameObject root = Go(name, parent);
+			Add<CanvasController>("Canvas", root);
+			Add<LineConfig>("Line", root);
+			return root;
+		}
+
+		static GameObject ColouringScreenPrefab()
+		{
+			ColouringScreen s = Prefabs.Screen<ColouringScreen>(ScreenType.ColouringScreen);
+			GameObject go = s.gameObject;
+			// Both screens finish their set-up after their fade in.
+			s.fadeSceenTransition = true;
+			s.coloursList = List("Palette", go);
+			s.stampsList = List("Stamps", go);
+			s.pencilBrush = ScriptableObject.CreateInstance<Brush>();
+			s.inkBrush = ScriptableObject.CreateInstance<Brush>();
+			s.fillBrush = ScriptableObject.CreateInstance<Brush>();
+			s.stickerBrush = ScriptableObject.CreateInstance<Brush>();
+			s.brushButton = Add<UIButton>("BrushButton", go);
+			s.brushColour = Add<UISprite>("BrushColour", go);
+			s.mainCanvasRoot = CanvasRoot("MainCanvas", go);
+			s.stickerCanvasRoot = CanvasRoot("StickerCanvas", go);
+			return go;
+		}
+
+		[Fact]
+		public void J37_ColouringPageTakesPencilInkFillAndStampsUndoesClearsAndSavesToTheGallery()
+		{
+			BootAll();
+			foreach (int id in new[] { RedPaint, BluePaint, Stamp })
+			{
+				Player.Instance.AddItem(id);
+			}
+			BookScreen book = OpenBook();
+			book.SetSliderValue(0.75f);
+			Assert.Equal(3, book.CurrentPageNum);
+			EngineHost.RunSeconds(1);
+			book.OnClickColouring();
+			Assert.True(EngineHost.RunUntil(() => ScreenManager.Instance.ActiveScreen._ScreenType == ScreenType.ColouringScreen && !ScreenManager.Instance.IsTransitioningScreen, 120));
+
+			ColouringScreen c = Find<ColouringScreen>();
+			CanvasController main = c.mainCanvasRoot.GetComponentInChildren<CanvasController>();
+			LineConfig line = c.mainCanvasRoot.GetComponentInChildren<LineConfig>();
+			CanvasController stickers = c.stickerCanvasRoot.GetComponentInChildren<CanvasController>(true);
+			LineConfig stickerLine = c.stickerCanvasRoot.GetComponentInChildren<LineConfig>(true);
+			Assert.Same(GameItemDatabase.FindByID(ColouringPic).colouringConfig, main.StandInPageConfig);
+			Assert.Equal("page503_stickers", stickers.StandInPageConfig.UniqueId);
+			Color first = GameItemDatabase.FindByID(c.coloursList.idOfSelected).onUseCustom2;
+
+			main.StandInDraw(line);
+			c.TogglePaintFill();
+			main.StandInDraw(line);
+			c.TogglePaintFill();
+			Assert.Equal("button_paintbucket", c.brushButton.normalSprite);
+			GameItemButton other = c.coloursList.GetAllGameItemButtons().First(b => b.gameItem.baseItem.id16 != c.coloursList.idOfSelected);
+			other.SendMessage("OnClick");
+			main.StandInDraw(line);
+			Assert.Equal(new[] { c.pencilBrush, c.inkBrush, c.fillBrush }, main.StandInStrokes.Select(s => s.Brush));
+			Assert.Equal(new[] { 0.15f, 1f, 1f }, main.StandInStrokes.Select(s => s.Scale));
+			Assert.Equal(new[] { first, first, other.gameItem.baseItem.onUseCustom2 }, main.StandInStrokes.Select(s => s.Color));
+			c.Undo();
+			Assert.Equal(2, main.StandInStrokes.Count);
+
+			// Stamps go on the sticker layer, with the stamp picked from the list; undo there leaves the painting.
+			c.SetStickerMode();
+			Assert.True(c.stickerCanvasRoot.activeSelf);
+			Assert.False(c.mainCanvasRoot.activeSelf);
+			c.stampsList.GetAllGameItemButtons().Single().SendMessage("OnClick");
+			stickers.StandInDraw(stickerLine);
+			Assert.Same(GameItemDatabase.FindByID(Stamp).iconTexture, stickers.StandInStrokes.Single().Texture);
+			Assert.Same(c.stickerBrush, stickers.StandInStrokes.Single().Brush);
+			c.Undo();
+			Assert.Empty(stickers.StandInStrokes);
+			Assert.Equal(2, main.StandInStrokes.Count);
+			c.TogglePaintFill();
+			Assert.True(c.mainCanvasRoot.activeSelf);
+			Assert.Equal("button_paintbucket", c.brushButton.normalSprite);
+			c.ClearCanvas();
+			Assert.Empty(main.StandInStrokes);
+
+			// The game writes into a "Saves" folder it never makes itself (taken to be the painting library's).
+			Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "Saves"));
+			StringWriter log = new StringWriter();
+			TextWriter old = Console.Out;
+			Console.SetOut(log);
+			try
+			{
+				c.SavePictureToGallery();
+				EngineHost.RunFrames(3);
+			}
+			finally
+			{
+				Console.SetOut(old);
+			}
+			string path = Path.Combine(Application.persistentDataPath, "Saves/PrireVik.jpg");
+			Assert.True(File.Exists(path));
+			Assert.Contains("saveImageToGallery: " + path, log.ToString());
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		// ---- J38 backgrounds ----
+
+		static GameObject CustomizationScreenPrefab()
+		{
+			CustomizationScreen s = Prefabs.Screen<CustomizationScreen>(ScreenType.CustomizationScreen);
+			GameObject go = s.gameObject;
+			s._HasCharacter = true;
+			s._HasBackground = true;
+			s.lockedWidget = Go("Locked", go);
+			s.purchaseWidget = Go("Purchase", go);
+			s.itemDesc = Add<UILabel>("Desc", go);
+			s.itemCost = Add<UILabel>("Cost", go);
+			s.unlockLevelLabel = Add<UILabel>("Level", go);
+			s.backgroundSelection = Go("Selection", go);
+			s.backgroundSelectionGlowTween = Tween<TweenScale>("Glow", s.backgroundSelection);
+			s.backgroundSelectionCheckTween = Tween<TweenScale>("Check", s.backgroundSelection);
+			s.Fade = Add<UITexture>("Fade", go).gameObject;
+			EarlyPurchaseBackground early = Add<EarlyPurchaseBackground>("EarlyPurchase", go);
+			early.gameObject.AddComponent<TweenAlpha>().enabled = false;
+			early.levelLabel = Add<UILabel>("Level", early.gameObject);
+			early.priceLabelGold = Add<UILabel>("Gold", early.gameObject);
+			early.priceLabelGems = Add<UILabel>("Gems", early.gameObject);
+			early.buyButtonGold = Go("BuyGold", early.gameObject);
+			early.buyButtonGems = Go("BuyGems", early.gameObject);
+			s.earlyPurchasePopUp = early;
+			return go;
+		}
+
+		static void Browse(CustomizationScreen screen, Backgrounds to)
+		{
+			for (int i = 0; i < 5 && CustomizationManager.Instance.CurrentBackgroundType != to; i++)
+			{
+				screen.OnNextBackground();
+			}
+			Assert.Equal(to, CustomizationManager.Instance.CurrentBackgroundType);
+			Assert.StartsWith(to.ToString(), CustomizationManager.Instance.CurrentBackground.name);
+		}
+
+		[Fact]
+		public void J38_BackgroundsAreBrowsedBoughtOrUnlockedEarlyAndTheActiveOneIsSaved()
+		{
+			BootAll();
+			ScreenManager.Instance.PromptIAPPrefab = Prefabs.Plain("PromptIAP");
+			ShowScreen(ScreenType.CustomizationScreen);
+			CustomizationScreen screen = Find<CustomizationScreen>();
+
+			// A preview loads the background but does not save it.
+			Browse(screen, Backgrounds.PetersHouseInterior);
+			Assert.Equal((int)Backgrounds.PetersHouseExterior, PlayerPrefs.GetInt("Background_Zenrevo"));
+			Assert.True(screen.purchaseWidget.activeSelf);
+			SetMoney(50, 0);
+			screen.OnPurchasePreviewBackground();
+			Assert.False(Owns(Interior));
+			Assert.Equal(50, Player.Instance.gold);
+			Assert.True(ScreenManager.Instance.HasQueuedUpOverlay());
+			SetMoney(150, 0);
+			screen.OnPurchasePreviewBackground();
+			Assert.True(Owns(Interior));
+			Assert.Equal(50, Player.Instance.gold);
+			Assert.False(screen.purchaseWidget.activeSelf);
+
+			// Below its level (5) the bedroom is unlocked early: short of gold, for 200 gold's worth of gems.
+			Browse(screen, Backgrounds.PetersBedroom);
+			Assert.True(screen.lockedWidget.activeSelf);
+			SetMoney(50, 5);
+			screen.OnPurchasePreviewBackground();
+			EarlyPurchaseBackground early = screen.earlyPurchasePopUp;
+			Assert.True(early.gameObject.activeSelf);
+			Assert.True(early.buyButtonGems.activeSelf && !early.buyButtonGold.activeSelf);
+			Assert.Equal("2", early.priceLabelGems.text);
+			early.PurchaseGems();
+			Assert.True(Owns(Bedroom));
+			Assert.Equal(3, Player.Instance.gems);
+			Assert.Equal(50, Player.Instance.gold);
+
+			Browse(screen, Backgrounds.PetersHouseInterior);
+			screen.OnSetCurrentBackgroundActive();
+			screen.OnExit();
+			Assert.True(EngineHost.RunUntil(Program.IsCharacterScreenUp, 120));
+			Assert.Equal((int)Backgrounds.PetersHouseInterior, PlayerPrefs.GetInt("Background_Zenrevo"));
+			Assert.StartsWith("PetersHouseInterior", CustomizationManager.Instance.CurrentBackground.name);
+			Assert.Contains(SavedInts("GameItemSaveData"), d => d >> 16 == Bedroom);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		// ---- J39 level map ----
+
+		static GameObject LevelMapScreenPrefab()
+		{
+			LevelMapScreen s = Prefabs.Screen<LevelMapScreen>(ScreenType.LevelMapScreen);
+			GameObject go = s.gameObject;
+			s.mapBack = Add<UITexture>("MapBack", go);
+			s.mapBack.width = 1541;
+			s.mapBack.height = 1300;
+			s.scrollViewPanel = Add<UIPanel>("ScrollView", go);
+			s.scrollViewPanel.gameObject.AddComponent<UIScrollView>();
+			GameObject path = Go("Path", s.scrollViewPanel.gameObject);
+			path.AddComponent<LineRenderer>();
+			s.bezierRenderer = path.AddComponent<BezierRenderer>();
+			s.characterPin = Go("Pin", path);
+			s.characterPinSprite = Add<UISprite>("PinSprite", s.characterPin);
+			s.settingsButton = Go("Settings", go);
+			s.interactionBlockCollider = Go("Blocker", go);
+			s.levelMapIconPrefab = Prefabs.Plain("LevelMapIcon", i =>
+			{
+				LevelMapIcon icon = i.AddComponent<LevelMapIcon>();
+				icon.levelLabel = Add<UILabel>("Level", i);
+				icon.majorUnlockSprite = Add<UISprite>("Major", i);
+				icon.minorUnlockSprite = Add<UISprite>("Minor", i);
+				icon.reachedObject = Go("Reached", i);
+			});
+			return go;
+		}
+
+		[Fact]
+		public void J39_LevelMapShowsEachLevelWithItsUnlocksAndTheCharactersPin()
+		{
+			BootAll();
+			ShowScreen(ScreenType.LevelMapScreen);
+			LevelMapScreen map = Find<LevelMapScreen>();
+			Dictionary<int, LevelMapIcon> icons = map.bezierRenderer.GetComponentsInChildren<LevelMapIcon>().ToDictionary(i => i.Level);
+			Assert.Equal(8, Player.Instance.MaxLevel);
+			Assert.Equal(Enumerable.Range(1, 8), icons.Keys.OrderBy(l => l));
+			Assert.Equal("5", icons[5].levelLabel.text);
+			Assert.Equal("item_bg_petershouseexterior", icons[1].majorUnlockSprite.spriteName);
+			Assert.Equal("item_unlock_benjamin", icons[4].majorUnlockSprite.spriteName);
+			Assert.Equal("item_bg_petersbedroom", icons[5].majorUnlockSprite.spriteName);
+			Assert.Equal("item_unlock_lily", icons[6].majorUnlockSprite.spriteName);
+			Assert.Equal("item_musicbox", icons[1].minorUnlockSprite.spriteName);
+			Assert.True(icons[1].minorUnlockSprite.gameObject.activeSelf);
+			Assert.False(icons[2].minorUnlockSprite.gameObject.activeSelf);
+			Assert.True(icons[2].reachedObject.activeSelf);
+			Assert.False(icons[3].reachedObject.activeSelf);
+			// The pin stands at the level of the current background (level 1) and shows the character.
+			Assert.Equal(icons[1].transform.localPosition, map.characterPin.transform.localPosition);
+			Assert.Equal("map_pin_shrek", map.characterPinSprite.spriteName);
+			Assert.False(map.settingsButton.activeSelf);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		// ---- J42 book tutorial ----
+
+		// Text for NGUI's localisation table, which has no file here, for the span of a test.
+		sealed class Texts : IDisposable
+		{
+			static readonly FieldInfo table = typeof(Localization).GetField("mDictionary", BindingFlags.NonPublic | BindingFlags.Static);
+			static readonly FieldInfo index = typeof(Localization).GetField("mLanguageIndex", BindingFlags.NonPublic | BindingFlags.Static);
+			readonly string[] keys;
+			readonly object oldIndex;
+
+			public Texts(params string[] keyValues)
+			{
+				Localization.Exists("");
+				oldIndex = index.GetValue(null);
+				index.SetValue(null, 0);
+				keys = keyValues.Where((k, i) => i % 2 == 0).ToArray();
+				for (int i = 0; i < keys.Length; i++)
+				{
+					((Dictionary<string, string[]>)table.GetValue(null))[keys[i]] = new[] { keyValues[2 * i + 1] };
+				}
+			}
+
+			public void Dispose()
+			{
+				foreach (string key in keys)
+				{
+					((Dictionary<string, string[]>)table.GetValue(null)).Remove(key);
+				}
+				index.SetValue(null, oldIndex);
+			}
+		}
+
+		static GameObject InfoOverlayPrefab()
+		{
+			return Prefabs.Plain("InfoOverlay", go =>
+			{
+				InfoOverlay o = go.AddComponent<InfoOverlay>();
+				o.DeselectButton = Add<UIWidget>("Deselect", go);
+				o.InfoLabel = Add<UILabel>("Label", go);
+				o.InfoBox = Add<UISprite>("Box", go);
+				o.CheckWidget = Add<UISprite>("Check", go);
+				o.CheckIcon = Add<UISprite>("Tick", o.CheckWidget.gameObject);
+				o.TopAnchor = Add<UIWidget>("Top", go);
+				o.CenterAnchor = Add<UIWidget>("Centre", go);
+				o.BottomAnchor = Add<UIWidget>("Bottom", go);
+			});
+		}
+
+		[Fact]
+		public void J42_BookTutorialShowsItsPanelsOnceForACompletedPage()
+		{
+			BootAll();
+			ScreenManager sm = ScreenManager.Instance;
+			sm.InfoOverlayPrefab = InfoOverlayPrefab();
+			Player.Instance.AddJournalItem(Sticker);
+			Player.Instance.AddJournalItem(Postcard);
+			using (new Texts("TUTORIAL_BOOK_COMPLETE_PAGE_PANEL_1", "Page done!", "TUTORIAL_BOOK_COMPLETE_PAGE_PANEL_2", "Next page"))
+			{
+				BookScreen book = OpenBook();
+				// Nothing in the code calls it; the entry is the screen's own method, for a completed page.
+				book.ShowTutorials(2);
+				Assert.Equal("Page done!", sm.GetComponentInChildren<InfoOverlay>().InfoLabel.text);
+				sm.HideTutorialInfoOverlay(true);
+				Assert.Equal("Next page", sm.GetComponentInChildren<InfoOverlay>().InfoLabel.text);
+				sm.HideTutorialInfoOverlay(true);
+				Assert.False(sm.IsShowingTutorial);
+				Assert.True(Player.Instance.IsBookTutorialCompleted(BookTutorialType.CompletedPage));
+
+				book.ShowTutorials(2);
+				Assert.False(sm.IsShowingTutorial);
+			}
+			EngineHost.RunSeconds(1);
+			ShowScreen(ScreenType.CharacterScreen);
+			bool saved;
+			new Serialiser(null).GetBool(Player.bookTutorialCompletedPrefix + "CompletedPage", out saved);
+			Assert.True(saved);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		// ---- J44 scheduled tasks ----
+
+		const string TaskHeader = "version:1\nTaskName,AllowedCharacters,Description,Notes,Delay,FirstCallDelay,RepeatInterval,MaxOccurrences,MinLevel,OnEnterIdleState,OnFinishCharacterGame,CharacterFallAsleep,CharacterWakeUp,OnLevelUp,OnCharacterTap\n";
+
+		// Boots with the rating prompt on the screen manager, the task table fed, and the pet idle.
+		static GameObject BootWithTasks(string table)
+		{
+			BootAll();
+			ScreenManager.Instance.rateAppModal = Prefabs.Plain("RateAppModal", go =>
+			{
+				RateAppModal m = go.AddComponent<RateAppModal>();
+				m.localizationStrings = new[] { "RATE_ENJOYING", "RATE_RATE_US", "RATE_FEEDBACK" };
+				m.modalPrefab = Prefabs.Plain("MessageBox", b => b.AddComponent<MessageBox>().TextLabel = Add<UILabel>("Text", b));
+			});
+			ScheduledTaskManager.Instance.sheduledTaskConfig.SendMessage("SetConfig", ConfigFile.ParseTextFile(TaskHeader + table));
+			GameModule.CurrentCharacter.GetComponent<Animator>().Play("IdleBreath");
+			EngineHost.RunFrame();
+			return GameModule.CurrentCharacter.gameObject;
+		}
+
+		[Fact]
+		public void J44_ScheduledRatingPromptFiresOnItsTriggerAfterItsDelayAndWaitsItsInterval()
+		{
+			// The rating prompt after a tap on the pet, 1 s later; again after a minute's play at the earliest.
+			GameObject pet = BootWithTasks("AskForRating,AnyCharacter,,,1,0,1,2,2,false,false,false,false,false,true\n");
+			Func<int> prompts = () => ScreenManager.Instance.GetComponentsInChildren<RateAppModal>().Length;
+			const string calls = "SHEDULEDTASK_NUMBER_OF_CALLSAskForRating";
+
+			// Other messages do not trigger it.
+			MessageManager.SendToListeners(new Message(pet, MessageID.OnLevelUp));
+			pet.SendMessage("OnClickHead");
+			EngineHost.RunSeconds(0.5f);
+			Assert.Equal(0, prompts());
+			Assert.True(EngineHost.RunUntil(() => prompts() == 1, 60));
+			Assert.Equal(1, PlayerPrefs.GetInt(calls));
+
+			pet.SendMessage("OnClickHead");
+			EngineHost.RunSeconds(3);
+			Assert.Equal(1, PlayerPrefs.GetInt(calls));
+			EngineHost.RunSeconds(60);
+			GameModule.CurrentCharacter.GetComponent<Animator>().Play("IdleBreath");
+			EngineHost.RunFrame();
+			pet.SendMessage("OnClickHead");
+			Assert.True(EngineHost.RunUntil(() => prompts() == 2, 90));
+			Assert.Equal(2, PlayerPrefs.GetInt(calls));
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void J44_TasksWaitForTheirMinimumLevelAndStopAtTheirMaximumCalls()
+		{
+			GameObject pet = BootWithTasks("AskForRating,AnyCharacter,,,0,0,0,0,3,false,false,false,false,false,true\n"
+				+ "DebugCall,AnyCharacter,,,0,0,0,1,1,false,false,false,false,false,true\n");
+			pet.SendMessage("OnClickHead");
+			EngineHost.RunSeconds(4);
+			Assert.Equal(1, PlayerPrefs.GetInt("SHEDULEDTASK_NUMBER_OF_CALLSDebugCall"));
+			Assert.False(PlayerPrefs.HasKey("SHEDULEDTASK_NUMBER_OF_CALLSAskForRating"));
+
+			MiniGameWorld.Set(Player.Instance, "level", 3);
+			pet.SendMessage("OnClickHead");
+			EngineHost.RunSeconds(4);
+			Assert.Equal(1, PlayerPrefs.GetInt("SHEDULEDTASK_NUMBER_OF_CALLSDebugCall"));
+			Assert.Equal(1, PlayerPrefs.GetInt("SHEDULEDTASK_NUMBER_OF_CALLSAskForRating"));
+			Assert.Empty(EngineHost.Exceptions);
+		}
+	}
+}
