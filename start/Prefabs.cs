@@ -4,8 +4,8 @@ using UnityEngine;
 
 namespace GameStart
 {
-	// The prefabs that the host would hold: those the start-up loads from Resources (the loading screen, the
-	// screens of ScreenManager.screenPrefabPaths, the backgrounds) and those the scenes' inspector fields name.
+	// The prefabs that the host would hold: those the start-up loads from Resources (the screens, in ScreenPrefabs,
+	// and the backgrounds) and those the scenes' inspector fields name (GameModule's, the dialogs and overlays).
 	public static class Prefabs
 	{
 		public static readonly string[] ScreenNames = { "CharacterScreen", "BookScreen", "StoreScreen", "LevelUpScreen", "CharacterMiniGameScreen", "ResultScreen", "LevelMapScreen", "CoverScreen", "DailyPrizeScreen", "SettingsScreen", "CustomizationScreen", "CharacterSelectScreen", "GameSelectScreen", "FeedingScreen", "ColouringScreen" };
@@ -22,24 +22,7 @@ namespace GameStart
 
 		public static void Register()
 		{
-			EngineHost.RegisterPrefab("Screens/LoadingScreen", LoadingScreen);
-			EngineHost.RegisterPrefab("Screens/CharacterScreen", CharacterScreen);
-			EngineHost.RegisterPrefab("Screens/StoreScreen", StoreScreen);
-			EngineHost.RegisterPrefab("Screens/BookScreen", () => Screen<BookScreen>(ScreenType.BookScreen).gameObject);
-			EngineHost.RegisterPrefab("Screens/LevelUpScreen", () => Screen<LevelUpScreen>(ScreenType.LevelUpScreen).gameObject);
-			EngineHost.RegisterPrefab("Screens/CharacterMiniGameScreen", () => Screen<CharacterMiniGameScreen>(ScreenType.CharacterMiniGameScreen).gameObject);
-			EngineHost.RegisterPrefab("Screens/ResultScreen", () => Screen<ResultScreen>(ScreenType.ResultScreen).gameObject);
-			EngineHost.RegisterPrefab("Screens/LevelMapScreen", () => Screen<LevelMapScreen>(ScreenType.LevelMapScreen).gameObject);
-			EngineHost.RegisterPrefab("Screens/CoverScreen", () => Screen<CoverScreen>(ScreenType.CoverScreen).gameObject);
-			EngineHost.RegisterPrefab("Screens/DailyPrizeScreen", () => Screen<DailyPrizeScreen>(ScreenType.DailyRewardScreen).gameObject);
-			EngineHost.RegisterPrefab("Screens/SettingsScreen", () => Screen<SettingsScreen>(ScreenType.SettingsScreen).gameObject);
-			EngineHost.RegisterPrefab("Screens/CustomizationScreen", () => Screen<CustomizationScreen>(ScreenType.CustomizationScreen).gameObject);
-			EngineHost.RegisterPrefab("Screens/CharacterSelectScreen", () => Screen<CharacterSelectScreen>(ScreenType.CharacterSelectScreen).gameObject);
-			EngineHost.RegisterPrefab("Screens/GameSelectScreen", () => Screen<GameSelectScreen>(ScreenType.GameSelectScreen).gameObject);
-			EngineHost.RegisterPrefab("Screens/FeedingScreen", () => Screen<FeedingScreen>(ScreenType.FeedingScreen).gameObject);
-			EngineHost.RegisterPrefab("Screens/ColouringScreen", () => Screen<ColouringScreen>(ScreenType.ColouringScreen).gameObject);
-			EngineHost.RegisterPrefab("Screens/DebugScreen", () => Screen<DebugScreen>(ScreenType.DebugScreen).gameObject);
-			EngineHost.RegisterPrefab("Screens/DebugCharacterAnimScreen", () => Screen<DebugCharacterAnimScreen>(ScreenType.DebugCharacterAnimScreen).gameObject);
+			ScreenPrefabs.Register();
 			foreach (Backgrounds b in Enum.GetValues(typeof(Backgrounds)))
 			{
 				if (b != Backgrounds.Any && b != Backgrounds.Dorm)
@@ -48,62 +31,6 @@ namespace GameStart
 					EngineHost.RegisterPrefab("Backgrounds/" + name, () => Background(name));
 				}
 			}
-		}
-
-		// ---- screens ----
-
-		// A screen prefab: the screen's component (with the UIWidget it requires) and its type, stored inactive.
-		public static T Screen<T>(ScreenType type) where T : ScreenBase
-		{
-			GameObject go = new GameObject(typeof(T).Name);
-			T screen = go.AddComponent<T>();
-			screen._ScreenType = type;
-			screen.screenTransitionTweens = new List<ScreenBase.NamedTween>();
-			go.SetActive(false);
-			return screen;
-		}
-
-		public static GameObject LoadingScreen()
-		{
-			LoadingScreen screen = Screen<LoadingScreen>(ScreenType.LoadingScreen);
-			GameObject go = screen.gameObject;
-			screen.TipLabel = Scenes.Child(go, "TipLabel").AddComponent<UILabel>();
-			screen.debugLoadText = Scenes.Child(go, "DebugLoadText").AddComponent<UILabel>();
-			for (int i = 0; i < screen.loadingCarrotArray.Length; i++)
-			{
-				screen.loadingCarrotArray[i] = Scenes.Child(go, "Carrot" + i);
-			}
-			screen.preLoadFonts = Scenes.Child(go, "PreLoadFonts");
-			screen.preLoadFonts.SetActive(false);
-			Scenes.Child(go, "PreLoadTextures").AddComponent<PreLoadTextures>();
-			return go;
-		}
-
-		public static GameObject CharacterScreen()
-		{
-			CharacterScreen screen = Screen<CharacterScreen>(ScreenType.CharacterScreen);
-			GameObject go = screen.gameObject;
-			screen._HasCharacter = true;
-			screen._HasBackground = true;
-			screen.miniGameButton = Scenes.Child(go, "MiniGameButton");
-			screen.miniGameButton.AddComponent<UISprite>();
-			screen.journalButton = Scenes.Child(go, "JournalButton");
-			screen.foodButton = Scenes.Child(go, "FoodButton");
-			AwardManager awards = Scenes.Child(go, "AwardManager").AddComponent<AwardManager>();
-			awards.awardRoot = Scenes.Child(awards.gameObject, "AwardRoot");
-			awards.fullscreenButton = Scenes.Child(awards.gameObject, "FullscreenButton");
-			return go;
-		}
-
-		public static GameObject StoreScreen()
-		{
-			StoreScreen screen = Screen<StoreScreen>(ScreenType.StoreScreen);
-			GameObject go = screen.gameObject;
-			VendorMenu menu = Scenes.Child(go, "VendorMenu").AddComponent<VendorMenu>();
-			menu.table = Scenes.Child(menu.gameObject, "Table").AddComponent<UITable>();
-			menu.itemButtonPrefab = Plain("VendorItemButton", typeof(UISprite), typeof(VendorItemButton));
-			screen.vendorMenu = menu;
-			return go;
 		}
 
 		// ---- GameModule's prefabs ----
@@ -170,9 +97,23 @@ namespace GameStart
 			return item;
 		}
 
+		// The shop's vendors, one of each type.
 		public static GameObject Vendors()
 		{
-			return Plain("Vendors", typeof(Vendors));
+			return Plain("Vendors", go =>
+			{
+				Vendors vendors = go.AddComponent<Vendors>();
+				foreach (VendorType type in Enum.GetValues(typeof(VendorType)))
+				{
+					if (type != VendorType.NotSet)
+					{
+						Vendor v = ScreenPrefabs.Add<Vendor>(go, type.ToString());
+						v.vendorType = type;
+						v.VendorTitleStringID = "SHOP_" + type;
+						vendors.vendors.Add(v);
+					}
+				}
+			});
 		}
 
 		public static GameObject IAPFeedback()
@@ -199,6 +140,78 @@ namespace GameStart
 				IAPNotReadyDialog dialog = go.AddComponent<IAPNotReadyDialog>();
 				dialog.checkInternetConnectionLabel = Scenes.Child(go, "CheckInternetConnection").AddComponent<UILabel>();
 				dialog.contactingStore = Scenes.Child(go, "ContactingStore").AddComponent<UILabel>();
+			});
+		}
+
+		// ---- ScreenManager's dialogs and overlays ----
+
+		// The box a dialog shows: icon, text and button label.
+		public static GameObject MessageBox(string name)
+		{
+			return Plain(name, go => AddMessageBox(go));
+		}
+
+		static MessageBox AddMessageBox(GameObject go)
+		{
+			MessageBox box = go.AddComponent<MessageBox>();
+			box.iconSprite = ScreenPrefabs.Add<UISprite>(go, "Icon");
+			box.TextLabel = ScreenPrefabs.Add<UILabel>(go, "Text");
+			box.buttonLabel = ScreenPrefabs.Add<UILabel>(go, "ButtonText");
+			return box;
+		}
+
+		public static GameObject ExitGameDialog()
+		{
+			return Plain("ExitGameDialog", go => go.AddComponent<ExitGameDialog>().MessageBoxPrefab = MessageBox("ExitGameBox"));
+		}
+
+		public static GameObject PromptIAP()
+		{
+			return Plain("PromptIAP", go => go.AddComponent<PromptIAPPanel>().goldModal = MessageBox("GoldModal"));
+		}
+
+		public static GameObject WatchVideoPrompt()
+		{
+			return Plain("PromptWatchVideo", go => go.AddComponent<PromptWatchVideo>().watchVideoModal = Plain("WatchVideoModal", box =>
+			{
+				AddMessageBox(box);
+				GameObject button = Scenes.Child(Scenes.Child(box, "Background"), "PlayVideoButton");
+				ScreenPrefabs.Add<UILabel>(Scenes.Child(button, "GetGold"), "Label");
+				ScreenPrefabs.Add<UILabel>(Scenes.Child(button, "GetGems"), "Label");
+			}));
+		}
+
+		public static GameObject CurrencyAwardedPrompt()
+		{
+			return Plain("PromptCurrencyAwarded", go => go.AddComponent<PromptCurrencyAwarded>().MessageBoxPrefab = MessageBox("AwardBox"));
+		}
+
+		public static GameObject RateAppModal()
+		{
+			return Plain("RateAppModal", AddRateAppModal);
+		}
+
+		public static void AddRateAppModal(GameObject go)
+		{
+			RateAppModal modal = go.AddComponent<RateAppModal>();
+			modal.modalPrefab = MessageBox("RateAppBox");
+			modal.localizationStrings = new[] { "RATE_ENJOYING", "RATE_RATE_US", "RATE_FEEDBACK" };
+		}
+
+		// The tutorial's info panel.
+		public static GameObject InfoOverlay()
+		{
+			return Plain("InfoOverlay", go =>
+			{
+				InfoOverlay o = go.AddComponent<InfoOverlay>();
+				o.DeselectButton = ScreenPrefabs.Add<UIWidget>(go, "Deselect");
+				o.InfoLabel = ScreenPrefabs.Add<UILabel>(go, "Label");
+				o.InfoBox = ScreenPrefabs.Add<UISprite>(go, "Box");
+				o.CheckWidget = ScreenPrefabs.Add<UISprite>(go, "Check");
+				o.CheckIcon = ScreenPrefabs.Add<UISprite>(o.CheckWidget.gameObject, "Tick");
+				o.TopAnchor = ScreenPrefabs.Add<UIWidget>(go, "Top");
+				o.CenterAnchor = ScreenPrefabs.Add<UIWidget>(go, "Centre");
+				o.BottomAnchor = ScreenPrefabs.Add<UIWidget>(go, "Bottom");
 			});
 		}
 

@@ -79,15 +79,29 @@ namespace GameStart
 			GameObject smGo = Child(root, "ScreenManager");
 			smGo.AddComponent<UIWidget>();
 			GameObject safeArea = Child(smGo, "SafeArea");
+			safeArea.AddComponent<UIWidget>();
+			safeArea.AddComponent<SafeArea>();
 			ScreenManager sm = smGo.AddComponent<ScreenManager>();
 			sm.safeArea = safeArea;
 			sm.screenPrefabPaths = Prefabs.ScreenNames;
 			sm.debugScreenPrefabPaths = Prefabs.DebugScreenNames;
 			sm.dragDropPanelPrefab = Prefabs.Plain("DragDropPanel", typeof(UIPanel));
 			sm.fpsCounterPrefab = Prefabs.Plain("FPSCounter", typeof(UILabel));
-			sm.exitGameDialogPrefab = Prefabs.Plain("ExitGameDialog", typeof(ExitGameDialog));
+			sm.exitGameDialogPrefab = Prefabs.ExitGameDialog();
+			sm.PromptIAPPrefab = Prefabs.PromptIAP();
+			sm.WatchVideoPromptPrefab = Prefabs.WatchVideoPrompt();
+			sm.CurrencyAwardedPrompt = Prefabs.CurrencyAwardedPrompt();
+			sm.rateAppModal = Prefabs.RateAppModal();
+			sm.InfoOverlayPrefab = Prefabs.InfoOverlay();
+			sm._AdvertTexture = Child(root, "Advert").AddComponent<UITexture>();
 			sm.itemFiltersBuyGems = new List<int>();
 			sm.itemFiltersBuyGold = new List<int>();
+
+			// Asks for a rating once, after a long play.
+			RateUsManager rate = Child(root, "RateUsManager").AddComponent<RateUsManager>();
+			rate.modalRateAppObj = Child(rate.gameObject, "RateAppModal");
+			rate.modalRateAppObj.SetActive(false);
+			Prefabs.AddRateAppModal(rate.modalRateAppObj);
 
 			GameObject atlases = new GameObject("AtlasManager");
 			atlases.AddComponent<DontDestroyOnLoad>();
@@ -124,6 +138,8 @@ namespace GameStart
 			gm.metricPlayTime = playTime;
 
 			BuildSoundManager();
+			// The interface's sound bank (its clip lists are art, empty here).
+			Root("GameUISounds").AddComponent<GameUISounds>();
 			BuildLanguageManager();
 			Root("GameItemFactory").AddComponent<GameItemFactory>();
 
@@ -149,6 +165,7 @@ namespace GameStart
 			GameObject tasks = Root("ScheduledTaskManager");
 			tasks.AddComponent<ScheduledTaskManager>().sheduledTaskConfig = tasks.AddComponent<ScheduledTaskConfig>();
 			Root("SignPostManager").AddComponent<SignPostManager>();
+			BuildScreenWipe();
 
 			GameObject ads = Root("AdManager");
 			ads.AddComponent<AdManager>().adManagerConfig = ads.AddComponent<AdManagerConfig>();
@@ -184,6 +201,22 @@ namespace GameStart
 			go.AddComponent<SoundManager>();
 		}
 
+		// The leaf wipe that hides the activities' scene changes.
+		static void BuildScreenWipe()
+		{
+			GameObject go = Root("ScreenWipeManager");
+			ScreenWipeManager wipe = go.AddComponent<ScreenWipeManager>();
+			SetField(wipe, "overlayLeaves", Child(go, "Leaves"));
+			SetField(wipe, "individualLeafObj", Child(go, "Leaf"));
+			SetField(wipe, "leafParticleSystem", Child(go, "Particles").AddComponent<ParticleSystem>());
+			foreach (string curve in new[] { "entryCurve", "exitCurve", "particleEntryCurve", "particleExitCurve" })
+			{
+				SetField(wipe, curve, AnimationCurve.Linear(0f, 0f, 1f, 1f));
+			}
+			SetField(wipe, "leavesInSource", go.AddComponent<AudioSource>());
+			SetField(wipe, "leavesOutSource", go.AddComponent<AudioSource>());
+		}
+
 		static void BuildLanguageManager()
 		{
 			GameObject go = Root("LanguageManager");
@@ -203,6 +236,7 @@ namespace GameStart
 		{
 			GameObject camGo = new GameObject("Main Camera");
 			camGo.tag = "MainCamera";
+			camGo.AddComponent<Camera>();
 			camGo.AddComponent<ParralaxCameraEffect>();
 			GameObject normalCamera = new GameObject("NormalCamera");
 			GameObject feedingCamera = new GameObject("FeedingCamera");
@@ -210,6 +244,7 @@ namespace GameStart
 			GameObject go = new GameObject(type.ToString());
 			go.AddComponent<Animator>();
 			go.AddComponent<PlayAnimationAudio>();
+			go.AddComponent<AnimEventForwarder>();
 			MainCharacter character = go.AddComponent<MainCharacter>();
 			SetField(character, "characterType", type);
 			character.normalCamera = normalCamera;
@@ -226,6 +261,14 @@ namespace GameStart
 			handler.firstIntroVO = new[] { Clip("VO/" + type + "_FirstIntro") };
 			handler.introVO = new[] { Clip("VO/" + type + "_Intro") };
 			handler._AlarmSFX = Clip("SFX/Alarm");
+
+			if (type != CharacterType.Peter)
+			{
+				// The collider over a pet that may be locked: a tap raises its unlock popup.
+				GameObject blocker = new GameObject("CharacterInteractionBlocker");
+				blocker.AddComponent<BoxCollider>();
+				blocker.AddComponent<CharacterIntertactionBlocker>();
+			}
 		}
 
 		// ---- helpers ----

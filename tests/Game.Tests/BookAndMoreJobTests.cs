@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	// Jobs J35-J47: the game booted as the start does, with the screen prefabs these jobs read built here.
+	// Jobs J35-J47: the game booted as the start does.
 	public class BookAndMoreJobTests : EngineTest
 	{
 		public const int Sticker = 501;
@@ -24,18 +24,6 @@ namespace Game.Tests
 			return go;
 		}
 
-		internal static T Add<T>(string name, GameObject parent) where T : Component
-		{
-			return Go(name, parent).AddComponent<T>();
-		}
-
-		internal static T Tween<T>(string name, GameObject parent) where T : UITweener
-		{
-			T t = Add<T>(name, parent);
-			t.enabled = false;
-			return t;
-		}
-
 		// The story book's journal items, added to the start's catalogue.
 		static IEnumerable<BaseItem> ExtraItems()
 		{
@@ -44,14 +32,11 @@ namespace Game.Tests
 			yield return Prefabs.Item(ColouringPic, BaseItem.ItemType.Colouring, "ITEM_COLOURING");
 		}
 
-		// Boots as GameStart.Program.Boot does, with this file's screen prefabs and catalogue items.
-		internal static void Boot(Action registerPrefabs = null)
+		// Boots the start's game, with this file's catalogue items.
+		internal static void Boot()
 		{
 			Unibiller.StandInReset();
-			Scenes.Register();
-			registerPrefabs?.Invoke();
-			Scenes.LoadFirst();
-			Assert.True(EngineHost.RunUntil(Program.IsCharacterScreenUp, 3000));
+			Assert.True(Program.Boot());
 			GameModule.Instance.GameItemDatabase.items.AddRange(ExtraItems());
 		}
 
@@ -69,52 +54,10 @@ namespace Game.Tests
 
 		// ---- J41 daily chest ----
 
-		static GameObject DailyScreen()
-		{
-			DailyPrizeScreen s = Prefabs.Screen<DailyPrizeScreen>(ScreenType.DailyRewardScreen);
-			GameObject go = s.gameObject;
-			s.screenCamera = Add<Camera>("Camera", go);
-			Go("Light", s.screenCamera.gameObject);
-			s.chestPos = new GameObject[4];
-			for (int i = 0; i < 4; i++)
-			{
-				s.chestPos[i] = Go("ChestPos" + i, go);
-			}
-			s.TimeLabel = Add<UILabel>("Time", go);
-			s.TimeLeftLabel = Add<UILabel>("TimeLeft", go);
-			s.pickRewardTextAlphaTween = Tween<TweenAlpha>("Pick", go);
-			s.nextGiftTimerTween = Tween<TweenPosition>("NextGift", go);
-			s.prizeItemPrefab = Prefabs.Plain("DailyPrizeItem", c =>
-			{
-				DailyPrizeItem p = c.AddComponent<DailyPrizeItem>();
-				p.faceCamera = Add<FaceCamera>("Face", c);
-				p.tweenChestRotation = Tween<TweenRotation>("Rot", c);
-				p.chestCenter = Go("Centre", c);
-				p.radial = Go("Radial", c);
-				p.chestAnimator = Add<Animator>("Chest", c);
-				p.tweenChestPos = Go("ChestPos", c).transform;
-				p.chestBodyRenderer = Add<MeshRenderer>("Body", c);
-				p.chestLidRenderer = Add<MeshRenderer>("Lid", c);
-				p.chestBodyRenderer.sharedMaterial = new Material((Shader)null);
-				p.chestLidRenderer.sharedMaterial = p.chestBodyRenderer.sharedMaterial;
-				p.confetti = Add<ParticleSystem>("Confetti", c);
-				p.questionMarkAlphaTween = Tween<TweenAlpha>("Question", c);
-				p.revealItemNotWon = Tween<TweenAlpha>("Reveal", c);
-				p.revealItemNotWon.gameObject.AddComponent<UISprite>();
-				p.layerObject = c;
-				p.tweenItemUpDown = Tween<TweenPosition>("UpDown", c);
-				p.tweenItemScale = Tween<TweenScale>("Scale", c);
-				p.wonItemSprite = Add<UISprite>("Won", c);
-				p.numItemTweenAlpha = Tween<TweenAlpha>("NumAlpha", c);
-				p.numItemText = Add<UILabel>("Num", c);
-			});
-			return go;
-		}
-
 		[Fact]
 		public void J41_DailyChestScreenCountsDownAndAClaimGrantsNothing()
 		{
-			Boot(() => EngineHost.RegisterPrefab("Screens/DailyPrizeScreen", DailyScreen));
+			Boot();
 			MiniGameWorld.Set(DailyRewardManager.Instance, "nextRewardDue", DateTime.Now.AddHours(2));
 			int foods = Owned(Prefabs.Carrot) + Owned(Prefabs.Lettuce) + Owned(Prefabs.Radish);
 			ShowScreen(ScreenType.DailyRewardScreen);
@@ -135,29 +78,11 @@ namespace Game.Tests
 
 		// ---- J44 rate the app ----
 
-		static RateAppModal RateModal(GameObject parent)
-		{
-			GameObject box = Prefabs.Plain("MessageBox", b =>
-			{
-				MessageBox m = b.AddComponent<MessageBox>();
-				m.TextLabel = Add<UILabel>("Text", b);
-			});
-			GameObject go = Go("RateAppModal", parent);
-			go.SetActive(false);
-			RateAppModal modal = go.AddComponent<RateAppModal>();
-			modal.modalPrefab = box;
-			modal.localizationStrings = new[] { "RATE_ENJOYING", "RATE_RATE_US", "RATE_FEEDBACK" };
-			return modal;
-		}
-
 		[Fact]
 		public void J44_RatePromptShowsOnceAfterLongPlayAndOpensTheStore()
 		{
 			Boot();
-			RateUsManager manager = Go("RateUsManager").AddComponent<RateUsManager>();
-			RateAppModal modal = RateModal(manager.gameObject);
-			manager.modalRateAppObj = modal.gameObject;
-			EngineHost.RunFrame();
+			RateAppModal modal = UnityEngine.Object.FindObjectOfType<RateUsManager>().modalRateAppObj.GetComponent<RateAppModal>();
 			MiniGameWorld.Set(Player.Instance, "currentPlayTime", 2000);
 
 			MessageManager.SendToListeners(new Message(Go("Save"), MessageID.OnFinishLoadSaveGame));
@@ -209,7 +134,7 @@ namespace Game.Tests
 
 			GameObject toggleGo = Go("Toggle");
 			UIToggle toggle = toggleGo.AddComponent<UIToggle>();
-			Add<UILabel>("Label", toggleGo);
+			Go("Label", toggleGo).AddComponent<UILabel>();
 			DebugLogToggle debugToggle = toggleGo.AddComponent<DebugLogToggle>();
 			debugToggle.SetDebugType(WelteTix.DebugType.Metrics);
 			toggle.value = !WelteTix.DebugLog.GetEnabled(WelteTix.DebugType.Metrics);
@@ -240,13 +165,9 @@ namespace Game.Tests
 			Boot();
 			FeedStoryBook();
 			CharacterScreen screen = UnityEngine.Object.FindObjectOfType<CharacterScreen>();
-			// The award display (job J16, not built out by the start) is left off, so the award stays queued.
+			// The award display (job J15) is left off, so the award stays queued.
 			screen.GetComponentInChildren<AwardManager>().gameObject.SetActive(false);
-			QuestManager quests = Add<QuestManager>("Quests", screen.gameObject);
-			quests.thoughtBubbleRoot = Go("Bubble", quests.gameObject);
-			quests.thoughtBubbleIcon = Add<UISprite>("Icon", quests.thoughtBubbleRoot);
-			quests.thoughtBubbleTexture = Add<UITexture>("Texture", quests.thoughtBubbleRoot);
-			quests.thoughtBubbleCount = Add<UILabel>("Count", Go("CountRoot", quests.thoughtBubbleRoot));
+			QuestManager quests = screen.GetComponentInChildren<QuestManager>();
 			Player.Instance.CurrentQuest = new Quest(CharacterType.Peter, Prefabs.Carrot, 1);
 			Assert.True(EngineHost.RunUntil(() => quests.thoughtBubbleRoot.activeSelf, 120));
 
@@ -264,28 +185,10 @@ namespace Game.Tests
 
 		// ---- J40 level-up gifts ----
 
-		static GameObject LevelUpScreenPrefab()
-		{
-			LevelUpScreen s = Prefabs.Screen<LevelUpScreen>(ScreenType.LevelUpScreen);
-			GameObject go = s.gameObject;
-			s.LevelLabel = Add<UILabel>("Level", go);
-			s.ItemIcon = Add<UISprite>("ItemIcon", go);
-			s.ItemLabel = Add<UILabel>("ItemLabel", go);
-			s.WonBlock = Go("Won", go);
-			s.UnlockBlock = Go("Unlock", go);
-			s.RewardGrid = Add<UIGrid>("Grid", go);
-			s.RewardCountLabel = Add<UILabel>("RewardCount", s.RewardGrid.gameObject);
-			s.GemsLabel = Add<UILabel>("Gems", go);
-			s.RewardItem = Add<UISprite>("RewardItem", go);
-			s.ItemCell = Add<UIWidget>("ItemCell", s.RewardGrid.gameObject);
-			s.GemsCell = Add<UIWidget>("GemsCell", s.RewardGrid.gameObject);
-			return go;
-		}
-
 		[Fact]
 		public void J40_LevelUpScreenShowsTheLevelsItemsAndGiftsThemOnLeaving()
 		{
-			Boot(() => EngineHost.RegisterPrefab("Screens/LevelUpScreen", LevelUpScreenPrefab));
+			Boot();
 			MiniGameWorld.Set(Player.Instance, "level", 3);
 			int gems = Player.Instance.gems;
 			int lettuce = Owned(Prefabs.Lettuce);
@@ -360,26 +263,12 @@ namespace Game.Tests
 
 		// ---- J46 debug screen ----
 
-		static GameObject DebugScreenPrefab()
-		{
-			DebugScreen s = Prefabs.Screen<DebugScreen>(ScreenType.DebugScreen);
-			s.versionLabel = Add<UILabel>("Version", s.gameObject);
-			s.debugButtons = Go("Buttons", s.gameObject);
-			s.debugCheckBoxPrefab = Prefabs.Plain("DebugCheckBox", c =>
-			{
-				c.AddComponent<UIToggle>();
-				Add<UILabel>("Label", c);
-				c.AddComponent<DebugLogToggle>();
-			});
-			return s.gameObject;
-		}
-
 		[Fact]
 		public void J46_DebugCheatsChangeCurrencyLevelCharactersAndItems()
 		{
 			// The debug screen opens only in a debug build.
 			Debug.StandInReleaseBuild = false;
-			Boot(() => EngineHost.RegisterPrefab("Screens/DebugScreen", DebugScreenPrefab));
+			Boot();
 			ShowScreen(ScreenType.DebugScreen);
 			DebugScreen debug = UnityEngine.Object.FindObjectOfType<DebugScreen>();
 			Assert.Equal((int)WelteTix.DebugType.Num, debug.debugButtons.GetComponentsInChildren<DebugLogToggle>().Length);

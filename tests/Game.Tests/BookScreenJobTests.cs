@@ -13,8 +13,7 @@ using static Game.Tests.BookAndMoreJobTests;
 
 namespace Game.Tests
 {
-	// Jobs J36-J39, J42 (book tutorial), J44 (scheduled tasks): the booted game with the book, colouring,
-	// customisation and level-map screen prefabs built here.
+	// Jobs J36-J39, J42 (book tutorial), J44 (scheduled tasks): the booted game with the book's pages and items.
 	public class BookScreenJobTests : EngineTest
 	{
 		const int RedPaint = 511, BluePaint = 512, Stamp = 513, Interior = 71, Bedroom = 72, GemPack = 80;
@@ -25,15 +24,7 @@ namespace Game.Tests
 
 		static void BootAll()
 		{
-			Boot(() =>
-			{
-				EngineHost.RegisterPrefab("Screens/BookScreen", BookScreenPrefab);
-				EngineHost.RegisterPrefab("Screens/ColouringScreen", ColouringScreenPrefab);
-				EngineHost.RegisterPrefab("Screens/CustomizationScreen", CustomizationScreenPrefab);
-				EngineHost.RegisterPrefab("Screens/LevelMapScreen", LevelMapScreenPrefab);
-			});
-			// The UI sound bank a scene holds (page turns play from it).
-			Go("GameUISounds").AddComponent<GameUISounds>();
+			Boot();
 			FeedStoryBook(Book);
 			List<BaseItem> items = GameModule.Instance.GameItemDatabase.items;
 			GameItemDatabase.FindByID(ColouringPic).colouringConfig = ScriptableObject.CreateInstance<ColoringPageConfig>();
@@ -95,43 +86,6 @@ namespace Game.Tests
 
 		// ---- J36 story book ----
 
-		static GameObject BookScreenPrefab()
-		{
-			BookScreen s = Prefabs.Screen<BookScreen>(ScreenType.BookScreen);
-			GameObject go = s.gameObject;
-			s.fadeSceenTransition = true;
-			s.pageLabelRoot = Go("PageLabel", go);
-			Add<UILabel>("Label", s.pageLabelRoot);
-			s.TopPanel = Add<UIPanel>("Top", go);
-			s.CurrentPanel = Add<UIPanel>("Current", go);
-			s.BottomPanel = Add<UIPanel>("Bottom", go);
-			s.pageContainer = Add<UIWidget>("Container", go);
-			s.previousPageTurn = Add<PageTurn>("PrevTurn", go);
-			s.nextPageTurn = Add<PageTurn>("NextTurn", go);
-			s.nextPageTurn.forwardDirection = true;
-			s.previousPageTurn.pageTurnTex = Add<UITexture>("Tex", s.previousPageTurn.gameObject);
-			s.nextPageTurn.pageTurnTex = Add<UITexture>("Tex", s.nextPageTurn.gameObject);
-			s.pageSlider = Add<UISlider>("Slider", go);
-			s.paintIconTween = Tween<TweenScale>("PaintIcon", go);
-			s.cover = Go("Cover", go);
-			s.PagePrefab = Prefabs.Plain("BookPage", p =>
-			{
-				BookPage page = p.AddComponent<BookPage>();
-				page.backgroundWidget = p.AddComponent<UIWidget>();
-				page.imageCaptionLabel = Add<UILabel>("Caption", p);
-				page.fullPageTextLabel = Add<UILabel>("FullText", p);
-				page.tilesHolder = Go("Tiles", p);
-				page.pageTexture = Add<UITexture>("Paper", p);
-				for (int i = 0; i < page.journalItems.Length; i++)
-				{
-					page.journalItems[i] = Add<JournalItem>("Slot" + i, page.tilesHolder);
-					page.journalItems[i].itemSprite = page.journalItems[i].gameObject.AddComponent<UISprite>();
-					page.journalItems[i].lockedObject = Go("Lock", page.journalItems[i].gameObject);
-				}
-			}).GetComponent<BookPage>();
-			return go;
-		}
-
 		static BookPage CurrentPage(BookScreen book)
 		{
 			return book.CurrentPanel.GetComponentInChildren<BookPage>();
@@ -185,52 +139,6 @@ namespace Game.Tests
 		}
 
 		// ---- J37 colouring ----
-
-		static ItemList List(string name, GameObject parent)
-		{
-			// The list sits in a panel that slides in and out (the screen finds that tween above the list).
-			ItemList list = Add<ItemList>("List", Tween<TweenPosition>(name, parent).gameObject);
-			list.scrollViewPanel = Add<UIPanel>("ScrollView", list.gameObject);
-			list.scrollViewPanel.gameObject.AddComponent<UIScrollView>();
-			Add<UIGrid>("Grid", list.scrollViewPanel.gameObject).gameObject.AddComponent<UICenterOnChild>();
-			list.gameItemButtonPrefab = Prefabs.Plain(name + "Button", b =>
-			{
-				GameItemButton button = b.AddComponent<GameItemButton>();
-				button.iconSprite = Add<SpriteOrTextureController>("Icon", b);
-				Add<UITexture>("Texture", button.iconSprite.gameObject);
-				button.NumItemsBackground = Add<UISprite>("Count", b);
-				button.usesRemainingLabel = Add<UILabel>("Label", button.NumItemsBackground.gameObject);
-				button.signPosting = Go("SignPost", b);
-			});
-			return list;
-		}
-
-		static GameObject CanvasRoot(string name, GameObject parent)
-		{
-			GameObject root = Go(name, parent);
-			Add<CanvasController>("Canvas", root);
-			Add<LineConfig>("Line", root);
-			return root;
-		}
-
-		static GameObject ColouringScreenPrefab()
-		{
-			ColouringScreen s = Prefabs.Screen<ColouringScreen>(ScreenType.ColouringScreen);
-			GameObject go = s.gameObject;
-			// Both screens finish their set-up after their fade in.
-			s.fadeSceenTransition = true;
-			s.coloursList = List("Palette", go);
-			s.stampsList = List("Stamps", go);
-			s.pencilBrush = ScriptableObject.CreateInstance<Brush>();
-			s.inkBrush = ScriptableObject.CreateInstance<Brush>();
-			s.fillBrush = ScriptableObject.CreateInstance<Brush>();
-			s.stickerBrush = ScriptableObject.CreateInstance<Brush>();
-			s.brushButton = Add<UIButton>("BrushButton", go);
-			s.brushColour = Add<UISprite>("BrushColour", go);
-			s.mainCanvasRoot = CanvasRoot("MainCanvas", go);
-			s.stickerCanvasRoot = CanvasRoot("StickerCanvas", go);
-			return go;
-		}
 
 		[Fact]
 		public void J37_ColouringPageTakesPencilInkFillAndStampsUndoesClearsAndSavesToTheGallery()
@@ -309,32 +217,6 @@ namespace Game.Tests
 
 		// ---- J38 backgrounds ----
 
-		static GameObject CustomizationScreenPrefab()
-		{
-			CustomizationScreen s = Prefabs.Screen<CustomizationScreen>(ScreenType.CustomizationScreen);
-			GameObject go = s.gameObject;
-			s._HasCharacter = true;
-			s._HasBackground = true;
-			s.lockedWidget = Go("Locked", go);
-			s.purchaseWidget = Go("Purchase", go);
-			s.itemDesc = Add<UILabel>("Desc", go);
-			s.itemCost = Add<UILabel>("Cost", go);
-			s.unlockLevelLabel = Add<UILabel>("Level", go);
-			s.backgroundSelection = Go("Selection", go);
-			s.backgroundSelectionGlowTween = Tween<TweenScale>("Glow", s.backgroundSelection);
-			s.backgroundSelectionCheckTween = Tween<TweenScale>("Check", s.backgroundSelection);
-			s.Fade = Add<UITexture>("Fade", go).gameObject;
-			EarlyPurchaseBackground early = Add<EarlyPurchaseBackground>("EarlyPurchase", go);
-			early.gameObject.AddComponent<TweenAlpha>().enabled = false;
-			early.levelLabel = Add<UILabel>("Level", early.gameObject);
-			early.priceLabelGold = Add<UILabel>("Gold", early.gameObject);
-			early.priceLabelGems = Add<UILabel>("Gems", early.gameObject);
-			early.buyButtonGold = Go("BuyGold", early.gameObject);
-			early.buyButtonGems = Go("BuyGems", early.gameObject);
-			s.earlyPurchasePopUp = early;
-			return go;
-		}
-
 		static void Browse(CustomizationScreen screen, Backgrounds to)
 		{
 			for (int i = 0; i < 5 && CustomizationManager.Instance.CurrentBackgroundType != to; i++)
@@ -349,7 +231,6 @@ namespace Game.Tests
 		public void J38_BackgroundsAreBrowsedBoughtOrUnlockedEarlyAndTheActiveOneIsSaved()
 		{
 			BootAll();
-			ScreenManager.Instance.PromptIAPPrefab = Prefabs.Plain("PromptIAP");
 			ShowScreen(ScreenType.CustomizationScreen);
 			CustomizationScreen screen = Find<CustomizationScreen>();
 
@@ -393,33 +274,6 @@ namespace Game.Tests
 		}
 
 		// ---- J39 level map ----
-
-		static GameObject LevelMapScreenPrefab()
-		{
-			LevelMapScreen s = Prefabs.Screen<LevelMapScreen>(ScreenType.LevelMapScreen);
-			GameObject go = s.gameObject;
-			s.mapBack = Add<UITexture>("MapBack", go);
-			s.mapBack.width = 1541;
-			s.mapBack.height = 1300;
-			s.scrollViewPanel = Add<UIPanel>("ScrollView", go);
-			s.scrollViewPanel.gameObject.AddComponent<UIScrollView>();
-			GameObject path = Go("Path", s.scrollViewPanel.gameObject);
-			path.AddComponent<LineRenderer>();
-			s.bezierRenderer = path.AddComponent<BezierRenderer>();
-			s.characterPin = Go("Pin", path);
-			s.characterPinSprite = Add<UISprite>("PinSprite", s.characterPin);
-			s.settingsButton = Go("Settings", go);
-			s.interactionBlockCollider = Go("Blocker", go);
-			s.levelMapIconPrefab = Prefabs.Plain("LevelMapIcon", i =>
-			{
-				LevelMapIcon icon = i.AddComponent<LevelMapIcon>();
-				icon.levelLabel = Add<UILabel>("Level", i);
-				icon.majorUnlockSprite = Add<UISprite>("Major", i);
-				icon.minorUnlockSprite = Add<UISprite>("Minor", i);
-				icon.reachedObject = Go("Reached", i);
-			});
-			return go;
-		}
 
 		[Fact]
 		public void J39_LevelMapShowsEachLevelWithItsUnlocksAndTheCharactersPin()
@@ -479,28 +333,11 @@ namespace Game.Tests
 			}
 		}
 
-		static GameObject InfoOverlayPrefab()
-		{
-			return Prefabs.Plain("InfoOverlay", go =>
-			{
-				InfoOverlay o = go.AddComponent<InfoOverlay>();
-				o.DeselectButton = Add<UIWidget>("Deselect", go);
-				o.InfoLabel = Add<UILabel>("Label", go);
-				o.InfoBox = Add<UISprite>("Box", go);
-				o.CheckWidget = Add<UISprite>("Check", go);
-				o.CheckIcon = Add<UISprite>("Tick", o.CheckWidget.gameObject);
-				o.TopAnchor = Add<UIWidget>("Top", go);
-				o.CenterAnchor = Add<UIWidget>("Centre", go);
-				o.BottomAnchor = Add<UIWidget>("Bottom", go);
-			});
-		}
-
 		[Fact]
 		public void J42_BookTutorialShowsItsPanelsOnceForACompletedPage()
 		{
 			BootAll();
 			ScreenManager sm = ScreenManager.Instance;
-			sm.InfoOverlayPrefab = InfoOverlayPrefab();
 			Player.Instance.AddJournalItem(Sticker);
 			Player.Instance.AddJournalItem(Postcard);
 			using (new Texts("TUTORIAL_BOOK_COMPLETE_PAGE_PANEL_1", "Page done!", "TUTORIAL_BOOK_COMPLETE_PAGE_PANEL_2", "Next page"))
@@ -530,16 +367,10 @@ namespace Game.Tests
 
 		const string TaskHeader = "version:1\nTaskName,AllowedCharacters,Description,Notes,Delay,FirstCallDelay,RepeatInterval,MaxOccurrences,MinLevel,OnEnterIdleState,OnFinishCharacterGame,CharacterFallAsleep,CharacterWakeUp,OnLevelUp,OnCharacterTap\n";
 
-		// Boots with the rating prompt on the screen manager, the task table fed, and the pet idle.
+		// Boots with the task table fed and the pet idle.
 		static GameObject BootWithTasks(string table)
 		{
 			BootAll();
-			ScreenManager.Instance.rateAppModal = Prefabs.Plain("RateAppModal", go =>
-			{
-				RateAppModal m = go.AddComponent<RateAppModal>();
-				m.localizationStrings = new[] { "RATE_ENJOYING", "RATE_RATE_US", "RATE_FEEDBACK" };
-				m.modalPrefab = Prefabs.Plain("MessageBox", b => b.AddComponent<MessageBox>().TextLabel = Add<UILabel>("Text", b));
-			});
 			ScheduledTaskManager.Instance.sheduledTaskConfig.SendMessage("SetConfig", ConfigFile.ParseTextFile(TaskHeader + table));
 			GameModule.CurrentCharacter.GetComponent<Animator>().Play("IdleBreath");
 			EngineHost.RunFrame();

@@ -66,16 +66,13 @@ namespace Game.Tests
 
 			ScreenManager.Instance.SetScreen( ScreenType.CharacterSelectScreen );
 			Assert.True( EngineHost.RunUntil( () => ScreenManager.Instance.CurrentScreen == ScreenType.CharacterSelectScreen && !ScreenManager.Instance.IsTransitioningScreen, 300 ) );
-			// The screen's button for Benjamin, as its prefab holds it.
-			GameObject go = new GameObject( "SelectBenjamin" );
-			go.SetActive( false );
-			go.transform.parent = ScreenManager.Instance.ActiveScreen.transform;
-			SelectCharacterButton button = go.AddComponent<SelectCharacterButton>();
-			button.characterType = CharacterType.Benjamin;
-			button.btnAttract = go.AddComponent<CharacterSelectAttract>();
-			button.btnAttract.objectToAnimate = go;
-			go.SetActive( true );
-			go.SendMessage( "OnClick" );
+			foreach( SelectCharacterButton button in ScreenManager.Instance.ActiveScreen.GetComponentsInChildren<SelectCharacterButton>() )
+			{
+				if( button.characterType == CharacterType.Benjamin )
+				{
+					button.SendMessage( "OnClick" );
+				}
+			}
 
 			Assert.True( EngineHost.RunUntil( () => GameModule.CurrentCharacterType == CharacterType.Benjamin && Program.IsCharacterScreenUp(), 900 ) );
 			Assert.Equal( new[] { "UnloadScene", "Benjamin" }, loaded );
@@ -86,36 +83,13 @@ namespace Game.Tests
 
 		// ---- J9 ----
 
-		static PopupInfoBox BuildUnlockPopup()
-		{
-			GameObject popups = new GameObject( "AllPopups" );
-			popups.AddComponent<BoxCollider>();
-			GameObject go = new GameObject( "PopupInfoBox" );
-			PopupInfoBox box = go.AddComponent<PopupInfoBox>();
-			box.allPopups = popups;
-			box.popupsAlpha = popups.AddComponent<UIWidget>();
-			box.tweenPopup = popups.AddComponent<TweenAlpha>();
-			box.donkeyUnlockPopupPrefab = EngineHost.RegisterPrefab( "Test/DonkeyUnlockPopup", () =>
-			{
-				GameObject p = new GameObject( "DonkeyUnlockPopup" );
-				BuyCharacterDialog dialog = p.AddComponent<BuyCharacterDialog>();
-				dialog.character = CharacterType.Benjamin;
-				dialog.unlockLevelLabel = Scenes.Child( p, "Level" ).AddComponent<UILabel>();
-				return p;
-			} );
-			return box;
-		}
-
 		[Fact]
 		public void J9_LockedCharacterShowsItsUnlockPopupAndUnlocksEarlyForGems()
 		{
 			BootGame();
 			SwitchTo( CharacterType.Benjamin );
-			PopupInfoBox box = BuildUnlockPopup();
-			GameObject blocker = new GameObject( "Blocker" );
-			blocker.AddComponent<BoxCollider>();
-			blocker.AddComponent<CharacterIntertactionBlocker>();
-			EngineHost.RunFrame();
+			PopupInfoBox box = Object.FindObjectOfType<PopupInfoBox>();
+			GameObject blocker = Object.FindObjectOfType<CharacterIntertactionBlocker>().gameObject;
 
 			blocker.SendMessage( "OnTap" );
 			EngineHost.RunFrame();
@@ -126,8 +100,6 @@ namespace Game.Tests
 			BaseItem unlock = GameItemDatabase.FindByID( Prefabs.UnlockBenjamin );
 			unlock.purchaseCost = 100;
 			unlock.purchaseCurrency = CurrencyTypes.Gems;
-			// The top-up prompt the screen manager's inspector names.
-			ScreenManager.Instance.PromptIAPPrefab = Prefabs.Plain( "PromptIAP" );
 			Player player = Player.Instance;
 			player.gems = 60;
 			box.OnPurchaseDonkeyUnlockEarly();
@@ -291,7 +263,8 @@ namespace Game.Tests
 		public void J14_TappingSceneryQueuesItsSurpriseOncePerCooldown()
 		{
 			BootGame();
-			Camera.main.gameObject.AddComponent<Camera>();
+			// The quest manager draws from the same random numbers each frame while it looks for a quest.
+			Object.FindObjectOfType<QuestManager>().enabled = false;
 			GameObject go = new GameObject( "Bush" );
 			go.transform.position = new Vector3( 0, 0, 10 );
 			go.AddComponent<BoxCollider>().size = new Vector3( 5, 5, 1 );
@@ -319,12 +292,6 @@ namespace Game.Tests
 		public void J15_QueuedAwardsAreHandedOutOnTheCharacterScreen()
 		{
 			BootGame();
-			AwardManager awards = ScreenManager.Instance.ActiveScreen.GetComponentInChildren<AwardManager>();
-			// The award widgets the character screen prefab holds.
-			awards.awardRoot.AddComponent<UIGrid>();
-			awards.awardItems = new List<SpriteOrTextureController> { Scenes.Child( awards.awardRoot, "Icon" ).AddComponent<SpriteOrTextureController>() };
-			awards.foodDestination = Scenes.Child( awards.gameObject, "FoodDestination" );
-			awards.journalDestination = Scenes.Child( awards.gameObject, "JournalDestination" );
 			BaseItem radish = GameItemDatabase.FindByID( Prefabs.Radish );
 			int before = Player.Instance.gameItems.GetNumberOfItemsOwned( radish );
 

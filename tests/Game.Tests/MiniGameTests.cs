@@ -95,10 +95,12 @@ namespace Game.Tests
 		public void J24_GameItemOpensMiniGameScreenPlaysAndQueuesRewardsOnTheCharacterScreen()
 		{
 			RegisterMatch("MatchItems", Actions.EnterMiniGame_MatchItems, CharacterMiniGameScreen.CharacterGameType.MatchItems, true);
-			W w = W.Build(CharacterType.Peter, Actions.EnterMiniGame_MatchItems);
-			Assert.Equal(ScreenType.CharacterScreen, w.Screens.CurrentScreen);
+			W w = W.Build();
+			Player.Instance.AddItem(W.ItemId(Actions.EnterMiniGame_MatchItems));
 
-			// The character screen offers the owned game on its mini-game button; a tap starts it.
+			// Entered again, the character screen offers the owned game on its mini-game button; a tap starts it.
+			w.Show(ScreenType.SettingsScreen);
+			w.Show(ScreenType.CharacterScreen);
 			GameObject button = Object.FindObjectOfType<CharacterScreen>().miniGameButton;
 			Assert.True(button.activeSelf);
 			button.SendMessage("OnClick");

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using GameStart;
 using UnityEngine;
 using Xunit;
 
@@ -15,8 +16,8 @@ namespace Game.Tests
 		}
 	}
 
-	// The objects of the "GameModules" scene and the screen and dialog prefabs that the shop, purchase, advert and
-	// social jobs read, each with the inspector values the code needs; a small catalogue of items.
+	// A smaller world for the shop, purchase, advert and social jobs: the objects of the "GameModules" scene they
+	// read, the start's store screen, dialogs and vendors, a small catalogue of items and an advert table.
 	public class ShopGame
 	{
 		public const string DoubleCoinIap = "com.bratelix.pocketshrek.doublecoinrewardboost";
@@ -138,30 +139,11 @@ namespace Game.Tests
 				go.AddComponent<GameItemDatabase>().items = items;
 				return go;
 			});
-			GameObject shops = Prefab("ShopJobTests/Shops", () =>
-			{
-				GameObject go = new GameObject("Shops");
-				Vendors vendors = go.AddComponent<Vendors>();
-				foreach (VendorType type in new[] { VendorType.Swamp, VendorType.WishShop })
-				{
-					Vendor v = Add<Vendor>(go, type.ToString());
-					v.vendorType = type;
-					v.VendorTitleStringID = "SHOP_" + type;
-					vendors.vendors.Add(v);
-				}
-				return go;
-			});
-			GameObject levels = Prefab("ShopJobTests/Levels", () =>
-			{
-				GameObject go = new GameObject("LevelXPTable");
-				go.AddComponent<LevelXPTable>();
-				return go;
-			});
 			Module<GameModule>("GameModule", m =>
 			{
 				m._GameItemDatabasePrefab = database;
-				m._ShopsPrefab = shops;
-				m._LevelXPTablePrefab = levels;
+				m._ShopsPrefab = Prefabs.Vendors();
+				m._LevelXPTablePrefab = Prefabs.Plain("LevelXPTable", typeof(LevelXPTable));
 				m.metricPlayTime = m.gameObject.AddComponent<MetricTimeMilestone>();
 			});
 
@@ -194,20 +176,9 @@ namespace Game.Tests
 
 			Module<InAppPurchaseManager>("InAppPurchaseManager", m =>
 			{
-				m.inAppPurchaseFeedbackPrefab = Prefab("ShopJobTests/IapFeedback", () =>
-				{
-					GameObject go = new GameObject("IAPFeedback");
-					InAppPurchaseFeedback f = go.AddComponent<InAppPurchaseFeedback>();
-					f.title = Add<UILabel>(go, "Title");
-					f.messageBody = Add<UILabel>(go, "Body");
-					f.itemSprite = Add<UISprite>(go, "Icon");
-					f.radial = Child(go, "Radial");
-					f.restoreItemTable = Add<UITable>(go, "Restored");
-					Add<UISprite>(f.restoreItemTable.gameObject, "RestoredIcon");
-					return go;
-				});
-				m.IAPInProgressPrefab = Prefab("ShopJobTests/IapInProgress", () => new GameObject("IAPInProgress"));
-				m.IAPNotReadyPrefab = Prefab("ShopJobTests/IapNotReady", () => new GameObject("IAPNotReady"));
+				m.inAppPurchaseFeedbackPrefab = Prefabs.IAPFeedback();
+				m.IAPInProgressPrefab = Prefabs.Plain("IAPInProgress");
+				m.IAPNotReadyPrefab = Prefabs.IAPNotReady();
 			});
 			g.IapFeedback = uiRoot.GetComponentInChildren<InAppPurchaseFeedback>(true);
 
@@ -228,135 +199,33 @@ namespace Game.Tests
 
 		static ScreenManager BuildScreens(ShopGame g)
 		{
-			Prefab("Screens/LoadingScreen", () => Screen<PlainScreen>(ScreenType.LoadingScreen, false));
-			Prefab("Screens/CharacterScreen", () => Screen<PlainScreen>(ScreenType.CharacterScreen, true));
-			Prefab("Screens/StoreScreen", StoreScreenPrefab);
+			Prefab("Screens/LoadingScreen", () => Slot(ScreenType.LoadingScreen, false));
+			Prefab("Screens/CharacterScreen", () => Slot(ScreenType.CharacterScreen, true));
+			Prefab("Screens/StoreScreen", ScreenPrefabs.StoreScreen);
 
 			ScreenManager sm = Module<ScreenManager>("ScreenManager", s =>
 			{
 				s.screenPrefabPaths = new[] { "CharacterScreen", "StoreScreen" };
 				s.debugScreenPrefabPaths = new string[0];
-				s.dragDropPanelPrefab = Prefab("ShopJobTests/DragDrop", () => new GameObject("DragDropPanel"));
-				s.fpsCounterPrefab = Prefab("ShopJobTests/Fps", () => new GameObject("Fps"));
+				s.dragDropPanelPrefab = Prefabs.Plain("DragDropPanel");
+				s.fpsCounterPrefab = Prefabs.Plain("FPSCounter");
 				s._AdvertTexture = g.Banner;
 				s.itemFiltersBuyGems = new List<int> { 50, 51 };
 				s.itemFiltersBuyGold = new List<int> { 52 };
-				s.PromptIAPPrefab = Prefab("ShopJobTests/PromptIAP", () =>
-				{
-					GameObject go = new GameObject("PromptIAP");
-					go.AddComponent<PromptIAPPanel>().goldModal = Prefab("ShopJobTests/GoldModal", () => Box("GoldModal"));
-					return go;
-				});
-				s.WatchVideoPromptPrefab = Prefab("ShopJobTests/WatchVideo", () =>
-				{
-					GameObject go = new GameObject("PromptWatchVideo");
-					go.AddComponent<PromptWatchVideo>().watchVideoModal = Prefab("ShopJobTests/WatchVideoModal", () =>
-					{
-						GameObject box = Box("WatchVideoModal");
-						GameObject button = Child(Child(box, "Background"), "PlayVideoButton");
-						Add<UILabel>(Child(button, "GetGold"), "Label");
-						Add<UILabel>(Child(button, "GetGems"), "Label");
-						return box;
-					});
-					return go;
-				});
-				s.CurrencyAwardedPrompt = Prefab("ShopJobTests/CurrencyAwarded", () =>
-				{
-					GameObject go = new GameObject("PromptCurrencyAwarded");
-					go.AddComponent<PromptCurrencyAwarded>().MessageBoxPrefab = Prefab("ShopJobTests/AwardBox", () => Box("AwardBox"));
-					return go;
-				});
+				s.PromptIAPPrefab = Prefabs.PromptIAP();
+				s.WatchVideoPromptPrefab = Prefabs.WatchVideoPrompt();
+				s.CurrencyAwardedPrompt = Prefabs.CurrencyAwardedPrompt();
 			});
 			sm.StartCoroutine(sm.CreateScreens());
 			return sm;
 		}
 
-		static GameObject Box(string name)
+		static GameObject Slot(ScreenType type, bool adverts)
 		{
-			GameObject go = new GameObject(name);
-			MessageBox box = go.AddComponent<MessageBox>();
-			box.iconSprite = Add<UISprite>(go, "Icon");
-			box.TextLabel = Add<UILabel>(go, "Text");
-			box.buttonLabel = Add<UILabel>(go, "ButtonText");
-			return go;
-		}
-
-		static GameObject Screen<T>(ScreenType type, bool adverts) where T : ScreenBase
-		{
-			GameObject go = new GameObject(type.ToString());
-			go.AddComponent<UIWidget>();
-			T screen = go.AddComponent<T>();
-			screen._ScreenType = type;
+			PlainScreen screen = ScreenPrefabs.Screen<PlainScreen>(type);
 			screen._HasAdvertising = adverts;
 			screen.useBackgroundAmbientTrack = false;
-			return go;
-		}
-
-		static GameObject StoreScreenPrefab()
-		{
-			GameObject go = Screen<StoreScreen>(ScreenType.StoreScreen, false);
-			StoreScreen store = go.GetComponent<StoreScreen>();
-			store.mainMenu = Child(go, "MainMenu");
-			store.mainMenuScrollView = Add<UIScrollView>(store.mainMenu, "Scroll");
-			store.CloseButton = Add<UISprite>(go, "Close");
-			store.TutorialFadeOut = Child(go, "Fade");
-			store.purchaseConfirmAlphaTween = Add<TweenAlpha>(go, "Confirm");
-			store.purchaseConfirmLabel = Add<UILabel>(store.purchaseConfirmAlphaTween.gameObject, "Label");
-			store.purchaseConfirmSprite = Add<UISprite>(store.purchaseConfirmAlphaTween.gameObject, "Icon");
-
-			VendorMenu menu = Add<VendorMenu>(go, "VendorMenu");
-			store.vendorMenu = menu;
-			menu.ShopNameLabel = Add<UILabel>(menu.gameObject, "Name");
-			menu.titleImage = Add<UITexture>(menu.gameObject, "Title");
-			menu.scrollView = Add<UIScrollView>(menu.gameObject, "Scroll");
-			menu.scrollPanel = menu.scrollView.gameObject.AddComponent<UIPanel>();
-			menu.table = Add<UITable>(menu.scrollView.gameObject, "Table");
-			menu.screenWidthWidget = Child(menu.gameObject, "Width");
-			menu.TutorialFadeOut = Add<UISprite>(menu.gameObject, "Fade");
-			menu.vendorItemDrops = Child(menu.gameObject, "Drops");
-			menu.vendorItemDropPrefab = Prefab("ShopJobTests/Drop", () =>
-			{
-				GameObject drop = new GameObject("Drop");
-				drop.AddComponent<UISprite>();
-				drop.AddComponent<VendorItemDrop>();
-				return drop;
-			});
-			menu.itemButtonPrefab = Prefab("ShopJobTests/ItemButton", ItemButtonPrefab);
-			return go;
-		}
-
-		static GameObject ItemButtonPrefab()
-		{
-			GameObject go = new GameObject("VendorItem");
-			go.AddComponent<UISprite>();
-			VendorItemButton b = go.AddComponent<VendorItemButton>();
-			b.itemIcon = Add<UISprite>(go, "Icon");
-			b.itemName = Add<UILabel>(go, "Name");
-			b.itemDescription = Add<UILabel>(go, "Description");
-			b.shopBackSprite = Add<UISprite>(go, "Back");
-			b.TutorialFadeOut = Child(go, "Fade");
-			b.signPost = Child(go, "SignPost");
-			PriceWidget p = Add<PriceWidget>(go, "Price");
-			b.priceWidget = p;
-			p.costWidget = Child(p.gameObject, "Cost");
-			p.inAppPurchaseWidget = Child(p.gameObject, "IAP");
-			p.lockedWidget = Child(p.gameObject, "Locked");
-			p.freeWidget = Child(p.gameObject, "Free");
-			p.purchasedWidget = Child(p.gameObject, "Purchased");
-			p.buyButton = Child(p.gameObject, "Buy");
-			p.comingSoon = Child(p.gameObject, "ComingSoon");
-			p.freeGems = Child(p.gameObject, "FreeGems");
-			p.freeGold = Child(p.gameObject, "FreeGold");
-			p.purchaseCooldown = Child(p.gameObject, "Cooldown");
-			p.facebookButton = Child(p.gameObject, "Facebook");
-			p.costLabel = Add<UILabel>(p.costWidget, "CostLabel");
-			p.inAppPurchaseCostLabel = Add<UILabel>(p.inAppPurchaseWidget, "IAPLabel");
-			p.iapNoInternetConnection = Child(p.inAppPurchaseWidget, "NoInternet");
-			p.lockedLevelLabel = Add<UILabel>(p.lockedWidget, "Level");
-			p.gemIcon = Add<UISprite>(p.gameObject, "Gem");
-			p.goldIcon = Add<UISprite>(p.gameObject, "Gold");
-			p.handIcon = Add<UISprite>(p.gameObject, "Hand");
-			return go;
+			return screen.gameObject;
 		}
 
 		// The item buttons the vendor list shows, by item id.
@@ -416,10 +285,7 @@ namespace Game.Tests
 		public static void Boot()
 		{
 			Unibiller.StandInReset();
-			GameStart.Scenes.Register();
-			EngineHost.RegisterPrefab("Screens/FeedingScreen", FeedingScreenPrefab);
-			GameStart.Scenes.LoadFirst();
-			Assert.True(EngineHost.RunUntil(GameStart.Program.IsCharacterScreenUp, 600));
+			Assert.True(Program.Boot());
 
 			BaseItem honey = new BaseItem { id16 = Honey, itemType = BaseItem.ItemType.BonusFood, nameStrID = "ITEM_HONEY", rewardFood = 30, numUses = 2, unlockLevel = 1, voClips = new AudioClip[0] };
 			honey.usableCharacters.Add(CharacterType.Lily);
@@ -427,53 +293,6 @@ namespace Game.Tests
 			GameModule.Instance.GameItemDatabase.items.Add(honey);
 			Player.Instance.AddItem(Honey);
 			GameModule.CurrentCharacter.AddFood(-60); // a hungry pet
-		}
-
-		static GameObject FeedingScreenPrefab()
-		{
-			GameObject go = new GameObject("FeedingScreen");
-			FeedingScreen screen = go.AddComponent<FeedingScreen>();
-			screen._ScreenType = ScreenType.FeedingScreen;
-			screen._HasCharacter = true;
-			screen._HasBackground = true;
-			screen.screenTransitionTweens = new List<ScreenBase.NamedTween>();
-			ItemList list = ShopGame.Add<ItemList>(go, "ItemList");
-			screen.itemList = list;
-			list.flyIntoMouth = true;
-			list.scrollViewPanel = ShopGame.Add<UIPanel>(list.gameObject, "ScrollView");
-			list.scrollViewPanel.gameObject.AddComponent<UIScrollView>();
-			ShopGame.Add<UIGrid>(list.scrollViewPanel.gameObject, "Grid").gameObject.AddComponent<UICenterOnChild>();
-			list.DeselectButton = ShopGame.Child(list.gameObject, "Deselect");
-			list.gameItemButtonPrefab = EngineHost.RegisterPrefab("ShopJobTests/FoodButton", FoodButtonPrefab);
-			// The drop surface over the pet's mouth, here covering the screen on top of the list.
-			UIPanel mouthPanel = ShopGame.Add<UIPanel>(go, "MouthPanel");
-			mouthPanel.depth = 10;
-			UIWidget mouth = ShopGame.Add<UIWidget>(mouthPanel.gameObject, "Mouth");
-			mouth.width = 100000;
-			mouth.height = 100000;
-			mouth.gameObject.AddComponent<BoxCollider>();
-			mouth.gameObject.AddComponent<MouthDropSurface>();
-			go.SetActive(false);
-			return go;
-		}
-
-		static GameObject FoodButtonPrefab()
-		{
-			GameObject go = new GameObject("GameItemButton");
-			go.AddComponent<UISprite>();
-			go.AddComponent<BoxCollider>();
-			GameItemButton button = go.AddComponent<GameItemButton>();
-			go.AddComponent<GameItemDragDrop>().cloneOnDrag = true;
-			button.iconSprite = ShopGame.Add<SpriteOrTextureController>(go, "Icon");
-			ShopGame.Add<UISprite>(button.iconSprite.gameObject, "ItemSprite");
-			ShopGame.Add<UITexture>(button.iconSprite.gameObject, "ItemTexture");
-			GameObject count = ShopGame.Child(go, "Count");
-			button.NumItemsBackground = count.AddComponent<UISprite>();
-			button.usesRemainingLabel = ShopGame.Add<UILabel>(count, "Label");
-			button.signPosting = ShopGame.Child(go, "SignPost");
-			button.signPosting.AddComponent<UISprite>();
-			button.signPosting.AddComponent<TweenScale>();
-			return go;
 		}
 
 		public static Dictionary<int, GameItemButton> Buttons()

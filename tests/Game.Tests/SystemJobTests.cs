@@ -336,16 +336,13 @@ namespace Game.Tests
 			Go(ScreenType.SettingsScreen);
 			Assert.Equal(ScreenType.CharacterScreen, Back());
 
-			// The store (its menus as its prefab holds them). Opened to top up gems, its vendor menu goes back through the
-			// history: the character screen is popped (the settings screen is next), nothing is pushed.
+			// The store, opened to top up gems: its vendor menu goes back through the history: the character screen is
+			// popped (the settings screen is next), nothing is pushed.
 			StoreScreen store = screens.GetComponentInChildren<StoreScreen>(true);
-			store.mainMenu = Scenes.Child(store.gameObject, "MainMenu");
-			store.mainMenuScrollView = store.mainMenu.AddComponent<UIScrollView>();
 			screens.GoToBuyGems();
 			Assert.True(EngineHost.RunUntil(() => screens.CurrentScreen == ScreenType.StoreScreen && !screens.IsTransitioningScreen, 120));
 			EngineHost.RunSeconds(1f);
-			// The start's shops hold no gem vendor, so the vendor menu is shown as SetVendorMenu would: main menu hidden.
-			store.mainMenu.SetActive(false);
+			Assert.False(store.mainMenu.activeSelf);
 			Assert.Equal(ScreenType.CharacterScreen, Back());
 			Assert.Equal(ScreenType.SettingsScreen, screens.LastScreenVisited().screen);
 

@@ -1,0 +1,465 @@
+using System.Collections.Generic;
+using PaintCraft.Canvas.Configs;
+using PaintCraft.Controllers;
+using PaintCraft.Tools;
+using UnityEngine;
+
+namespace GameStart
+{
+	// The screen prefabs under Resources/Screens (ScreenManager.screenPrefabPaths and the loading screen), each
+	// with the objects and inspector values its code reads.
+	public static class ScreenPrefabs
+	{
+		public static void Register()
+		{
+			EngineHost.RegisterPrefab("Screens/LoadingScreen", LoadingScreen);
+			EngineHost.RegisterPrefab("Screens/CharacterScreen", CharacterScreen);
+			EngineHost.RegisterPrefab("Screens/StoreScreen", StoreScreen);
+			EngineHost.RegisterPrefab("Screens/BookScreen", BookScreen);
+			EngineHost.RegisterPrefab("Screens/LevelUpScreen", LevelUpScreen);
+			EngineHost.RegisterPrefab("Screens/CharacterMiniGameScreen", CharacterMiniGameScreen);
+			EngineHost.RegisterPrefab("Screens/ResultScreen", () => Screen<ResultScreen>(ScreenType.ResultScreen, true).gameObject);
+			EngineHost.RegisterPrefab("Screens/LevelMapScreen", LevelMapScreen);
+			EngineHost.RegisterPrefab("Screens/CoverScreen", () => Screen<CoverScreen>(ScreenType.CoverScreen).gameObject);
+			EngineHost.RegisterPrefab("Screens/DailyPrizeScreen", DailyPrizeScreen);
+			EngineHost.RegisterPrefab("Screens/SettingsScreen", () => Screen<SettingsScreen>(ScreenType.SettingsScreen).gameObject);
+			EngineHost.RegisterPrefab("Screens/CustomizationScreen", CustomizationScreen);
+			EngineHost.RegisterPrefab("Screens/CharacterSelectScreen", CharacterSelectScreen);
+			EngineHost.RegisterPrefab("Screens/GameSelectScreen", () => Screen<GameSelectScreen>(ScreenType.GameSelectScreen).gameObject);
+			EngineHost.RegisterPrefab("Screens/FeedingScreen", FeedingScreen);
+			EngineHost.RegisterPrefab("Screens/ColouringScreen", ColouringScreen);
+			EngineHost.RegisterPrefab("Screens/DebugScreen", DebugScreen);
+			EngineHost.RegisterPrefab("Screens/DebugCharacterAnimScreen", () => Screen<DebugCharacterAnimScreen>(ScreenType.DebugCharacterAnimScreen).gameObject);
+		}
+
+		// A screen prefab: the screen's component (with the UIWidget it requires) and its type, stored inactive.
+		public static T Screen<T>(ScreenType type, bool withCharacter = false) where T : ScreenBase
+		{
+			GameObject go = new GameObject(typeof(T).Name);
+			T screen = go.AddComponent<T>();
+			screen._ScreenType = type;
+			screen._HasCharacter = withCharacter;
+			screen._HasBackground = withCharacter;
+			screen.screenTransitionTweens = new List<ScreenBase.NamedTween>();
+			go.SetActive(false);
+			return screen;
+		}
+
+		public static T Add<T>(GameObject parent, string name) where T : Component
+		{
+			return Scenes.Child(parent, name).AddComponent<T>();
+		}
+
+		// A tween that waits to be played.
+		public static T Tween<T>(GameObject parent, string name) where T : UITweener
+		{
+			T t = Add<T>(parent, name);
+			t.enabled = false;
+			return t;
+		}
+
+		public static GameObject LoadingScreen()
+		{
+			LoadingScreen screen = Screen<LoadingScreen>(ScreenType.LoadingScreen);
+			GameObject go = screen.gameObject;
+			screen.TipLabel = Add<UILabel>(go, "TipLabel");
+			screen.debugLoadText = Add<UILabel>(go, "DebugLoadText");
+			for (int i = 0; i < screen.loadingCarrotArray.Length; i++)
+			{
+				screen.loadingCarrotArray[i] = Scenes.Child(go, "Carrot" + i);
+			}
+			screen.preLoadFonts = Scenes.Child(go, "PreLoadFonts");
+			screen.preLoadFonts.SetActive(false);
+			Add<PreLoadTextures>(go, "PreLoadTextures");
+			return go;
+		}
+
+		// The pet's screen: its buttons, the award display and the quest thought bubble.
+		public static GameObject CharacterScreen()
+		{
+			CharacterScreen screen = Screen<CharacterScreen>(ScreenType.CharacterScreen, true);
+			GameObject go = screen.gameObject;
+			// The mini-game button sits in a corner, off the pet.
+			screen.miniGameButton = Scenes.Child(go, "MiniGameButton");
+			screen.miniGameButton.transform.localPosition = new Vector3(-800f, -500f, 0f);
+			screen.miniGameButton.AddComponent<UISprite>();
+			screen.miniGameButton.AddComponent<BoxCollider>();
+			screen.miniGameButton.AddComponent<UIButton>().onClick.Add(new EventDelegate(screen, "OnMiniGame"));
+			screen.journalButton = Scenes.Child(go, "JournalButton");
+			screen.foodButton = Scenes.Child(go, "FoodButton");
+
+			AwardManager awards = Add<AwardManager>(go, "AwardManager");
+			awards.awardRoot = Scenes.Child(awards.gameObject, "AwardRoot");
+			awards.awardRoot.AddComponent<UIGrid>();
+			awards.awardItems = new List<SpriteOrTextureController> { Add<SpriteOrTextureController>(awards.awardRoot, "Icon") };
+			awards.awardCount = Add<UILabel>(awards.awardRoot, "Count");
+			awards.fullscreenButton = Scenes.Child(awards.gameObject, "FullscreenButton");
+			awards.journalDestination = Scenes.Child(go, "JournalDestination");
+			awards.foodDestination = Scenes.Child(go, "FoodDestination");
+
+			QuestManager quests = Add<QuestManager>(go, "QuestManager");
+			quests.thoughtBubbleRoot = Scenes.Child(quests.gameObject, "ThoughtBubble");
+			quests.thoughtBubbleIcon = Add<UISprite>(quests.thoughtBubbleRoot, "Icon");
+			quests.thoughtBubbleTexture = Add<UITexture>(quests.thoughtBubbleRoot, "Texture");
+			quests.thoughtBubbleCount = Add<UILabel>(Scenes.Child(quests.thoughtBubbleRoot, "CountRoot"), "Count");
+
+			// The locked character's unlock popups.
+			GameObject popups = Scenes.Child(go, "AllPopups");
+			popups.AddComponent<BoxCollider>();
+			PopupInfoBox box = Add<PopupInfoBox>(go, "PopupInfoBox");
+			box.allPopups = popups;
+			box.popupsAlpha = popups.AddComponent<UIWidget>();
+			box.tweenPopup = popups.AddComponent<TweenAlpha>();
+			box.donkeyUnlockPopupPrefab = Prefabs.Plain("DonkeyUnlockPopup", p => UnlockDialog(p, CharacterType.Benjamin));
+			box.pussUnlockPopupPrefab = Prefabs.Plain("PussUnlockPopup", p => UnlockDialog(p, CharacterType.Lily));
+			return go;
+		}
+
+		static void UnlockDialog(GameObject go, CharacterType character)
+		{
+			BuyCharacterDialog dialog = go.AddComponent<BuyCharacterDialog>();
+			dialog.character = character;
+			dialog.unlockLevelLabel = Add<UILabel>(go, "Level");
+		}
+
+		public static GameObject CharacterSelectScreen()
+		{
+			CharacterSelectScreen screen = Screen<CharacterSelectScreen>(ScreenType.CharacterSelectScreen);
+			foreach (CharacterType c in new[] { CharacterType.Peter, CharacterType.Benjamin, CharacterType.Lily })
+			{
+				SelectCharacterButton button = Add<SelectCharacterButton>(screen.gameObject, "Select" + c);
+				button.characterType = c;
+				button.btnAttract = button.gameObject.AddComponent<CharacterSelectAttract>();
+				button.btnAttract.objectToAnimate = button.gameObject;
+			}
+			return screen.gameObject;
+		}
+
+		public static GameObject CharacterMiniGameScreen()
+		{
+			CharacterMiniGameScreen screen = Screen<CharacterMiniGameScreen>(ScreenType.CharacterMiniGameScreen, true);
+			screen.safeAreaRoot = Scenes.Child(screen.gameObject, "SafeAreaRoot");
+			screen.safeAreaRoot.AddComponent<UIWidget>();
+			return screen.gameObject;
+		}
+
+		// ---- feeding ----
+
+		public static GameObject FeedingScreen()
+		{
+			FeedingScreen screen = Screen<FeedingScreen>(ScreenType.FeedingScreen, true);
+			GameObject go = screen.gameObject;
+			ItemList list = Add<ItemList>(go, "ItemList");
+			screen.itemList = list;
+			list.flyIntoMouth = true;
+			AddScrollView(list);
+			list.DeselectButton = Scenes.Child(list.gameObject, "Deselect");
+			list.gameItemButtonPrefab = Prefabs.Plain("FoodButton", FoodButton);
+			// The drop surface over the pet's mouth, on top of the list.
+			UIPanel mouthPanel = Add<UIPanel>(go, "MouthPanel");
+			mouthPanel.depth = 10;
+			UIWidget mouth = Add<UIWidget>(mouthPanel.gameObject, "Mouth");
+			mouth.width = 100000;
+			mouth.height = 100000;
+			mouth.gameObject.AddComponent<BoxCollider>();
+			mouth.gameObject.AddComponent<MouthDropSurface>();
+			return go;
+		}
+
+		static void AddScrollView(ItemList list)
+		{
+			list.scrollViewPanel = Add<UIPanel>(list.gameObject, "ScrollView");
+			list.scrollViewPanel.gameObject.AddComponent<UIScrollView>();
+			Add<UIGrid>(list.scrollViewPanel.gameObject, "Grid").gameObject.AddComponent<UICenterOnChild>();
+		}
+
+		static void FoodButton(GameObject go)
+		{
+			go.AddComponent<UISprite>();
+			go.AddComponent<BoxCollider>();
+			GameItemButton button = ItemButton(go);
+			go.AddComponent<GameItemDragDrop>().cloneOnDrag = true;
+			Add<UISprite>(button.iconSprite.gameObject, "ItemSprite");
+			button.signPosting.AddComponent<UISprite>();
+			button.signPosting.AddComponent<TweenScale>();
+		}
+
+		// A list's item button: icon, count and "new" marker.
+		static GameItemButton ItemButton(GameObject go)
+		{
+			GameItemButton button = go.AddComponent<GameItemButton>();
+			button.iconSprite = Add<SpriteOrTextureController>(go, "Icon");
+			Add<UITexture>(button.iconSprite.gameObject, "ItemTexture");
+			button.NumItemsBackground = Add<UISprite>(go, "Count");
+			button.usesRemainingLabel = Add<UILabel>(button.NumItemsBackground.gameObject, "Label");
+			button.signPosting = Scenes.Child(go, "SignPost");
+			return button;
+		}
+
+		// ---- shop ----
+
+		public static GameObject StoreScreen()
+		{
+			StoreScreen store = Screen<StoreScreen>(ScreenType.StoreScreen);
+			GameObject go = store.gameObject;
+			// The shop plays its own music, not the background's.
+			store.useBackgroundAmbientTrack = false;
+			store.BackgroundMusic = Scenes.Clip("Music/Shop");
+			store.mainMenu = Scenes.Child(go, "MainMenu");
+			store.mainMenuScrollView = Add<UIScrollView>(store.mainMenu, "Scroll");
+			store.CloseButton = Add<UISprite>(go, "Close");
+			store.TutorialFadeOut = Scenes.Child(go, "Fade");
+			store.purchaseConfirmAlphaTween = Add<TweenAlpha>(go, "Confirm");
+			store.purchaseConfirmLabel = Add<UILabel>(store.purchaseConfirmAlphaTween.gameObject, "Label");
+			store.purchaseConfirmSprite = Add<UISprite>(store.purchaseConfirmAlphaTween.gameObject, "Icon");
+
+			VendorMenu menu = Add<VendorMenu>(go, "VendorMenu");
+			store.vendorMenu = menu;
+			menu.ShopNameLabel = Add<UILabel>(menu.gameObject, "Name");
+			menu.titleImage = Add<UITexture>(menu.gameObject, "Title");
+			menu.scrollView = Add<UIScrollView>(menu.gameObject, "Scroll");
+			menu.scrollPanel = menu.scrollView.gameObject.AddComponent<UIPanel>();
+			menu.table = Add<UITable>(menu.scrollView.gameObject, "Table");
+			menu.screenWidthWidget = Scenes.Child(menu.gameObject, "Width");
+			menu.TutorialFadeOut = Add<UISprite>(menu.gameObject, "Fade");
+			menu.vendorItemDrops = Scenes.Child(menu.gameObject, "Drops");
+			menu.vendorItemDropPrefab = Prefabs.Plain("VendorItemDrop", typeof(UISprite), typeof(VendorItemDrop));
+			menu.itemButtonPrefab = Prefabs.Plain("VendorItemButton", VendorItemButton);
+			return go;
+		}
+
+		static void VendorItemButton(GameObject go)
+		{
+			go.AddComponent<UISprite>();
+			VendorItemButton b = go.AddComponent<VendorItemButton>();
+			b.itemIcon = Add<UISprite>(go, "Icon");
+			b.itemName = Add<UILabel>(go, "Name");
+			b.itemDescription = Add<UILabel>(go, "Description");
+			b.shopBackSprite = Add<UISprite>(go, "Back");
+			b.TutorialFadeOut = Scenes.Child(go, "Fade");
+			b.signPost = Scenes.Child(go, "SignPost");
+			PriceWidget p = Add<PriceWidget>(go, "Price");
+			b.priceWidget = p;
+			GameObject pg = p.gameObject;
+			p.costWidget = Scenes.Child(pg, "Cost");
+			p.inAppPurchaseWidget = Scenes.Child(pg, "IAP");
+			p.lockedWidget = Scenes.Child(pg, "Locked");
+			p.freeWidget = Scenes.Child(pg, "Free");
+			p.purchasedWidget = Scenes.Child(pg, "Purchased");
+			p.buyButton = Scenes.Child(pg, "Buy");
+			p.comingSoon = Scenes.Child(pg, "ComingSoon");
+			p.freeGems = Scenes.Child(pg, "FreeGems");
+			p.freeGold = Scenes.Child(pg, "FreeGold");
+			p.purchaseCooldown = Scenes.Child(pg, "Cooldown");
+			p.facebookButton = Scenes.Child(pg, "Facebook");
+			p.costLabel = Add<UILabel>(p.costWidget, "CostLabel");
+			p.inAppPurchaseCostLabel = Add<UILabel>(p.inAppPurchaseWidget, "IAPLabel");
+			p.iapNoInternetConnection = Scenes.Child(p.inAppPurchaseWidget, "NoInternet");
+			p.lockedLevelLabel = Add<UILabel>(p.lockedWidget, "Level");
+			p.gemIcon = Add<UISprite>(pg, "Gem");
+			p.goldIcon = Add<UISprite>(pg, "Gold");
+			p.handIcon = Add<UISprite>(pg, "Hand");
+		}
+
+		// ---- story book and colouring (both finish their set-up after their fade in) ----
+
+		public static GameObject BookScreen()
+		{
+			BookScreen s = Screen<BookScreen>(ScreenType.BookScreen);
+			GameObject go = s.gameObject;
+			s.fadeSceenTransition = true;
+			s.pageLabelRoot = Scenes.Child(go, "PageLabel");
+			Add<UILabel>(s.pageLabelRoot, "Label");
+			s.TopPanel = Add<UIPanel>(go, "Top");
+			s.CurrentPanel = Add<UIPanel>(go, "Current");
+			s.BottomPanel = Add<UIPanel>(go, "Bottom");
+			s.pageContainer = Add<UIWidget>(go, "Container");
+			s.previousPageTurn = Add<PageTurn>(go, "PrevTurn");
+			s.nextPageTurn = Add<PageTurn>(go, "NextTurn");
+			s.nextPageTurn.forwardDirection = true;
+			s.previousPageTurn.pageTurnTex = Add<UITexture>(s.previousPageTurn.gameObject, "Tex");
+			s.nextPageTurn.pageTurnTex = Add<UITexture>(s.nextPageTurn.gameObject, "Tex");
+			s.pageSlider = Add<UISlider>(go, "Slider");
+			s.paintIconTween = Tween<TweenScale>(go, "PaintIcon");
+			s.cover = Scenes.Child(go, "Cover");
+			s.PagePrefab = Prefabs.Plain("BookPage", p =>
+			{
+				BookPage page = p.AddComponent<BookPage>();
+				page.backgroundWidget = p.AddComponent<UIWidget>();
+				page.imageCaptionLabel = Add<UILabel>(p, "Caption");
+				page.fullPageTextLabel = Add<UILabel>(p, "FullText");
+				page.tilesHolder = Scenes.Child(p, "Tiles");
+				page.pageTexture = Add<UITexture>(p, "Paper");
+				for (int i = 0; i < page.journalItems.Length; i++)
+				{
+					page.journalItems[i] = Add<JournalItem>(page.tilesHolder, "Slot" + i);
+					page.journalItems[i].itemSprite = page.journalItems[i].gameObject.AddComponent<UISprite>();
+					page.journalItems[i].lockedObject = Scenes.Child(page.journalItems[i].gameObject, "Lock");
+				}
+			}).GetComponent<BookPage>();
+			return go;
+		}
+
+		public static GameObject ColouringScreen()
+		{
+			ColouringScreen s = Screen<ColouringScreen>(ScreenType.ColouringScreen);
+			GameObject go = s.gameObject;
+			s.fadeSceenTransition = true;
+			s.coloursList = SlidingList(go, "Palette");
+			s.stampsList = SlidingList(go, "Stamps");
+			s.pencilBrush = ScriptableObject.CreateInstance<Brush>();
+			s.inkBrush = ScriptableObject.CreateInstance<Brush>();
+			s.fillBrush = ScriptableObject.CreateInstance<Brush>();
+			s.stickerBrush = ScriptableObject.CreateInstance<Brush>();
+			s.brushButton = Add<UIButton>(go, "BrushButton");
+			s.brushColour = Add<UISprite>(go, "BrushColour");
+			s.mainCanvasRoot = CanvasRoot(go, "MainCanvas");
+			s.stickerCanvasRoot = CanvasRoot(go, "StickerCanvas");
+			return go;
+		}
+
+		// A list in a panel that slides in and out (the screen finds that tween above the list).
+		static ItemList SlidingList(GameObject parent, string name)
+		{
+			ItemList list = Add<ItemList>(Tween<TweenPosition>(parent, name).gameObject, "List");
+			AddScrollView(list);
+			list.gameItemButtonPrefab = Prefabs.Plain(name + "Button", b => ItemButton(b));
+			return list;
+		}
+
+		static GameObject CanvasRoot(GameObject parent, string name)
+		{
+			GameObject root = Scenes.Child(parent, name);
+			Add<CanvasController>(root, "Canvas");
+			Add<LineConfig>(root, "Line");
+			return root;
+		}
+
+		// ---- backgrounds, level map, level up, daily chest ----
+
+		public static GameObject CustomizationScreen()
+		{
+			CustomizationScreen s = Screen<CustomizationScreen>(ScreenType.CustomizationScreen, true);
+			GameObject go = s.gameObject;
+			s.lockedWidget = Scenes.Child(go, "Locked");
+			s.purchaseWidget = Scenes.Child(go, "Purchase");
+			s.itemDesc = Add<UILabel>(go, "Desc");
+			s.itemCost = Add<UILabel>(go, "Cost");
+			s.unlockLevelLabel = Add<UILabel>(go, "Level");
+			s.backgroundSelection = Scenes.Child(go, "Selection");
+			s.backgroundSelectionGlowTween = Tween<TweenScale>(s.backgroundSelection, "Glow");
+			s.backgroundSelectionCheckTween = Tween<TweenScale>(s.backgroundSelection, "Check");
+			s.Fade = Add<UITexture>(go, "Fade").gameObject;
+			EarlyPurchaseBackground early = Add<EarlyPurchaseBackground>(go, "EarlyPurchase");
+			early.gameObject.AddComponent<TweenAlpha>().enabled = false;
+			early.levelLabel = Add<UILabel>(early.gameObject, "Level");
+			early.priceLabelGold = Add<UILabel>(early.gameObject, "Gold");
+			early.priceLabelGems = Add<UILabel>(early.gameObject, "Gems");
+			early.buyButtonGold = Scenes.Child(early.gameObject, "BuyGold");
+			early.buyButtonGems = Scenes.Child(early.gameObject, "BuyGems");
+			s.earlyPurchasePopUp = early;
+			return go;
+		}
+
+		public static GameObject LevelMapScreen()
+		{
+			LevelMapScreen s = Screen<LevelMapScreen>(ScreenType.LevelMapScreen);
+			GameObject go = s.gameObject;
+			s.mapBack = Add<UITexture>(go, "MapBack");
+			s.mapBack.width = 1541;
+			s.mapBack.height = 1300;
+			s.scrollViewPanel = Add<UIPanel>(go, "ScrollView");
+			s.scrollViewPanel.gameObject.AddComponent<UIScrollView>();
+			GameObject path = Scenes.Child(s.scrollViewPanel.gameObject, "Path");
+			path.AddComponent<LineRenderer>();
+			s.bezierRenderer = path.AddComponent<BezierRenderer>();
+			s.characterPin = Scenes.Child(path, "Pin");
+			s.characterPinSprite = Add<UISprite>(s.characterPin, "PinSprite");
+			s.settingsButton = Scenes.Child(go, "Settings");
+			s.interactionBlockCollider = Scenes.Child(go, "Blocker");
+			s.levelMapIconPrefab = Prefabs.Plain("LevelMapIcon", i =>
+			{
+				LevelMapIcon icon = i.AddComponent<LevelMapIcon>();
+				icon.levelLabel = Add<UILabel>(i, "Level");
+				icon.majorUnlockSprite = Add<UISprite>(i, "Major");
+				icon.minorUnlockSprite = Add<UISprite>(i, "Minor");
+				icon.reachedObject = Scenes.Child(i, "Reached");
+			});
+			return go;
+		}
+
+		public static GameObject LevelUpScreen()
+		{
+			LevelUpScreen s = Screen<LevelUpScreen>(ScreenType.LevelUpScreen);
+			GameObject go = s.gameObject;
+			s.LevelLabel = Add<UILabel>(go, "Level");
+			s.ItemIcon = Add<UISprite>(go, "ItemIcon");
+			s.ItemLabel = Add<UILabel>(go, "ItemLabel");
+			s.WonBlock = Scenes.Child(go, "Won");
+			s.UnlockBlock = Scenes.Child(go, "Unlock");
+			s.RewardGrid = Add<UIGrid>(go, "Grid");
+			s.RewardCountLabel = Add<UILabel>(s.RewardGrid.gameObject, "RewardCount");
+			s.GemsLabel = Add<UILabel>(go, "Gems");
+			s.RewardItem = Add<UISprite>(go, "RewardItem");
+			s.ItemCell = Add<UIWidget>(s.RewardGrid.gameObject, "ItemCell");
+			s.GemsCell = Add<UIWidget>(s.RewardGrid.gameObject, "GemsCell");
+			return go;
+		}
+
+		public static GameObject DailyPrizeScreen()
+		{
+			DailyPrizeScreen s = Screen<DailyPrizeScreen>(ScreenType.DailyRewardScreen);
+			GameObject go = s.gameObject;
+			s.screenCamera = Add<Camera>(go, "Camera");
+			Scenes.Child(s.screenCamera.gameObject, "Light");
+			s.chestPos = new GameObject[4];
+			for (int i = 0; i < 4; i++)
+			{
+				s.chestPos[i] = Scenes.Child(go, "ChestPos" + i);
+			}
+			s.TimeLabel = Add<UILabel>(go, "Time");
+			s.TimeLeftLabel = Add<UILabel>(go, "TimeLeft");
+			s.pickRewardTextAlphaTween = Tween<TweenAlpha>(go, "Pick");
+			s.nextGiftTimerTween = Tween<TweenPosition>(go, "NextGift");
+			s.prizeItemPrefab = Prefabs.Plain("DailyPrizeItem", c =>
+			{
+				DailyPrizeItem p = c.AddComponent<DailyPrizeItem>();
+				p.faceCamera = Add<FaceCamera>(c, "Face");
+				p.tweenChestRotation = Tween<TweenRotation>(c, "Rot");
+				p.chestCenter = Scenes.Child(c, "Centre");
+				p.radial = Scenes.Child(c, "Radial");
+				p.chestAnimator = Add<Animator>(c, "Chest");
+				p.tweenChestPos = Scenes.Child(c, "ChestPos").transform;
+				p.chestBodyRenderer = Add<MeshRenderer>(c, "Body");
+				p.chestLidRenderer = Add<MeshRenderer>(c, "Lid");
+				p.chestBodyRenderer.sharedMaterial = new Material((Shader)null);
+				p.chestLidRenderer.sharedMaterial = p.chestBodyRenderer.sharedMaterial;
+				p.confetti = Add<ParticleSystem>(c, "Confetti");
+				p.questionMarkAlphaTween = Tween<TweenAlpha>(c, "Question");
+				p.revealItemNotWon = Tween<TweenAlpha>(c, "Reveal");
+				p.revealItemNotWon.gameObject.AddComponent<UISprite>();
+				p.layerObject = c;
+				p.tweenItemUpDown = Tween<TweenPosition>(c, "UpDown");
+				p.tweenItemScale = Tween<TweenScale>(c, "Scale");
+				p.wonItemSprite = Add<UISprite>(c, "Won");
+				p.numItemTweenAlpha = Tween<TweenAlpha>(c, "NumAlpha");
+				p.numItemText = Add<UILabel>(c, "Num");
+			});
+			return go;
+		}
+
+		public static GameObject DebugScreen()
+		{
+			DebugScreen s = Screen<DebugScreen>(ScreenType.DebugScreen);
+			s.versionLabel = Add<UILabel>(s.gameObject, "Version");
+			s.debugButtons = Scenes.Child(s.gameObject, "Buttons");
+			s.debugCheckBoxPrefab = Prefabs.Plain("DebugCheckBox", c =>
+			{
+				c.AddComponent<UIToggle>();
+				Add<UILabel>(c, "Label");
+				c.AddComponent<DebugLogToggle>();
+			});
+			return s.gameObject;
+		}
+	}
+}
