@@ -157,7 +157,16 @@ namespace GameStart
 			box.iconSprite = ScreenPrefabs.Add<UISprite>(go, "Icon");
 			box.TextLabel = ScreenPrefabs.Add<UILabel>(go, "Text");
 			box.buttonLabel = ScreenPrefabs.Add<UILabel>(go, "ButtonText");
+			Button(go, "OKButton", box.OnOK);
+			Button(go, "CancelButton", box.OnCancel);
 			return box;
+		}
+
+		static void Button(GameObject parent, string name, EventDelegate.Callback onClick)
+		{
+			UIButton button = ScreenPrefabs.Add<UIButton>(parent, name);
+			button.gameObject.AddComponent<BoxCollider>();
+			button.onClick.Add(new EventDelegate(onClick));
 		}
 
 		public static GameObject ExitGameDialog()

@@ -61,5 +61,38 @@ namespace Game.Tests
 			Assert.Equal(2, OwnedCount(Prefabs.Lettuce));
 			Assert.Empty(EngineHost.Exceptions);
 		}
+
+		[Fact]
+		public void ScreenChangePauseAndExitDialogSaveButNotBeforeTheLoad()
+		{
+			// A save before the save game has tried to load is dropped.
+			SaveGameUtility early = new GameObject("Save").AddComponent<SaveGameUtility>();
+			early.StartCoroutine(early.Save(false));
+			Assert.False(PlayerPrefs.HasKey("SaveTimeStamp"));
+			Object.DestroyImmediate(early.gameObject);
+
+			Assert.True(Program.Boot());
+			Player.Instance.AddGold(5);
+			ScreenManager.Instance.SetScreen(ScreenType.SettingsScreen);
+			Assert.True(EngineHost.RunUntil(() => PlayerPrefs.GetInt("PlayerGold") == 205, 60));
+
+			Player.Instance.AddGold(5);
+			EngineHost.Pause(true);
+			Assert.Equal(210, PlayerPrefs.GetInt("PlayerGold"));
+			EngineHost.Pause(false);
+
+			// Back on the character screen, then the exit dialog's OK: the first quit is cancelled, a hard save runs,
+			// and the game quits on SaveComplete.
+			ScreenManager.Instance.SetScreen(ScreenType.CharacterScreen);
+			Assert.True(EngineHost.RunUntil(Program.IsCharacterScreenUp, 120));
+			Player.Instance.AddGold(5);
+			EngineHost.QueueKeyDown(KeyCode.Escape);
+			EngineHost.RunFrames(3);
+			ExitGameDialog dialog = ScreenManager.Instance.GetComponentInChildren<ExitGameDialog>();
+			dialog.transform.Find("ExitGameBox(Clone)/OKButton").gameObject.SendMessage("OnClick");
+			Assert.True(EngineHost.RunUntil(() => EngineHost.HasQuit, 60));
+			Assert.Equal(215, PlayerPrefs.GetInt("PlayerGold"));
+			Assert.Empty(EngineHost.Exceptions);
+		}
 	}
 }
