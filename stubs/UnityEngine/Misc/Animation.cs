@@ -283,10 +283,16 @@ namespace UnityEngine
 			get { return true; }
 		}
 
-		// Animator.StringToHash is a CRC-32 of the name.
+		// Animator.StringToHash: a stable number for the name.
 		public static int StringToHash(string name)
 		{
-			return unchecked((int)Crc32.Compute(Encoding.UTF8.GetBytes(name ?? "")));
+			// A stable hash of the name (FNV-1a).
+			uint hash = 2166136261u;
+			foreach (byte b in Encoding.UTF8.GetBytes(name ?? ""))
+			{
+				hash = unchecked((hash ^ b) * 16777619u);
+			}
+			return unchecked((int)hash);
 		}
 
 		void Note(string name, int id, AnimatorControllerParameterType type)

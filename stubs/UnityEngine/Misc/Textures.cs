@@ -1,8 +1,6 @@
-// Stand-in for Unity's engine (textures, render textures, Graphics, ImageConversion): textures keep real pixel buffers; PNG is encoded and decoded for real; nothing is drawn.
+// Stand-in for Unity's engine (textures, render textures, Graphics, ImageConversion): textures keep real pixel buffers; nothing is drawn.
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.IO.Compression;
 
 namespace UnityEngine
 {
@@ -423,49 +421,35 @@ namespace UnityEngine
 		}
 	}
 
+	// Nothing is drawn, so images need no real codec: an encoded texture is a plain stand-in format (a tag, the size
+	// and the RGBA bytes) that LoadImage reads back; other data is not an image the stand-in knows.
 	public static class ImageConversion
 	{
-		static readonly byte[] signature = { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A };
+		static readonly byte[] tag = System.Text.Encoding.ASCII.GetBytes("IMG0");
 
-		// A real PNG (8-bit RGBA, rows top to bottom as PNG stores them).
 		public static byte[] EncodeToPNG(this Texture2D tex)
 		{
 			int w = tex.width;
 			int h = tex.height;
-			byte[] raw = new byte[(w * 4 + 1) * h];
-			int p = 0;
-			for (int row = 0; row < h; row++)
+			byte[] data = new byte[12 + w * h * 4];
+			Array.Copy(tag, data, 4);
+			BitConverter.GetBytes(w).CopyTo(data, 4);
+			BitConverter.GetBytes(h).CopyTo(data, 8);
+			int p = 12;
+			for (int y = 0; y < h; y++)
 			{
-				raw[p++] = 0;
-				int y = h - 1 - row;
 				for (int x = 0; x < w; x++)
 				{
 					Color32 c = tex.GetPixel(x, y);
-					raw[p++] = c.r;
-					raw[p++] = c.g;
-					raw[p++] = c.b;
-					raw[p++] = c.a;
+					data[p++] = c.r;
+					data[p++] = c.g;
+					data[p++] = c.b;
+					data[p++] = c.a;
 				}
 			}
-			MemoryStream output = new MemoryStream();
-			output.Write(signature, 0, signature.Length);
-			byte[] header = new byte[13];
-			WriteBigEndian(header, 0, w);
-			WriteBigEndian(header, 4, h);
-			header[8] = 8;
-			header[9] = 6;
-			WriteChunk(output, "IHDR", header);
-			MemoryStream packed = new MemoryStream();
-			using (ZLibStream z = new ZLibStream(packed, CompressionLevel.Optimal, true))
-			{
-				z.Write(raw, 0, raw.Length);
-			}
-			WriteChunk(output, "IDAT", packed.ToArray());
-			WriteChunk(output, "IEND", new byte[0]);
-			return output.ToArray();
+			return data;
 		}
 
-		// The stand-in writes JPG requests as PNG data too: a real image, only not JPEG-compressed.
 		public static byte[] EncodeToJPG(this Texture2D tex, int quality)
 		{
 			return EncodeToPNG(tex);
@@ -481,297 +465,26 @@ namespace UnityEngine
 			return LoadImage(tex, data, false);
 		}
 
-		// PNG (8-bit, not interlaced) is decoded; other PNGs and JPEGs give a blank image of their size.
 		public static bool LoadImage(this Texture2D tex, byte[] data, bool markNonReadable)
 		{
-			if (data == null)
+			if (data == null || data.Length < 12 || data[0] != tag[0] || data[1] != tag[1] || data[2] != tag[2] || data[3] != tag[3])
 			{
 				return false;
 			}
-			if (IsPng(data))
-			{
-				return LoadPng(tex, data);
-			}
-			int w;
-			int h;
-			if (JpegSize(data, out w, out h))
-			{
-				tex.Replace(w, h, Blank(w * h));
-				return true;
-			}
-			return false;
-		}
-
-		static Color[] Blank(int count)
-		{
-			Color[] a = new Color[count];
-			for (int i = 0; i < count; i++)
-			{
-				a[i] = Color.white;
-			}
-			return a;
-		}
-
-		static bool IsPng(byte[] data)
-		{
-			if (data.Length < 8)
+			int w = BitConverter.ToInt32(data, 4);
+			int h = BitConverter.ToInt32(data, 8);
+			if (w <= 0 || h <= 0 || data.Length < 12 + w * h * 4)
 			{
 				return false;
 			}
-			for (int i = 0; i < 8; i++)
-			{
-				if (data[i] != signature[i])
-				{
-					return false;
-				}
-			}
-			return true;
-		}
-
-		static bool LoadPng(Texture2D tex, byte[] data)
-		{
-			int w = 0;
-			int h = 0;
-			int bitDepth = 0;
-			int colorType = 0;
-			int interlace = 0;
-			byte[] palette = null;
-			byte[] transparency = null;
-			MemoryStream idat = new MemoryStream();
-			int pos = 8;
-			while (pos + 8 <= data.Length)
-			{
-				int length = ReadBigEndian(data, pos);
-				string type = System.Text.Encoding.ASCII.GetString(data, pos + 4, 4);
-				int start = pos + 8;
-				if (length < 0 || start + length > data.Length)
-				{
-					return false;
-				}
-				if (type == "IHDR")
-				{
-					w = ReadBigEndian(data, start);
-					h = ReadBigEndian(data, start + 4);
-					bitDepth = data[start + 8];
-					colorType = data[start + 9];
-					interlace = data[start + 12];
-				}
-				else if (type == "PLTE")
-				{
-					palette = new byte[length];
-					Array.Copy(data, start, palette, 0, length);
-				}
-				else if (type == "tRNS")
-				{
-					transparency = new byte[length];
-					Array.Copy(data, start, transparency, 0, length);
-				}
-				else if (type == "IDAT")
-				{
-					idat.Write(data, start, length);
-				}
-				else if (type == "IEND")
-				{
-					break;
-				}
-				pos = start + length + 4;
-			}
-			if (w <= 0 || h <= 0)
-			{
-				return false;
-			}
-			int channels;
-			switch (colorType)
-			{
-				case 0: channels = 1; break;
-				case 2: channels = 3; break;
-				case 3: channels = 1; break;
-				case 4: channels = 2; break;
-				case 6: channels = 4; break;
-				default: return false;
-			}
-			if (bitDepth != 8 || interlace != 0 || (colorType == 3 && palette == null))
-			{
-				tex.Replace(w, h, Blank(w * h));
-				return true;
-			}
-			byte[] raw;
-			try
-			{
-				MemoryStream unpacked = new MemoryStream();
-				idat.Position = 0;
-				using (ZLibStream z = new ZLibStream(idat, CompressionMode.Decompress))
-				{
-					z.CopyTo(unpacked);
-				}
-				raw = unpacked.ToArray();
-			}
-			catch (InvalidDataException)
-			{
-				return false;
-			}
-			int stride = w * channels;
-			if (raw.Length < (stride + 1) * h)
-			{
-				return false;
-			}
-			byte[] prev = new byte[stride];
-			byte[] cur = new byte[stride];
 			Color[] colors = new Color[w * h];
-			for (int row = 0; row < h; row++)
+			for (int i = 0; i < colors.Length; i++)
 			{
-				int filter = raw[row * (stride + 1)];
-				Array.Copy(raw, row * (stride + 1) + 1, cur, 0, stride);
-				Unfilter(filter, cur, prev, channels);
-				int y = h - 1 - row;
-				for (int x = 0; x < w; x++)
-				{
-					int i = x * channels;
-					byte r, g, b, a = 255;
-					switch (colorType)
-					{
-						case 0:
-							r = g = b = cur[i];
-							break;
-						case 2:
-							r = cur[i];
-							g = cur[i + 1];
-							b = cur[i + 2];
-							break;
-						case 3:
-							int k = cur[i];
-							r = palette[k * 3];
-							g = palette[k * 3 + 1];
-							b = palette[k * 3 + 2];
-							if (transparency != null && k < transparency.Length)
-							{
-								a = transparency[k];
-							}
-							break;
-						case 4:
-							r = g = b = cur[i];
-							a = cur[i + 1];
-							break;
-						default:
-							r = cur[i];
-							g = cur[i + 1];
-							b = cur[i + 2];
-							a = cur[i + 3];
-							break;
-					}
-					colors[y * w + x] = new Color32(r, g, b, a);
-				}
-				byte[] swap = prev;
-				prev = cur;
-				cur = swap;
+				int p = 12 + i * 4;
+				colors[i] = new Color32(data[p], data[p + 1], data[p + 2], data[p + 3]);
 			}
 			tex.Replace(w, h, colors);
 			return true;
-		}
-
-		static void Unfilter(int filter, byte[] cur, byte[] prev, int bpp)
-		{
-			for (int i = 0; i < cur.Length; i++)
-			{
-				int left = i >= bpp ? cur[i - bpp] : 0;
-				int up = prev[i];
-				int upLeft = i >= bpp ? prev[i - bpp] : 0;
-				int add;
-				switch (filter)
-				{
-					case 1: add = left; break;
-					case 2: add = up; break;
-					case 3: add = (left + up) / 2; break;
-					case 4: add = Paeth(left, up, upLeft); break;
-					default: add = 0; break;
-				}
-				cur[i] = (byte)(cur[i] + add);
-			}
-		}
-
-		static int Paeth(int a, int b, int c)
-		{
-			int p = a + b - c;
-			int pa = Math.Abs(p - a);
-			int pb = Math.Abs(p - b);
-			int pc = Math.Abs(p - c);
-			if (pa <= pb && pa <= pc)
-			{
-				return a;
-			}
-			return pb <= pc ? b : c;
-		}
-
-		static bool JpegSize(byte[] data, out int w, out int h)
-		{
-			w = 0;
-			h = 0;
-			if (data.Length < 4 || data[0] != 0xFF || data[1] != 0xD8)
-			{
-				return false;
-			}
-			int pos = 2;
-			while (pos + 9 < data.Length)
-			{
-				if (data[pos] != 0xFF)
-				{
-					return false;
-				}
-				int marker = data[pos + 1];
-				int length = (data[pos + 2] << 8) | data[pos + 3];
-				if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
-				{
-					h = (data[pos + 5] << 8) | data[pos + 6];
-					w = (data[pos + 7] << 8) | data[pos + 8];
-					return w > 0 && h > 0;
-				}
-				pos += 2 + length;
-			}
-			return false;
-		}
-
-		static void WriteChunk(Stream output, string type, byte[] body)
-		{
-			byte[] lengthBytes = new byte[4];
-			WriteBigEndian(lengthBytes, 0, body.Length);
-			output.Write(lengthBytes, 0, 4);
-			byte[] typed = new byte[4 + body.Length];
-			System.Text.Encoding.ASCII.GetBytes(type, 0, 4, typed, 0);
-			Array.Copy(body, 0, typed, 4, body.Length);
-			output.Write(typed, 0, typed.Length);
-			byte[] crc = new byte[4];
-			WriteBigEndian(crc, 0, unchecked((int)Crc32.Compute(typed)));
-			output.Write(crc, 0, 4);
-		}
-
-		static void WriteBigEndian(byte[] buffer, int offset, int value)
-		{
-			buffer[offset] = (byte)(value >> 24);
-			buffer[offset + 1] = (byte)(value >> 16);
-			buffer[offset + 2] = (byte)(value >> 8);
-			buffer[offset + 3] = (byte)value;
-		}
-
-		static int ReadBigEndian(byte[] buffer, int offset)
-		{
-			return (buffer[offset] << 24) | (buffer[offset + 1] << 16) | (buffer[offset + 2] << 8) | buffer[offset + 3];
-		}
-	}
-
-	static class Crc32
-	{
-		public static uint Compute(byte[] bytes)
-		{
-			uint crc = 0xFFFFFFFFu;
-			foreach (byte b in bytes)
-			{
-				crc ^= b;
-				for (int k = 0; k < 8; k++)
-				{
-					crc = (crc & 1u) != 0 ? (crc >> 1) ^ 0xEDB88320u : crc >> 1;
-				}
-			}
-			return ~crc;
 		}
 	}
 }
