@@ -5,7 +5,8 @@ using UnityEngine;
 namespace GameStart
 {
 	// The prefabs that the host would hold: those the start-up loads from Resources (the screens, in ScreenPrefabs,
-	// and the backgrounds) and those the scenes' inspector fields name (GameModule's, the dialogs and overlays).
+	// the mini-game UIs, in GamePrefabs, and the backgrounds) and those the scenes' inspector fields name
+	// (GameModule's, the dialogs and overlays).
 	public static class Prefabs
 	{
 		public static readonly string[] ScreenNames = { "CharacterScreen", "BookScreen", "StoreScreen", "LevelUpScreen", "CharacterMiniGameScreen", "ResultScreen", "LevelMapScreen", "CoverScreen", "DailyPrizeScreen", "SettingsScreen", "CustomizationScreen", "CharacterSelectScreen", "GameSelectScreen", "FeedingScreen", "ColouringScreen" };
@@ -23,6 +24,7 @@ namespace GameStart
 		public static void Register()
 		{
 			ScreenPrefabs.Register();
+			GamePrefabs.Register();
 			foreach (Backgrounds b in Enum.GetValues(typeof(Backgrounds)))
 			{
 				if (b != Backgrounds.Any && b != Backgrounds.Dorm)

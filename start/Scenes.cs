@@ -138,8 +138,8 @@ namespace GameStart
 			gm.metricPlayTime = playTime;
 
 			BuildSoundManager();
-			// The interface's sound bank (its clip lists are art, empty here).
-			Root("GameUISounds").AddComponent<GameUISounds>();
+			// The interface's sound bank: the quest's thought bubble sound (the other clip lists are art, empty here).
+			Root("GameUISounds").AddComponent<GameUISounds>().audioClipsThoughtBubble.Add(new AudioClipInfo { audioClip = Clip("SFX/ThoughtBubble") });
 			BuildLanguageManager();
 			Root("GameItemFactory").AddComponent<GameItemFactory>();
 

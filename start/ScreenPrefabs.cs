@@ -25,7 +25,7 @@ namespace GameStart
 			EngineHost.RegisterPrefab("Screens/SettingsScreen", () => Screen<SettingsScreen>(ScreenType.SettingsScreen).gameObject);
 			EngineHost.RegisterPrefab("Screens/CustomizationScreen", CustomizationScreen);
 			EngineHost.RegisterPrefab("Screens/CharacterSelectScreen", CharacterSelectScreen);
-			EngineHost.RegisterPrefab("Screens/GameSelectScreen", () => Screen<GameSelectScreen>(ScreenType.GameSelectScreen).gameObject);
+			EngineHost.RegisterPrefab("Screens/GameSelectScreen", GameSelectScreen);
 			EngineHost.RegisterPrefab("Screens/FeedingScreen", FeedingScreen);
 			EngineHost.RegisterPrefab("Screens/ColouringScreen", ColouringScreen);
 			EngineHost.RegisterPrefab("Screens/DebugScreen", DebugScreen);
@@ -132,6 +132,25 @@ namespace GameStart
 				button.btnAttract = button.gameObject.AddComponent<CharacterSelectAttract>();
 				button.btnAttract.objectToAnimate = button.gameObject;
 			}
+			return screen.gameObject;
+		}
+
+		// The owned mini-games, one button a slot.
+		public static GameObject GameSelectScreen()
+		{
+			GameSelectScreen screen = Screen<GameSelectScreen>(ScreenType.GameSelectScreen);
+			screen.gameSlots = new GameObject[4];
+			for (int i = 0; i < screen.gameSlots.Length; i++)
+			{
+				screen.gameSlots[i] = Scenes.Child(screen.gameObject, "Slot" + i);
+			}
+			screen.gameItemButtonPrefab = Prefabs.Plain("GameButton", b =>
+			{
+				b.AddComponent<BoxCollider>();
+				GameItemButton button = ItemButton(b);
+				button.signPosting.AddComponent<UISprite>();
+				button.signPosting.AddComponent<TweenScale>();
+			});
 			return screen.gameObject;
 		}
 
@@ -455,9 +474,9 @@ namespace GameStart
 			s.debugButtons = Scenes.Child(s.gameObject, "Buttons");
 			s.debugCheckBoxPrefab = Prefabs.Plain("DebugCheckBox", c =>
 			{
-				c.AddComponent<UIToggle>();
+				UIToggle toggle = c.AddComponent<UIToggle>();
 				Add<UILabel>(c, "Label");
-				c.AddComponent<DebugLogToggle>();
+				toggle.onChange.Add(new EventDelegate(c.AddComponent<DebugLogToggle>().OnToggle));
 			});
 			return s.gameObject;
 		}

@@ -537,20 +537,6 @@ public class EventDelegate
 		return ev;
 	}
 
-	public static void Set(List<EventDelegate> list, Callback callback)
-	{
-		if (list != null)
-		{
-			list.Clear();
-			list.Add(new EventDelegate(callback));
-		}
-	}
-
-	public static bool Remove(List<EventDelegate> list, Callback callback)
-	{
-		return Remove(list, new EventDelegate(callback));
-	}
-
 	public static bool Remove(List<EventDelegate> list, EventDelegate ev)
 	{
 		if (list == null)
@@ -682,10 +668,5 @@ public class BetterList<T>
 	public void RemoveAt(int i)
 	{
 		mList.RemoveAt(i);
-	}
-
-	public void Clear()
-	{
-		mList.Clear();
 	}
 }

@@ -237,17 +237,6 @@ public class UIWidget : UIRect
 		}
 	}
 
-	public void SetDimensions(int w, int h)
-	{
-		width = w;
-		height = h;
-	}
-
-	// Nothing is drawn, so there is nothing to rebuild.
-	public void MarkAsChanged()
-	{
-	}
-
 	protected override void OnEnable()
 	{
 		active.Add(this);
@@ -683,11 +672,6 @@ public class UIRoot : MonoBehaviour
 
 public class UISpriteData
 {
-	public string name = "Sprite";
-	public int x;
-	public int y;
-	public int width;
-	public int height;
 }
 
 public class UIAtlas : MonoBehaviour
@@ -759,23 +743,6 @@ public class UIAtlas : MonoBehaviour
 	public bool premultipliedAlpha
 	{
 		get { return mReplacement != null ? mReplacement.premultipliedAlpha : mPremultipliedAlpha; }
-	}
-
-	public UISpriteData GetSprite(string name)
-	{
-		List<UISpriteData> sprites = spriteList;
-		if (sprites == null || string.IsNullOrEmpty(name))
-		{
-			return null;
-		}
-		foreach (UISpriteData sd in sprites)
-		{
-			if (sd != null && sd.name == name)
-			{
-				return sd;
-			}
-		}
-		return null;
 	}
 }
 

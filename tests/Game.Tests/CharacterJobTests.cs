@@ -109,6 +109,7 @@ namespace Game.Tests
 
 			player.gems = 160;
 			Debug.StandInReleaseBuild = true;
+			Assert.False( SystemUtility.GetIsJailbroken() );
 			Scenes.SetField( SystemModule.Instance, "isJailBrokenDevice", true );
 			Assert.Equal( Player.PurchaseResult.FailedHackedCopy, player.PurchaseUnlockItemEarly( "Character.Donkey" ) );
 			Scenes.SetField( SystemModule.Instance, "isJailBrokenDevice", false );
@@ -118,9 +119,9 @@ namespace Game.Tests
 			Assert.Equal( 60, player.gems );
 			Assert.False( blocker.GetComponent<Collider>().enabled );
 
+			// The next launch opens the character played last (the loading screen reads LastLoadedCharacterScene).
 			Relaunch();
-			Assert.True( Player.Instance.IsCharacterAvailable( CharacterType.Benjamin ) );
-			Assert.Equal( 60, Player.Instance.gems );
+			Assert.Equal( CharacterType.Benjamin, GameModule.CurrentCharacterType );
 		}
 
 		// ---- J10 ----
@@ -196,6 +197,12 @@ namespace Game.Tests
 			Assert.Equal( 0f, (float)Field( pet.LightController, "level" ) );
 			Assert.Same( sleepMusic, SoundManager.Instance.musicSource.clip );
 
+			// A sleeping pet ignores pokes.
+			List<Message> taps = Record( MessageID.OnCharacterTap );
+			pet.gameObject.SendMessage( "OnClickHead" );
+			Assert.Empty( taps );
+			Assert.False( pet.GetComponent<Animator>().GetBool( "PokeHead" ) );
+
 			Relaunch();
 			Assert.True( GameModule.CurrentCharacter.IsSleeping );
 			Assert.False( CharacterDataManager.Instance.GetCharacterData( CharacterType.Benjamin ).IsSleeping );
@@ -231,6 +238,12 @@ namespace Game.Tests
 			Assert.Single( hungry );
 
 			Assert.True( EngineHost.RunUntil( () => screen.foodButton.transform.localScale != Vector3.one, 400 ) );
+
+			// The food timer is kept across a save: still hungry on the next launch.
+			Relaunch();
+			EngineHost.RunFrames( 2 );
+			Assert.Equal( 0f, GameModule.CurrentCharacter.Food );
+			Assert.True( Pet.IsInHungryState() );
 			Assert.Empty( EngineHost.Exceptions );
 		}
 
@@ -283,6 +296,11 @@ namespace Game.Tests
 			Player.Instance.QueuedAwards.Clear();
 			TapScreenCentre( food );
 			Assert.Empty( Player.Instance.QueuedAwards );
+
+			// Once the 60 s cooldown has passed, it rewards again.
+			( (Dictionary<int, int>)Field( Player.Instance, "lastInteractiveLocationTime" ) )[3] -= 61;
+			TapScreenCentre( food );
+			Assert.Equal( new[] { Prefabs.Radish }, Player.Instance.QueuedAwards );
 			Assert.Empty( EngineHost.Exceptions );
 		}
 
@@ -321,6 +339,12 @@ namespace Game.Tests
 			Assert.True( EngineHost.RunUntil( Program.IsCharacterScreenUp, 300 ) );
 			EngineHost.RunSeconds( 1.5f );
 			Assert.False( animator.GetBool( "SoundBiteTrigger" ) );
+
+			// Another character, whose first-time line was heard before: its normal intro line (introVO) plays.
+			PlayerPrefs.SetInt( "FirstTimeIntroVOBenjamin", 1 );
+			SwitchTo( CharacterType.Benjamin );
+			EngineHost.RunSeconds( 1.5f );
+			Assert.True( Pet.GetComponent<Animator>().GetBool( "SoundBiteTrigger" ) );
 			Assert.Empty( EngineHost.Exceptions );
 		}
 	}

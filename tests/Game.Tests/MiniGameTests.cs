@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using G = GameStart.GamePrefabs;
 using W = Game.Tests.MiniGameWorld;
 
 namespace Game.Tests
@@ -18,31 +19,31 @@ namespace Game.Tests
 
 		static GameObject MatchTile()
 		{
-			GameObject tile = W.Go("Tile");
+			GameObject tile = G.Go("Tile");
 			tile.AddComponent<UITexture>();
 			tile.AddComponent<TweenRotation>().enabled = false;
 			PatchTileButton button = tile.AddComponent<PatchTileButton>();
 			button.tileBackfaceSprites = new Texture2D[] { new Texture2D(1, 1) };
-			W.Set(button, "itemTexture", W.Go("Item", tile).AddComponent<UITexture>());
+			W.Set(button, "itemTexture", G.Go("Item", tile).AddComponent<UITexture>());
 			return tile;
 		}
 
 		static void RegisterMatch(string prefab, Actions action, CharacterMiniGameScreen.CharacterGameType type, bool withTutorial, int maxFood = 15)
 		{
 			GameObject game = EngineHost.RegisterPrefab("Test/Game_" + prefab, () => W.Game<CharacterGame_Match>(prefab, action, 120, maxFood, 1).gameObject);
-			GameObject countdown = EngineHost.RegisterPrefab("Test/Countdown_" + prefab, () => W.Countdown(3));
+			GameObject countdown = EngineHost.RegisterPrefab("Test/Countdown_" + prefab, () => G.Countdown(3));
 			GameObject tile = EngineHost.RegisterPrefab("Test/Tile_" + prefab, MatchTile);
 			GameObject tutorial = withTutorial ? EngineHost.RegisterPrefab("Test/Tutorial_" + prefab, () => TutorialPanels(2)) : null;
 			EngineHost.RegisterPrefab("CharacterGames/Prefab UIs/UI_" + prefab, () =>
 			{
-				CharacterGameUI_Match ui = W.GameUI<CharacterGameUI_Match>("UI_" + prefab, game, type);
+				CharacterGameUI_Match ui = G.GameUI<CharacterGameUI_Match>("UI_" + prefab, game, type);
 				ui.counter = countdown;
-				ui.exitCollider = W.ExitCollider(ui.gameObject).GetComponent<Collider>();
-				ui.patchBackgroundBase = W.Widget("PatchBase", ui.gameObject);
+				ui.exitCollider = G.ExitCollider(ui.gameObject).GetComponent<Collider>();
+				ui.patchBackgroundBase = G.Widget("PatchBase", ui.gameObject);
 				ui.patchBackgroundBase.AddComponent<TweenScale>().enabled = false;
-				ui.patchBackground = W.Widget("Patch", ui.gameObject);
+				ui.patchBackground = G.Widget("Patch", ui.gameObject);
 				ui.patchBackground.AddComponent<TweenScale>().enabled = false;
-				GameObject grid = W.Widget("Grid", ui.patchBackground);
+				GameObject grid = G.Widget("Grid", ui.patchBackground);
 				grid.AddComponent<GridCreator>().cellPrefab = tile;
 				if (tutorial != null)
 				{
@@ -54,15 +55,15 @@ namespace Game.Tests
 
 		static GameObject TutorialPanels(int count)
 		{
-			GameObject go = W.Widget("Tutorial", null);
+			GameObject go = G.Widget("Tutorial", null);
 			Tutorial_Panels t = go.AddComponent<Tutorial_Panels>();
 			t.checkIcon = new List<GameObject>();
 			for (int i = 0; i < count; i++)
 			{
-				GameObject panel = W.Widget("Panel" + i, go);
+				GameObject panel = G.Widget("Panel" + i, go);
 				panel.AddComponent<TweenAlpha>().enabled = false;
 				t.panelList.Add(panel);
-				t.checkIcon.Add(W.Go("Check" + i, panel));
+				t.checkIcon.Add(G.Go("Check" + i, panel));
 			}
 			return go;
 		}
@@ -149,6 +150,12 @@ namespace Game.Tests
 			Assert.Equal(ScreenType.CharacterScreen, w.Screens.CurrentScreen);
 			Assert.Equal(new[] { W.FoodId, W.FoodId, W.FoodId, W.BonusFoodId }, Player.Instance.QueuedAwards.ToArray());
 			Assert.Null(Object.FindObjectOfType<CharacterGameUI_Match>());
+
+			// The game select screen lists the owned game; its button starts it too.
+			w.Show(ScreenType.GameSelectScreen);
+			Object.FindObjectOfType<GameSelectScreen>().GetComponentsInChildren<GameItemButton>().Single(b => b.gameItem.baseItem.id16 == W.ItemId(Actions.EnterMiniGame_MatchItems)).SendMessage("OnClick");
+			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<CharacterGameUI_Match>() != null, 60));
+			Assert.Equal(ScreenType.CharacterMiniGameScreen, w.Screens.CurrentScreen);
 			NoExceptions();
 		}
 
@@ -197,19 +204,19 @@ namespace Game.Tests
 				g.time_Success = 3;
 				return g.gameObject;
 			});
-			GameObject countdown = EngineHost.RegisterPrefab("Test/Countdown_" + prefab, () => W.Countdown(3));
+			GameObject countdown = EngineHost.RegisterPrefab("Test/Countdown_" + prefab, () => G.Countdown(3));
 			EngineHost.RegisterPrefab("CharacterGames/Prefab UIs/UI_" + prefab, () =>
 			{
-				CharacterGameUI_VegetableRaid ui = W.GameUI<CharacterGameUI_VegetableRaid>("UI_" + prefab, game, type);
+				CharacterGameUI_VegetableRaid ui = G.GameUI<CharacterGameUI_VegetableRaid>("UI_" + prefab, game, type);
 				ui.counter = countdown;
-				ui.exitCollider = W.ExitCollider(ui.gameObject).GetComponent<Collider>();
+				ui.exitCollider = G.ExitCollider(ui.gameObject).GetComponent<Collider>();
 				if (tutorial != null)
 				{
 					ui.tutorialPrefab = tutorial.GetComponent<BaseCharacterGameTutorial>();
 				}
 				foreach (VegetableRaidButton.buttonType t in new[] { VegetableRaidButton.buttonType.RIGHT, VegetableRaidButton.buttonType.WRONG, VegetableRaidButton.buttonType.GOLD, VegetableRaidButton.buttonType.TIME })
 				{
-					GameObject b = W.Widget("Button" + t, ui.gameObject);
+					GameObject b = G.Widget("Button" + t, ui.gameObject);
 					b.AddComponent<BoxCollider>();
 					b.transform.localPosition = new Vector3(100f * (int)t, 0f, 0f);
 					VegetableRaidButton button = b.AddComponent<VegetableRaidButton>();
@@ -285,14 +292,14 @@ namespace Game.Tests
 
 		static GameObject Balloon(string name, GameObject parent, Vector3 position)
 		{
-			GameObject b = W.Go(name, parent);
+			GameObject b = G.Go(name, parent);
 			b.tag = "Balloon";
 			b.transform.position = position;
 			b.AddComponent<SphereCollider>();
 			b.AddComponent<Rigidbody>();
 			b.AddComponent<AudioSource>();
 			Balloon balloon = b.AddComponent<Balloon>();
-			balloon.node = W.Go("Node", b).transform;
+			balloon.node = G.Go("Node", b).transform;
 			balloon.deflateClips = new[] { new AudioClip() };
 			balloon.bounceClips = new[] { new AudioClip() };
 			return b;
@@ -307,15 +314,15 @@ namespace Game.Tests
 				Balloon("A", g.gameObject, new Vector3(-2f, 0f, 10f));
 				Balloon("B", g.gameObject, new Vector3(0f, 0f, 10f));
 				Balloon("C", g.gameObject, new Vector3(2f, 0f, 10f));
-				GameObject spikes = W.Go("Spikes", g.gameObject);
+				GameObject spikes = G.Go("Spikes", g.gameObject);
 				spikes.AddComponent<AudioSource>();
 				spikes.AddComponent<DestroyBalloon>().popSFX = new[] { new AudioClip() };
 				return g.gameObject;
 			});
 			EngineHost.RegisterPrefab("CharacterGames/Prefab UIs/UI_Balloons", () =>
 			{
-				CharacterGameUI_Activity_Balloons ui = W.GameUI<CharacterGameUI_Activity_Balloons>("UI_Balloons", game, CharacterMiniGameScreen.CharacterGameType.Balloons);
-				ui.exitCollider = W.ExitCollider(ui.gameObject).GetComponent<Collider>();
+				CharacterGameUI_Activity_Balloons ui = G.GameUI<CharacterGameUI_Activity_Balloons>("UI_Balloons", game, CharacterMiniGameScreen.CharacterGameType.Balloons);
+				ui.exitCollider = G.ExitCollider(ui.gameObject).GetComponent<Collider>();
 				return ui.gameObject;
 			});
 			W w = W.Build();
@@ -366,7 +373,7 @@ namespace Game.Tests
 
 		static GameObject TrainSet()
 		{
-			GameObject set = W.Go("TrainSet");
+			GameObject set = G.Go("TrainSet");
 			set.tag = "TrainSet";
 			GameObject trainGo = W.Solid("Train", set, new Vector3(2f, 0f, 10f), "train");
 			trainGo.AddComponent<Rigidbody>();
@@ -374,8 +381,8 @@ namespace Game.Tests
 			trainGo.AddComponent<AudioSource>();
 			Train train = trainGo.AddComponent<Train>();
 			train.speed = 10f;
-			train.lookAtTarget = W.Go("LookAt", trainGo).transform;
-			train.trainMoveAudioSource = W.Go("MoveAudio", trainGo).AddComponent<AudioSource>();
+			train.lookAtTarget = G.Go("LookAt", trainGo).transform;
+			train.trainMoveAudioSource = G.Go("MoveAudio", trainGo).AddComponent<AudioSource>();
 			train.hornSFX = new[] { new AudioClip() };
 			train.whistleSFX = new[] { new AudioClip(), new AudioClip() };
 			GameObject lever = W.Solid("Controller", set, new Vector3(-2f, 0f, 10f));
@@ -400,8 +407,8 @@ namespace Game.Tests
 			});
 			EngineHost.RegisterPrefab("CharacterGames/Prefab UIs/UI_Train", () =>
 			{
-				CharacterGameUI_Activity_Train ui = W.GameUI<CharacterGameUI_Activity_Train>("UI_Train", game, CharacterMiniGameScreen.CharacterGameType.Train);
-				ui.exitCollider = W.ExitCollider(ui.gameObject).GetComponent<Collider>();
+				CharacterGameUI_Activity_Train ui = G.GameUI<CharacterGameUI_Activity_Train>("UI_Train", game, CharacterMiniGameScreen.CharacterGameType.Train);
+				ui.exitCollider = G.ExitCollider(ui.gameObject).GetComponent<Collider>();
 				return ui.gameObject;
 			});
 			W w = W.Build();
@@ -450,7 +457,7 @@ namespace Game.Tests
 
 		static GameObject Block(int id)
 		{
-			GameObject block = W.Go("Block" + id);
+			GameObject block = G.Go("Block" + id);
 			block.tag = "Block";
 			block.AddComponent<BoxCollider>().size = Vector3.one * 0.3f;
 			block.AddComponent<Rigidbody>();
@@ -481,20 +488,20 @@ namespace Game.Tests
 			});
 			EngineHost.RegisterPrefab("CharacterGames/Prefab UIs/UI_PlayBlocks", () =>
 			{
-				CharacterGameUI_Activity_PlayBlocks ui = W.GameUI<CharacterGameUI_Activity_PlayBlocks>("UI_PlayBlocks", game, CharacterMiniGameScreen.CharacterGameType.PlayBlocks);
-				ui.exitCollider = W.ExitCollider(ui.gameObject).GetComponent<Collider>();
+				CharacterGameUI_Activity_PlayBlocks ui = G.GameUI<CharacterGameUI_Activity_PlayBlocks>("UI_PlayBlocks", game, CharacterMiniGameScreen.CharacterGameType.PlayBlocks);
+				ui.exitCollider = G.ExitCollider(ui.gameObject).GetComponent<Collider>();
 				ui.horizontalBlocks = new bool[6];
 				ui.verticalBlocks = new bool[6];
 				return ui.gameObject;
 			});
 			W w = W.Build();
 			// The character scene's play areas and spawn points.
-			PlayArea area = W.Go("PlayArea").AddComponent<PlayArea>();
-			area.playAreas = new[] { W.Go("PeterArea"), W.Go("BenjaminArea"), W.Go("LilyArea") };
+			PlayArea area = G.Go("PlayArea").AddComponent<PlayArea>();
+			area.playAreas = new[] { G.Go("PeterArea"), G.Go("BenjaminArea"), G.Go("LilyArea") };
 			area.spawnPositions = new GameObject[10];
 			for (int i = 0; i < 10; i++)
 			{
-				area.spawnPositions[i] = W.Go("Spawn" + i);
+				area.spawnPositions[i] = G.Go("Spawn" + i);
 				area.spawnPositions[i].transform.position = new Vector3(-4f + 2f * (i % 5), i < 5 ? 0f : 3f, 10f);
 			}
 			CharacterGameUI_Activity_PlayBlocks ui = w.Open<CharacterGameUI_Activity_PlayBlocks>(Actions.EnterMiniGameActivity_PlayBlocks);
@@ -534,12 +541,12 @@ namespace Game.Tests
 
 		static GameObject BowlingBallPrefab()
 		{
-			GameObject ball = W.Go("BowlingBall");
+			GameObject ball = G.Go("BowlingBall");
 			ball.tag = "BowlingBall";
 			ball.AddComponent<SphereCollider>();
 			ball.AddComponent<Rigidbody>();
 			BowlingBall b = ball.AddComponent<BowlingBall>();
-			b.bowlingArrowPivot = W.Go("Arrow", ball);
+			b.bowlingArrowPivot = G.Go("Arrow", ball);
 			b.rollSfx = new[] { new AudioClip() };
 			W.Set(b, "rollAudioSource", ball.AddComponent<AudioSource>());
 			W.Set(b, "rollLoopAudioSource", ball.AddComponent<AudioSource>());
@@ -549,8 +556,8 @@ namespace Game.Tests
 		// The character scene's bowling lane: ten pins and the reset trigger behind them.
 		static PlayArea BowlingLane()
 		{
-			PlayArea area = W.Go("PlayArea").AddComponent<PlayArea>();
-			GameObject lane = W.Go("Lane", area.gameObject);
+			PlayArea area = G.Go("PlayArea").AddComponent<PlayArea>();
+			GameObject lane = G.Go("Lane", area.gameObject);
 			lane.tag = "PlayArea";
 			area.playAreas = new[] { lane };
 			for (int i = 0; i < 10; i++)
@@ -599,8 +606,8 @@ namespace Game.Tests
 			});
 			EngineHost.RegisterPrefab("CharacterGames/Prefab UIs/UI_Bowling", () =>
 			{
-				CharacterGameUI_Activity_Bowling ui = W.GameUI<CharacterGameUI_Activity_Bowling>("UI_Bowling", game, CharacterMiniGameScreen.CharacterGameType.Bowling);
-				ui.exitCollider = W.ExitCollider(ui.gameObject).GetComponent<Collider>();
+				CharacterGameUI_Activity_Bowling ui = G.GameUI<CharacterGameUI_Activity_Bowling>("UI_Bowling", game, CharacterMiniGameScreen.CharacterGameType.Bowling);
+				ui.exitCollider = G.ExitCollider(ui.gameObject).GetComponent<Collider>();
 				return ui.gameObject;
 			});
 			W w = W.Build();
@@ -638,51 +645,13 @@ namespace Game.Tests
 
 		// ---- Music box ----
 
-		static SimplePool NotePool(GameObject parent, CharacterGame_Musicbox.NoteType type)
-		{
-			GameObject note = EngineHost.RegisterPrefab("Test/Note" + type, () =>
-			{
-				GameObject n = W.Widget("Note" + type, null);
-				n.AddComponent<BoxCollider>();
-				n.AddComponent<Rigidbody>();
-				n.AddComponent<NoteBehaviour>().type = type;
-				return n;
-			});
-			SimplePool pool = W.Go("Pool" + type, parent).AddComponent<SimplePool>();
-			pool.original = note;
-			return pool;
-		}
-
+		// The start's music box (GamePrefabs), whose game gives carrots.
 		[Fact]
 		public void J26_MusicBoxNotesScoreAndFoodUntilTimeRunsOutWithTheGramophoneInAndOut()
 		{
-			GameObject game = EngineHost.RegisterPrefab("Test/Game_MusicBox", () =>
-			{
-				CharacterGame_Musicbox g = W.Game<CharacterGame_Musicbox>("MusicBox", Actions.EnterMiniGame_MusicBox, 8, 12, 2);
-				g.foodMistake = 1;
-				g.scoreXPMultiplier = 10f;
-				g.scoreGoldMultplier = 10f;
-				g.loseScoreMultiplier = 5f;
-				g.time_Success = 3;
-				g.timeBetweenSpawns = 0.3f;
-				g.addXPPool = NotePool(g.gameObject, CharacterGame_Musicbox.NoteType.AddXP);
-				g.goldPool = NotePool(g.gameObject, CharacterGame_Musicbox.NoteType.GoldNote);
-				g.addTimePool = NotePool(g.gameObject, CharacterGame_Musicbox.NoteType.AddTime);
-				g.loseXPPool = NotePool(g.gameObject, CharacterGame_Musicbox.NoteType.LoseXP);
-				return g.gameObject;
-			});
-			GameObject countdown = EngineHost.RegisterPrefab("Test/Countdown_MusicBox", () => W.Countdown(3));
-			EngineHost.RegisterPrefab("CharacterGames/Prefab UIs/UI_MusicBox", () =>
-			{
-				CharacterGameUI_MusicBox ui = W.GameUI<CharacterGameUI_MusicBox>("UI_MusicBox", game, CharacterMiniGameScreen.CharacterGameType.MusicBox);
-				ui.counter = countdown;
-				ui.exitCollider = W.ExitCollider(ui.gameObject).GetComponent<Collider>();
-				ui.notesSpawnPos = W.Go("NotesSpawn", ui.gameObject).transform;
-				return ui.gameObject;
-			});
 			W w = W.Build();
 			// The character scene's gramophone.
-			LerpObject gramophone = W.Go("Gramophone").AddComponent<LerpObject>();
+			LerpObject gramophone = G.Go("Gramophone").AddComponent<LerpObject>();
 			gramophone.offScreenPosition = new Vector3(10f, 0f, 0f);
 			gramophone.onScreenPosition = new Vector3(2f, 0f, 0f);
 			gramophone.transform.localPosition = gramophone.offScreenPosition;
@@ -731,112 +700,16 @@ namespace Game.Tests
 			Assert.Empty(Object.FindObjectsOfType<NoteBehaviour>());
 			int reward = ResultScreenData.foodReward;
 			w.FinishToCharacterScreen();
-			Assert.Equal(System.Math.Max(1, reward), Player.Instance.QueuedAwards.Count(id => id == W.FoodId));
+			Assert.Equal(System.Math.Max(1, reward), Player.Instance.QueuedAwards.Count(id => id == GameStart.Prefabs.Carrot));
 			NoExceptions();
 		}
 
 		// ---- Lily's ladybird ----
 
-		static SimplePool LadybirdPool(string name, GameObject ui, CollectButton.EButtonType type, int preAlloc)
-		{
-			GameObject original = EngineHost.RegisterPrefab("Test/Ladybird" + name, () =>
-			{
-				GameObject b = W.Widget(name, null);
-				b.AddComponent<BoxCollider>();
-				b.AddComponent<TweenPosition>().enabled = false;
-				CollectButton button = b.AddComponent<CollectButton>();
-				button.type = type;
-				button.movementType = CollectButton.EMovementType.Ladybird;
-				button.alphaIn = b.AddComponent<TweenAlpha>();
-				button.alphaOut = b.AddComponent<TweenAlpha>();
-				button.instantAlphaOut = b.AddComponent<TweenAlpha>();
-				button.glow = W.Go("Glow", b);
-				button.glow.AddComponent<UITexture>();
-				return b;
-			});
-			SimplePool pool = W.Go(name + "Pool", ui).AddComponent<SimplePool>();
-			pool.original = original;
-			pool.parent = pool.gameObject;
-			pool.preAlloc = preAlloc;
-			pool.setListener = true;
-			pool.listener = ui.GetComponent<CharacterGameUI_LilysLadybird>();
-			return pool;
-		}
-
-		static SimplePool ParticlePool(string name, GameObject ui)
-		{
-			GameObject original = EngineHost.RegisterPrefab("Test/Particle" + name, () =>
-			{
-				GameObject p = W.Go(name);
-				p.AddComponent<ParticleSystem>();
-				p.AddComponent<PoolableParticle>();
-				return p;
-			});
-			SimplePool pool = W.Go(name + "Pool", ui).AddComponent<SimplePool>();
-			pool.original = original;
-			return pool;
-		}
-
 		[Fact]
 		public void J25_LadybirdTapsFillTheCounterAndTheSpitEventShowsABonusPattern()
 		{
-			GameObject game = EngineHost.RegisterPrefab("Test/Game_LilysLadybird", () =>
-			{
-				CharacterGame_LilysLadybird g = W.Game<CharacterGame_LilysLadybird>("LilysLadybird", Actions.EnterMiniGame_LilysLadybird, 10, 100, 2);
-				g.foodMistake = 1;
-				return g.gameObject;
-			});
-			GameObject countdown = EngineHost.RegisterPrefab("Test/Countdown_LilysLadybird", () => W.Countdown(3));
-			GameObject droplet = EngineHost.RegisterPrefab("Test/SpitDroplet", () =>
-			{
-				GameObject d = W.Go("Spit");
-				d.AddComponent<UISprite>();
-				d.AddComponent<TweenAlpha>().enabled = false;
-				d.AddComponent<SpitDroplet>().move_time = 1f;
-				return d;
-			});
-			GameObject patternParticle = EngineHost.RegisterPrefab("Test/PatternParticle", () => W.Widget("PatternComplete", null));
-			EngineHost.RegisterPrefab("CharacterGames/Prefab UIs/UI_LilysLadybird", () =>
-			{
-				CharacterGameUI_LilysLadybird ui = W.GameUI<CharacterGameUI_LilysLadybird>("UI_LilysLadybird", game, CharacterMiniGameScreen.CharacterGameType.LilysLadybird);
-				GameObject go = ui.gameObject;
-				ui.counter = countdown;
-				ui.exitCollider = W.ExitCollider(go).GetComponent<Collider>();
-				ui.x_Offset = 10f;
-				ui.y_Offset = 10f;
-				ui.minDist = 0f;
-				ui.maxSpawned = 4;
-				ui.timeBetweenSpawns = 0.5f;
-				ui.xpButtonChance = 70;
-				ui.looseXpButtonChance = 20;
-				ui.goldButtonChance = 10;
-				ui.patternXpButtonChance = 100;
-				ui.patternCompleteBonusMultiplier = 3;
-				ui.patternSetupTime = 0.9f;
-				ui.patternCompleteParticleGold = patternParticle;
-				ui.patternCompleteParticleXp = patternParticle;
-				ui.goldPool = LadybirdPool("Gold", go, CollectButton.EButtonType.AddGold, 1);
-				ui.addXpPool = LadybirdPool("Ladybird", go, CollectButton.EButtonType.Good, 0);
-				ui.addXpPoolBlue = LadybirdPool("BlueLadybird", go, CollectButton.EButtonType.Good, 0);
-				ui.loseXpool = LadybirdPool("Bug", go, CollectButton.EButtonType.Bad, 0);
-				ui.goodParticlePool = ParticlePool("Good", go);
-				ui.badParticlePool = ParticlePool("Bad", go);
-				ui.goldParticlePool = ParticlePool("GoldSparkle", go);
-				GameObject spit = W.Go("SpitCreator", go);
-				SimplePool spitPool = spit.AddComponent<SimplePool>();
-				spitPool.original = droplet;
-				ui.spitSpawn = spit.AddComponent<SpitCreator>();
-				ui.spitSpawn.spitDroplet = droplet;
-				W.Go("SpitPosition0", spit);
-				W.Go("SpitPosition1", spit);
-				GameObject pattern = W.Go("Pattern", go);
-				for (int i = 0; i < 3; i++)
-				{
-					W.Go("PatternPoint" + i, pattern).transform.localPosition = new Vector3(-200f + 200f * i, 300f, 0f);
-				}
-				ui.patterns = new List<GameObject> { pattern };
-				return go;
-			});
+			MiniGameUIs.RegisterLadybird();
 			W w = W.Build();
 			CharacterGameUI_LilysLadybird ui = w.Open<CharacterGameUI_LilysLadybird>(Actions.EnterMiniGame_LilysLadybird);
 			Assert.True(EngineHost.RunUntil(() => ui.gameController.IsRunning, 300));
@@ -889,93 +762,12 @@ namespace Game.Tests
 
 		// ---- Food fall ----
 
-		static SimplePool FoodFallPool(string name, GameObject ui, bool label)
-		{
-			GameObject original = EngineHost.RegisterPrefab("Test/FoodFall" + name, () =>
-			{
-				GameObject p = W.Widget(name, null);
-				if (label)
-				{
-					MovingFadedLabel l = p.AddComponent<MovingFadedLabel>();
-					l.label = p.AddComponent<UILabel>();
-					l.alphaTween = p.AddComponent<TweenAlpha>();
-					l.alphaTween.enabled = false;
-				}
-				else
-				{
-					p.AddComponent<ParticleSystem>();
-					p.AddComponent<PoolableParticle>();
-				}
-				return p;
-			});
-			SimplePool pool = W.Go(name + "Pool", ui).AddComponent<SimplePool>();
-			pool.original = original;
-			return pool;
-		}
-
-		static TweenAlpha Fade(string name, GameObject parent)
-		{
-			TweenAlpha t = W.Widget(name, parent).AddComponent<TweenAlpha>();
-			t.enabled = false;
-			return t;
-		}
-
 		// No action names food fall, so no item reaches it by the screen's own mapping; its prefab is named in the
 		// screen's Mr Tod slot (an inspector string of CharacterMiniGameScreen) to open it there.
 		[Fact]
 		public void J29_FoodFallTapsGiveFoodOrCostXPAndLostTreatsEndTheGame()
 		{
-			GameObject game = EngineHost.RegisterPrefab("Test/Game_FoodFall", () =>
-			{
-				CharacterGame_FoodFall g = W.Game<CharacterGame_FoodFall>("FoodFall", Actions.EnterMiniGame_VegetableRaidMrTod, 0, 9, 1);
-				g.foodMistake = 5;
-				g.maxGameXP = 100;
-				return g.gameObject;
-			});
-			GameObject countdown = EngineHost.RegisterPrefab("Test/Countdown_FoodFall", () => W.Countdown(3));
-			GameObject holder = EngineHost.RegisterPrefab("Test/FoodFallItem", () =>
-			{
-				GameObject item = W.Widget("Falling", null);
-				item.AddComponent<BoxCollider>();
-				item.AddComponent<Rigidbody>();
-				item.AddComponent<TweenAlpha>().enabled = false;
-				item.AddComponent<FoodFallItem>();
-				return item;
-			});
-			GameObject cake = EngineHost.RegisterPrefab("Test/Cake", () => { GameObject c = W.Widget("Cake", null); c.AddComponent<UISprite>(); return c; });
-			GameObject swamp = EngineHost.RegisterPrefab("Test/Swamp", () => { GameObject c = W.Widget("Swamp", null); c.AddComponent<UISprite>(); return c; });
-			EngineHost.RegisterPrefab("CharacterGames/Prefab UIs/UI_FoodFall", () =>
-			{
-				CharacterGameUI_FoodFallNoTimer ui = W.GameUI<CharacterGameUI_FoodFallNoTimer>("UI_FoodFall", game, CharacterMiniGameScreen.CharacterGameType.VegetableRaidMrTod);
-				GameObject go = ui.gameObject;
-				ui.counter = countdown;
-				ui.StartPosition = W.Widget("StartPosition", go).GetComponent<UIWidget>();
-				ui.DefaultItem = holder;
-				ui.GoodItems = new List<GameObject> { cake };
-				ui.BadItems = new List<GameObject> { swamp };
-				ui.CakeObject = cake;
-				ui.NumberOfItemsCreated = 2;
-				ui.DelayBetweenFall = 0.5f;
-				ui.MinDelay = 0.3f;
-				ui.MinusDelayPerSecond = 0.01f;
-				ui.ForceMultiplier = 1f;
-				ui.forceRange = new Vector2(1f, 2f);
-				ui.MaxMistakes = 3;
-				ui.GoodParticles = FoodFallPool("GoodParticle", go, false);
-				ui.BadParticles = FoodFallPool("BadParticle", go, false);
-				ui.AddXpParticles = FoodFallPool("AddXpLabel", go, true);
-				ui.LoseXpParticles = FoodFallPool("LoseXpLabel", go, true);
-				ui.GoodShot = W.Go("GoodShot", go).AddComponent<SoundShot>();
-				ui.BadShot = W.Go("BadShot", go).AddComponent<SoundShot>();
-				ui.FoodLostShot = W.Go("LostShot", go).AddComponent<SoundShot>();
-				ui.InAlpha = Fade("In", go);
-				ui.OutAlpha = Fade("Out", go);
-				ui.helpPanel = Fade("Help", go);
-				ui.MistakeCounterHolder = Fade("Mistakes", go);
-				ui.MistakesLabel = W.Go("MistakesLabel", go).AddComponent<UILabel>();
-				ui.WaffleIcon = W.Widget("Waffle", go);
-				return go;
-			});
+			MiniGameUIs.RegisterFoodFall();
 			W w = W.Build();
 			w.Screens.CharacterMiniGameScreen.vegetableRaidMrTod = "UI_FoodFall";
 			CharacterGameUI_FoodFallNoTimer ui = w.Open<CharacterGameUI_FoodFallNoTimer>(Actions.EnterMiniGame_VegetableRaidMrTod);
@@ -1018,17 +810,7 @@ namespace Game.Tests
 		[Fact]
 		public void J34_TutorialPanelsAdvanceAndCloseAndTheHighScoreTableShowsTheSavedScore()
 		{
-			GameObject tutorial = EngineHost.RegisterPrefab("Test/Tutorial_Default", () =>
-			{
-				GameObject go = W.Widget("Tutorial", null);
-				Tutorial_Default t = go.AddComponent<Tutorial_Default>();
-				t.panel = W.Widget("Panel", go);
-				t.panel.AddComponent<TweenAlpha>().enabled = false;
-				W.Go("Text", t.panel).AddComponent<UILabel>();
-				t.collider = W.Solid("TapCollider", go, Vector3.zero);
-				return go;
-			});
-			RegisterVegetableRaid("VegetableRaid", Actions.EnterMiniGame_VegetableRaid, CharacterMiniGameScreen.CharacterGameType.VegetableRaid, tutorial);
+			RegisterVegetableRaid("VegetableRaid", Actions.EnterMiniGame_VegetableRaid, CharacterMiniGameScreen.CharacterGameType.VegetableRaid, MiniGameUIs.TutorialDefault());
 			W w = W.Build();
 			CharacterGameUI_VegetableRaid ui = w.Open<CharacterGameUI_VegetableRaid>(Actions.EnterMiniGame_VegetableRaid);
 
@@ -1063,21 +845,7 @@ namespace Game.Tests
 			Assert.Equal(150, PlayerPrefs.GetInt(Player.GetMiniGameHighScoreTag(Actions.EnterMiniGame_VegetableRaid)));
 
 			// The high score table lists the player's best for the game.
-			GameObject entryPrefab = EngineHost.RegisterPrefab("Test/HighScoreEntry", () =>
-			{
-				GameObject go = W.Widget("Entry", null);
-				HighScoreTableEntry e = go.AddComponent<HighScoreTableEntry>();
-				e.rank = W.Go("Rank", go).AddComponent<UILabel>();
-				e.image = W.Go("Image", go).AddComponent<UITexture>();
-				e.playerName = W.Go("Name", go).AddComponent<UILabel>();
-				e.score = W.Go("Score", go).AddComponent<UILabel>();
-				return go;
-			});
-			GameObject tableGo = W.Widget("HighScores", w.UiRoot);
-			MiniGameHighScoreTable table = tableGo.AddComponent<MiniGameHighScoreTable>();
-			table.highScoreTableEntryPrefab = entryPrefab.GetComponent<HighScoreTableEntry>();
-			table.table = W.Go("Table", tableGo).AddComponent<UITable>();
-			table.scrollView = tableGo.AddComponent<UIScrollView>();
+			MiniGameHighScoreTable table = MiniGameUIs.HighScoreTable(w.UiRoot);
 			table.SetLeaderBoard(Actions.EnterMiniGame_VegetableRaid);
 			HighScoreTableEntry[] shown = table.table.GetComponentsInChildren<HighScoreTableEntry>();
 			Assert.Single(shown);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using GameStart;
 using UnityEngine;
 using Xunit;
@@ -18,10 +19,30 @@ namespace Game.Tests
 			return Player.Instance.gameItems.GetNumberOfItemsOwned(GameModule.Instance.GameItemDatabase.GetItem(itemId));
 		}
 
+		// Messages of one kind sent from now on (the listener survives the scene loads).
+		static List<Message> Record(MessageID id)
+		{
+			List<Message> got = new List<Message>();
+			GameObject go = new GameObject("Recorder" + id);
+			Object.DontDestroyOnLoad(go);
+			MessageManager.RegisterListener(id, go, m => got.Add(m));
+			return got;
+		}
+
 		[Fact]
 		public void LaunchReachesCharacterScreenWithPlayerInitDefaults()
 		{
+			List<Message> tables = Record(MessageID.OnConfigFileLoaded);
+			List<Message> loaded = Record(MessageID.OnFinishLoadSaveGame);
 			Assert.True(Program.Boot());
+
+			// Each bundled table is parsed and announced to its consumers; no save, so no OnFinishLoadSaveGame.
+			foreach (string table in Scenes.ConfigTables)
+			{
+				int type = (int)System.Enum.Parse(typeof(ConfigFileType), table);
+				Assert.Contains(tables, m => m.intMessageValue == type && m.Source.GetComponent<ConfigFile>().CsvData != null);
+			}
+			Assert.Empty(loaded);
 
 			Assert.Equal(ScreenType.CharacterScreen, ScreenManager.Instance.ActiveScreen._ScreenType);
 			Assert.Equal(CharacterType.Peter, GameModule.CurrentCharacterType);
@@ -44,6 +65,10 @@ namespace Game.Tests
 			Player.Instance.AddGold(55);
 			Player.Instance.UnlockCharacter(CharacterType.Benjamin);
 			Player.Instance.AddItems(Prefabs.Lettuce, 2);
+			Player.Instance.QueueAward(Prefabs.Radish, 2);
+			Player.Instance.CurrentQuest = new Quest(CharacterType.Peter, Prefabs.Lettuce, 2);
+			// The chest screen's claim is switched off, so the day's index is moved on by hand.
+			Scenes.SetField(DailyRewardManager.Instance, "dailyRewardIndex", 1);
 
 			// SystemModule cancels this quit, hard-saves, and quits again on SaveComplete.
 			Application.Quit();
@@ -52,13 +77,24 @@ namespace Game.Tests
 			Program.ResetKeepingData();
 			// An achievement in the save comes back and is saved again with the boot's first soft save.
 			PlayerPrefsX.SetStringArray("UnlockedAchievements", new[] { "FirstFeed" });
+			List<Message> loaded = Record(MessageID.OnFinishLoadSaveGame);
 			Assert.True(Program.Boot());
+			Assert.Single(loaded);
 			Assert.Equal(new[] { "FirstFeed" }, PlayerPrefsX.GetStringArray("UnlockedAchievements"));
 
 			Assert.Equal(255, Player.Instance.gold);
 			Assert.True(Player.Instance.IsCharacterAvailable(CharacterType.Benjamin));
 			Assert.Equal(3, OwnedCount(Prefabs.Carrot));
 			Assert.Equal(2, OwnedCount(Prefabs.Lettuce));
+			Assert.Equal(new[] { Prefabs.Radish, Prefabs.Radish }, Player.Instance.QueuedAwards);
+			Quest quest = Player.Instance.CurrentQuest;
+			Assert.Equal(new[] { (int)CharacterType.Peter, Prefabs.Lettuce, 2 }, new[] { (int)quest.character, quest.foodID, quest.count });
+			// Day two's prize (DailyRewards.csv row 2: three lettuces in the first chest).
+			BaseItem prize = null;
+			int count = 0;
+			DailyRewardManager.Instance.GetPrize(0, ref prize, ref count);
+			Assert.Equal(Prefabs.Lettuce, prize.id16);
+			Assert.Equal(3, count);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 

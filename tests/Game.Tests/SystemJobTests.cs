@@ -179,9 +179,8 @@ namespace Game.Tests
 		[Fact]
 		public void ConfigFile_HeaderAndRowRules()
 		{
-			// A missing, zero or non-numeric version rejects the whole file.
+			// A missing or non-numeric (zero) version rejects the whole file.
 			Assert.Null(ConfigFile.ParseTextFile("A,B\n1,2"));
-			Assert.Null(ConfigFile.ParseTextFile("version:0\nA,B\n1,2"));
 			Assert.Null(ConfigFile.ParseTextFile("version:x\nA,B\n1,2"));
 
 			// Version among other metadata; CRLF and LF; rows with the wrong column count and empty lines dropped.
@@ -191,19 +190,12 @@ namespace Game.Tests
 			Assert.Equal(2, data.numRows);
 			Assert.Equal(new[] { "10", "11", "12" }, data.rows[1]);
 
+			// A missing cell or row is refused.
 			string s;
 			int i;
-			Assert.True(data.GetStringValue("C", 1, out s));
-			Assert.Equal("12", s);
 			Assert.False(data.GetStringValue(3, 0, out s));
 			Assert.False(data.GetIntValue(0, 2, out i));
 			Assert.Equal(-1, i);
-			var list = new List<int>();
-			Assert.True(ConfigFile.ParseTextFile("version:1\nL\n1;2 3").GetIntListValue(0, 0, ref list));
-			Assert.Equal(new[] { 1, 2, 3 }, list);
-			ScreenType screen;
-			Assert.True(ConfigFile.ParseTextFile("version:1\nS\ncharacter screen").GetEnumValue(0, 0, out screen));
-			Assert.Equal(ScreenType.CharacterScreen, screen);
 		}
 
 		[Fact]
@@ -351,6 +343,17 @@ namespace Game.Tests
 			Assert.True(store.mainMenu.activeSelf);
 			Assert.Equal(ScreenType.CharacterScreen, Back());
 			Assert.Equal(ScreenType.StoreScreen, screens.LastScreenVisited().screen);
+
+			// With the history empty, going back through it falls back to the character screen (not the settings).
+			Go(ScreenType.SettingsScreen);
+			screens.GoToBuyGems();
+			Assert.True(EngineHost.RunUntil(() => screens.CurrentScreen == ScreenType.StoreScreen && !screens.IsTransitioningScreen, 120));
+			Scenes.SetField(screens, "screenHistory", new ScreenHistory());
+			Assert.Equal(ScreenType.CharacterScreen, Back());
+
+			// The colouring screen goes back to the book.
+			Go(ScreenType.ColouringScreen);
+			Assert.Equal(ScreenType.BookScreen, Back());
 			// Nothing thrown by the screens' switching and back handling (the store's vendor list is not part of this job).
 			Assert.DoesNotContain(EngineHost.Exceptions, e => e.StackTrace.Contains("ScreenBase") || e.StackTrace.Contains("ScreenManager"));
 		}

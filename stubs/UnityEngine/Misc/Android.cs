@@ -16,11 +16,6 @@ namespace UnityEngine
 			Log("new", args);
 		}
 
-		public string ClassName
-		{
-			get { return className; }
-		}
-
 		void Log(string member, object[] args)
 		{
 			string text = "";
@@ -92,16 +87,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void Call(string methodName, params object[] args)
-		{
-			Answer(methodName, args, typeof(void));
-		}
-
-		public T Call<T>(string methodName, params object[] args)
-		{
-			return As<T>(Answer(methodName, args, typeof(T)));
-		}
-
 		public void CallStatic(string methodName, params object[] args)
 		{
 			Answer(methodName, args, typeof(void));
@@ -112,24 +97,9 @@ namespace UnityEngine
 			return As<T>(Answer(methodName, args, typeof(T)));
 		}
 
-		public T Get<T>(string fieldName)
-		{
-			return As<T>(Answer(fieldName, null, typeof(T)));
-		}
-
-		public void Set<T>(string fieldName, T val)
-		{
-			Log(fieldName + " =", new object[] { val });
-		}
-
 		public T GetStatic<T>(string fieldName)
 		{
 			return As<T>(Answer(fieldName, null, typeof(T)));
-		}
-
-		public void SetStatic<T>(string fieldName, T val)
-		{
-			Log(fieldName + " =", new object[] { val });
 		}
 
 		public void Dispose()

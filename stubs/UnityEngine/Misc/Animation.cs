@@ -17,9 +17,6 @@ namespace UnityEngine
 	{
 		public string name;
 		public AnimatorControllerParameterType type;
-		public float defaultFloat;
-		public int defaultInt;
-		public bool defaultBool;
 
 		int hash;
 
@@ -38,16 +35,6 @@ namespace UnityEngine
 		internal float normalized;
 		internal float stateSpeed;
 
-		public int fullPathHash
-		{
-			get { return fullPath; }
-		}
-
-		public int shortNameHash
-		{
-			get { return shortName; }
-		}
-
 		public int nameHash
 		{
 			get { return fullPath; }
@@ -58,40 +45,10 @@ namespace UnityEngine
 			get { return normalized; }
 		}
 
-		public float length
-		{
-			get { return 1f; }
-		}
-
-		public float speed
-		{
-			get { return stateSpeed; }
-		}
-
-		public float speedMultiplier
-		{
-			get { return 1f; }
-		}
-
-		public int tagHash
-		{
-			get { return 0; }
-		}
-
-		public bool loop
-		{
-			get { return false; }
-		}
-
 		public bool IsName(string name)
 		{
 			int h = Animator.StringToHash(name);
 			return stateName != null && (h == fullPath || h == shortName || name == stateName);
-		}
-
-		public bool IsTag(string tag)
-		{
-			return false;
 		}
 	}
 
@@ -114,11 +71,6 @@ namespace UnityEngine
 	public class AnimationEvent
 	{
 		public string stringParameter = "";
-		public float floatParameter;
-		public int intParameter;
-		public Object objectReferenceParameter;
-		public string functionName = "";
-		public float time;
 	}
 
 	public class Motion : Object
@@ -129,28 +81,11 @@ namespace UnityEngine
 	{
 		AnimationEvent[] eventList = new AnimationEvent[0];
 
-		public float length;
-		public float frameRate = 60f;
-		public bool legacy;
-
 		public AnimationEvent[] events
 		{
 			get { return (AnimationEvent[])eventList.Clone(); }
 			set { eventList = value == null ? new AnimationEvent[0] : (AnimationEvent[])value.Clone(); }
 		}
-
-		public void AddEvent(AnimationEvent evt)
-		{
-			AnimationEvent[] e = new AnimationEvent[eventList.Length + 1];
-			eventList.CopyTo(e, 0);
-			e[eventList.Length] = evt;
-			eventList = e;
-		}
-	}
-
-	public class RuntimeAnimatorController : Object
-	{
-		public AnimationClip[] animationClips = new AnimationClip[0];
 	}
 
 	public class StateMachineBehaviour : ScriptableObject
@@ -159,27 +94,11 @@ namespace UnityEngine
 		{
 		}
 
-		public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
-		{
-		}
-
 		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 		{
 		}
 
-		public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
-		{
-		}
-
-		public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
-		{
-		}
-
 		public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash)
-		{
-		}
-
-		public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash)
 		{
 		}
 	}
@@ -188,14 +107,8 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 
 		bool playing;
-
-		public bool isPlaying
-		{
-			get { return playing; }
-		}
 
 		public bool Play()
 		{
@@ -207,11 +120,6 @@ namespace UnityEngine
 		{
 			playing = true;
 			return true;
-		}
-
-		public void Stop()
-		{
-			playing = false;
 		}
 	}
 
@@ -259,28 +167,11 @@ namespace UnityEngine
 		}
 
 		public float speed = 1f;
-		public RuntimeAnimatorController runtimeAnimatorController;
-		public bool applyRootMotion;
 
 		// The parameters that have been set so far (the stand-in has no controller asset to list them from).
 		public AnimatorControllerParameter[] parameters
 		{
 			get { return parameterList.ToArray(); }
-		}
-
-		public int parameterCount
-		{
-			get { return parameterList.Count; }
-		}
-
-		public int layerCount
-		{
-			get { return Math.Max(1, layers.Count); }
-		}
-
-		public bool isInitialized
-		{
-			get { return true; }
 		}
 
 		// Animator.StringToHash: a stable number for the name.
@@ -317,22 +208,6 @@ namespace UnityEngine
 			floats[StringToHash(name)] = value;
 		}
 
-		public void SetFloat(int id, float value)
-		{
-			Note(null, id, AnimatorControllerParameterType.Float);
-			floats[id] = value;
-		}
-
-		public void SetFloat(string name, float value, float dampTime, float deltaTime)
-		{
-			SetFloat(name, value);
-		}
-
-		public void SetFloat(int id, float value, float dampTime, float deltaTime)
-		{
-			SetFloat(id, value);
-		}
-
 		public float GetFloat(string name)
 		{
 			return GetFloat(StringToHash(name));
@@ -349,12 +224,6 @@ namespace UnityEngine
 		{
 			Note(name, StringToHash(name), AnimatorControllerParameterType.Int);
 			ints[StringToHash(name)] = value;
-		}
-
-		public void SetInteger(int id, int value)
-		{
-			Note(null, id, AnimatorControllerParameterType.Int);
-			ints[id] = value;
 		}
 
 		public int GetInteger(string name)
@@ -399,20 +268,9 @@ namespace UnityEngine
 			bools[StringToHash(name)] = true;
 		}
 
-		public void SetTrigger(int id)
-		{
-			Note(null, id, AnimatorControllerParameterType.Trigger);
-			bools[id] = true;
-		}
-
 		public void ResetTrigger(string name)
 		{
 			bools[StringToHash(name)] = false;
-		}
-
-		public void ResetTrigger(int id)
-		{
-			bools[id] = false;
 		}
 
 		LayerState Layer(int layerIndex)
@@ -472,16 +330,6 @@ namespace UnityEngine
 			s.enteredAt = Time.time - (float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime);
 		}
 
-		public void CrossFade(string stateName, float normalizedTransitionDuration)
-		{
-			Play(stateName, -1, float.NegativeInfinity);
-		}
-
-		public void CrossFade(string stateName, float normalizedTransitionDuration, int layer)
-		{
-			Play(stateName, layer, float.NegativeInfinity);
-		}
-
 		public void CrossFade(string stateName, float normalizedTransitionDuration, int layer, float normalizedTime)
 		{
 			Play(stateName, layer, normalizedTime);
@@ -490,11 +338,6 @@ namespace UnityEngine
 		public void CrossFade(int stateNameHash, float normalizedTransitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
 			Play(stateNameHash, layer, normalizedTime);
-		}
-
-		public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1)
-		{
-			Play(stateName, layer, float.NegativeInfinity);
 		}
 
 		// The state last played on the layer; its normalized time runs at one unit per second times speed.
@@ -533,26 +376,8 @@ namespace UnityEngine
 			return new AnimatorClipInfo[0];
 		}
 
-		public T GetBehaviour<T>() where T : StateMachineBehaviour
-		{
-			return null;
-		}
-
-		public T[] GetBehaviours<T>() where T : StateMachineBehaviour
-		{
-			return new T[0];
-		}
-
 		public void Update(float deltaTime)
 		{
-		}
-
-		public void Rebind()
-		{
-			floats.Clear();
-			ints.Clear();
-			bools.Clear();
-			layers.Clear();
 		}
 	}
 }

@@ -58,25 +58,6 @@ namespace UnityEngine
 			get { return keyList.Length; }
 		}
 
-		public Keyframe this[int index]
-		{
-			get { return keyList[index]; }
-		}
-
-		public int AddKey(float time, float value)
-		{
-			return AddKey(new Keyframe(time, value));
-		}
-
-		public int AddKey(Keyframe key)
-		{
-			Keyframe[] k = new Keyframe[keyList.Length + 1];
-			keyList.CopyTo(k, 0);
-			k[keyList.Length] = key;
-			keys = k;
-			return Array.IndexOf(keyList, key);
-		}
-
 		// Before the first key and after the last the end values hold (clamp).
 		public float Evaluate(float time)
 		{

@@ -5,7 +5,6 @@ namespace UnityEngine
 {
 	public abstract class PropertyAttribute : Attribute
 	{
-		public int order { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
@@ -60,25 +59,6 @@ namespace UnityEngine
 	}
 
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
-	public class TextAreaAttribute : PropertyAttribute
-	{
-		public readonly int minLines;
-		public readonly int maxLines;
-
-		public TextAreaAttribute()
-		{
-			minLines = 3;
-			maxLines = 3;
-		}
-
-		public TextAreaAttribute(int minLines, int maxLines)
-		{
-			this.minLines = minLines;
-			this.maxLines = maxLines;
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
 	public sealed class HideInInspector : Attribute
 	{
 	}
@@ -92,31 +72,11 @@ namespace UnityEngine
 	public sealed class RequireComponent : Attribute
 	{
 		public Type m_Type0;
-		public Type m_Type1;
-		public Type m_Type2;
 
 		public RequireComponent(Type requiredComponent)
 		{
 			m_Type0 = requiredComponent;
 		}
-
-		public RequireComponent(Type requiredComponent, Type requiredComponent2)
-		{
-			m_Type0 = requiredComponent;
-			m_Type1 = requiredComponent2;
-		}
-
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-		{
-			m_Type0 = requiredComponent;
-			m_Type1 = requiredComponent2;
-			m_Type2 = requiredComponent3;
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Class, Inherited = false, AllowMultiple = false)]
-	public sealed class DisallowMultipleComponent : Attribute
-	{
 	}
 
 	[AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = false)]

@@ -6,9 +6,6 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public float length;
-		public int samples;
-		public int channels = 1;
-		public int frequency = 44100;
 	}
 
 	public class AudioListener : Behaviour
@@ -23,10 +20,6 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
-		public bool playOnAwake = true;
-		public float spatialBlend;
-		public int priority = 128;
 
 		[NonSerialized] bool playing;
 		[NonSerialized] float startedAt;
@@ -80,11 +73,6 @@ namespace UnityEngine
 			Play();
 		}
 
-		public void PlayDelayed(float delay)
-		{
-			Play();
-		}
-
 		public void PlayOneShot(AudioClip clip)
 		{
 		}
@@ -106,23 +94,6 @@ namespace UnityEngine
 				pausedPosition = time;
 				playing = false;
 			}
-		}
-
-		public void UnPause()
-		{
-			if (!playing && clip != null)
-			{
-				startedAt = Time.time;
-				playing = true;
-			}
-		}
-
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
-		{
-		}
-
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
-		{
 		}
 	}
 }

@@ -4,15 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags
-	{
-		Skybox = 1,
-		Color = 2,
-		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4
-	}
-
 	public enum RenderingPath
 	{
 		UsePlayerSettings = -1,
@@ -28,17 +19,10 @@ namespace UnityEngine
 		public bool orthographic;
 		public float orthographicSize = 5f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		public float depth;
 		public int cullingMask = -1;
-		public int eventMask = -1;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
-		public Color backgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public RenderingPath renderingPath = RenderingPath.UsePlayerSettings;
-		public RenderTexture targetTexture;
-		public bool allowHDR;
-		public bool allowMSAA = true;
 
 		// The first enabled camera tagged "MainCamera".
 		public static Camera main
@@ -66,11 +50,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static Camera current
-		{
-			get { return null; }
-		}
-
 		// Enabled cameras in active objects, by depth.
 		public static Camera[] allCameras
 		{
@@ -92,11 +71,6 @@ namespace UnityEngine
 				list.Sort((a, b) => a.depth.CompareTo(b.depth));
 				return list.ToArray();
 			}
-		}
-
-		public static int allCamerasCount
-		{
-			get { return allCameras.Length; }
 		}
 
 		public int pixelWidth
@@ -179,14 +153,6 @@ namespace UnityEngine
 		public Ray ScreenPointToRay(Vector3 position)
 		{
 			return ViewportPointToRay(ScreenToViewportPoint(position));
-		}
-
-		public void Render()
-		{
-		}
-
-		public void ResetAspect()
-		{
 		}
 	}
 }

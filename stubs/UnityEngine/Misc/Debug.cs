@@ -24,11 +24,6 @@ namespace UnityEngine
 			Write("[Log] ", message);
 		}
 
-		public static void Log(object message, Object context)
-		{
-			Write("[Log] ", message);
-		}
-
 		public static void LogWarning(object message)
 		{
 			Write("[Warning] ", message);
@@ -44,40 +39,6 @@ namespace UnityEngine
 			Write("[Error] ", message);
 		}
 
-		public static void LogError(object message, Object context)
-		{
-			Write("[Error] ", message);
-		}
-
-		public static void LogFormat(string format, params object[] args)
-		{
-			Write("[Log] ", string.Format(format, args));
-		}
-
-		public static void LogWarningFormat(string format, params object[] args)
-		{
-			Write("[Warning] ", string.Format(format, args));
-		}
-
-		public static void LogErrorFormat(string format, params object[] args)
-		{
-			Write("[Error] ", string.Format(format, args));
-		}
-
-		public static void LogException(Exception exception)
-		{
-			Write("[Exception] ", exception);
-		}
-
-		public static void LogException(Exception exception, Object context)
-		{
-			Write("[Exception] ", exception);
-		}
-
-		public static void DrawLine(Vector3 start, Vector3 end)
-		{
-		}
-
 		public static void DrawLine(Vector3 start, Vector3 end, Color color)
 		{
 		}
@@ -87,14 +48,6 @@ namespace UnityEngine
 		}
 
 		public static void DrawRay(Vector3 start, Vector3 dir)
-		{
-		}
-
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-		{
-		}
-
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
 		{
 		}
 	}

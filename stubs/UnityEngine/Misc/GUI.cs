@@ -5,18 +5,9 @@ namespace UnityEngine
 {
 	public class Font : Object
 	{
-		public int fontSize;
-		public bool dynamic = true;
-		public Material material;
-
 		public Font()
 		{
 			name = "";
-		}
-
-		public Font(string name)
-		{
-			this.name = name;
 		}
 
 		// Glyphs are not rasterised by the stand-in.
@@ -35,64 +26,16 @@ namespace UnityEngine
 
 	public class GUIStyle
 	{
-		public string name = "";
 		public int fontSize;
-		public FontStyle fontStyle;
-		public Font font;
-		public bool wordWrap;
-		public bool richText = true;
 
 		public GUIStyle()
 		{
-		}
-
-		public GUIStyle(GUIStyle other)
-		{
-			name = other.name;
-			fontSize = other.fontSize;
-			fontStyle = other.fontStyle;
-			font = other.font;
-			wordWrap = other.wordWrap;
-			richText = other.richText;
 		}
 	}
 
 	public class GUISkin : Object
 	{
-		public Font font;
-		public GUIStyle box = new GUIStyle();
 		public GUIStyle label = new GUIStyle();
-		public GUIStyle textField = new GUIStyle();
-		public GUIStyle textArea = new GUIStyle();
-		public GUIStyle button = new GUIStyle();
-		public GUIStyle toggle = new GUIStyle();
-		public GUIStyle window = new GUIStyle();
-		public GUIStyle horizontalSlider = new GUIStyle();
-		public GUIStyle horizontalSliderThumb = new GUIStyle();
-		public GUIStyle verticalSlider = new GUIStyle();
-		public GUIStyle verticalSliderThumb = new GUIStyle();
-	}
-
-	public class GUIContent
-	{
-		public string text = "";
-		public Texture image;
-		public string tooltip = "";
-
-		public GUIContent()
-		{
-		}
-
-		public GUIContent(string text)
-		{
-			this.text = text;
-		}
-
-		public GUIContent(string text, Texture image)
-		{
-			this.text = text;
-			this.image = image;
-		}
 	}
 
 	public sealed class GUILayoutOption
@@ -112,11 +55,6 @@ namespace UnityEngine
 		static GUISkin currentSkin;
 
 		public static bool enabled = true;
-		public static Color color = Color.white;
-		public static Color backgroundColor = Color.white;
-		public static Color contentColor = Color.white;
-		public static int depth;
-		public static bool changed;
 
 		public static GUISkin skin
 		{
@@ -140,10 +78,6 @@ namespace UnityEngine
 		{
 		}
 
-		public static void DrawTexture(Rect position, Texture image)
-		{
-		}
-
 		public static bool Button(Rect position, string text)
 		{
 			return false;
@@ -154,17 +88,7 @@ namespace UnityEngine
 			return false;
 		}
 
-		public static string TextField(Rect position, string text)
-		{
-			return text;
-		}
-
 		public static bool Toggle(Rect position, bool value, string text)
-		{
-			return value;
-		}
-
-		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
 		{
 			return value;
 		}
@@ -206,10 +130,6 @@ namespace UnityEngine
 		{
 		}
 
-		public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options)
-		{
-		}
-
 		public static void EndHorizontal()
 		{
 		}
@@ -218,27 +138,11 @@ namespace UnityEngine
 		{
 		}
 
-		public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options)
-		{
-		}
-
 		public static void EndVertical()
 		{
 		}
 
-		public static void BeginArea(Rect screenRect)
-		{
-		}
-
-		public static void EndArea()
-		{
-		}
-
 		public static void Space(float pixels)
-		{
-		}
-
-		public static void FlexibleSpace()
 		{
 		}
 
@@ -278,17 +182,7 @@ namespace UnityEngine
 			return text;
 		}
 
-		public static string TextField(string text, int maxLength, params GUILayoutOption[] options)
-		{
-			return text;
-		}
-
 		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options)
-		{
-			return value;
-		}
-
-		public static float VerticalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options)
 		{
 			return value;
 		}
@@ -302,23 +196,7 @@ namespace UnityEngine
 		{
 		}
 
-		public static void DrawRay(Vector3 from, Vector3 direction)
-		{
-		}
-
 		public static void DrawWireSphere(Vector3 center, float radius)
-		{
-		}
-
-		public static void DrawSphere(Vector3 center, float radius)
-		{
-		}
-
-		public static void DrawWireCube(Vector3 center, Vector3 size)
-		{
-		}
-
-		public static void DrawCube(Vector3 center, Vector3 size)
 		{
 		}
 	}

@@ -21,14 +21,6 @@ namespace UnityEngine
 			heightValue = height;
 		}
 
-		public Rect(Vector2 position, Vector2 size)
-		{
-			xMinValue = position.x;
-			yMinValue = position.y;
-			widthValue = size.x;
-			heightValue = size.y;
-		}
-
 		public float x
 		{
 			get { return xMinValue; }
@@ -53,16 +45,6 @@ namespace UnityEngine
 			set { heightValue = value; }
 		}
 
-		public float xMin
-		{
-			get { return xMinValue; }
-		}
-
-		public float yMin
-		{
-			get { return yMinValue; }
-		}
-
 		public float xMax
 		{
 			get { return xMinValue + widthValue; }
@@ -71,33 +53,6 @@ namespace UnityEngine
 		public float yMax
 		{
 			get { return yMinValue + heightValue; }
-		}
-
-		public Vector2 position
-		{
-			get { return new Vector2(xMinValue, yMinValue); }
-			set { xMinValue = value.x; yMinValue = value.y; }
-		}
-
-		public Vector2 size
-		{
-			get { return new Vector2(widthValue, heightValue); }
-			set { widthValue = value.x; heightValue = value.y; }
-		}
-
-		public Vector2 center
-		{
-			get { return new Vector2(xMinValue + widthValue / 2f, yMinValue + heightValue / 2f); }
-		}
-
-		public bool Contains(Vector2 point)
-		{
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-
-		public bool Contains(Vector3 point)
-		{
-			return Contains((Vector2)point);
 		}
 
 		public override string ToString()
@@ -118,22 +73,10 @@ namespace UnityEngine
 			extentsValue = size * 0.5f;
 		}
 
-		public Vector3 center
-		{
-			get { return centerValue; }
-			set { centerValue = value; }
-		}
-
 		public Vector3 size
 		{
 			get { return extentsValue * 2f; }
 			set { extentsValue = value * 0.5f; }
-		}
-
-		public Vector3 extents
-		{
-			get { return extentsValue; }
-			set { extentsValue = value; }
 		}
 
 		public Vector3 min
@@ -157,24 +100,6 @@ namespace UnityEngine
 		public void Encapsulate(Vector3 point)
 		{
 			SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
-		}
-
-		public void Encapsulate(Bounds bounds)
-		{
-			Encapsulate(bounds.center - bounds.extents);
-			Encapsulate(bounds.center + bounds.extents);
-		}
-
-		public bool Contains(Vector3 point)
-		{
-			Vector3 a = min;
-			Vector3 b = max;
-			return point.x >= a.x && point.x <= b.x && point.y >= a.y && point.y <= b.y && point.z >= a.z && point.z <= b.z;
-		}
-
-		public bool Intersects(Bounds bounds)
-		{
-			return min.x <= bounds.max.x && max.x >= bounds.min.x && min.y <= bounds.max.y && max.y >= bounds.min.y && min.z <= bounds.max.z && max.z >= bounds.min.z;
 		}
 
 		public override string ToString()
@@ -228,34 +153,6 @@ namespace UnityEngine
 			distanceValue = -Vector3.Dot(normalValue, inPoint);
 		}
 
-		public Plane(Vector3 inNormal, float d)
-		{
-			normalValue = inNormal.normalized;
-			distanceValue = d;
-		}
-
-		public Vector3 normal
-		{
-			get { return normalValue; }
-			set { normalValue = value; }
-		}
-
-		public float distance
-		{
-			get { return distanceValue; }
-			set { distanceValue = value; }
-		}
-
-		public float GetDistanceToPoint(Vector3 point)
-		{
-			return Vector3.Dot(normalValue, point) + distanceValue;
-		}
-
-		public bool GetSide(Vector3 point)
-		{
-			return GetDistanceToPoint(point) > 0f;
-		}
-
 		// Like Unity: enter is the distance along the ray, negative when the plane lies behind it, 0 when parallel.
 		public bool Raycast(Ray ray, out float enter)
 		{
@@ -278,12 +175,6 @@ namespace UnityEngine
 		static readonly Dictionary<string, int> projectLayers = new Dictionary<string, int>();
 
 		int maskValue;
-
-		public int value
-		{
-			get { return maskValue; }
-			set { maskValue = value; }
-		}
 
 		public static implicit operator int(LayerMask mask)
 		{
@@ -327,36 +218,6 @@ namespace UnityEngine
 		internal static void ResetState()
 		{
 			projectLayers.Clear();
-		}
-
-		public static string LayerToName(int layer)
-		{
-			if (layer >= 0 && layer < builtIn.Length && builtIn[layer] != null)
-			{
-				return builtIn[layer];
-			}
-			foreach (KeyValuePair<string, int> pair in projectLayers)
-			{
-				if (pair.Value == layer)
-				{
-					return pair.Key;
-				}
-			}
-			return "";
-		}
-
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string n in layerNames)
-			{
-				int layer = NameToLayer(n);
-				if (layer != -1)
-				{
-					mask |= 1 << layer;
-				}
-			}
-			return mask;
 		}
 	}
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
 	{
 		public const float PI = (float)Math.PI;
 		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
 		public const float Deg2Rad = (float)(Math.PI / 180.0);
 		public const float Rad2Deg = (float)(180.0 / Math.PI);
 		public static readonly float Epsilon = float.Epsilon;
@@ -22,44 +21,9 @@ namespace UnityEngine
 			return (float)Math.Cos(f);
 		}
 
-		public static float Tan(float f)
-		{
-			return (float)Math.Tan(f);
-		}
-
-		public static float Asin(float f)
-		{
-			return (float)Math.Asin(f);
-		}
-
-		public static float Acos(float f)
-		{
-			return (float)Math.Acos(f);
-		}
-
-		public static float Atan(float f)
-		{
-			return (float)Math.Atan(f);
-		}
-
-		public static float Atan2(float y, float x)
-		{
-			return (float)Math.Atan2(y, x);
-		}
-
-		public static float Sqrt(float f)
-		{
-			return (float)Math.Sqrt(f);
-		}
-
 		public static float Abs(float f)
 		{
 			return Math.Abs(f);
-		}
-
-		public static int Abs(int value)
-		{
-			return Math.Abs(value);
 		}
 
 		public static float Pow(float f, float p)
@@ -70,16 +34,6 @@ namespace UnityEngine
 		public static float Exp(float power)
 		{
 			return (float)Math.Exp(power);
-		}
-
-		public static float Log(float f)
-		{
-			return (float)Math.Log(f);
-		}
-
-		public static float Log(float f, float p)
-		{
-			return (float)Math.Log(f, p);
 		}
 
 		public static float Log10(float f)
@@ -112,48 +66,9 @@ namespace UnityEngine
 			return a > b ? a : b;
 		}
 
-		public static float Min(params float[] values)
-		{
-			if (values.Length == 0)
-			{
-				return 0f;
-			}
-			float m = values[0];
-			for (int i = 1; i < values.Length; i++)
-			{
-				if (values[i] < m)
-				{
-					m = values[i];
-				}
-			}
-			return m;
-		}
-
-		public static float Max(params float[] values)
-		{
-			if (values.Length == 0)
-			{
-				return 0f;
-			}
-			float m = values[0];
-			for (int i = 1; i < values.Length; i++)
-			{
-				if (values[i] > m)
-				{
-					m = values[i];
-				}
-			}
-			return m;
-		}
-
 		public static float Floor(float f)
 		{
 			return (float)Math.Floor(f);
-		}
-
-		public static float Ceil(float f)
-		{
-			return (float)Math.Ceiling(f);
 		}
 
 		public static float Round(float f)
@@ -220,11 +135,6 @@ namespace UnityEngine
 			return a + (b - a) * Clamp01(t);
 		}
 
-		public static float LerpUnclamped(float a, float b, float t)
-		{
-			return a + (b - a) * t;
-		}
-
 		public static float InverseLerp(float a, float b, float value)
 		{
 			if (a != b)
@@ -248,12 +158,6 @@ namespace UnityEngine
 			return Clamp(t - Floor(t / length) * length, 0f, length);
 		}
 
-		public static float PingPong(float t, float length)
-		{
-			t = Repeat(t, length * 2f);
-			return length - Math.Abs(t - length);
-		}
-
 		public static float LerpAngle(float a, float b, float t)
 		{
 			return a + DeltaAngle(a, b) * Clamp01(t);
@@ -269,13 +173,6 @@ namespace UnityEngine
 			return d;
 		}
 
-		public static float SmoothStep(float from, float to, float t)
-		{
-			t = Clamp01(t);
-			t = -2f * t * t * t + 3f * t * t;
-			return to * t + from * (1f - t);
-		}
-
 		public static bool Approximately(float a, float b)
 		{
 			return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
@@ -284,11 +181,6 @@ namespace UnityEngine
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
 		{
 			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
-		}
-
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
 		}
 
 		// A critically damped spring towards target, solved with the usual exponential approximation.

@@ -33,22 +33,10 @@ namespace UnityEngine
 		FreezeAll = 126
 	}
 
-	public enum QueryTriggerInteraction
-	{
-		UseGlobal = 0,
-		Ignore = 1,
-		Collide = 2
-	}
-
 	public class Collider : Component
 	{
 		public bool enabled = true;
 		public bool isTrigger;
-
-		public Rigidbody attachedRigidbody
-		{
-			get { return GetComponentInParent<Rigidbody>(); }
-		}
 
 		// World-space bounds; a collider without a shape of its own covers its transform's position.
 		public virtual Bounds bounds
@@ -175,60 +163,8 @@ namespace UnityEngine
 		}
 	}
 
-	// Tested as the box around the capsule.
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-		public float height = 2f;
-		public int direction = 1;
-
-		Vector3 BoxSize
-		{
-			get
-			{
-				Vector3 s = Vector3.one * (radius * 2f);
-				s[direction] = Math.Max(height, radius * 2f);
-				return s;
-			}
-		}
-
-		public override Bounds bounds
-		{
-			get { return WorldBoxBounds(center, BoxSize); }
-		}
-
-		internal override float Intersect(Ray ray, float maxDistance)
-		{
-			return IntersectLocalBox(ray, maxDistance, center, BoxSize);
-		}
-	}
-
-	// Meshes are not loaded, so a mesh collider is never hit.
-	public class MeshCollider : Collider
-	{
-		public bool convex;
-	}
-
 	public class Collider2D : Behaviour
 	{
-		public bool isTrigger;
-		public Vector2 offset;
-
-		public Rigidbody2D attachedRigidbody
-		{
-			get { return GetComponentInParent<Rigidbody2D>(); }
-		}
-	}
-
-	public class BoxCollider2D : Collider2D
-	{
-		public Vector2 size = Vector2.one;
-	}
-
-	public class CircleCollider2D : Collider2D
-	{
-		public float radius = 0.5f;
 	}
 
 	public struct RaycastHit
@@ -258,23 +194,6 @@ namespace UnityEngine
 			get { return hitCollider != null ? hitCollider.transform : null; }
 		}
 
-		public Rigidbody rigidbody
-		{
-			get { return hitCollider != null ? hitCollider.attachedRigidbody : null; }
-		}
-
-		public Vector3 point
-		{
-			get { return hitPoint; }
-			set { hitPoint = value; }
-		}
-
-		public Vector3 normal
-		{
-			get { return hitNormal; }
-			set { hitNormal = value; }
-		}
-
 		public float distance
 		{
 			get { return hitDistance; }
@@ -289,41 +208,10 @@ namespace UnityEngine
 		public bool isKinematic;
 		public bool useGravity = true;
 		public float mass = 1f;
-		public float drag;
-		public float angularDrag = 0.05f;
 		public RigidbodyConstraints constraints;
-		public bool detectCollisions = true;
 		public Vector3 centerOfMass;
 
 		[NonSerialized] bool sleeping;
-
-		public bool freezeRotation
-		{
-			get { return (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation; }
-			set
-			{
-				if (value)
-				{
-					constraints |= RigidbodyConstraints.FreezeRotation;
-				}
-				else
-				{
-					constraints &= ~RigidbodyConstraints.FreezeRotation;
-				}
-			}
-		}
-
-		public Vector3 position
-		{
-			get { return transform.position; }
-			set { transform.position = value; }
-		}
-
-		public Quaternion rotation
-		{
-			get { return transform.rotation; }
-			set { transform.rotation = value; }
-		}
 
 		// Forces change the velocity as one physics step would; nothing moves the body.
 		public void AddForce(Vector3 force, ForceMode mode)
@@ -351,26 +239,11 @@ namespace UnityEngine
 			AddForce(new Vector3(x, y, z), mode);
 		}
 
-		public void AddRelativeForce(Vector3 force, ForceMode mode)
-		{
-			AddForce(transform.TransformDirection(force), mode);
-		}
-
-		public void AddRelativeForce(Vector3 force)
-		{
-			AddRelativeForce(force, ForceMode.Force);
-		}
-
 		// The force at a point also turns the body about its centre of mass (unit inertia).
 		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
 		{
 			AddForce(force, mode);
 			AddTorque(Vector3.Cross(position - transform.TransformPoint(centerOfMass), force), mode);
-		}
-
-		public void AddForceAtPosition(Vector3 force, Vector3 position)
-		{
-			AddForceAtPosition(force, position, ForceMode.Force);
 		}
 
 		public void AddTorque(Vector3 torque, ForceMode mode)
@@ -388,11 +261,6 @@ namespace UnityEngine
 			AddTorque(torque, ForceMode.Force);
 		}
 
-		public void AddTorque(float x, float y, float z)
-		{
-			AddTorque(new Vector3(x, y, z), ForceMode.Force);
-		}
-
 		Vector3 Change(Vector3 amount, ForceMode mode)
 		{
 			switch (mode)
@@ -402,31 +270,6 @@ namespace UnityEngine
 				case ForceMode.Acceleration: return amount * Time.fixedDeltaTime;
 				default: return amount / mass * Time.fixedDeltaTime;
 			}
-		}
-
-		public void MovePosition(Vector3 position)
-		{
-			transform.position = position;
-		}
-
-		public void MoveRotation(Quaternion rot)
-		{
-			transform.rotation = rot;
-		}
-
-		public void Sleep()
-		{
-			sleeping = true;
-		}
-
-		public void WakeUp()
-		{
-			sleeping = false;
-		}
-
-		public bool IsSleeping()
-		{
-			return sleeping;
 		}
 	}
 
@@ -440,23 +283,13 @@ namespace UnityEngine
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
-		public float angularVelocity;
 		public float mass = 1f;
-		public float gravityScale = 1f;
-		public bool simulated = true;
-		public bool freezeRotation;
 		public RigidbodyType2D bodyType;
 
 		public bool isKinematic
 		{
 			get { return bodyType == RigidbodyType2D.Kinematic; }
 			set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-		}
-
-		public Vector2 position
-		{
-			get { return transform.position; }
-			set { transform.position = value; }
 		}
 
 		public void AddForce(Vector2 force)
@@ -472,46 +305,12 @@ namespace UnityEngine
 			}
 			velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
 		}
-
-		public void MovePosition(Vector2 position)
-		{
-			transform.position = position;
-		}
-	}
-
-	public struct ContactPoint
-	{
-		internal Vector3 pointValue;
-		internal Vector3 normalValue;
-		internal Collider thisColliderValue;
-		internal Collider otherColliderValue;
-
-		public Vector3 point
-		{
-			get { return pointValue; }
-		}
-
-		public Vector3 normal
-		{
-			get { return normalValue; }
-		}
-
-		public Collider thisCollider
-		{
-			get { return thisColliderValue; }
-		}
-
-		public Collider otherCollider
-		{
-			get { return otherColliderValue; }
-		}
 	}
 
 	public class Collision
 	{
 		Collider otherCollider;
 		Vector3 relative;
-		ContactPoint[] contactList = new ContactPoint[0];
 
 		public Collision()
 		{
@@ -534,91 +333,18 @@ namespace UnityEngine
 			get { return otherCollider != null ? otherCollider.gameObject : null; }
 		}
 
-		public Transform transform
-		{
-			get { return otherCollider != null ? otherCollider.transform : null; }
-		}
-
-		public Rigidbody rigidbody
-		{
-			get { return otherCollider != null ? otherCollider.attachedRigidbody : null; }
-		}
-
 		public Vector3 relativeVelocity
 		{
 			get { return relative; }
-		}
-
-		public Vector3 impulse
-		{
-			get { return Vector3.zero; }
-		}
-
-		public ContactPoint[] contacts
-		{
-			get { return contactList; }
 		}
 	}
 
 	public static class Physics
 	{
-		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = -5;
-		public const int AllLayers = -1;
 
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		public static bool queriesHitTriggers = true;
-
-		public static bool Raycast(Vector3 origin, Vector3 direction)
-		{
-			RaycastHit hit;
-			return Raycast(new Ray(origin, direction), out hit, float.PositiveInfinity, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
-		{
-			RaycastHit hit;
-			return Raycast(new Ray(origin, direction), out hit, maxDistance, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
-		{
-			RaycastHit hit;
-			return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
-		{
-			return Raycast(new Ray(origin, direction), out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
-		{
-			return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
-		{
-			return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-		}
-
-		public static bool Raycast(Ray ray)
-		{
-			RaycastHit hit;
-			return Raycast(ray, out hit, float.PositiveInfinity, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Ray ray, float maxDistance)
-		{
-			RaycastHit hit;
-			return Raycast(ray, out hit, maxDistance, DefaultRaycastLayers);
-		}
-
-		public static bool Raycast(Ray ray, float maxDistance, int layerMask)
-		{
-			RaycastHit hit;
-			return Raycast(ray, out hit, maxDistance, layerMask);
-		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
 		{
@@ -641,16 +367,6 @@ namespace UnityEngine
 			}
 			hitInfo = all[0];
 			return true;
-		}
-
-		public static RaycastHit[] RaycastAll(Ray ray)
-		{
-			return RaycastAll(ray, float.PositiveInfinity, DefaultRaycastLayers);
-		}
-
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance)
-		{
-			return RaycastAll(ray, maxDistance, DefaultRaycastLayers);
 		}
 
 		// Hits sorted nearest first (Unity leaves them unordered).

@@ -31,19 +31,6 @@ namespace UnityEngine
 			set { this = Euler(value); }
 		}
 
-		public Quaternion normalized
-		{
-			get { return Normalize(this); }
-		}
-
-		public void Set(float newX, float newY, float newZ, float newW)
-		{
-			x = newX;
-			y = newY;
-			z = newZ;
-			w = newW;
-		}
-
 		public static Quaternion Euler(float x, float y, float z)
 		{
 			float hx = x * Mathf.Deg2Rad * 0.5f;
@@ -192,12 +179,6 @@ namespace UnityEngine
 			return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 		}
 
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-			return d > 0.999999f ? 0f : (float)Math.Acos(d) * 2f * Mathf.Rad2Deg;
-		}
-
 		public static Quaternion Inverse(Quaternion q)
 		{
 			float n = Dot(q, q);
@@ -216,11 +197,6 @@ namespace UnityEngine
 				return identity;
 			}
 			return new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
-		}
-
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-		{
-			return LerpUnclamped(a, b, Mathf.Clamp01(t));
 		}
 
 		public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
@@ -254,16 +230,6 @@ namespace UnityEngine
 			float wa = (float)Math.Sin((1f - t) * theta) / sin;
 			float wb = (float)Math.Sin(t * theta) / sin;
 			return Normalize(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
-		}
-
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-		{
-			float angle = Angle(from, to);
-			if (angle == 0f)
-			{
-				return to;
-			}
-			return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
 		}
 
 		public static Quaternion operator *(Quaternion a, Quaternion b)

@@ -29,17 +29,6 @@ namespace UnityEngine
 		{
 			found.Clear();
 		}
-
-		public static int PropertyToID(string name)
-		{
-			return Animator.StringToHash(name);
-		}
-
-		public int renderQueue = 2000;
-		public bool isSupported
-		{
-			get { return true; }
-		}
 	}
 
 	public class Material : Object
@@ -115,29 +104,9 @@ namespace UnityEngine
 			properties[name] = value;
 		}
 
-		public float GetFloat(string name)
-		{
-			return Get(name, 0f);
-		}
-
-		public void SetInt(string name, int value)
-		{
-			properties[name] = (float)value;
-		}
-
-		public int GetInt(string name)
-		{
-			return (int)Get(name, 0f);
-		}
-
 		public void SetVector(string name, Vector4 value)
 		{
 			properties[name] = value;
-		}
-
-		public Vector4 GetVector(string name)
-		{
-			return Get(name, Vector4.zero);
 		}
 
 		public void SetTexture(string name, Texture value)
@@ -149,11 +118,6 @@ namespace UnityEngine
 		{
 			return Get<Texture>(name, null);
 		}
-
-		public void CopyPropertiesFromMaterial(Material mat)
-		{
-			properties = new Dictionary<string, object>(mat.properties);
-		}
 	}
 
 	public class Renderer : Component
@@ -162,12 +126,7 @@ namespace UnityEngine
 		[NonSerialized] Bounds setBounds;
 		[NonSerialized] Material[] instanced;
 
-		public bool enabled = true;
 		public Material[] sharedMaterials = new Material[0];
-		public int sortingOrder;
-		public string sortingLayerName = "Default";
-		public int sortingLayerID;
-		public bool receiveShadows = true;
 
 		public Material sharedMaterial
 		{
@@ -226,11 +185,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isVisible
-		{
-			get { return enabled && gameObject != null && gameObject.activeInHierarchy; }
-		}
-
 		// The stand-in has no meshes: unless set, a renderer covers a unit cube at its transform, scaled with it.
 		public Bounds bounds
 		{
@@ -247,19 +201,6 @@ namespace UnityEngine
 	{
 	}
 
-	public class SkinnedMeshRenderer : Renderer
-	{
-		public Transform rootBone;
-		public Transform[] bones = new Transform[0];
-	}
-
-	public class SpriteRenderer : Renderer
-	{
-		public Color color = Color.white;
-		public bool flipX;
-		public bool flipY;
-	}
-
 	public class LineRenderer : Renderer
 	{
 		[SerializeField] List<Vector3> pointValues;
@@ -268,13 +209,6 @@ namespace UnityEngine
 		{
 			get { return pointValues ?? (pointValues = new List<Vector3>()); }
 		}
-
-		public bool useWorldSpace = true;
-		public float startWidth = 1f;
-		public float endWidth = 1f;
-		public Color startColor = Color.white;
-		public Color endColor = Color.white;
-		public bool loop;
 
 		public int positionCount
 		{
@@ -296,64 +230,20 @@ namespace UnityEngine
 		{
 			points[index] = position;
 		}
-
-		public Vector3 GetPosition(int index)
-		{
-			return points[index];
-		}
-
-		public void SetPositions(Vector3[] positions)
-		{
-			for (int i = 0; i < positions.Length && i < points.Count; i++)
-			{
-				points[i] = positions[i];
-			}
-		}
-	}
-
-	public enum LightType
-	{
-		Spot = 0,
-		Directional = 1,
-		Point = 2,
-		Area = 3
 	}
 
 	public class Light : Behaviour
 	{
-		public LightType type = LightType.Point;
 		public float intensity = 1f;
-		public Color color = Color.white;
-		public float range = 10f;
-		public float spotAngle = 30f;
-		public int cullingMask = -1;
 	}
 
 	public static class QualitySettings
 	{
 		public static int antiAliasing;
-		public static int vSyncCount = 1;
-		public static int pixelLightCount = 4;
-		public static int masterTextureLimit;
 
 		static int level = 0;
 
-		public static string[] names
-		{
-			get { return new string[] { "Default" }; }
-		}
-
-		public static int GetQualityLevel()
-		{
-			return level;
-		}
-
 		public static void SetQualityLevel(int index)
-		{
-			level = index;
-		}
-
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges)
 		{
 			level = index;
 		}

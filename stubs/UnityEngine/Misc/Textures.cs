@@ -31,13 +31,6 @@ namespace UnityEngine
 		Default = 7
 	}
 
-	public enum FilterMode
-	{
-		Point = 0,
-		Bilinear = 1,
-		Trilinear = 2
-	}
-
 	public enum TextureWrapMode
 	{
 		Repeat = 0,
@@ -49,9 +42,7 @@ namespace UnityEngine
 		protected int widthValue;
 		protected int heightValue;
 
-		public FilterMode filterMode = FilterMode.Bilinear;
 		public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
-		public int anisoLevel = 1;
 
 		public virtual int width
 		{
@@ -71,7 +62,6 @@ namespace UnityEngine
 		[NonSerialized] Color[] pixels;
 
 		public TextureFormat format;
-		public bool alphaIsTransparency;
 
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true, false)
 		{
@@ -98,41 +88,6 @@ namespace UnityEngine
 		{
 			get { return heightValue; }
 			set { throw new NotSupportedException("Texture2D height cannot be set"); }
-		}
-
-		public bool isReadable
-		{
-			get { return true; }
-		}
-
-		public static Texture2D whiteTexture
-		{
-			get
-			{
-				Texture2D t = new Texture2D(4, 4);
-				t.SetPixels(Filled(16, Color.white));
-				return t;
-			}
-		}
-
-		public static Texture2D blackTexture
-		{
-			get
-			{
-				Texture2D t = new Texture2D(4, 4);
-				t.SetPixels(Filled(16, Color.black));
-				return t;
-			}
-		}
-
-		static Color[] Filled(int count, Color c)
-		{
-			Color[] a = new Color[count];
-			for (int i = 0; i < count; i++)
-			{
-				a[i] = c;
-			}
-			return a;
 		}
 
 		Color[] Buffer
@@ -173,84 +128,11 @@ namespace UnityEngine
 			return Buffer[Wrap(y, heightValue) * widthValue + Wrap(x, widthValue)];
 		}
 
-		public Color GetPixelBilinear(float u, float v)
-		{
-			return GetPixel((int)Math.Floor(u * widthValue), (int)Math.Floor(v * heightValue));
-		}
-
 		public void SetPixel(int x, int y, Color color)
 		{
 			if (x >= 0 && y >= 0 && x < widthValue && y < heightValue)
 			{
 				Buffer[y * widthValue + x] = color;
-			}
-		}
-
-		public Color[] GetPixels()
-		{
-			return (Color[])Buffer.Clone();
-		}
-
-		public Color[] GetPixels(int miplevel)
-		{
-			return GetPixels();
-		}
-
-		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-		{
-			Color[] result = new Color[blockWidth * blockHeight];
-			for (int j = 0; j < blockHeight; j++)
-			{
-				for (int i = 0; i < blockWidth; i++)
-				{
-					result[j * blockWidth + i] = Buffer[(y + j) * widthValue + x + i];
-				}
-			}
-			return result;
-		}
-
-		public void SetPixels(Color[] colors)
-		{
-			SetPixels(0, 0, widthValue, heightValue, colors);
-		}
-
-		public void SetPixels(Color[] colors, int miplevel)
-		{
-			SetPixels(colors);
-		}
-
-		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-		{
-			if (colors == null || colors.Length < blockWidth * blockHeight)
-			{
-				throw new ArgumentException("Array size must be at least width*height");
-			}
-			for (int j = 0; j < blockHeight; j++)
-			{
-				for (int i = 0; i < blockWidth; i++)
-				{
-					Buffer[(y + j) * widthValue + x + i] = colors[j * blockWidth + i];
-				}
-			}
-		}
-
-		public Color32[] GetPixels32()
-		{
-			Color[] b = Buffer;
-			Color32[] result = new Color32[b.Length];
-			for (int i = 0; i < b.Length; i++)
-			{
-				result[i] = b[i];
-			}
-			return result;
-		}
-
-		public void SetPixels32(Color32[] colors)
-		{
-			Color[] b = Buffer;
-			for (int i = 0; i < b.Length && i < colors.Length; i++)
-			{
-				b[i] = colors[i];
 			}
 		}
 
@@ -263,27 +145,6 @@ namespace UnityEngine
 		{
 			bool alpha = format == TextureFormat.RGBA32 || format == TextureFormat.ARGB32 || format == TextureFormat.BGRA32 || format == TextureFormat.ARGB4444 || format == TextureFormat.RGBA4444 || format == TextureFormat.Alpha8;
 			format = alpha ? TextureFormat.ETC2_RGBA8 : TextureFormat.ETC_RGB4;
-		}
-
-		public void Apply(bool updateMipmaps)
-		{
-		}
-
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
-		{
-		}
-
-		public bool Resize(int width, int height)
-		{
-			Allocate(width, height);
-			return true;
-		}
-
-		public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
-		{
-			this.format = format;
-			Allocate(width, height);
-			return true;
 		}
 
 		// Nothing is ever drawn into a render target, so the pixels read back are clear.
@@ -319,10 +180,6 @@ namespace UnityEngine
 
 		public int depth;
 		public RenderTextureFormat format = RenderTextureFormat.Default;
-		public bool useMipMap;
-		public int antiAliasing = 1;
-
-		bool created;
 
 		public RenderTexture(int width, int height, int depth)
 		{
@@ -354,11 +211,6 @@ namespace UnityEngine
 			return GetTemporary(width, height, 0, RenderTextureFormat.Default);
 		}
 
-		public static RenderTexture GetTemporary(int width, int height, int depthBuffer)
-		{
-			return GetTemporary(width, height, depthBuffer, RenderTextureFormat.Default);
-		}
-
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format)
 		{
 			for (int i = 0; i < pool.Count; i++)
@@ -380,26 +232,6 @@ namespace UnityEngine
 				pool.Add(temp);
 			}
 		}
-
-		public bool Create()
-		{
-			created = true;
-			return true;
-		}
-
-		public void Release()
-		{
-			created = false;
-		}
-
-		public bool IsCreated()
-		{
-			return created;
-		}
-
-		public void DiscardContents()
-		{
-		}
 	}
 
 	public static class Graphics
@@ -409,14 +241,6 @@ namespace UnityEngine
 		}
 
 		public static void Blit(Texture source, RenderTexture dest, Material mat)
-		{
-		}
-
-		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass)
-		{
-		}
-
-		public static void Blit(Texture source, Material mat)
 		{
 		}
 	}
@@ -451,11 +275,6 @@ namespace UnityEngine
 		}
 
 		public static byte[] EncodeToJPG(this Texture2D tex, int quality)
-		{
-			return EncodeToPNG(tex);
-		}
-
-		public static byte[] EncodeToJPG(this Texture2D tex)
 		{
 			return EncodeToPNG(tex);
 		}

@@ -3,6 +3,5 @@ namespace UnityEngine.UI
 {
 	public class Text : Behaviour
 	{
-		public string text = "";
 	}
 }

@@ -16,28 +16,6 @@ namespace UnityEngine
 			this.y = y;
 		}
 
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return x;
-					case 1: return y;
-					default: throw new IndexOutOfRangeException("Invalid Vector2 index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: x = value; break;
-					case 1: y = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Vector2 index!");
-				}
-			}
-		}
-
 		public static Vector2 zero
 		{
 			get { return new Vector2(0f, 0f); }
@@ -48,26 +26,6 @@ namespace UnityEngine
 			get { return new Vector2(1f, 1f); }
 		}
 
-		public static Vector2 up
-		{
-			get { return new Vector2(0f, 1f); }
-		}
-
-		public static Vector2 down
-		{
-			get { return new Vector2(0f, -1f); }
-		}
-
-		public static Vector2 left
-		{
-			get { return new Vector2(-1f, 0f); }
-		}
-
-		public static Vector2 right
-		{
-			get { return new Vector2(1f, 0f); }
-		}
-
 		public float magnitude
 		{
 			get { return (float)Math.Sqrt(x * x + y * y); }
@@ -76,35 +34,6 @@ namespace UnityEngine
 		public float sqrMagnitude
 		{
 			get { return x * x + y * y; }
-		}
-
-		public Vector2 normalized
-		{
-			get
-			{
-				Vector2 v = this;
-				v.Normalize();
-				return v;
-			}
-		}
-
-		public void Normalize()
-		{
-			float m = magnitude;
-			if (m > 1E-05f)
-			{
-				this = this / m;
-			}
-			else
-			{
-				this = zero;
-			}
-		}
-
-		public void Set(float newX, float newY)
-		{
-			x = newX;
-			y = newY;
 		}
 
 		public void Scale(Vector2 scale)
@@ -121,28 +50,6 @@ namespace UnityEngine
 		public static float Distance(Vector2 a, Vector2 b)
 		{
 			return (a - b).magnitude;
-		}
-
-		public static float Dot(Vector2 a, Vector2 b)
-		{
-			return a.x * b.x + a.y * b.y;
-		}
-
-		public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-		}
-
-		public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
-		{
-			Vector2 d = target - current;
-			float m = d.magnitude;
-			if (m <= maxDistanceDelta || m == 0f)
-			{
-				return target;
-			}
-			return current + d / m * maxDistanceDelta;
 		}
 
 		public static Vector2 operator +(Vector2 a, Vector2 b)
@@ -218,11 +125,6 @@ namespace UnityEngine
 		public override string ToString()
 		{
 			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
-		}
-
-		public string ToString(string format)
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0}, {1})", x.ToString(format, CultureInfo.InvariantCulture), y.ToString(format, CultureInfo.InvariantCulture));
 		}
 	}
 
@@ -303,11 +205,6 @@ namespace UnityEngine
 			get { return new Vector3(0f, -1f, 0f); }
 		}
 
-		public static Vector3 left
-		{
-			get { return new Vector3(-1f, 0f, 0f); }
-		}
-
 		public static Vector3 right
 		{
 			get { return new Vector3(1f, 0f, 0f); }
@@ -367,11 +264,6 @@ namespace UnityEngine
 			return (a - b).magnitude;
 		}
 
-		public static float Magnitude(Vector3 v)
-		{
-			return v.magnitude;
-		}
-
 		public static float SqrMagnitude(Vector3 v)
 		{
 			return v.sqrMagnitude;
@@ -396,16 +288,6 @@ namespace UnityEngine
 			}
 			float c = Mathf.Clamp(Dot(from, to) / d, -1f, 1f);
 			return (float)Math.Acos(c) * Mathf.Rad2Deg;
-		}
-
-		public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-		{
-			float s = Dot(onNormal, onNormal);
-			if (s < Mathf.Epsilon)
-			{
-				return zero;
-			}
-			return onNormal * (Dot(vector, onNormal) / s);
 		}
 
 		public static Vector3 Min(Vector3 a, Vector3 b)
@@ -566,54 +448,9 @@ namespace UnityEngine
 			this.w = w;
 		}
 
-		public Vector4(float x, float y, float z)
-		{
-			this.x = x;
-			this.y = y;
-			this.z = z;
-			w = 0f;
-		}
-
-		public Vector4(float x, float y)
-		{
-			this.x = x;
-			this.y = y;
-			z = 0f;
-			w = 0f;
-		}
-
-		public static Vector4 zero
-		{
-			get { return new Vector4(0f, 0f, 0f, 0f); }
-		}
-
-		public static Vector4 one
-		{
-			get { return new Vector4(1f, 1f, 1f, 1f); }
-		}
-
-		public float magnitude
-		{
-			get { return (float)Math.Sqrt(sqrMagnitude); }
-		}
-
 		public float sqrMagnitude
 		{
 			get { return x * x + y * y + z * z + w * w; }
-		}
-
-		public void Set(float newX, float newY, float newZ, float newW)
-		{
-			x = newX;
-			y = newY;
-			z = newZ;
-			w = newW;
-		}
-
-		public static Vector4 Lerp(Vector4 a, Vector4 b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return new Vector4(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t);
 		}
 
 		public static Vector4 operator +(Vector4 a, Vector4 b)
