@@ -126,12 +126,6 @@ public class Unibiller
 		allowedPurchases.Add(itemId.ToLowerInvariant());
 	}
 
-	// Stand-in only, for tests: adds to a currency balance, as a paid currency pack would.
-	public static void StandInCreditBalance(string currencyIdentifier, decimal amount)
-	{
-		balances[currencyIdentifier] = GetCurrencyBalance(currencyIdentifier) + amount;
-	}
-
 	// Stand-in only, for tests: forgets the handlers, the catalogue, balances, let-through purchases and the ready state.
 	public static void StandInReset()
 	{

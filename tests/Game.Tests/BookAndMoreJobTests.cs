@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using GameStart;
 using UnityEngine;
 using Xunit;
@@ -95,6 +94,12 @@ namespace Game.Tests
 			Assert.Equal(RateAppModal.Steps.AskRateGame, modal.step);
 			modal.CustomResponse("yes");
 			Assert.Contains(EngineHost.OpenedUrls, u => u.Contains("play.google.com"));
+			// The scheduled prompt's other answer: not enjoying it asks for feedback, which opens the contact address.
+			ScreenManager.Instance.ShowRateMe();
+			RateAppModal other = ScreenManager.Instance.GetComponentInChildren<RateAppModal>();
+			other.CustomResponse("no");
+			other.CustomResponse("yes");
+			Assert.Contains("http://www.studio.example/contact-us/", EngineHost.OpenedUrls);
 
 			// Shown once: a later load does not show it again.
 			modal.gameObject.SetActive(false);
@@ -125,21 +130,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J45_SettingsBackReturnsAndDebugLogToggleIsSaved()
+		public void J45_SettingsBackReturnsAndTheDebugScreensLogToggleIsSaved()
 		{
+			// The debug screen opens only in a debug build.
+			Debug.StandInReleaseBuild = false;
 			Boot();
 			ShowScreen(ScreenType.SettingsScreen);
 			EngineHost.QueueKeyDown(KeyCode.Escape);
 			Assert.True(EngineHost.RunUntil(Program.IsCharacterScreenUp, 300));
 
-			GameObject toggleGo = Go("Toggle");
-			UIToggle toggle = toggleGo.AddComponent<UIToggle>();
-			Go("Label", toggleGo).AddComponent<UILabel>();
-			DebugLogToggle debugToggle = toggleGo.AddComponent<DebugLogToggle>();
-			debugToggle.SetDebugType(WelteTix.DebugType.Metrics);
-			toggle.value = !WelteTix.DebugLog.GetEnabled(WelteTix.DebugType.Metrics);
-			bool want = toggle.value;
-			debugToggle.OnToggle();
+			ShowScreen(ScreenType.DebugScreen);
+			UIToggle toggle = UnityEngine.Object.FindObjectOfType<DebugScreen>().debugButtons.GetComponentsInChildren<UIToggle>()[(int)WelteTix.DebugType.Metrics];
+			bool want = !WelteTix.DebugLog.GetEnabled(WelteTix.DebugType.Metrics);
+			EngineHost.RunFrame();
+			toggle.SendMessage("OnClick");
 			Assert.Equal(want, WelteTix.DebugLog.GetEnabled(WelteTix.DebugType.Metrics));
 			Assert.Equal(want ? 1 : 0, PlayerPrefs.GetInt("DebugLog_Metrics", -1));
 			Assert.Empty(EngineHost.Exceptions);
@@ -160,7 +164,7 @@ namespace Game.Tests
 		// ---- J35 food quests ----
 
 		[Fact]
-		public void J35_FeedingTheQuestFoodCompletesItAndAwardsAJournalItem()
+		public void J35_ThePetAsksForItsGamesFoodFeedingItCompletesTheQuestAndTheNextWaitsItsInterval()
 		{
 			Boot();
 			FeedStoryBook();
@@ -168,18 +172,27 @@ namespace Game.Tests
 			// The award display (job J15) is left off, so the award stays queued.
 			screen.GetComponentInChildren<AwardManager>().gameObject.SetActive(false);
 			QuestManager quests = screen.GetComponentInChildren<QuestManager>();
-			Player.Instance.CurrentQuest = new Quest(CharacterType.Peter, Prefabs.Carrot, 1);
-			Assert.True(EngineHost.RunUntil(() => quests.thoughtBubbleRoot.activeSelf, 120));
+			// Peter has never done a quest: he asks at once for the food of his game (the start's music box gives carrots).
+			Assert.True(EngineHost.RunUntil(() => Player.Instance.CurrentQuest != null && quests.thoughtBubbleRoot.activeSelf, 120));
+			Assert.Equal(CharacterType.Peter, Player.Instance.CurrentQuest.character);
+			Assert.Equal(Prefabs.Carrot, Player.Instance.CurrentQuest.foodID);
 
 			Player.Instance.AddItem(Prefabs.Carrot);
 			Player.Instance.gameItems.GetOwnedItem(GameItemDatabase.FindByID(Prefabs.Carrot)).UseItem();
 			EngineHost.RunFrames(2);
 			Assert.Equal(1, Player.Instance.QuestsCompleted);
-			Assert.Single(Player.Instance.QueuedAwards, id => id == Sticker || id == Postcard);
-			Assert.True(Player.Instance.LastTimeQuestCompleted(CharacterType.Peter) > 0);
-			// Peter's next quest waits out his cool-off.
+			Assert.Single(Player.Instance.QueuedAwards, id => id == Sticker || id == Postcard || id == ColouringPic);
+
+			// Hungry again, he waits out his cool-off (minutes, from the character table) before the next quest.
+			GameModule.CurrentCharacter.AddFood(-50);
+			Dictionary<int, int> done = MiniGameWorld.Get<Dictionary<int, int>>(Player.Instance, "lastQuestCompleteTimes");
+			int coolOff = CharacterDataManager.Instance.GetCharacterData(CharacterType.Peter).QuestCoolOffTime * 60;
+			done[(int)CharacterType.Peter] = GameTimeManager.GetEpochTime() - coolOff + 60;
 			EngineHost.RunFrames(10);
-			Assert.True(Player.Instance.CurrentQuest == null || Player.Instance.CurrentQuest.character != CharacterType.Peter);
+			Assert.Null(Player.Instance.CurrentQuest);
+			done[(int)CharacterType.Peter] = GameTimeManager.GetEpochTime() - coolOff - 1;
+			Assert.True(EngineHost.RunUntil(() => Player.Instance.CurrentQuest != null, 10));
+			Assert.Equal(CharacterType.Peter, Player.Instance.CurrentQuest.character);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
@@ -295,24 +308,14 @@ namespace Game.Tests
 		// ---- J47 analytics ----
 
 		[Fact]
-		public void J47_TrackedEventIsLoggedWithTheCommonFields()
+		public void J47_AScreenChangeIsLoggedAsATrackedEventWithTheCommonFields()
 		{
 			// Events are logged only in a debug build.
 			Debug.StandInReleaseBuild = false;
 			Boot();
 			WelteTix.DebugLog.SetEnabled(WelteTix.DebugType.Metrics, true);
-			StringWriter log = new StringWriter();
-			TextWriter old = Console.Out;
-			Console.SetOut(log);
-			try
-			{
-				MetricsManager.Instance.TrackEvent(MetricsManager.TrackingEvent.TutorialStarted, "x");
-			}
-			finally
-			{
-				Console.SetOut(old);
-			}
-			Assert.Contains("TutorialStarted=>Value=x;UserLevel=" + Player.Instance.Level + ";PlayTimeTotal=", log.ToString());
+			string log = MiniGameWorld.Logged(() => ShowScreen(ScreenType.SettingsScreen));
+			Assert.Contains("ChangeScreen=>Screen=SettingsScreen;ScreenSetupData=0;UserLevel=" + Player.Instance.Level + ";PlayTimeTotal=", log);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 	}

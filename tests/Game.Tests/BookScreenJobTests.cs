@@ -140,10 +140,9 @@ namespace Game.Tests
 
 		// ---- J37 colouring ----
 
-		[Fact]
-		public void J37_ColouringPageTakesPencilInkFillAndStampsUndoesClearsAndSavesToTheGallery()
+		// Owning two paints and a stamp, the player turns to the book's colouring page (3) and taps its paint icon.
+		static ColouringScreen OpenColouringPage()
 		{
-			BootAll();
 			foreach (int id in new[] { RedPaint, BluePaint, Stamp })
 			{
 				Player.Instance.AddItem(id);
@@ -154,8 +153,14 @@ namespace Game.Tests
 			EngineHost.RunSeconds(1);
 			book.OnClickColouring();
 			Assert.True(EngineHost.RunUntil(() => ScreenManager.Instance.ActiveScreen._ScreenType == ScreenType.ColouringScreen && !ScreenManager.Instance.IsTransitioningScreen, 120));
+			return Find<ColouringScreen>();
+		}
 
-			ColouringScreen c = Find<ColouringScreen>();
+		[Fact]
+		public void J37_ColouringPageTakesPencilInkFillAndStampsUndoesClearsAndSavesToTheGallery()
+		{
+			BootAll();
+			ColouringScreen c = OpenColouringPage();
 			CanvasController main = c.mainCanvasRoot.GetComponentInChildren<CanvasController>();
 			LineConfig line = c.mainCanvasRoot.GetComponentInChildren<LineConfig>();
 			CanvasController stickers = c.stickerCanvasRoot.GetComponentInChildren<CanvasController>(true);
@@ -197,21 +202,14 @@ namespace Game.Tests
 
 			// The game writes into a "Saves" folder it never makes itself (taken to be the painting library's).
 			Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "Saves"));
-			StringWriter log = new StringWriter();
-			TextWriter old = Console.Out;
-			Console.SetOut(log);
-			try
+			string log = MiniGameWorld.Logged(() =>
 			{
 				c.SavePictureToGallery();
 				EngineHost.RunFrames(3);
-			}
-			finally
-			{
-				Console.SetOut(old);
-			}
+			});
 			string path = Path.Combine(Application.persistentDataPath, "Saves/PrireVik.jpg");
 			Assert.True(File.Exists(path));
-			Assert.Contains("saveImageToGallery: " + path, log.ToString());
+			Assert.Contains("saveImageToGallery: " + path, log);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 

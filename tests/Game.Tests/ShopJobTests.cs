@@ -354,6 +354,13 @@ namespace Game.Tests
 			Assert.Equal(food, pet.Food, 3);
 			Assert.Equal(2, FeedingGame.Owned(FeedingGame.Honey));
 			Assert.False(animator.GetBool("FoodAcceptedBool"));
+			// Made Peter's too, but only for the bedroom: still rejected in this background, and kept.
+			GameItemDatabase.FindByID(FeedingGame.Honey).usableCharacters.Add(CharacterType.Peter);
+			GameItemDatabase.FindByID(FeedingGame.Honey).usableBackgrouds = new List<Backgrounds> { Backgrounds.PetersBedroom };
+			FeedingGame.Buttons()[FeedingGame.Honey].gameObject.SendMessage("OnClick");
+			EngineHost.RunFrames(2);
+			Assert.Equal(food, pet.Food, 3);
+			Assert.Equal(2, FeedingGame.Owned(FeedingGame.Honey));
 
 			GameObject copy = FeedingGame.DragToMouth(FeedingGame.Buttons()[FeedingGame.Carrot]);
 			EngineHost.RunFrames(10);
@@ -500,6 +507,14 @@ namespace Game.Tests
 			Assert.Equal(1, PlayerPrefs.GetInt("NoAdsUnlocked"));
 			Assert.False(g.Listed().ContainsKey(50)); // an owned unlock leaves the list
 
+			// On a fresh install the billing record restores the owned unlock.
+			MiniGameWorld.Set(g.Player, "doubleCoinReward", false);
+			MiniGameWorld.Set(g.Player, "noAdsUnlocked", false);
+			g.Store.RestoreTransactions();
+			Assert.Equal("IAP_TRANSACTIONS_RESTORED_DESCRIPION_SUCCESS", g.IapFeedback.messageBody.text);
+			Assert.True(g.Player.DoubleCoinReward);
+			Assert.True(g.Player.NoAdsUnlocked);
+
 			g.Screens.SetCharacterScreen();
 			EngineHost.RunFrames(2);
 			Assert.False(g.Banner.gameObject.activeSelf);
@@ -534,6 +549,10 @@ namespace Game.Tests
 			Assert.Null(g.Overlay<PromptWatchVideo>());
 			Assert.Equal(2 + 5, g.Player.gems);
 			Assert.True(g.Ads.CanDisplayAd(AdvertLocation.ShopScreenGold)); // each location keeps its own cooldown
+
+			// The game's one interstitial, the debug screen's: the PostGameAd row's source (Fyber) shows it, past the frequency.
+			string log = MiniGameWorld.Logged(() => g.Ads.DisplayAd(AdvertLocation.PostGameAd, true));
+			Assert.Contains("Fyber (stand-in): showing INTERSTITIAL", log);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 

@@ -14,7 +14,6 @@ namespace Prime31.StateKit
 		private readonly T _context;
 		private readonly Dictionary<Type, SKMecanimState<T>> _states = new Dictionary<Type, SKMecanimState<T>>();
 		private SKMecanimState<T> _currentState;
-		private SKMecanimState<T> _previousState;
 
 		public SKMecanimStateMachine(AnimatorWrapper animator, T context, SKMecanimState<T> initialState)
 		{
@@ -30,14 +29,6 @@ namespace Prime31.StateKit
 			get
 			{
 				return _currentState;
-			}
-		}
-
-		public SKMecanimState<T> previousState
-		{
-			get
-			{
-				return _previousState;
 			}
 		}
 
@@ -73,7 +64,6 @@ namespace Prime31.StateKit
 			{
 				_currentState.end();
 			}
-			_previousState = _currentState;
 			_currentState = next;
 			elapsedTimeInState = 0f;
 			_currentState.begin();

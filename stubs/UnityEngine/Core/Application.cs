@@ -4,18 +4,6 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform
-	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
-		IPhonePlayer = 8,
-		Android = 11,
-		LinuxPlayer = 13,
-		LinuxEditor = 16
-	}
-
 	public enum NetworkReachability
 	{
 		NotReachable = 0,
@@ -104,79 +92,9 @@ namespace UnityEngine
 			}
 		}
 
-		public static string temporaryCachePath
-		{
-			get
-			{
-				string dir = Path.Combine(persistentDataPath, "cache");
-				Directory.CreateDirectory(dir);
-				return dir;
-			}
-		}
-
-		public static string dataPath
-		{
-			get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); }
-		}
-
-		public static string streamingAssetsPath
-		{
-			get { return Path.Combine(dataPath, "StreamingAssets"); }
-		}
-
-		public static RuntimePlatform platform
-		{
-			get { return RuntimePlatform.Android; }
-		}
-
-		public static bool isEditor
-		{
-			get { return false; }
-		}
-
-		public static bool isMobilePlatform
-		{
-			get { return true; }
-		}
-
-		public static bool isPlaying
-		{
-			get { return true; }
-		}
-
-		public static bool isFocused
-		{
-			get { return true; }
-		}
-
 		public static SystemLanguage systemLanguage
 		{
 			get { return EngineHost.Language; }
-		}
-
-		public static string version
-		{
-			get { return "1.0"; }
-		}
-
-		public static string identifier
-		{
-			get { return "com.game.app"; }
-		}
-
-		public static string productName
-		{
-			get { return "Game"; }
-		}
-
-		public static string companyName
-		{
-			get { return "Company"; }
-		}
-
-		public static string unityVersion
-		{
-			get { return "2017.4.0f1"; }
 		}
 
 		public static void Quit()

@@ -46,39 +46,14 @@ namespace UnityEngine
 			set { owner.tag = value; }
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return owner.CompareTag(tag);
-		}
-
 		public T GetComponent<T>()
 		{
 			return owner.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return owner.GetComponent(type);
-		}
-
-		public Component GetComponent(string type)
-		{
-			return owner.GetComponent(type);
-		}
-
 		public T[] GetComponents<T>()
 		{
 			return owner.GetComponents<T>();
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			return owner.GetComponents(type);
-		}
-
-		public void GetComponents<T>(List<T> results)
-		{
-			owner.GetComponents<T>(results);
 		}
 
 		public T GetComponentInChildren<T>()
@@ -91,16 +66,6 @@ namespace UnityEngine
 			return owner.GetComponentInChildren<T>(includeInactive);
 		}
 
-		public Component GetComponentInChildren(Type type)
-		{
-			return owner.GetComponentInChildren(type, false);
-		}
-
-		public Component GetComponentInChildren(Type type, bool includeInactive)
-		{
-			return owner.GetComponentInChildren(type, includeInactive);
-		}
-
 		public T[] GetComponentsInChildren<T>()
 		{
 			return owner.GetComponentsInChildren<T>(false);
@@ -111,29 +76,9 @@ namespace UnityEngine
 			return owner.GetComponentsInChildren<T>(includeInactive);
 		}
 
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-		{
-			owner.GetComponentsInChildren<T>(includeInactive, results);
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			return owner.GetComponentsInChildren(type, includeInactive);
-		}
-
 		public T GetComponentInParent<T>()
 		{
 			return owner.GetComponentInParent<T>();
-		}
-
-		public Component GetComponentInParent(Type type)
-		{
-			return owner.GetComponentInParent(type);
-		}
-
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			return owner.GetComponentsInParent<T>(includeInactive);
 		}
 
 		public void SendMessage(string methodName)
@@ -144,56 +89,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value)
 		{
 			owner.SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			owner.SendMessage(methodName, null, options);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			owner.SendMessage(methodName, value, options);
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			owner.BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			owner.BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			owner.BroadcastMessage(methodName, null, options);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			owner.BroadcastMessage(methodName, parameter, options);
-		}
-
-		public void SendMessageUpwards(string methodName)
-		{
-			owner.SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessageUpwards(string methodName, object value)
-		{
-			owner.SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessageUpwards(string methodName, SendMessageOptions options)
-		{
-			owner.SendMessageUpwards(methodName, null, options);
-		}
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			owner.SendMessageUpwards(methodName, value, options);
 		}
 	}
 
@@ -219,11 +114,6 @@ namespace UnityEngine
 					Sync();
 				}
 			}
-		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return enableSent && !destroyed; }
 		}
 
 		internal void SetEnabledSilently(bool value)

@@ -38,71 +38,12 @@ namespace UnityEngine
 		}
 	}
 
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		float waitUntil = -1f;
-
-		public WaitForSecondsRealtime(float time)
-		{
-			waitTime = time;
-		}
-
-		public float waitTime { get; set; }
-
-		public override bool keepWaiting
-		{
-			get
-			{
-				if (waitUntil < 0f)
-				{
-					waitUntil = Time.realtimeSinceStartup + waitTime;
-				}
-				if (Time.realtimeSinceStartup < waitUntil)
-				{
-					return true;
-				}
-				waitUntil = -1f;
-				return false;
-			}
-		}
-	}
-
 	public sealed class WaitForEndOfFrame : YieldInstruction
 	{
 	}
 
 	public sealed class WaitForFixedUpdate : YieldInstruction
 	{
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-
-		public WaitUntil(Func<bool> predicate)
-		{
-			this.predicate = predicate;
-		}
-
-		public override bool keepWaiting
-		{
-			get { return !predicate(); }
-		}
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-
-		public WaitWhile(Func<bool> predicate)
-		{
-			this.predicate = predicate;
-		}
-
-		public override bool keepWaiting
-		{
-			get { return predicate(); }
-		}
 	}
 
 	public sealed class Coroutine : YieldInstruction
@@ -250,8 +191,6 @@ namespace UnityEngine
 		public bool isDone { get; internal set; }
 
 		public float progress { get; internal set; }
-
-		public int priority { get; set; }
 
 		public bool allowSceneActivation
 		{

@@ -235,31 +235,10 @@ namespace UnityEngine
 			Input.QueueKey(key);
 		}
 
-		// A mouse click at a position: button down in the next frame, up in the frame after.
-		public static void QueueMouseClick(int button, Vector3 position)
-		{
-			Input.QueueMouse(button, position);
-		}
-
-		public static void SetMousePosition(Vector3 position)
-		{
-			Input.mousePositionField = position;
-		}
-
 		// The touches that the next frame reports (one frame only).
 		public static void QueueTouches(params Touch[] touches)
 		{
 			Input.QueueTouches(touches);
-		}
-
-		public static void SetAcceleration(Vector3 acceleration)
-		{
-			Input.accelerationField = acceleration;
-		}
-
-		public static void SetAxis(string axisName, float value)
-		{
-			Input.axes[axisName] = value;
 		}
 
 		// ---- internal: objects ----
@@ -315,19 +294,6 @@ namespace UnityEngine
 				}
 			}
 			return 0;
-		}
-
-		internal static List<GameObject> RootsOfScene(SceneData scene)
-		{
-			List<GameObject> roots = new List<GameObject>();
-			foreach (GameObject go in Roots(sceneObjects))
-			{
-				if (go.sceneData == scene)
-				{
-					roots.Add(go);
-				}
-			}
-			return roots;
 		}
 
 		internal static void SetSceneOfTree(GameObject go, SceneData scene)
@@ -784,18 +750,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-		{
-			foreach (InvokeEntry e in invokes)
-			{
-				if (!e.cancelled && e.owner == (object)owner && (methodName == null || e.methodName == methodName))
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
 		// ---- internal: quit ----
 
 		internal static void Quit()
@@ -826,16 +780,6 @@ namespace UnityEngine
 		}
 
 		// ---- internal: scenes ----
-
-		internal static int BuildIndexOf(string name)
-		{
-			return sceneOrder.IndexOf(name);
-		}
-
-		internal static string SceneNameAt(int index)
-		{
-			return index >= 0 && index < sceneOrder.Count ? sceneOrder[index] : null;
-		}
 
 		internal static bool HasScene(string name)
 		{
@@ -892,25 +836,6 @@ namespace UnityEngine
 			RefreshAllRoots();
 			SceneManager.RaiseSceneLoaded(new Scene(scene), mode);
 			return new Scene(scene);
-		}
-
-		internal static void UnloadSceneNow(SceneData scene)
-		{
-			foreach (GameObject go in RootsOfScene(scene))
-			{
-				DestroyNow(go);
-			}
-			scene.isLoaded = false;
-			loadedScenes.Remove(scene);
-			if (activeScene == scene)
-			{
-				activeScene = loadedScenes.Count > 0 ? loadedScenes[0] : null;
-				if (activeScene == null)
-				{
-					StartUntitledScene();
-				}
-			}
-			SceneManager.RaiseSceneUnloaded(new Scene(scene));
 		}
 	}
 }

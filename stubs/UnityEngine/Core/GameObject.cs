@@ -78,12 +78,6 @@ namespace UnityEngine
 			get { return activeCached && !destroyed; }
 		}
 
-		public bool active
-		{
-			get { return activeInHierarchy; }
-			set { SetActive(value); }
-		}
-
 		public void SetActive(bool value)
 		{
 			if (activeSelfField == value)
@@ -100,11 +94,6 @@ namespace UnityEngine
 			set { tagField = value; }
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return tagField == tag;
-		}
-
 		public int layer
 		{
 			get { return layerField; }
@@ -112,11 +101,6 @@ namespace UnityEngine
 		}
 
 		public bool isStatic { get; set; }
-
-		public Scene scene
-		{
-			get { return new Scene(sceneData); }
-		}
 
 		public T AddComponent<T>() where T : Component
 		{
@@ -189,18 +173,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-			{
-				if (c.GetType().Name == type && !c.destroyed)
-				{
-					return c;
-				}
-			}
-			return null;
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> list = new List<T>();
@@ -218,19 +190,6 @@ namespace UnityEngine
 					results.Add((T)(object)c);
 				}
 			}
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> list = new List<Component>();
-			foreach (Component c in components)
-			{
-				if (type.IsInstanceOfType(c) && !c.destroyed)
-				{
-					list.Add(c);
-				}
-			}
-			return list.ToArray();
 		}
 
 		// Unity looks at this object and its children, the inactive ones only when asked.
@@ -271,11 +230,6 @@ namespace UnityEngine
 			return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
 		}
 
-		public Component GetComponentInChildren(Type type)
-		{
-			return GetComponentInChildren(type, false);
-		}
-
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
 			List<Component> list = new List<Component>();
@@ -306,13 +260,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			List<Component> list = new List<Component>();
-			CollectInChildren(type, includeInactive, list, false);
-			return list.ToArray();
-		}
-
 		public T GetComponentInParent<T>()
 		{
 			return (T)(object)GetComponentInParent(typeof(T));
@@ -333,19 +280,6 @@ namespace UnityEngine
 				}
 			}
 			return null;
-		}
-
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			List<T> list = new List<T>();
-			for (Transform t = transformField; t != null; t = t.parentField)
-			{
-				if (includeInactive || t.owner.activeInHierarchy)
-				{
-					list.AddRange(t.owner.GetComponents<T>());
-				}
-			}
-			return list.ToArray();
 		}
 
 		public void SendMessage(string methodName)
@@ -389,16 +323,6 @@ namespace UnityEngine
 			return received;
 		}
 
-		public void BroadcastMessage(string methodName)
-		{
-			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		}
-
 		public void BroadcastMessage(string methodName, SendMessageOptions options)
 		{
 			BroadcastMessage(methodName, null, options);
@@ -428,16 +352,6 @@ namespace UnityEngine
 				}
 			}
 			return received;
-		}
-
-		public void SendMessageUpwards(string methodName)
-		{
-			SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessageUpwards(string methodName, object value)
-		{
-			SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
 		}
 
 		public void SendMessageUpwards(string methodName, SendMessageOptions options)
@@ -490,11 +404,6 @@ namespace UnityEngine
 				}
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
 		}
 
 		public static GameObject FindGameObjectWithTag(string tag)

@@ -96,23 +96,14 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 rawPosition { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
-		public float pressure { get; set; }
 	}
 
 	public class Gyroscope
 	{
 		public bool enabled { get; set; }
 		public Vector3 gravity { get; set; } = new Vector3(0f, -1f, 0f);
-		public Quaternion attitude { get; set; } = Quaternion.identity;
-		public Vector3 rotationRate { get; set; }
-		public Vector3 rotationRateUnbiased { get; set; }
-		public Vector3 userAcceleration { get; set; }
-		public float updateInterval { get; set; } = 0.0166f;
 	}
 
 	public static class Input
@@ -128,19 +119,6 @@ namespace UnityEngine
 		internal static Vector3 mousePositionField;
 		internal static Vector3 accelerationField = new Vector3(0f, 0f, -1f);
 		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-
-		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool simulateMouseWithTouches { get; set; } = true;
-
-		public static bool touchSupported
-		{
-			get { return true; }
-		}
-
-		public static bool mousePresent
-		{
-			get { return false; }
-		}
 
 		internal static void ResetState()
 		{
@@ -160,12 +138,6 @@ namespace UnityEngine
 		internal static void QueueKey(KeyCode key)
 		{
 			queuedDown.Add(key);
-		}
-
-		internal static void QueueMouse(int button, Vector3 position)
-		{
-			mousePositionField = position;
-			queuedDown.Add(KeyCode.Mouse0 + button);
 		}
 
 		internal static void QueueTouches(Touch[] touches)
@@ -203,21 +175,6 @@ namespace UnityEngine
 			return up.Contains(key);
 		}
 
-		public static bool GetKey(KeyCode key)
-		{
-			return held.Contains(key);
-		}
-
-		public static bool anyKey
-		{
-			get { return held.Count > 0; }
-		}
-
-		public static bool anyKeyDown
-		{
-			get { return down.Count > 0; }
-		}
-
 		public static bool GetMouseButtonDown(int button)
 		{
 			return down.Contains(KeyCode.Mouse0 + button);
@@ -228,19 +185,9 @@ namespace UnityEngine
 			return up.Contains(KeyCode.Mouse0 + button);
 		}
 
-		public static bool GetMouseButton(int button)
-		{
-			return held.Contains(KeyCode.Mouse0 + button);
-		}
-
 		public static Vector3 mousePosition
 		{
 			get { return mousePositionField; }
-		}
-
-		public static Vector2 mouseScrollDelta
-		{
-			get { return Vector2.zero; }
 		}
 
 		public static int touchCount
@@ -251,11 +198,6 @@ namespace UnityEngine
 		public static Touch GetTouch(int index)
 		{
 			return currentTouches[index];
-		}
-
-		public static Touch[] touches
-		{
-			get { return (Touch[])currentTouches.Clone(); }
 		}
 
 		public static Vector3 acceleration
@@ -272,11 +214,6 @@ namespace UnityEngine
 		{
 			float v;
 			return axes.TryGetValue(axisName, out v) ? v : 0f;
-		}
-
-		public static float GetAxisRaw(string axisName)
-		{
-			return GetAxis(axisName);
 		}
 	}
 }

@@ -40,11 +40,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		internal static bool Has(Component target, string name)
-		{
-			return Find(target.GetType(), name, 0) != null;
-		}
-
 		// Calls the message on the target; the exception of a failing message is logged, as Unity does, and the loop goes on.
 		internal static bool Call(Component target, string name)
 		{

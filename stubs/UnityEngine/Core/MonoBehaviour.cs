@@ -6,8 +6,6 @@ namespace UnityEngine
 {
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout = true;
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			return EngineHost.StartCoroutine(this, routine, null);
@@ -73,16 +71,6 @@ namespace UnityEngine
 		public void CancelInvoke(string methodName)
 		{
 			EngineHost.CancelInvokes(this, methodName);
-		}
-
-		public bool IsInvoking()
-		{
-			return EngineHost.IsInvoking(this, null);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return EngineHost.IsInvoking(this, methodName);
 		}
 
 		public static void print(object message)

@@ -36,11 +36,6 @@ namespace UnityEngine
 			instanceId = ++nextId;
 		}
 
-		internal bool IsAlive
-		{
-			get { return !destroyed; }
-		}
-
 		public override bool Equals(object other)
 		{
 			Object o = other as Object;
@@ -101,11 +96,6 @@ namespace UnityEngine
 			Destroy(obj, 0f);
 		}
 
-		public static void DestroyObject(Object obj, float t)
-		{
-			Destroy(obj, t);
-		}
-
 		public static void DestroyImmediate(Object obj)
 		{
 			if ((object)obj == null)
@@ -113,11 +103,6 @@ namespace UnityEngine
 				return;
 			}
 			EngineHost.DestroyNow(obj);
-		}
-
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-		{
-			DestroyImmediate(obj);
 		}
 
 		public static void DontDestroyOnLoad(Object target)
@@ -139,16 +124,6 @@ namespace UnityEngine
 			return Cloner.Instantiate(original, null, false, null, null);
 		}
 
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			return Cloner.Instantiate(original, parent, false, null, null);
-		}
-
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-		{
-			return Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-		}
-
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			return Cloner.Instantiate(original, null, true, position, rotation);
@@ -162,16 +137,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return (T)Instantiate((Object)original);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return (T)Instantiate((Object)original, parent);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-		{
-			return (T)Instantiate((Object)original, parent, worldPositionStays);
 		}
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object

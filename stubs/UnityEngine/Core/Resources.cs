@@ -141,35 +141,9 @@ namespace UnityEngine
 			return o;
 		}
 
-		public static Object[] LoadAll(string path)
-		{
-			return LoadAll(path, typeof(Object));
-		}
-
-		public static T[] LoadAll<T>(string path) where T : Object
-		{
-			return (T[])LoadAll(path, typeof(T));
-		}
-
-		public static Object[] LoadAll(string path, Type systemTypeInstance)
-		{
-			Object one = Load(path, systemTypeInstance);
-			Array result = Array.CreateInstance(systemTypeInstance, one == null ? 0 : 1);
-			if (one != null)
-			{
-				result.SetValue(one, 0);
-			}
-			return (Object[])result;
-		}
-
 		public static ResourceRequest LoadAsync(string path)
 		{
 			return LoadAsync(path, typeof(Object));
-		}
-
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object
-		{
-			return LoadAsync(path, typeof(T));
 		}
 
 		public static ResourceRequest LoadAsync(string path, Type type)
@@ -185,10 +159,6 @@ namespace UnityEngine
 			AsyncOperation op = new AsyncOperation();
 			EngineHost.AddOperation(op, null);
 			return op;
-		}
-
-		public static void UnloadAsset(Object assetToUnload)
-		{
 		}
 	}
 }

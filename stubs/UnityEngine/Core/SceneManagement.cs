@@ -40,19 +40,9 @@ namespace UnityEngine.SceneManagement
 			get { return data == null ? null : data.name; }
 		}
 
-		public string path
-		{
-			get { return data == null ? null : "Assets/Scenes/" + data.name + ".unity"; }
-		}
-
 		public int buildIndex
 		{
 			get { return data == null ? -1 : data.buildIndex; }
-		}
-
-		public bool isLoaded
-		{
-			get { return data != null && data.isLoaded; }
 		}
 
 		public int handle
@@ -60,24 +50,9 @@ namespace UnityEngine.SceneManagement
 			get { return data == null ? 0 : data.handle; }
 		}
 
-		public int rootCount
-		{
-			get { return data == null ? 0 : EngineHost.RootsOfScene(data).Count; }
-		}
-
-		internal SceneData Data
-		{
-			get { return data; }
-		}
-
 		public bool IsValid()
 		{
 			return data != null;
-		}
-
-		public GameObject[] GetRootGameObjects()
-		{
-			return data == null ? new GameObject[0] : EngineHost.RootsOfScene(data).ToArray();
 		}
 
 		public static bool operator ==(Scene a, Scene b)
@@ -106,11 +81,6 @@ namespace UnityEngine.SceneManagement
 		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 		public static event UnityAction<Scene> sceneUnloaded;
 
-		public static int sceneCount
-		{
-			get { return EngineHost.loadedScenes.Count; }
-		}
-
 		internal static void ClearEvents()
 		{
 			sceneLoaded = null;
@@ -135,34 +105,6 @@ namespace UnityEngine.SceneManagement
 			}
 		}
 
-		internal static void RaiseSceneUnloaded(Scene scene)
-		{
-			if (sceneUnloaded != null)
-			{
-				sceneUnloaded(scene);
-			}
-		}
-
-		public static Scene GetActiveScene()
-		{
-			return new Scene(EngineHost.activeScene);
-		}
-
-		public static bool SetActiveScene(Scene scene)
-		{
-			if (!scene.isLoaded)
-			{
-				return false;
-			}
-			EngineHost.activeScene = scene.Data;
-			return true;
-		}
-
-		public static Scene GetSceneAt(int index)
-		{
-			return new Scene(EngineHost.loadedScenes[index]);
-		}
-
 		public static Scene GetSceneByName(string name)
 		{
 			foreach (SceneData s in EngineHost.loadedScenes)
@@ -185,22 +127,6 @@ namespace UnityEngine.SceneManagement
 			EngineHost.LoadSceneNow(sceneName, mode);
 		}
 
-		public static void LoadScene(int sceneBuildIndex)
-		{
-			LoadScene(sceneBuildIndex, LoadSceneMode.Single);
-		}
-
-		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
-		{
-			string name = EngineHost.SceneNameAt(sceneBuildIndex);
-			if (name == null)
-			{
-				Debug.LogError("Scene with build index " + sceneBuildIndex + " couldn't be loaded.");
-				return;
-			}
-			LoadScene(name, mode);
-		}
-
 		public static AsyncOperation LoadSceneAsync(string sceneName)
 		{
 			return LoadSceneAsync(sceneName, LoadSceneMode.Single);
@@ -216,29 +142,6 @@ namespace UnityEngine.SceneManagement
 			}
 			AsyncOperation op = new AsyncOperation();
 			EngineHost.AddOperation(op, () => EngineHost.LoadSceneNow(sceneName, mode));
-			return op;
-		}
-
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
-		{
-			string name = EngineHost.SceneNameAt(sceneBuildIndex);
-			return name == null ? null : LoadSceneAsync(name, mode);
-		}
-
-		public static AsyncOperation UnloadSceneAsync(string sceneName)
-		{
-			return UnloadSceneAsync(GetSceneByName(sceneName));
-		}
-
-		public static AsyncOperation UnloadSceneAsync(Scene scene)
-		{
-			if (!scene.isLoaded)
-			{
-				return null;
-			}
-			SceneData data = scene.Data;
-			AsyncOperation op = new AsyncOperation();
-			EngineHost.AddOperation(op, () => EngineHost.UnloadSceneNow(data));
 			return op;
 		}
 	}

@@ -13,13 +13,7 @@ namespace UnityEngine
 		public static float timeSinceLevelLoad { get; internal set; }
 		public static int frameCount { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 		public static float timeScale { get; set; } = 1f;
-
-		public static float smoothDeltaTime
-		{
-			get { return deltaTime; }
-		}
 
 		internal static void ResetClock()
 		{

@@ -119,11 +119,6 @@ namespace UnityEngine
 			get { return children.Count; }
 		}
 
-		public void SetParent(Transform p)
-		{
-			SetParent(p, true);
-		}
-
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if ((object)p == (object)parentField)
@@ -189,12 +184,6 @@ namespace UnityEngine
 			localScaleField = s;
 		}
 
-		public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-		{
-			this.position = position;
-			this.rotation = rotation;
-		}
-
 		public Transform GetChild(int index)
 		{
 			return children[index];
@@ -234,63 +223,9 @@ namespace UnityEngine
 			return current;
 		}
 
-		public Transform FindChild(string n)
-		{
-			return Find(n);
-		}
-
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.parentField)
-			{
-				if (t == parent)
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
 		public int GetSiblingIndex()
 		{
 			return parentField == null ? EngineHost.RootIndex(owner) : parentField.children.IndexOf(this);
-		}
-
-		public void SetSiblingIndex(int index)
-		{
-			if (parentField == null)
-			{
-				return;
-			}
-			List<Transform> list = parentField.children;
-			list.Remove(this);
-			if (index < 0)
-			{
-				index = 0;
-			}
-			if (index > list.Count)
-			{
-				index = list.Count;
-			}
-			list.Insert(index, this);
-		}
-
-		public void SetAsFirstSibling()
-		{
-			SetSiblingIndex(0);
-		}
-
-		public void SetAsLastSibling()
-		{
-			SetSiblingIndex(int.MaxValue);
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform child in children.ToArray())
-			{
-				child.SetParent(null, true);
-			}
 		}
 
 		public Vector3 TransformPoint(Vector3 p)
@@ -300,11 +235,6 @@ namespace UnityEngine
 			return parentField == null ? v : parentField.TransformPoint(v);
 		}
 
-		public Vector3 TransformPoint(float x, float y, float z)
-		{
-			return TransformPoint(new Vector3(x, y, z));
-		}
-
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 v = parentField == null ? p : parentField.InverseTransformPoint(p);
@@ -312,59 +242,14 @@ namespace UnityEngine
 			return new Vector3(Div(r.x, localScaleField.x), Div(r.y, localScaleField.y), Div(r.z, localScaleField.z));
 		}
 
-		public Vector3 InverseTransformPoint(float x, float y, float z)
-		{
-			return InverseTransformPoint(new Vector3(x, y, z));
-		}
-
 		public Vector3 TransformDirection(Vector3 direction)
 		{
 			return rotation * direction;
 		}
 
-		public Vector3 TransformDirection(float x, float y, float z)
-		{
-			return TransformDirection(new Vector3(x, y, z));
-		}
-
 		public Vector3 InverseTransformDirection(Vector3 direction)
 		{
 			return Quaternion.Inverse(rotation) * direction;
-		}
-
-		public Vector3 InverseTransformDirection(float x, float y, float z)
-		{
-			return InverseTransformDirection(new Vector3(x, y, z));
-		}
-
-		public Vector3 TransformVector(Vector3 vector)
-		{
-			return TransformPoint(vector) - TransformPoint(Vector3.zero);
-		}
-
-		public Vector3 InverseTransformVector(Vector3 vector)
-		{
-			return InverseTransformPoint(vector) - InverseTransformPoint(Vector3.zero);
-		}
-
-		public void Translate(Vector3 translation)
-		{
-			Translate(translation, Space.Self);
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position = position + (relativeTo == Space.World ? translation : TransformDirection(translation));
-		}
-
-		public void Translate(float x, float y, float z)
-		{
-			Translate(new Vector3(x, y, z), Space.Self);
-		}
-
-		public void Translate(float x, float y, float z, Space relativeTo)
-		{
-			Translate(new Vector3(x, y, z), relativeTo);
 		}
 
 		public void Rotate(Vector3 eulers)
@@ -385,16 +270,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void Rotate(float xAngle, float yAngle, float zAngle)
-		{
-			Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
-		}
-
-		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo)
-		{
-			Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-		}
-
 		public void Rotate(Vector3 axis, float angle)
 		{
 			Rotate(axis, angle, Space.Self);
@@ -413,21 +288,9 @@ namespace UnityEngine
 			}
 		}
 
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-
 		public void LookAt(Transform target)
 		{
 			LookAt(target.position, Vector3.up);
-		}
-
-		public void LookAt(Transform target, Vector3 worldUp)
-		{
-			LookAt(target.position, worldUp);
 		}
 
 		public void LookAt(Vector3 worldPosition)

@@ -82,39 +82,9 @@ namespace UnityEngine
 			return new WWW(url);
 		}
 
-		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
-		{
-			return new WWW(url);
-		}
-
-		public static string EscapeURL(string s)
-		{
-			return Uri.EscapeDataString(s);
-		}
-
-		public static string UnEscapeURL(string s)
-		{
-			return Uri.UnescapeDataString(s);
-		}
-
 		public override bool keepWaiting
 		{
 			get { return !done; }
-		}
-
-		public string url
-		{
-			get { return urlField; }
-		}
-
-		public bool isDone
-		{
-			get { return done; }
-		}
-
-		public float progress
-		{
-			get { return done ? 1f : 0f; }
 		}
 
 		public string error
@@ -125,11 +95,6 @@ namespace UnityEngine
 		public byte[] bytes
 		{
 			get { return done && data != null ? data : new byte[0]; }
-		}
-
-		public int bytesDownloaded
-		{
-			get { return bytes.Length; }
 		}
 
 		public string text
@@ -155,11 +120,6 @@ namespace UnityEngine
 		public Texture2D textureNonReadable
 		{
 			get { return texture; }
-		}
-
-		public void LoadImageIntoTexture(Texture2D tex)
-		{
-			tex.LoadImage(bytes);
 		}
 
 		public void Dispose()

@@ -375,9 +375,5 @@ namespace UnityEngine
 		{
 			return new AnimatorClipInfo[0];
 		}
-
-		public void Update(float deltaTime)
-		{
-		}
 	}
 }

@@ -68,11 +68,6 @@ namespace UnityEngine
 			playing = true;
 		}
 
-		public void Play(ulong delay)
-		{
-			Play();
-		}
-
 		public void PlayOneShot(AudioClip clip)
 		{
 		}

@@ -65,33 +65,6 @@ namespace UnityEngine
 		public static void Label(Rect position, string text)
 		{
 		}
-
-		public static void Label(Rect position, string text, GUIStyle style)
-		{
-		}
-
-		public static void Label(Rect position, Texture image)
-		{
-		}
-
-		public static void Box(Rect position, string text)
-		{
-		}
-
-		public static bool Button(Rect position, string text)
-		{
-			return false;
-		}
-
-		public static bool Button(Rect position, string text, GUIStyle style)
-		{
-			return false;
-		}
-
-		public static bool Toggle(Rect position, bool value, string text)
-		{
-			return value;
-		}
 	}
 
 	public static class GUILayout
@@ -104,26 +77,6 @@ namespace UnityEngine
 		public static GUILayoutOption Height(float height)
 		{
 			return new GUILayoutOption("Height", height);
-		}
-
-		public static GUILayoutOption MinWidth(float minWidth)
-		{
-			return new GUILayoutOption("MinWidth", minWidth);
-		}
-
-		public static GUILayoutOption MinHeight(float minHeight)
-		{
-			return new GUILayoutOption("MinHeight", minHeight);
-		}
-
-		public static GUILayoutOption ExpandWidth(bool expand)
-		{
-			return new GUILayoutOption("ExpandWidth", expand ? 1f : 0f);
-		}
-
-		public static GUILayoutOption ExpandHeight(bool expand)
-		{
-			return new GUILayoutOption("ExpandHeight", expand ? 1f : 0f);
 		}
 
 		public static void BeginHorizontal(params GUILayoutOption[] options)
@@ -150,31 +103,9 @@ namespace UnityEngine
 		{
 		}
 
-		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options)
-		{
-		}
-
-		public static void Label(Texture image, params GUILayoutOption[] options)
-		{
-		}
-
-		public static void Box(string text, params GUILayoutOption[] options)
-		{
-		}
-
 		public static bool Button(string text, params GUILayoutOption[] options)
 		{
 			return false;
-		}
-
-		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options)
-		{
-			return false;
-		}
-
-		public static bool Toggle(bool value, string text, params GUILayoutOption[] options)
-		{
-			return value;
 		}
 
 		public static string TextField(string text, params GUILayoutOption[] options)

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (colliders, rigidbodies, Physics): no simulation; a raycast tests the ray against enabled box, sphere and capsule colliders.
+// Stand-in for Unity's engine (colliders, rigidbodies, Physics): no simulation; a raycast tests the ray against enabled box and sphere colliders.
 using System;
 using System.Collections.Generic;
 
@@ -222,21 +222,6 @@ namespace UnityEngine
 			}
 			velocity += Change(force, mode);
 			sleeping = false;
-		}
-
-		public void AddForce(Vector3 force)
-		{
-			AddForce(force, ForceMode.Force);
-		}
-
-		public void AddForce(float x, float y, float z)
-		{
-			AddForce(new Vector3(x, y, z), ForceMode.Force);
-		}
-
-		public void AddForce(float x, float y, float z, ForceMode mode)
-		{
-			AddForce(new Vector3(x, y, z), mode);
 		}
 
 		// The force at a point also turns the body about its centre of mass (unit inertia).
