@@ -72,7 +72,6 @@ namespace UnityEngine
 		{
 			loadedScenes.Clear();
 			activeScene = new SceneData("", -1);
-			activeScene.isLoaded = true;
 			loadedScenes.Add(activeScene);
 			buildingScene = null;
 		}
@@ -803,15 +802,10 @@ namespace UnityEngine
 						DestroyNow(go);
 					}
 				}
-				foreach (SceneData s in loadedScenes)
-				{
-					s.isLoaded = false;
-				}
 				loadedScenes.Clear();
 				Time.timeSinceLevelLoad = 0f;
 			}
 			SceneData scene = new SceneData(name, sceneOrder.IndexOf(name));
-			scene.isLoaded = true;
 			loadedScenes.Add(scene);
 			if (mode == LoadSceneMode.Single)
 			{

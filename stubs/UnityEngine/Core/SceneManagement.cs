@@ -16,7 +16,6 @@ namespace UnityEngine.SceneManagement
 		internal readonly string name;
 		internal readonly int buildIndex;
 		internal readonly int handle;
-		internal bool isLoaded;
 
 		internal SceneData(string name, int buildIndex)
 		{

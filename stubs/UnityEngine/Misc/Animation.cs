@@ -33,7 +33,6 @@ namespace UnityEngine
 		internal int fullPath;
 		internal int shortName;
 		internal float normalized;
-		internal float stateSpeed;
 
 		public int nameHash
 		{
@@ -352,7 +351,6 @@ namespace UnityEngine
 				info.shortName = s.shortName;
 				info.normalized = Math.Max(0f, (Time.time - s.enteredAt) * speed);
 			}
-			info.stateSpeed = 1f;
 			return info;
 		}
 

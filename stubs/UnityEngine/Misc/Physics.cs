@@ -170,8 +170,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		Collider hitCollider;
-		Vector3 hitPoint;
-		Vector3 hitNormal;
 		float hitDistance;
 
 		internal static RaycastHit Make(Collider collider, Ray ray, float distance)
@@ -179,8 +177,6 @@ namespace UnityEngine
 			RaycastHit h = new RaycastHit();
 			h.hitCollider = collider;
 			h.hitDistance = distance;
-			h.hitPoint = ray.GetPoint(distance);
-			h.hitNormal = -ray.direction;
 			return h;
 		}
 
@@ -211,8 +207,6 @@ namespace UnityEngine
 		public RigidbodyConstraints constraints;
 		public Vector3 centerOfMass;
 
-		[NonSerialized] bool sleeping;
-
 		// Forces change the velocity as one physics step would; nothing moves the body.
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
@@ -221,7 +215,6 @@ namespace UnityEngine
 				return;
 			}
 			velocity += Change(force, mode);
-			sleeping = false;
 		}
 
 		// The force at a point also turns the body about its centre of mass (unit inertia).
@@ -238,7 +231,6 @@ namespace UnityEngine
 				return;
 			}
 			angularVelocity += Change(torque, mode);
-			sleeping = false;
 		}
 
 		public void AddTorque(Vector3 torque)

@@ -241,11 +241,8 @@ namespace UnityEngine
 	{
 		public static int antiAliasing;
 
-		static int level = 0;
-
 		public static void SetQualityLevel(int index)
 		{
-			level = index;
 		}
 	}
 }
