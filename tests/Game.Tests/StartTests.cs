@@ -34,7 +34,10 @@ namespace Game.Tests
 		{
 			List<Message> tables = Record(MessageID.OnConfigFileLoaded);
 			List<Message> loaded = Record(MessageID.OnFinishLoadSaveGame);
-			Assert.True(Program.Boot());
+			// As the program runs: launch, frames, then the quit path.
+			Program.Run(120);
+			Assert.True(EngineHost.HasQuit);
+			Assert.True(Program.IsCharacterScreenUp());
 
 			// Each bundled table is parsed and announced to its consumers; no save, so no OnFinishLoadSaveGame.
 			foreach (string table in Scenes.ConfigTables)
@@ -78,7 +81,10 @@ namespace Game.Tests
 			// An achievement in the save comes back and is saved again with the boot's first soft save.
 			PlayerPrefsX.SetStringArray("UnlockedAchievements", new[] { "FirstFeed" });
 			List<Message> loaded = Record(MessageID.OnFinishLoadSaveGame);
-			Assert.True(Program.Boot());
+			// As the program runs: launch, frames, then the quit path.
+			Program.Run(120);
+			Assert.True(EngineHost.HasQuit);
+			Assert.True(Program.IsCharacterScreenUp());
 			Assert.Single(loaded);
 			Assert.Equal(new[] { "FirstFeed" }, PlayerPrefsX.GetStringArray("UnlockedAchievements"));
 
