@@ -87,8 +87,6 @@ namespace GameStart
 		{
 			string previous = Application.persistentDataPath;
 			EngineHost.Reset();
-			// A new process: the billing plug-in's static handlers of the last run are gone.
-			Unibiller.StandInReset();
 			string now = Application.persistentDataPath;
 			CopyDirectory(previous, now);
 		}

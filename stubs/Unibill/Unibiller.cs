@@ -15,7 +15,6 @@ public class Unibiller
 	public static event Action<bool> onTransactionsRestored;
 
 	private static readonly Dictionary<string, PurchasableItem> items = new Dictionary<string, PurchasableItem>();
-	private static readonly Dictionary<string, decimal> balances = new Dictionary<string, decimal>();
 	private static readonly HashSet<string> allowedPurchases = new HashSet<string>();
 
 	public static bool Initialised { get; private set; }
@@ -102,22 +101,15 @@ public class Unibiller
 		}
 	}
 
+	// Unibill credits a virtual currency from its store inventory, which is not here: no balance is ever credited.
 	public static decimal GetCurrencyBalance(string currencyIdentifier)
 	{
-		decimal balance;
-		balances.TryGetValue(currencyIdentifier, out balance);
-		return balance;
+		return 0m;
 	}
 
 	public static bool DebitBalance(string currencyIdentifier, decimal amount)
 	{
-		decimal balance = GetCurrencyBalance(currencyIdentifier);
-		if (balance < amount)
-		{
-			return false;
-		}
-		balances[currencyIdentifier] = balance - amount;
-		return true;
+		return amount <= 0m;
 	}
 
 	// Stand-in only, for tests: the next purchase of this item succeeds instead of failing.
@@ -126,8 +118,8 @@ public class Unibiller
 		allowedPurchases.Add(itemId.ToLowerInvariant());
 	}
 
-	// Stand-in only, for tests: forgets the handlers, the catalogue, balances, let-through purchases and the ready state.
-	public static void StandInReset()
+	// Stand-in only, for EngineHost.Reset: forgets the handlers, the catalogue, let-through purchases and the ready state.
+	internal static void StandInReset()
 	{
 		onBillerReady = null;
 		onPurchaseCompleteEvent = null;
@@ -136,7 +128,6 @@ public class Unibiller
 		onPurchaseRefunded = null;
 		onTransactionsRestored = null;
 		items.Clear();
-		balances.Clear();
 		allowedPurchases.Clear();
 		Initialised = false;
 	}

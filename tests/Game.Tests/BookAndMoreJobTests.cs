@@ -34,7 +34,6 @@ namespace Game.Tests
 		// Boots the start's game, with this file's catalogue items.
 		internal static void Boot()
 		{
-			Unibiller.StandInReset();
 			Assert.True(Program.Boot());
 			GameModule.Instance.GameItemDatabase.items.AddRange(ExtraItems());
 		}

@@ -13,7 +13,6 @@ namespace Game.Tests
 
 		static void BootGame()
 		{
-			Unibiller.StandInReset();
 			Assert.True( Program.Boot() );
 			// The character's Animator controller (an asset) rests in IdleBreath.
 			GameModule.CurrentCharacter.GetComponent<Animator>().Play( "IdleBreath" );

@@ -105,7 +105,6 @@ namespace Game.Tests
 
 		public static ShopGame Start(List<BaseItem> catalogue = null)
 		{
-			Unibiller.StandInReset();
 			StoreScreen.itemFilterDict.Clear();
 			ShopGame g = new ShopGame();
 
@@ -284,7 +283,6 @@ namespace Game.Tests
 
 		public static void Boot()
 		{
-			Unibiller.StandInReset();
 			Assert.True(Program.Boot());
 
 			BaseItem honey = new BaseItem { id16 = Honey, itemType = BaseItem.ItemType.BonusFood, nameStrID = "ITEM_HONEY", rewardFood = 30, numUses = 2, unlockLevel = 1, voClips = new AudioClip[0] };
@@ -321,14 +319,8 @@ namespace Game.Tests
 		}
 	}
 
-	public class ShopJobTests : EngineTest, IDisposable
+	public class ShopJobTests : EngineTest
 	{
-		// The billing stand-in's events are static: the next test must not reach this test's purchase manager.
-		public void Dispose()
-		{
-			Unibiller.StandInReset();
-		}
-
 		[Fact]
 		public void J17_FeedingListsTheFoodAndTappingOrDraggingFeedsThePet()
 		{

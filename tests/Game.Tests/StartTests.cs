@@ -9,11 +9,6 @@ namespace Game.Tests
 	// the quit path's hard save restored on the next launch.
 	public class StartTests : EngineTest
 	{
-		public StartTests()
-		{
-			Unibiller.StandInReset();
-		}
-
 		static int OwnedCount(int itemId)
 		{
 			return Player.Instance.gameItems.GetNumberOfItemsOwned(GameModule.Instance.GameItemDatabase.GetItem(itemId));

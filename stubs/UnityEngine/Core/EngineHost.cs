@@ -115,6 +115,8 @@ namespace UnityEngine
 			Application.ResetState(Path.Combine(Path.GetTempPath(), "enginehost-" + Guid.NewGuid().ToString("N")));
 			PlayerPrefs.Unload();
 			MiscState.Reset();
+			// The billing plug-in's static events and purchases belong to the process too.
+			Unibiller.StandInReset();
 		}
 
 		public static void RegisterScene(string name, Action build)
