@@ -13,16 +13,6 @@ namespace Game.Tests
 		public const int Postcard = 502;
 		public const int ColouringPic = 503;
 
-		internal static GameObject Go(string name, GameObject parent = null)
-		{
-			GameObject go = new GameObject(name);
-			if (parent != null)
-			{
-				go.transform.parent = parent.transform;
-			}
-			return go;
-		}
-
 		// The story book's journal items, added to the start's catalogue.
 		static IEnumerable<BaseItem> ExtraItems()
 		{
@@ -56,7 +46,7 @@ namespace Game.Tests
 		public void J41_DailyChestScreenCountsDownAndAClaimGrantsNothing()
 		{
 			Boot();
-			MiniGameWorld.Set(DailyRewardManager.Instance, "nextRewardDue", DateTime.Now.AddHours(2));
+			Scenes.SetField(DailyRewardManager.Instance, "nextRewardDue", DateTime.Now.AddHours(2));
 			int foods = Owned(Prefabs.Carrot) + Owned(Prefabs.Lettuce) + Owned(Prefabs.Radish);
 			ShowScreen(ScreenType.DailyRewardScreen);
 			DailyPrizeScreen screen = UnityEngine.Object.FindObjectOfType<DailyPrizeScreen>();
@@ -81,10 +71,10 @@ namespace Game.Tests
 		{
 			Boot();
 			RateAppModal modal = UnityEngine.Object.FindObjectOfType<RateUsManager>().modalRateAppObj.GetComponent<RateAppModal>();
-			MiniGameWorld.Set(Player.Instance, "currentPlayTime", 2000);
+			Scenes.SetField(Player.Instance, "currentPlayTime", 2000);
 
-			MessageManager.SendToListeners(new Message(Go("Save"), MessageID.OnFinishLoadSaveGame));
-			MessageManager.SendToListeners(new Message(Go("Loading"), MessageID.OnLoadingScreenComplete));
+			MessageManager.SendToListeners(new Message(new GameObject("Save"), MessageID.OnFinishLoadSaveGame));
+			MessageManager.SendToListeners(new Message(new GameObject("Loading"), MessageID.OnLoadingScreenComplete));
 			EngineHost.RunFrames(2);
 			Assert.True(modal.gameObject.activeSelf);
 			Assert.True(Player.Instance.GetHasShownRateUsPopUp());
@@ -102,7 +92,7 @@ namespace Game.Tests
 
 			// Shown once: a later load does not show it again.
 			modal.gameObject.SetActive(false);
-			MessageManager.SendToListeners(new Message(Go("Save2"), MessageID.OnFinishLoadSaveGame));
+			MessageManager.SendToListeners(new Message(new GameObject("Save2"), MessageID.OnFinishLoadSaveGame));
 			EngineHost.RunFrames(2);
 			Assert.False(modal.gameObject.activeSelf);
 			Assert.Empty(EngineHost.Exceptions);
@@ -157,7 +147,7 @@ namespace Game.Tests
 			StoryBookData data = StoryBookDataManager.Instance.storyBookData;
 			data.dictUnlockGroup.Clear();
 			data.SendMessage("SetConfig", ConfigFile.ParseTextFile(table));
-			MiniGameWorld.Set(StoryBookDataManager.Instance, "highestPage", -1);
+			Scenes.SetField(StoryBookDataManager.Instance, "highestPage", -1);
 		}
 
 		// ---- J35 food quests ----
@@ -201,7 +191,7 @@ namespace Game.Tests
 		public void J40_LevelUpScreenShowsTheLevelsItemsAndGiftsThemOnLeaving()
 		{
 			Boot();
-			MiniGameWorld.Set(Player.Instance, "level", 3);
+			Scenes.SetField(Player.Instance, "level", 3);
 			int gems = Player.Instance.gems;
 			int lettuce = Owned(Prefabs.Lettuce);
 			ScreenManager.Instance.SetLevelUpScreen();
@@ -233,7 +223,7 @@ namespace Game.Tests
 			Boot();
 			TutorialManager.Instance.config.SendMessage("SetConfig", ConfigFile.ParseTextFile(TutorialSteps));
 			bool finished = false;
-			GameObject ear = Go("Ear");
+			GameObject ear = new GameObject("Ear");
 			ear.AddComponent<MessageProbe>().OnMessage = () => finished = true;
 			MessageManager.RegisterListener(new Listener(MessageID.OnTutorialFinished, ear, "Heard"));
 

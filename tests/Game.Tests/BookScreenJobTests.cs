@@ -413,7 +413,7 @@ namespace Game.Tests
 			Assert.Equal(1, PlayerPrefs.GetInt("SHEDULEDTASK_NUMBER_OF_CALLSDebugCall"));
 			Assert.False(PlayerPrefs.HasKey("SHEDULEDTASK_NUMBER_OF_CALLSAskForRating"));
 
-			MiniGameWorld.Set(Player.Instance, "level", 3);
+			Scenes.SetField(Player.Instance, "level", 3);
 			pet.SendMessage("OnClickHead");
 			EngineHost.RunSeconds(4);
 			Assert.Equal(1, PlayerPrefs.GetInt("SHEDULEDTASK_NUMBER_OF_CALLSDebugCall"));

@@ -27,15 +27,6 @@ namespace Game.Tests
 			BootGame();
 		}
 
-		static List<Message> Record( MessageID id )
-		{
-			List<Message> got = new List<Message>();
-			GameObject go = new GameObject( "Recorder" + id );
-			Object.DontDestroyOnLoad( go );
-			MessageManager.RegisterListener( id, go, m => got.Add( m ) );
-			return got;
-		}
-
 		static void SwitchTo( CharacterType type )
 		{
 			GameModule.Instance.LoadCharacter( type );
@@ -46,11 +37,6 @@ namespace Game.Tests
 		static ModelEventHandler Pet
 		{
 			get { return GameModule.CurrentCharacter.GetComponent<ModelEventHandler>(); }
-		}
-
-		static object Field( object target, string name )
-		{
-			return target.GetType().GetField( name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic ).GetValue( target );
 		}
 
 		// ---- J8 ----
@@ -193,7 +179,7 @@ namespace Game.Tests
 			Assert.True( GameModule.CurrentCharacter.IsSleeping );
 			Assert.Single( asleep );
 			Assert.True( pet.GetComponent<Animator>().GetBool( "SleepingBool" ) );
-			Assert.Equal( 0f, (float)Field( pet.LightController, "level" ) );
+			Assert.Equal( 0f, MiniGameWorld.Get<float>( pet.LightController, "level" ) );
 			Assert.Same( sleepMusic, SoundManager.Instance.musicSource.clip );
 
 			// A sleeping pet ignores pokes.
@@ -205,7 +191,7 @@ namespace Game.Tests
 			Relaunch();
 			Assert.True( GameModule.CurrentCharacter.IsSleeping );
 			Assert.False( CharacterDataManager.Instance.GetCharacterData( CharacterType.Benjamin ).IsSleeping );
-			Assert.Equal( 0f, (float)Field( Pet.LightController, "level" ) );
+			Assert.Equal( 0f, MiniGameWorld.Get<float>( Pet.LightController, "level" ) );
 
 			awake = Record( MessageID.CharacterWakeUp );
 			GameModule.CurrentCharacter.SendMessage( "ToggleSleep" );
@@ -213,7 +199,7 @@ namespace Game.Tests
 			Assert.False( GameModule.CurrentCharacter.IsSleeping );
 			Assert.Single( awake );
 			Assert.True( Pet.IsInTheIdleState() );
-			Assert.Equal( 1f, (float)Field( Pet.LightController, "level" ) );
+			Assert.Equal( 1f, MiniGameWorld.Get<float>( Pet.LightController, "level" ) );
 			Assert.NotSame( sleepMusic, SoundManager.Instance.musicSource.clip );
 			Assert.Empty( EngineHost.Exceptions );
 		}
@@ -297,7 +283,7 @@ namespace Game.Tests
 			Assert.Empty( Player.Instance.QueuedAwards );
 
 			// Once the 60 s cooldown has passed, it rewards again.
-			( (Dictionary<int, int>)Field( Player.Instance, "lastInteractiveLocationTime" ) )[3] -= 61;
+			MiniGameWorld.Get<Dictionary<int, int>>( Player.Instance, "lastInteractiveLocationTime" )[3] -= 61;
 			TapScreenCentre( food );
 			Assert.Equal( new[] { Prefabs.Radish }, Player.Instance.QueuedAwards );
 			Assert.Empty( EngineHost.Exceptions );

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -11,6 +12,16 @@ namespace Game.Tests
 		protected EngineTest()
 		{
 			EngineHost.Reset();
+		}
+
+		// Messages of one kind sent from now on (the listener survives the scene loads).
+		protected static List<Message> Record(MessageID id)
+		{
+			List<Message> got = new List<Message>();
+			GameObject go = new GameObject("Recorder" + id);
+			Object.DontDestroyOnLoad(go);
+			MessageManager.RegisterListener(id, go, m => got.Add(m));
+			return got;
 		}
 	}
 }

@@ -24,7 +24,7 @@ namespace Game.Tests
 			tile.AddComponent<TweenRotation>().enabled = false;
 			PatchTileButton button = tile.AddComponent<PatchTileButton>();
 			button.tileBackfaceSprites = new Texture2D[] { new Texture2D(1, 1) };
-			W.Set(button, "itemTexture", G.Go("Item", tile).AddComponent<UITexture>());
+			GameStart.Scenes.SetField(button, "itemTexture", G.Go("Item", tile).AddComponent<UITexture>());
 			return tile;
 		}
 
@@ -548,8 +548,8 @@ namespace Game.Tests
 			BowlingBall b = ball.AddComponent<BowlingBall>();
 			b.bowlingArrowPivot = G.Go("Arrow", ball);
 			b.rollSfx = new[] { new AudioClip() };
-			W.Set(b, "rollAudioSource", ball.AddComponent<AudioSource>());
-			W.Set(b, "rollLoopAudioSource", ball.AddComponent<AudioSource>());
+			GameStart.Scenes.SetField(b, "rollAudioSource", ball.AddComponent<AudioSource>());
+			GameStart.Scenes.SetField(b, "rollLoopAudioSource", ball.AddComponent<AudioSource>());
 			return ball;
 		}
 
@@ -568,8 +568,8 @@ namespace Game.Tests
 				p.offscreenYOffset = 50f;
 				p.volumeDampen = 10f;
 				p.pineConeHitSfx = new[] { new AudioClip() };
-				W.Set(p, "pinRigidbody", pin.AddComponent<Rigidbody>());
-				W.Set(p, "pineConeAudioSource", pin.AddComponent<AudioSource>());
+				GameStart.Scenes.SetField(p, "pinRigidbody", pin.AddComponent<Rigidbody>());
+				GameStart.Scenes.SetField(p, "pineConeAudioSource", pin.AddComponent<AudioSource>());
 			}
 			GameObject reset = W.Solid("BowlingResetCollider", lane, new Vector3(0f, 0f, 20f));
 			reset.GetComponent<Collider>().isTrigger = true;
@@ -601,7 +601,7 @@ namespace Game.Tests
 				CharacterGame_Activity_Bowling g = W.Game<CharacterGame_Activity_Bowling>("Bowling", Actions.EnterMiniGameActivity_Bowling, 0, 5, 1);
 				g.bowlingBallPrefab = ballPrefab;
 				g.successSfx = new[] { new AudioClip() };
-				W.Set(g, "successAudioSource", g.gameObject.AddComponent<AudioSource>());
+				GameStart.Scenes.SetField(g, "successAudioSource", g.gameObject.AddComponent<AudioSource>());
 				return g.gameObject;
 			});
 			EngineHost.RegisterPrefab("CharacterGames/Prefab UIs/UI_Bowling", () =>

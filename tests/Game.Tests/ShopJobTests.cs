@@ -72,21 +72,6 @@ namespace Game.Tests
 			return b;
 		}
 
-		public static GameObject Child(GameObject parent, string name)
-		{
-			GameObject go = new GameObject(name);
-			if (parent != null)
-			{
-				go.transform.parent = parent.transform;
-			}
-			return go;
-		}
-
-		public static T Add<T>(GameObject parent, string name) where T : Component
-		{
-			return Child(parent, name).AddComponent<T>();
-		}
-
 		// Awake runs when the object is switched on, after the inspector values are set.
 		static T Module<T>(string name, Action<T> setup) where T : Component
 		{
@@ -110,11 +95,11 @@ namespace Game.Tests
 
 			GameObject uiRoot = new GameObject("UI Root");
 			uiRoot.AddComponent<UIRoot>();
-			GameObject camera = Child(uiRoot, "Camera");
+			GameObject camera = Scenes.Child(uiRoot, "Camera");
 			camera.layer = LayerMask.NameToLayer("2D_UI");
 			camera.AddComponent<Camera>();
 			camera.AddComponent<UICamera>();
-			g.Banner = Add<UITexture>(uiRoot, "Advert");
+			g.Banner = ScreenPrefabs.Add<UITexture>(uiRoot, "Advert");
 
 			string answer = Path.Combine(Application.persistentDataPath, "net.txt");
 			Directory.CreateDirectory(Application.persistentDataPath);
@@ -148,7 +133,7 @@ namespace Game.Tests
 
 			GameObject playerObject = new GameObject("Player");
 			playerObject.SetActive(false);
-			GameItems gameItems = Add<GameItems>(playerObject, "GameItems");
+			GameItems gameItems = ScreenPrefabs.Add<GameItems>(playerObject, "GameItems");
 			g.Player = playerObject.AddComponent<Player>();
 			g.Player.gameItems = gameItems;
 			g.Player.startGold = 100;
@@ -500,8 +485,8 @@ namespace Game.Tests
 			Assert.False(g.Listed().ContainsKey(50)); // an owned unlock leaves the list
 
 			// On a fresh install the billing record restores the owned unlock.
-			MiniGameWorld.Set(g.Player, "doubleCoinReward", false);
-			MiniGameWorld.Set(g.Player, "noAdsUnlocked", false);
+			Scenes.SetField(g.Player, "doubleCoinReward", false);
+			Scenes.SetField(g.Player, "noAdsUnlocked", false);
 			g.Store.RestoreTransactions();
 			Assert.Equal("IAP_TRANSACTIONS_RESTORED_DESCRIPION_SUCCESS", g.IapFeedback.messageBody.text);
 			Assert.True(g.Player.DoubleCoinReward);

@@ -14,16 +14,6 @@ namespace Game.Tests
 			return Player.Instance.gameItems.GetNumberOfItemsOwned(GameModule.Instance.GameItemDatabase.GetItem(itemId));
 		}
 
-		// Messages of one kind sent from now on (the listener survives the scene loads).
-		static List<Message> Record(MessageID id)
-		{
-			List<Message> got = new List<Message>();
-			GameObject go = new GameObject("Recorder" + id);
-			Object.DontDestroyOnLoad(go);
-			MessageManager.RegisterListener(id, go, m => got.Add(m));
-			return got;
-		}
-
 		[Fact]
 		public void LaunchReachesCharacterScreenWithPlayerInitDefaults()
 		{
