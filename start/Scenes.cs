@@ -73,6 +73,8 @@ namespace GameStart
 			camGo.layer = uiLayer;
 			Camera cam = camGo.AddComponent<Camera>();
 			cam.orthographic = true;
+			// NGUI's UI camera sees (and casts rays from) in front of the UI plane.
+			cam.nearClipPlane = -10f;
 			cam.cullingMask = 1 << uiLayer;
 			camGo.AddComponent<UICamera>();
 

@@ -50,6 +50,32 @@ namespace GameStart
 			return Scenes.Child(parent, name).AddComponent<T>();
 		}
 
+		// A control the player touches at a place of its own: a sprite with a collider.
+		public static GameObject Control(GameObject parent, string name, float x, float y)
+		{
+			UISprite sprite = Add<UISprite>(parent, name);
+			sprite.transform.localPosition = new Vector3(x, y, 0f);
+			sprite.gameObject.AddComponent<BoxCollider>();
+			return sprite.gameObject;
+		}
+
+		// A button whose click calls the script's handler.
+		public static UIButton Button(GameObject parent, string name, float x, float y, MonoBehaviour target, string method)
+		{
+			UIButton button = Control(parent, name, x, y).AddComponent<UIButton>();
+			button.onClick.Add(new EventDelegate(target, method));
+			return button;
+		}
+
+		// The game's button that opens a screen when a touch ends on it.
+		public static GameObject ScreenButton(GameObject parent, string name, float x, float y, ScreenType type, int data = 0)
+		{
+			ChangeScreenButton button = Control(parent, name, x, y).AddComponent<ChangeScreenButton>();
+			button.screenType = type;
+			button.data = data;
+			return button.gameObject;
+		}
+
 		// A tween that waits to be played.
 		public static T Tween<T>(GameObject parent, string name) where T : UITweener
 		{
@@ -79,14 +105,17 @@ namespace GameStart
 		{
 			CharacterScreen screen = Screen<CharacterScreen>(ScreenType.CharacterScreen, true);
 			GameObject go = screen.gameObject;
-			// The mini-game button sits in a corner, off the pet.
-			screen.miniGameButton = Scenes.Child(go, "MiniGameButton");
-			screen.miniGameButton.transform.localPosition = new Vector3(-800f, -500f, 0f);
-			screen.miniGameButton.AddComponent<UISprite>();
-			screen.miniGameButton.AddComponent<BoxCollider>();
-			screen.miniGameButton.AddComponent<UIButton>().onClick.Add(new EventDelegate(screen, "OnMiniGame"));
-			screen.journalButton = Scenes.Child(go, "JournalButton");
-			screen.foodButton = Scenes.Child(go, "FoodButton");
+			// The buttons sit along the screen's edges, off the pet: the mini-game button, and those that open a screen.
+			screen.miniGameButton = Button(go, "MiniGameButton", -800f, -500f, screen, "OnMiniGame").gameObject;
+			screen.journalButton = ScreenButton(go, "JournalButton", -800f, 500f, ScreenType.BookScreen);
+			screen.foodButton = ScreenButton(go, "FoodButton", -600f, -500f, ScreenType.FeedingScreen);
+			ScreenButton(go, "CharacterSelectButton", -600f, 500f, ScreenType.CharacterSelectScreen);
+			ScreenButton(go, "StoreButton", -400f, 500f, ScreenType.StoreScreen);
+			ScreenButton(go, "GameSelectButton", -400f, -500f, ScreenType.GameSelectScreen);
+			ScreenButton(go, "LevelMapButton", -200f, 500f, ScreenType.LevelMapScreen);
+			ScreenButton(go, "BackgroundsButton", 0f, 500f, ScreenType.CustomizationScreen);
+			ScreenButton(go, "DailyChestButton", 200f, 500f, ScreenType.DailyRewardScreen);
+			ScreenButton(go, "SettingsButton", 800f, 500f, ScreenType.SettingsScreen);
 
 			AwardManager awards = Add<AwardManager>(go, "AwardManager");
 			awards.awardRoot = Scenes.Child(awards.gameObject, "AwardRoot");
@@ -98,7 +127,7 @@ namespace GameStart
 			awards.foodDestination = Scenes.Child(go, "FoodDestination");
 
 			QuestManager quests = Add<QuestManager>(go, "QuestManager");
-			quests.thoughtBubbleRoot = Scenes.Child(quests.gameObject, "ThoughtBubble");
+			quests.thoughtBubbleRoot = Button(quests.gameObject, "ThoughtBubble", 400f, 200f, quests, "OnPressThoughtBubble").gameObject;
 			quests.thoughtBubbleIcon = Add<UISprite>(quests.thoughtBubbleRoot, "Icon");
 			quests.thoughtBubbleTexture = Add<UITexture>(quests.thoughtBubbleRoot, "Texture");
 			quests.thoughtBubbleCount = Add<UILabel>(Scenes.Child(quests.thoughtBubbleRoot, "CountRoot"), "Count");

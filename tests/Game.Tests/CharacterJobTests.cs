@@ -49,8 +49,7 @@ namespace Game.Tests
 			SceneManager.sceneLoaded += ( s, m ) => loaded.Add( s.name );
 			List<Message> switched = Record( MessageID.OnCharacterSwitch );
 
-			ScreenManager.Instance.SetScreen( ScreenType.CharacterSelectScreen );
-			Assert.True( EngineHost.RunUntil( () => ScreenManager.Instance.CurrentScreen == ScreenType.CharacterSelectScreen && !ScreenManager.Instance.IsTransitioningScreen, 300 ) );
+			TapTo( "CharacterSelectButton", ScreenType.CharacterSelectScreen );
 			foreach( SelectCharacterButton button in ScreenManager.Instance.ActiveScreen.GetComponentsInChildren<SelectCharacterButton>() )
 			{
 				if( button.characterType == CharacterType.Benjamin )
@@ -318,8 +317,7 @@ namespace Game.Tests
 
 			// Back to the character screen: the first-time line is not played again.
 			animator.ResetTrigger( "SoundBiteTrigger" );
-			ScreenManager.Instance.SetScreen( ScreenType.CharacterSelectScreen );
-			Assert.True( EngineHost.RunUntil( () => ScreenManager.Instance.CurrentScreen == ScreenType.CharacterSelectScreen && !ScreenManager.Instance.IsTransitioningScreen, 300 ) );
+			TapTo( "CharacterSelectButton", ScreenType.CharacterSelectScreen );
 			ScreenManager.Instance.SetScreen( ScreenType.CharacterScreen );
 			Assert.True( EngineHost.RunUntil( Program.IsCharacterScreenUp, 300 ) );
 			EngineHost.RunSeconds( 1.5f );

@@ -14,6 +14,29 @@ namespace Game.Tests
 			EngineHost.Reset();
 		}
 
+		// A finger's tap on a control: down and up over its place on the screen, through the UI camera. The game's
+		// ChangeScreenButton takes no touch in its first 0.6 s, which no player beats.
+		protected static void Tap(GameObject control)
+		{
+			if (control.GetComponent<ChangeScreenButton>() != null)
+			{
+				EngineHost.RunSeconds(0.7f);
+			}
+			Vector2 screen = UICamera.mainCamera.WorldToScreenPoint(control.transform.position);
+			EngineHost.QueueTouches(new Touch { fingerId = 1, position = screen, phase = TouchPhase.Began });
+			EngineHost.RunFrame();
+			EngineHost.QueueTouches(new Touch { fingerId = 1, position = screen, phase = TouchPhase.Ended });
+			EngineHost.RunFrame();
+			EngineHost.RunFrame();
+		}
+
+		// Taps the active control of that name and waits for the screen it opens.
+		protected static void TapTo(string control, ScreenType screen)
+		{
+			Tap(GameObject.Find(control));
+			Assert.True(EngineHost.RunUntil(() => ScreenManager.Instance.CurrentScreen == screen && !ScreenManager.Instance.IsTransitioningScreen, 300), control + " opens " + screen);
+		}
+
 		// Messages of one kind sent from now on (the listener survives the scene loads).
 		protected static List<Message> Record(MessageID id)
 		{
