@@ -161,6 +161,7 @@ namespace GameStart
 				button.btnAttract = button.gameObject.AddComponent<CharacterSelectAttract>();
 				button.btnAttract.objectToAnimate = button.gameObject;
 			}
+			ScreenButton(screen.gameObject, "CloseButton", 800f, 500f, ScreenType.CharacterScreen);
 			return screen.gameObject;
 		}
 
@@ -180,6 +181,7 @@ namespace GameStart
 				button.signPosting.AddComponent<UISprite>();
 				button.signPosting.AddComponent<TweenScale>();
 			});
+			ScreenButton(screen.gameObject, "CloseButton", 800f, 500f, ScreenType.CharacterScreen);
 			return screen.gameObject;
 		}
 

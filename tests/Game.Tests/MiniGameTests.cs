@@ -152,7 +152,7 @@ namespace Game.Tests
 			Assert.Null(Object.FindObjectOfType<CharacterGameUI_Match>());
 
 			// The game select screen lists the owned game; its button starts it too.
-			w.Show(ScreenType.GameSelectScreen);
+			TapTo("GameSelectButton", ScreenType.GameSelectScreen);
 			Object.FindObjectOfType<GameSelectScreen>().GetComponentsInChildren<GameItemButton>().Single(b => b.gameItem.baseItem.id16 == W.ItemId(Actions.EnterMiniGame_MatchItems)).SendMessage("OnClick");
 			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<CharacterGameUI_Match>() != null, 60));
 			Assert.Equal(ScreenType.CharacterMiniGameScreen, w.Screens.CurrentScreen);

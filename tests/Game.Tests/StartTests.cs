@@ -100,7 +100,7 @@ namespace Game.Tests
 
 			Assert.True(Program.Boot());
 			Player.Instance.AddGold(5);
-			ScreenManager.Instance.SetScreen(ScreenType.SettingsScreen);
+			TapTo("SettingsButton", ScreenType.SettingsScreen);
 			Assert.True(EngineHost.RunUntil(() => PlayerPrefs.GetInt("PlayerGold") == 205, 60));
 
 			Player.Instance.AddGold(5);
@@ -108,9 +108,9 @@ namespace Game.Tests
 			Assert.Equal(210, PlayerPrefs.GetInt("PlayerGold"));
 			EngineHost.Pause(false);
 
-			// Back on the character screen, then the exit dialog's OK: the first quit is cancelled, a hard save runs,
-			// and the game quits on SaveComplete.
-			ScreenManager.Instance.SetScreen(ScreenType.CharacterScreen);
+			// Back (the device's back key) on the character screen, then the exit dialog's OK: the first quit is
+			// cancelled, a hard save runs, and the game quits on SaveComplete.
+			EngineHost.QueueKeyDown(KeyCode.Escape);
 			Assert.True(EngineHost.RunUntil(Program.IsCharacterScreenUp, 120));
 			Player.Instance.AddGold(5);
 			EngineHost.QueueKeyDown(KeyCode.Escape);
