@@ -1,4 +1,4 @@
-// Working replacement for NGUI's input (UICamera, UIButton, UIEventTrigger, UIToggle, UIProgressBar, UIDragDropItem, UIDragScrollView), written from the game's callers: a touch reaches objects as OnPress/OnDrag/OnClick messages.
+// Working replacement for NGUI's input (UICamera, UIButton, UIEventTrigger, UIToggle, UIProgressBar, UISlider, UIDragDropItem, UIDragScrollView), written from the game's callers: a touch reaches objects as OnPress/OnDrag/OnClick messages.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -552,6 +552,31 @@ public class UIProgressBar : MonoBehaviour
 
 public class UISlider : UIProgressBar
 {
+	// A press or drag on the slider's bar (its own widget, with the collider) sets the value at the touch's place along it.
+	void OnPress(bool pressed)
+	{
+		if (pressed)
+		{
+			SetFromTouch();
+		}
+	}
+
+	void OnDrag(Vector2 delta)
+	{
+		SetFromTouch();
+	}
+
+	void SetFromTouch()
+	{
+		UIWidget bar = GetComponent<UIWidget>();
+		Camera cam = UICamera.currentCamera != null ? UICamera.currentCamera : UICamera.mainCamera;
+		if (bar != null && cam != null)
+		{
+			Vector3 p = transform.InverseTransformPoint(cam.ScreenToWorldPoint(new Vector3(UICamera.lastTouchPosition.x, UICamera.lastTouchPosition.y, 0f)));
+			Vector4 r = bar.localRect;
+			value = (p.x - r.x) / (r.z - r.x);
+		}
+	}
 }
 
 public class UIDragScrollView : MonoBehaviour

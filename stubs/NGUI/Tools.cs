@@ -404,6 +404,48 @@ public class EventDelegate
 	MonoBehaviour mTarget;
 	[SerializeField]
 	string mMethodName;
+	[SerializeField]
+	Parameter[] mParameters;
+
+	// An argument of the method, read from an object's field or property when the delegate runs (as the inspector links it).
+	[Serializable]
+	public class Parameter
+	{
+		public UnityEngine.Object obj;
+		public string field;
+
+		public Parameter()
+		{
+		}
+
+		public Parameter(UnityEngine.Object obj, string field)
+		{
+			this.obj = obj;
+			this.field = field;
+		}
+
+		public object value
+		{
+			get
+			{
+				return obj == null ? null : new PropertyReference(obj as Component, this.field).Get();
+			}
+		}
+	}
+
+	// One slot per argument of the target's method.
+	public Parameter[] parameters
+	{
+		get
+		{
+			if (mParameters == null && mTarget != null)
+			{
+				MethodInfo mi = Array.Find(mTarget.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic), m => m.Name == mMethodName);
+				mParameters = new Parameter[mi != null ? mi.GetParameters().Length : 0];
+			}
+			return mParameters;
+		}
+	}
 
 	public EventDelegate()
 	{
@@ -446,7 +488,7 @@ public class EventDelegate
 		return other.mCallback == null && ReferenceEquals(mTarget, other.mTarget) && mMethodName == other.mMethodName;
 	}
 
-	// Calls the callback, or the target's method of that name (private ones too, looked up through the base classes).
+	// Calls the callback, or the target's method of that name taking the linked arguments (private ones too, looked up through the base classes).
 	public bool Execute()
 	{
 		if (mCallback != null)
@@ -458,12 +500,13 @@ public class EventDelegate
 		{
 			return false;
 		}
+		int count = mParameters != null ? mParameters.Length : 0;
 		for (Type t = mTarget.GetType(); t != null; t = t.BaseType)
 		{
-			MethodInfo mi = t.GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+			MethodInfo mi = Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), m => m.Name == mMethodName && m.GetParameters().Length == count);
 			if (mi != null)
 			{
-				mi.Invoke(mTarget, null);
+				mi.Invoke(mTarget, count == 0 ? null : Array.ConvertAll(mParameters, p => p != null ? p.value : null));
 				return true;
 			}
 		}
