@@ -322,13 +322,21 @@ namespace GameStart
 			s.CurrentPanel = Add<UIPanel>(go, "Current");
 			s.BottomPanel = Add<UIPanel>(go, "Bottom");
 			s.pageContainer = Add<UIWidget>(go, "Container");
-			s.previousPageTurn = Add<PageTurn>(go, "PrevTurn");
-			s.nextPageTurn = Add<PageTurn>(go, "NextTurn");
+			// The controls: the page corners, the page slider along the bottom, the paint icon and the exit.
+			s.previousPageTurn = Corner(go, "PrevTurn", -560f, -260f);
+			s.nextPageTurn = Corner(go, "NextTurn", 560f, -260f);
 			s.nextPageTurn.forwardDirection = true;
-			s.previousPageTurn.pageTurnTex = Add<UITexture>(s.previousPageTurn.gameObject, "Tex");
-			s.nextPageTurn.pageTurnTex = Add<UITexture>(s.nextPageTurn.gameObject, "Tex");
-			s.pageSlider = Add<UISlider>(go, "Slider");
+			GameObject slider = Control(go, "Slider", 0f, -320f);
+			slider.GetComponent<UISprite>().width = 400;
+			s.pageSlider = slider.AddComponent<UISlider>();
+			// The page is set from the slider's value when the finger lifts.
+			EventDelegate onRelease = new EventDelegate(s, "SetSliderValue");
+			onRelease.parameters[0] = new EventDelegate.Parameter(s.pageSlider, "value");
+			slider.AddComponent<UIEventTrigger>().onRelease.Add(onRelease);
 			s.paintIconTween = Tween<TweenScale>(go, "PaintIcon");
+			s.paintIconTween.transform.localPosition = new Vector3(560f, 260f, 0f);
+			Button(s.paintIconTween.gameObject, "PaintButton", 0f, 0f, s, "OnClickColouring");
+			Button(go, "BookExitButton", -560f, 260f, s, "OnClickExit");
 			s.cover = Scenes.Child(go, "Cover");
 			s.PagePrefab = Prefabs.Plain("BookPage", p =>
 			{
@@ -348,6 +356,18 @@ namespace GameStart
 			return go;
 		}
 
+		// A page corner that turns the page on a tap, or follows a drag, from its press to its release.
+		static PageTurn Corner(GameObject parent, string name, float x, float y)
+		{
+			GameObject corner = Control(parent, name, x, y);
+			PageTurn turn = corner.AddComponent<PageTurn>();
+			turn.pageTurnTex = Add<UITexture>(corner, "Tex");
+			UIEventTrigger trigger = corner.AddComponent<UIEventTrigger>();
+			trigger.onPress.Add(new EventDelegate(turn, "MouseDown"));
+			trigger.onRelease.Add(new EventDelegate(turn, "MouseUp"));
+			return turn;
+		}
+
 		public static GameObject ColouringScreen()
 		{
 			ColouringScreen s = Screen<ColouringScreen>(ScreenType.ColouringScreen);
@@ -359,10 +379,16 @@ namespace GameStart
 			s.inkBrush = ScriptableObject.CreateInstance<Brush>();
 			s.fillBrush = ScriptableObject.CreateInstance<Brush>();
 			s.stickerBrush = ScriptableObject.CreateInstance<Brush>();
-			s.brushButton = Add<UIButton>(go, "BrushButton");
 			s.brushColour = Add<UISprite>(go, "BrushColour");
 			s.mainCanvasRoot = CanvasRoot(go, "MainCanvas");
 			s.stickerCanvasRoot = CanvasRoot(go, "StickerCanvas");
+			// The tool buttons down the right edge, and the way back to the book.
+			s.brushButton = Button(go, "BrushButton", 560f, 240f, s, "TogglePaintFill");
+			Button(go, "StampButton", 560f, 120f, s, "SetStickerMode");
+			Button(go, "UndoButton", 560f, 0f, s, "Undo");
+			Button(go, "ClearButton", 560f, -120f, s, "ClearCanvas");
+			Button(go, "SaveButton", 560f, -240f, s, "SavePictureToGallery");
+			ScreenButton(go, "ColouringBackButton", -560f, 260f, ScreenType.BookScreen);
 			return go;
 		}
 
@@ -389,12 +415,17 @@ namespace GameStart
 		{
 			CustomizationScreen s = Screen<CustomizationScreen>(ScreenType.CustomizationScreen, true);
 			GameObject go = s.gameObject;
+			// The arrows that browse the backgrounds, the buy button, the mark that makes the shown one active, the exit.
+			Button(go, "PrevBackgroundButton", -560f, 0f, s, "OnPrevBackground");
+			Button(go, "NextBackgroundButton", 560f, 0f, s, "OnNextBackground");
+			Button(go, "BackgroundsExitButton", -560f, 260f, s, "OnExit");
 			s.lockedWidget = Scenes.Child(go, "Locked");
 			s.purchaseWidget = Scenes.Child(go, "Purchase");
+			Button(s.purchaseWidget, "BuyBackgroundButton", 0f, -260f, s, "OnPurchasePreviewBackground");
 			s.itemDesc = Add<UILabel>(go, "Desc");
 			s.itemCost = Add<UILabel>(go, "Cost");
 			s.unlockLevelLabel = Add<UILabel>(go, "Level");
-			s.backgroundSelection = Scenes.Child(go, "Selection");
+			s.backgroundSelection = Button(go, "SelectBackgroundButton", 200f, -260f, s, "OnSetCurrentBackgroundActive").gameObject;
 			s.backgroundSelectionGlowTween = Tween<TweenScale>(s.backgroundSelection, "Glow");
 			s.backgroundSelectionCheckTween = Tween<TweenScale>(s.backgroundSelection, "Check");
 			s.Fade = Add<UITexture>(go, "Fade").gameObject;
@@ -403,8 +434,9 @@ namespace GameStart
 			early.levelLabel = Add<UILabel>(early.gameObject, "Level");
 			early.priceLabelGold = Add<UILabel>(early.gameObject, "Gold");
 			early.priceLabelGems = Add<UILabel>(early.gameObject, "Gems");
-			early.buyButtonGold = Scenes.Child(early.gameObject, "BuyGold");
-			early.buyButtonGems = Scenes.Child(early.gameObject, "BuyGems");
+			early.buyButtonGold = Button(early.gameObject, "BuyEarlyGoldButton", -120f, -100f, early, "PurchaseGold").gameObject;
+			early.buyButtonGems = Button(early.gameObject, "BuyEarlyGemsButton", 120f, -100f, early, "PurchaseGems").gameObject;
+			Button(early.gameObject, "CloseEarlyButton", 240f, 160f, early, "HidePopUp");
 			s.earlyPurchasePopUp = early;
 			return go;
 		}
@@ -423,7 +455,9 @@ namespace GameStart
 			s.bezierRenderer = path.AddComponent<BezierRenderer>();
 			s.characterPin = Scenes.Child(path, "Pin");
 			s.characterPinSprite = Add<UISprite>(s.characterPin, "PinSprite");
-			s.settingsButton = Scenes.Child(go, "Settings");
+			// The settings button (shown in debug builds) and the exit, in the top corners.
+			s.settingsButton = ScreenButton(go, "MapSettingsButton", 560f, 260f, ScreenType.SettingsScreen);
+			ScreenButton(go, "MapExitButton", -560f, 260f, ScreenType.CharacterScreen);
 			s.interactionBlockCollider = Scenes.Child(go, "Blocker");
 			s.levelMapIconPrefab = Prefabs.Plain("LevelMapIcon", i =>
 			{

@@ -91,12 +91,28 @@ namespace Game.Tests
 			return book.CurrentPanel.GetComponentInChildren<BookPage>();
 		}
 
+		// The player taps the character screen's journal button.
 		static BookScreen OpenBook()
 		{
-			ShowScreen(ScreenType.BookScreen);
+			TapTo("JournalButton", ScreenType.BookScreen);
 			BookScreen book = Find<BookScreen>();
 			Assert.True(EngineHost.RunUntil(() => !book.IsInteractionBlocked, 60));
 			return book;
+		}
+
+		static void Tap(string control)
+		{
+			Tap(GameObject.Find(control));
+		}
+
+		// A tap on the book's page slider, x units right of its middle (the slider is 400 wide).
+		static void TapSlider(float x)
+		{
+			Vector2 screen = UICamera.mainCamera.WorldToScreenPoint(GameObject.Find("Slider").transform.TransformPoint(new Vector3(x, 0f, 0f)));
+			EngineHost.QueueTouches(new Touch { fingerId = 1, position = screen, phase = TouchPhase.Began });
+			EngineHost.RunFrame();
+			EngineHost.QueueTouches(new Touch { fingerId = 1, position = screen, phase = TouchPhase.Ended });
+			EngineHost.RunFrames(2);
 		}
 
 		[Fact]
@@ -111,8 +127,7 @@ namespace Game.Tests
 			Assert.True(CurrentPage(book).fullPageTextLabel.gameObject.activeSelf);
 
 			// A tap on the page corner turns to page 2, where the two items are stuck in one at a time.
-			book.nextPageTurn.MouseDown();
-			book.nextPageTurn.MouseUp();
+			Tap("NextTurn");
 			Assert.True(EngineHost.RunUntil(() => book.CurrentPageNum == 2, 30));
 			JournalItem[] slots = CurrentPage(book).journalItems;
 			Assert.True(slots[0].IsLocked && slots[1].IsLocked);
@@ -124,14 +139,14 @@ namespace Game.Tests
 			Assert.False(slots[1].IsLocked);
 			Assert.True(EngineHost.RunUntil(() => !book.IsInteractionBlocked, 60));
 
-			// Page 4 lies beyond the unlocked group (pages 1-3, the colouring page still open): it says so.
-			book.SetSliderValue(1f);
+			// Page 4, at the slider's end, lies beyond the unlocked group (pages 1-3, the colouring page still open): it says so.
+			TapSlider(190f);
 			Assert.Equal(4, book.CurrentPageNum);
 			BookPage locked = CurrentPage(book);
 			Assert.False(locked.tilesHolder.activeSelf);
 			Assert.Equal("STORY_BOOK_PAGE_UNLOCKS_AT", locked.fullPageTextLabel.text);
 
-			book.OnClickExit();
+			Tap("BookExitButton");
 			Assert.True(EngineHost.RunUntil(Program.IsCharacterScreenUp, 120));
 			Assert.Equal(new[] { Sticker, Postcard }, SavedInts("JournalItems"));
 			Assert.Equal(1, PlayerPrefs.GetInt("BOOK_HAS_BEEN_OPENED"));
@@ -140,7 +155,7 @@ namespace Game.Tests
 
 		// ---- J37 colouring ----
 
-		// Owning two paints and a stamp, the player turns to the book's colouring page (3) and taps its paint icon.
+		// Owning two paints and a stamp, the player slides to the book's colouring page (3) and taps its paint icon.
 		static ColouringScreen OpenColouringPage()
 		{
 			foreach (int id in new[] { RedPaint, BluePaint, Stamp })
@@ -148,11 +163,10 @@ namespace Game.Tests
 				Player.Instance.AddItem(id);
 			}
 			BookScreen book = OpenBook();
-			book.SetSliderValue(0.75f);
+			TapSlider(100f);
 			Assert.Equal(3, book.CurrentPageNum);
 			EngineHost.RunSeconds(1);
-			book.OnClickColouring();
-			Assert.True(EngineHost.RunUntil(() => ScreenManager.Instance.ActiveScreen._ScreenType == ScreenType.ColouringScreen && !ScreenManager.Instance.IsTransitioningScreen, 120));
+			TapTo("PaintButton", ScreenType.ColouringScreen);
 			return Find<ColouringScreen>();
 		}
 
@@ -169,10 +183,11 @@ namespace Game.Tests
 			Assert.Equal("page503_stickers", stickers.StandInPageConfig.UniqueId);
 			Color first = GameItemDatabase.FindByID(c.coloursList.idOfSelected).onUseCustom2;
 
+			// The brush button steps pencil, ink, fill; a paint picked from the list colours the next stroke.
 			main.StandInDraw(line);
-			c.TogglePaintFill();
+			Tap("BrushButton");
 			main.StandInDraw(line);
-			c.TogglePaintFill();
+			Tap("BrushButton");
 			Assert.Equal("button_paintbucket", c.brushButton.normalSprite);
 			GameItemButton other = c.coloursList.GetAllGameItemButtons().First(b => b.gameItem.baseItem.id16 != c.coloursList.idOfSelected);
 			other.SendMessage("OnClick");
@@ -180,47 +195,50 @@ namespace Game.Tests
 			Assert.Equal(new[] { c.pencilBrush, c.inkBrush, c.fillBrush }, main.StandInStrokes.Select(s => s.Brush));
 			Assert.Equal(new[] { 0.15f, 1f, 1f }, main.StandInStrokes.Select(s => s.Scale));
 			Assert.Equal(new[] { first, first, other.gameItem.baseItem.onUseCustom2 }, main.StandInStrokes.Select(s => s.Color));
-			c.Undo();
+			Tap("UndoButton");
 			Assert.Equal(2, main.StandInStrokes.Count);
 
 			// Stamps go on the sticker layer, with the stamp picked from the list; undo there leaves the painting.
-			c.SetStickerMode();
+			Tap("StampButton");
 			Assert.True(c.stickerCanvasRoot.activeSelf);
 			Assert.False(c.mainCanvasRoot.activeSelf);
 			c.stampsList.GetAllGameItemButtons().Single().SendMessage("OnClick");
 			stickers.StandInDraw(stickerLine);
 			Assert.Same(GameItemDatabase.FindByID(Stamp).iconTexture, stickers.StandInStrokes.Single().Texture);
 			Assert.Same(c.stickerBrush, stickers.StandInStrokes.Single().Brush);
-			c.Undo();
+			Tap("UndoButton");
 			Assert.Empty(stickers.StandInStrokes);
 			Assert.Equal(2, main.StandInStrokes.Count);
-			c.TogglePaintFill();
+			Tap("BrushButton");
 			Assert.True(c.mainCanvasRoot.activeSelf);
 			Assert.Equal("button_paintbucket", c.brushButton.normalSprite);
-			c.ClearCanvas();
+			Tap("ClearButton");
 			Assert.Empty(main.StandInStrokes);
 
 			// The game writes into a "Saves" folder it never makes itself (taken to be the painting library's).
 			Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "Saves"));
 			string log = MiniGameWorld.Logged(() =>
 			{
-				c.SavePictureToGallery();
+				Tap("SaveButton");
 				EngineHost.RunFrames(3);
 			});
 			string path = Path.Combine(Application.persistentDataPath, "Saves/PrireVik.jpg");
 			Assert.True(File.Exists(path));
 			Assert.Contains("saveImageToGallery: " + path, log);
+			TapTo("ColouringBackButton", ScreenType.BookScreen);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
 		// ---- J38 backgrounds ----
 
-		static void Browse(CustomizationScreen screen, Backgrounds to)
+		static void Browse(Backgrounds to)
 		{
 			for (int i = 0; i < 5 && CustomizationManager.Instance.CurrentBackgroundType != to; i++)
 			{
-				screen.OnNextBackground();
+				Tap("NextBackgroundButton");
 			}
+			// The player looks at it (the early-unlock popup's hiding, which each browse starts, takes 0.5 s).
+			EngineHost.RunSeconds(1);
 			Assert.Equal(to, CustomizationManager.Instance.CurrentBackgroundType);
 			Assert.StartsWith(to.ToString(), CustomizationManager.Instance.CurrentBackground.name);
 		}
@@ -229,41 +247,41 @@ namespace Game.Tests
 		public void J38_BackgroundsAreBrowsedBoughtOrUnlockedEarlyAndTheActiveOneIsSaved()
 		{
 			BootAll();
-			ShowScreen(ScreenType.CustomizationScreen);
+			TapTo("BackgroundsButton", ScreenType.CustomizationScreen);
 			CustomizationScreen screen = Find<CustomizationScreen>();
 
 			// A preview loads the background but does not save it.
-			Browse(screen, Backgrounds.PetersHouseInterior);
+			Browse(Backgrounds.PetersHouseInterior);
 			Assert.Equal((int)Backgrounds.PetersHouseExterior, PlayerPrefs.GetInt("Background_Zenrevo"));
 			Assert.True(screen.purchaseWidget.activeSelf);
 			SetMoney(50, 0);
-			screen.OnPurchasePreviewBackground();
+			Tap("BuyBackgroundButton");
 			Assert.False(Owns(Interior));
 			Assert.Equal(50, Player.Instance.gold);
 			Assert.True(ScreenManager.Instance.HasQueuedUpOverlay());
 			SetMoney(150, 0);
-			screen.OnPurchasePreviewBackground();
+			Tap("BuyBackgroundButton");
 			Assert.True(Owns(Interior));
 			Assert.Equal(50, Player.Instance.gold);
 			Assert.False(screen.purchaseWidget.activeSelf);
 
 			// Below its level (5) the bedroom is unlocked early: short of gold, for 200 gold's worth of gems.
-			Browse(screen, Backgrounds.PetersBedroom);
+			Browse(Backgrounds.PetersBedroom);
 			Assert.True(screen.lockedWidget.activeSelf);
 			SetMoney(50, 5);
-			screen.OnPurchasePreviewBackground();
+			Tap("BuyBackgroundButton");
 			EarlyPurchaseBackground early = screen.earlyPurchasePopUp;
 			Assert.True(early.gameObject.activeSelf);
 			Assert.True(early.buyButtonGems.activeSelf && !early.buyButtonGold.activeSelf);
 			Assert.Equal("2", early.priceLabelGems.text);
-			early.PurchaseGems();
+			Tap("BuyEarlyGemsButton");
 			Assert.True(Owns(Bedroom));
 			Assert.Equal(3, Player.Instance.gems);
 			Assert.Equal(50, Player.Instance.gold);
 
-			Browse(screen, Backgrounds.PetersHouseInterior);
-			screen.OnSetCurrentBackgroundActive();
-			screen.OnExit();
+			Browse(Backgrounds.PetersHouseInterior);
+			Tap("SelectBackgroundButton");
+			Tap("BackgroundsExitButton");
 			Assert.True(EngineHost.RunUntil(Program.IsCharacterScreenUp, 120));
 			Assert.Equal((int)Backgrounds.PetersHouseInterior, PlayerPrefs.GetInt("Background_Zenrevo"));
 			Assert.StartsWith("PetersHouseInterior", CustomizationManager.Instance.CurrentBackground.name);
@@ -277,7 +295,7 @@ namespace Game.Tests
 		public void J39_LevelMapShowsEachLevelWithItsUnlocksAndTheCharactersPin()
 		{
 			BootAll();
-			ShowScreen(ScreenType.LevelMapScreen);
+			TapTo("LevelMapButton", ScreenType.LevelMapScreen);
 			LevelMapScreen map = Find<LevelMapScreen>();
 			Dictionary<int, LevelMapIcon> icons = map.bezierRenderer.GetComponentsInChildren<LevelMapIcon>().ToDictionary(i => i.Level);
 			Assert.Equal(8, Player.Instance.MaxLevel);
@@ -295,7 +313,9 @@ namespace Game.Tests
 			// The pin stands at the level of the current background (level 1) and shows the character.
 			Assert.Equal(icons[1].transform.localPosition, map.characterPin.transform.localPosition);
 			Assert.Equal("map_pin_shrek", map.characterPinSprite.spriteName);
+			// The settings button is for debug builds only.
 			Assert.False(map.settingsButton.activeSelf);
+			TapTo("MapExitButton", ScreenType.CharacterScreen);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
