@@ -145,6 +145,8 @@ namespace Game.Tests
 			BookPage locked = CurrentPage(book);
 			Assert.False(locked.tilesHolder.activeSelf);
 			Assert.Equal("STORY_BOOK_PAGE_UNLOCKS_AT", locked.fullPageTextLabel.text);
+			Tap("PrevTurn");
+			Assert.True(EngineHost.RunUntil(() => book.CurrentPageNum == 3, 30));
 
 			Tap("BookExitButton");
 			Assert.True(EngineHost.RunUntil(Program.IsCharacterScreenUp, 120));
