@@ -47,8 +47,8 @@ namespace GameStart
 				items.Add(Food(Carrot, "ITEM_CARROT", 10, 20));
 				items.Add(Food(Lettuce, "ITEM_LETTUCE", 15, 30));
 				items.Add(Food(Radish, "ITEM_RADISH", 20, 40));
-				items.Add(Unlock(UnlockBenjamin, "ITEM_UNLOCK_BENJAMIN", "Character.Donkey", 4));
-				items.Add(Unlock(UnlockLily, "ITEM_UNLOCK_LILY", "Character.Puss", 6));
+				items.Add(Unlock(UnlockBenjamin, "ITEM_UNLOCK_BENJAMIN", "Character.Donkey", 4, 100));
+				items.Add(Unlock(UnlockLily, "ITEM_UNLOCK_LILY", "Character.Puss", 6, 150));
 
 				BaseItem game = Item(MusicBox, BaseItem.ItemType.MiniGameObjects, "ITEM_MUSICBOX");
 				game.actions.Add(Actions.EnterMiniGame_MusicBox);
@@ -89,13 +89,15 @@ namespace GameStart
 			return item;
 		}
 
-		static BaseItem Unlock(int id, string nameKey, string feature, int level)
+		// A character's unlock: free at its level, or bought before it for gems on the locked character's popup
+		// (Player.PurchaseUnlockItemEarly charges the item's purchase price).
+		static BaseItem Unlock(int id, string nameKey, string feature, int level, int gems)
 		{
 			BaseItem item = Item(id, BaseItem.ItemType.UnlocksFeature, nameKey);
 			item.unlockFeature = feature;
 			item.unlockLevel = level;
-			item.purchaseEarlyCost = 50;
-			item.purchaseEarlyCurrencyType = CurrencyTypes.Gems;
+			item.purchaseCost = gems;
+			item.purchaseCurrency = CurrencyTypes.Gems;
 			return item;
 		}
 
@@ -235,6 +237,23 @@ namespace GameStart
 			background.modelRootTransform = Scenes.Child(go, "ModelRoot").transform;
 			background.ambientTrack = Scenes.Clip("Music/" + name);
 			go.AddComponent<LightController>();
+
+			// The scenery surprise: a bush off to the side that rewards a tap with a chance of food, with the paw print
+			// that hints at it until it has been tapped.
+			GameObject bush = Scenes.Child(go, "Bush");
+			bush.transform.localPosition = new Vector3(6f, -2f, 20f);
+			bush.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 1f);
+			InteractiveLocationItem item = bush.AddComponent<InteractiveLocationItem>();
+			item.locationID = (int)Enum.Parse(typeof(Backgrounds), name);
+			item.spawnReward = Scenes.Child(bush, "SpawnReward").transform;
+			item.tweenType = ETweenType.Scale;
+			item.foodIndex = new[] { Carrot, Lettuce, Radish };
+			item.pawPrintControllerScript = go.AddComponent<PawPrintController>();
+			GameObject paw = Scenes.Child(bush, "PawPrint");
+			paw.AddComponent<TweenScale>().enabled = false;
+			item.pawPrintFadeScript = paw.AddComponent<PawPrintFade>();
+			item.pawPrintFadeScript.pawPrintControllerScript = item.pawPrintControllerScript;
+			item.pawPrintFadeScript.interactiveLocationItemScript = item;
 			return go;
 		}
 

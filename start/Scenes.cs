@@ -259,18 +259,72 @@ namespace GameStart
 			handler.RightEye = Child(handler.head.gameObject, "RightEye");
 			handler.MouthNode = Child(handler.head.gameObject, "Mouth");
 			handler.BellyNode = Child(go, "Belly");
-			handler._WakeUpVO = new[] { Clip("VO/" + type + "_WakeUp") };
-			handler.firstIntroVO = new[] { Clip("VO/" + type + "_FirstIntro") };
-			handler.introVO = new[] { Clip("VO/" + type + "_Intro") };
+			handler._WakeUpVO = new[] { Voice("VO/" + type + "_WakeUp") };
+			handler.firstIntroVO = new[] { Voice("VO/" + type + "_FirstIntro") };
+			handler.introVO = new[] { Voice("VO/" + type + "_Intro") };
 			handler._AlarmSFX = Clip("SFX/Alarm");
+			handler._SleepMusic = Clip("Music/Sleep");
+
+			// The character's voice player looks the greeting and intro lines up by their clip names.
+			PlayAnimationAudio voice = go.GetComponent<PlayAnimationAudio>();
+			voice.clipsVO = new[] { handler.firstIntroVO[0], handler.introVO[0] };
+			voice.clipsSFX = new AudioClip[0];
+			voice.clipsOneShot = new AudioClip[0];
+			voice.localizedUS = new List<AudioClip>();
+
+			// The body parts' colliders: a touch on one goes up to the model's handler as OnClick<part>, and for the
+			// torso and hands, which are stroked, as OnPress<part> and OnRelease<part> too.
+			string[] parts = { "Hat", "Head", "LeftEar", "RightEar", "Mouth", "LeftShoulder", "RightShoulder", "UpperTorso", "LowerTorso", "LeftHand", "RightHand", "LeftFoot", "RightFoot" };
+			for (int i = 0; i < parts.Length; i++)
+			{
+				BodyPart(go, parts[i], i);
+			}
+
+			// The pet's sleep switch, beside it in the scene.
+			GameObject sleep = new GameObject("SleepButton");
+			sleep.transform.position = new Vector3(-4f, -2f, 10f);
+			sleep.AddComponent<BoxCollider>();
+			sleep.AddComponent<UIButton>().onClick.Add(new EventDelegate(character, "ToggleSleep"));
 
 			if (type != CharacterType.Peter)
 			{
 				// The collider over a pet that may be locked: a tap raises its unlock popup.
 				GameObject blocker = new GameObject("CharacterInteractionBlocker");
-				blocker.AddComponent<BoxCollider>();
-				blocker.AddComponent<CharacterIntertactionBlocker>();
+				blocker.transform.position = new Vector3(0f, 0f, 4f);
+				blocker.AddComponent<BoxCollider>().size = new Vector3(1.5f, 4f, 1f);
+				CharacterIntertactionBlocker tap = blocker.AddComponent<CharacterIntertactionBlocker>();
+				blocker.AddComponent<UIButton>().onClick.Add(new EventDelegate(tap, "OnTap"));
 			}
+		}
+
+		// A body part's collider, in front of the camera, one above another.
+		static void BodyPart(GameObject model, string part, int place)
+		{
+			GameObject go = Child(model, part + "Collider");
+			go.transform.localPosition = new Vector3(0f, 1.5f - 0.25f * place, 5f);
+			go.AddComponent<BoxCollider>().size = new Vector3(1f, 0.25f, 1f);
+			UIEventTrigger trigger = go.AddComponent<UIEventTrigger>();
+			trigger.onClick.Add(new EventDelegate(Forward(go, "OnClick" + part), "SendUpwards"));
+			if (part.EndsWith("Torso") || part.EndsWith("Hand"))
+			{
+				trigger.onPress.Add(new EventDelegate(Forward(go, "OnPress" + part), "SendUpwards"));
+				trigger.onRelease.Add(new EventDelegate(Forward(go, "OnRelease" + part), "SendUpwards"));
+			}
+		}
+
+		// A voice line: a blank clip that lasts as long as a spoken line.
+		static AudioClip Voice(string path)
+		{
+			AudioClip clip = Clip(path);
+			clip.length = 2f;
+			return clip;
+		}
+
+		static SendMessageUp Forward(GameObject go, string message)
+		{
+			SendMessageUp up = go.AddComponent<SendMessageUp>();
+			up.message = message;
+			return up;
 		}
 
 		// ---- helpers ----

@@ -132,23 +132,38 @@ namespace GameStart
 			quests.thoughtBubbleTexture = Add<UITexture>(quests.thoughtBubbleRoot, "Texture");
 			quests.thoughtBubbleCount = Add<UILabel>(Scenes.Child(quests.thoughtBubbleRoot, "CountRoot"), "Count");
 
-			// The locked character's unlock popups.
-			GameObject popups = Scenes.Child(go, "AllPopups");
-			popups.AddComponent<BoxCollider>();
+			// The locked character's unlock popups, shown under the box: they fade in and out over a collider that takes
+			// the touches behind them, and the fade's end calls the box back, which puts them away once faded out.
 			PopupInfoBox box = Add<PopupInfoBox>(go, "PopupInfoBox");
+			GameObject popups = Scenes.Child(box.gameObject, "AllPopups");
+			popups.AddComponent<BoxCollider>();
 			box.allPopups = popups;
 			box.popupsAlpha = popups.AddComponent<UIWidget>();
+			box.popupsAlpha.width = 2000;
+			box.popupsAlpha.height = 720;
+			box.popupsAlpha.alpha = 0f;
 			box.tweenPopup = popups.AddComponent<TweenAlpha>();
-			box.donkeyUnlockPopupPrefab = Prefabs.Plain("DonkeyUnlockPopup", p => UnlockDialog(p, CharacterType.Benjamin));
-			box.pussUnlockPopupPrefab = Prefabs.Plain("PussUnlockPopup", p => UnlockDialog(p, CharacterType.Lily));
+			box.tweenPopup.from = 0f;
+			box.tweenPopup.duration = 0.3f;
+			box.tweenPopup.enabled = false;
+			box.tweenPopup.onFinished.Add(new EventDelegate(box, "OnFinishTween"));
+			box.donkeyUnlockPopupPrefab = Prefabs.Plain("DonkeyUnlockPopup", p => UnlockDialog(p, CharacterType.Benjamin, "OnPurchaseDonkeyUnlockEarly"));
+			box.pussUnlockPopupPrefab = Prefabs.Plain("PussUnlockPopup", p => UnlockDialog(p, CharacterType.Lily, "OnPurchasePussUnlockEarly"));
 			return go;
 		}
 
-		static void UnlockDialog(GameObject go, CharacterType character)
+		// A character's unlock popup: its unlock level, and the button that buys it early, whose click goes up to the
+		// box that shows the popup.
+		static void UnlockDialog(GameObject go, CharacterType character, string purchase)
 		{
 			BuyCharacterDialog dialog = go.AddComponent<BuyCharacterDialog>();
 			dialog.character = character;
 			dialog.unlockLevelLabel = Add<UILabel>(go, "Level");
+			GameObject buy = Control(go, "UnlockEarlyButton", 0f, -150f);
+			buy.GetComponent<UISprite>().depth = 1;
+			SendMessageUp up = buy.AddComponent<SendMessageUp>();
+			up.message = purchase;
+			buy.AddComponent<UIButton>().onClick.Add(new EventDelegate(up, "SendUpwards"));
 		}
 
 		public static GameObject CharacterSelectScreen()

@@ -27,11 +27,25 @@ namespace Game.Tests
 			BootGame();
 		}
 
-		static void SwitchTo( CharacterType type )
+		// The character select screen, opened by its button on the character screen, and the character's button there.
+		static void Select( CharacterType type )
 		{
-			GameModule.Instance.LoadCharacter( type );
+			TapTo( "CharacterSelectButton", ScreenType.CharacterSelectScreen );
+			foreach( SelectCharacterButton button in ScreenManager.Instance.ActiveScreen.GetComponentsInChildren<SelectCharacterButton>() )
+			{
+				if( button.characterType == type )
+				{
+					button.SendMessage( "OnClick" );
+				}
+			}
 			Assert.True( EngineHost.RunUntil( () => GameModule.CurrentCharacterType == type && Program.IsCharacterScreenUp(), 900 ) );
 			GameModule.CurrentCharacter.GetComponent<Animator>().Play( "IdleBreath" );
+		}
+
+		// One of the pet's body-part colliders, which the player touches (the character scene takes NGUI's messages).
+		static GameObject Part( string name )
+		{
+			return GameObject.Find( name + "Collider" );
 		}
 
 		static ModelEventHandler Pet
@@ -49,16 +63,7 @@ namespace Game.Tests
 			SceneManager.sceneLoaded += ( s, m ) => loaded.Add( s.name );
 			List<Message> switched = Record( MessageID.OnCharacterSwitch );
 
-			TapTo( "CharacterSelectButton", ScreenType.CharacterSelectScreen );
-			foreach( SelectCharacterButton button in ScreenManager.Instance.ActiveScreen.GetComponentsInChildren<SelectCharacterButton>() )
-			{
-				if( button.characterType == CharacterType.Benjamin )
-				{
-					button.SendMessage( "OnClick" );
-				}
-			}
-
-			Assert.True( EngineHost.RunUntil( () => GameModule.CurrentCharacterType == CharacterType.Benjamin && Program.IsCharacterScreenUp(), 900 ) );
+			Select( CharacterType.Benjamin );
 			Assert.Equal( new[] { "UnloadScene", "Benjamin" }, loaded );
 			Assert.Equal( "Benjamin", GameModule.Instance.LastLoadedCharacterScene );
 			Assert.Single( switched );
@@ -67,45 +72,48 @@ namespace Game.Tests
 
 		// ---- J9 ----
 
+		// Taps the locked pet, checks its popup's unlock level and taps the popup's unlock-early button; the popup fades out.
+		static void UnlockEarly( string level )
+		{
+			Object.FindObjectOfType<CharacterIntertactionBlocker>().SendMessage( "OnClick" );
+			EngineHost.RunFrames( 12 );
+			BuyCharacterDialog dialog = Object.FindObjectOfType<BuyCharacterDialog>();
+			Assert.Equal( level, dialog.unlockLevelLabel.text );
+			Tap( dialog.transform.Find( "UnlockEarlyButton" ).gameObject );
+			EngineHost.RunFrames( 12 );
+			Assert.Null( Object.FindObjectOfType<BuyCharacterDialog>() );
+		}
+
 		[Fact]
 		public void J9_LockedCharacterShowsItsUnlockPopupAndUnlocksEarlyForGems()
 		{
 			BootGame();
-			SwitchTo( CharacterType.Benjamin );
-			PopupInfoBox box = Object.FindObjectOfType<PopupInfoBox>();
-			GameObject blocker = Object.FindObjectOfType<CharacterIntertactionBlocker>().gameObject;
-
-			blocker.SendMessage( "OnTap" );
-			EngineHost.RunFrame();
-			BuyCharacterDialog dialog = box.allPopups.GetComponentInChildren<BuyCharacterDialog>();
-			Assert.True( dialog.gameObject.activeInHierarchy );
-			Assert.Equal( "4", dialog.unlockLevelLabel.text );
-
-			BaseItem unlock = GameItemDatabase.FindByID( Prefabs.UnlockBenjamin );
-			unlock.purchaseCost = 100;
-			unlock.purchaseCurrency = CurrencyTypes.Gems;
 			Player player = Player.Instance;
-			player.gems = 60;
-			box.OnPurchaseDonkeyUnlockEarly();
-			Assert.False( player.IsCharacterAvailable( CharacterType.Benjamin ) );
-			Assert.Equal( CurrencyTypes.Gems, ScreenManager.Instance.LastPromptIAPOverlayPurchaseCostType );
-			Assert.Equal( 100, ScreenManager.Instance.LastPromptIAPOverlayPurchaseCost );
-
 			player.gems = 160;
-			Debug.StandInReleaseBuild = true;
-			Assert.False( SystemUtility.GetIsJailbroken() );
+			Select( CharacterType.Benjamin );
+
+			// Refused on a jailbroken device (a release build).
 			Scenes.SetField( SystemModule.Instance, "isJailBrokenDevice", true );
-			Assert.Equal( Player.PurchaseResult.FailedHackedCopy, player.PurchaseUnlockItemEarly( "Character.Donkey" ) );
+			UnlockEarly( "4" );
+			Assert.False( player.IsCharacterAvailable( CharacterType.Benjamin ) );
 			Scenes.SetField( SystemModule.Instance, "isJailBrokenDevice", false );
 
-			box.OnPurchaseDonkeyUnlockEarly();
+			UnlockEarly( "4" );
 			Assert.True( player.IsCharacterAvailable( CharacterType.Benjamin ) );
 			Assert.Equal( 60, player.gems );
-			Assert.False( blocker.GetComponent<Collider>().enabled );
+			Assert.False( Object.FindObjectOfType<CharacterIntertactionBlocker>().GetComponent<Collider>().enabled );
 
 			// The next launch opens the character played last (the loading screen reads LastLoadedCharacterScene).
 			Relaunch();
 			Assert.Equal( CharacterType.Benjamin, GameModule.CurrentCharacterType );
+
+			// Too few gems for Lily: the gem shop opens with the price.
+			Select( CharacterType.Lily );
+			UnlockEarly( "6" );
+			Assert.False( Player.Instance.IsCharacterAvailable( CharacterType.Lily ) );
+			Assert.Equal( 150, ScreenManager.Instance.LastPromptIAPOverlayPurchaseCost );
+			Assert.True( EngineHost.RunUntil( () => ScreenManager.Instance.CurrentScreen == ScreenType.StoreScreen, 300 ) );
+			Assert.Empty( EngineHost.Exceptions );
 		}
 
 		// ---- J10 ----
@@ -138,15 +146,16 @@ namespace Game.Tests
 			List<Message> tickles = Record( MessageID.OnCharacterTickle );
 			Assert.True( pet.IsInTheIdleState() );
 
-			pet.gameObject.SendMessage( "OnClickHead" );
+			Part( "Head" ).SendMessage( "OnClick" );
 			Assert.Single( taps );
 			Assert.True( animator.GetBool( "PokeHead" ) );
 
+			// A finger pressed on the belly and rubbed side to side.
 			List<Message> changed = Record( MessageID.OnCharacterDataChanged );
-			pet.gameObject.SendMessage( "OnPressLowerTorso" );
+			Part( "LowerTorso" ).SendMessage( "OnPress", true );
 			for( int i = 0; i < 150; i++ )
 			{
-				UICamera.lastTouchPosition += new Vector2( i % 2 == 0 ? 40 : -40, 0 );
+				EngineHost.QueueTouches( new Touch { fingerId = 1, position = new Vector2( i % 2 == 0 ? 600 : 640, 300 ), phase = TouchPhase.Moved } );
 				EngineHost.RunFrame();
 			}
 			Assert.True( animator.GetBool( "Tickling" ) );
@@ -154,7 +163,7 @@ namespace Game.Tests
 			Assert.NotEmpty( changed );
 			Assert.NotEmpty( tickles );
 
-			pet.gameObject.SendMessage( "OnReleaseLowerTorso" );
+			Part( "LowerTorso" ).SendMessage( "OnPress", false );
 			EngineHost.RunFrames( 2 );
 			Assert.False( animator.GetBool( "Tickling" ) );
 			Assert.True( pet.IsInTheIdleState() );
@@ -168,22 +177,20 @@ namespace Game.Tests
 		{
 			BootGame();
 			ModelEventHandler pet = Pet;
-			AudioClip sleepMusic = Resources.Load<AudioClip>( "Music/Sleep" );
-			pet._SleepMusic = sleepMusic;
 			List<Message> asleep = Record( MessageID.CharacterFallAsleep );
 			List<Message> awake = Record( MessageID.CharacterWakeUp );
 
-			GameModule.CurrentCharacter.SendMessage( "ToggleSleep" );
+			GameObject.Find( "SleepButton" ).SendMessage( "OnClick" );
 			EngineHost.RunSeconds( 6 );
 			Assert.True( GameModule.CurrentCharacter.IsSleeping );
 			Assert.Single( asleep );
 			Assert.True( pet.GetComponent<Animator>().GetBool( "SleepingBool" ) );
 			Assert.Equal( 0f, MiniGameWorld.Get<float>( pet.LightController, "level" ) );
-			Assert.Same( sleepMusic, SoundManager.Instance.musicSource.clip );
+			Assert.Same( pet._SleepMusic, SoundManager.Instance.musicSource.clip );
 
 			// A sleeping pet ignores pokes.
 			List<Message> taps = Record( MessageID.OnCharacterTap );
-			pet.gameObject.SendMessage( "OnClickHead" );
+			Part( "Head" ).SendMessage( "OnClick" );
 			Assert.Empty( taps );
 			Assert.False( pet.GetComponent<Animator>().GetBool( "PokeHead" ) );
 
@@ -193,13 +200,13 @@ namespace Game.Tests
 			Assert.Equal( 0f, MiniGameWorld.Get<float>( Pet.LightController, "level" ) );
 
 			awake = Record( MessageID.CharacterWakeUp );
-			GameModule.CurrentCharacter.SendMessage( "ToggleSleep" );
+			GameObject.Find( "SleepButton" ).SendMessage( "OnClick" );
 			EngineHost.RunSeconds( 3 );
 			Assert.False( GameModule.CurrentCharacter.IsSleeping );
 			Assert.Single( awake );
 			Assert.True( Pet.IsInTheIdleState() );
 			Assert.Equal( 1f, MiniGameWorld.Get<float>( Pet.LightController, "level" ) );
-			Assert.NotSame( sleepMusic, SoundManager.Instance.musicSource.clip );
+			Assert.NotSame( Pet._SleepMusic, SoundManager.Instance.musicSource.clip );
 			Assert.Empty( EngineHost.Exceptions );
 		}
 
@@ -246,13 +253,14 @@ namespace Game.Tests
 			}
 		}
 
-		static void TapScreenCentre( int seed )
+		// A tap on the scenery item where the camera shows it, with the random numbers seeded as it lifts.
+		static void TapScenery( InteractiveLocationItem item, int seed )
 		{
-			Vector2 centre = new Vector2( Screen.width / 2, Screen.height / 2 );
-			EngineHost.QueueTouches( new Touch { fingerId = 1, position = centre, phase = TouchPhase.Began } );
+			Vector2 at = Camera.main.WorldToScreenPoint( item.transform.position );
+			EngineHost.QueueTouches( new Touch { fingerId = 1, position = at, phase = TouchPhase.Began } );
 			EngineHost.RunFrame();
 			Random.InitState( seed );
-			EngineHost.QueueTouches( new Touch { fingerId = 1, position = centre, phase = TouchPhase.Ended } );
+			EngineHost.QueueTouches( new Touch { fingerId = 1, position = at, phase = TouchPhase.Ended } );
 			EngineHost.RunFrame();
 		}
 
@@ -262,29 +270,22 @@ namespace Game.Tests
 			BootGame();
 			// The quest manager draws from the same random numbers each frame while it looks for a quest.
 			Object.FindObjectOfType<QuestManager>().enabled = false;
-			GameObject go = new GameObject( "Bush" );
-			go.transform.position = new Vector3( 0, 0, 10 );
-			go.AddComponent<BoxCollider>().size = new Vector3( 5, 5, 1 );
-			InteractiveLocationItem item = go.AddComponent<InteractiveLocationItem>();
-			item.locationID = 3;
-			item.foodIndex = new[] { Prefabs.Radish };
-			item.pawPrintControllerScript = go.AddComponent<PawPrintController>();
-			item.pawPrintControllerScript.enabled = false;
-			EngineHost.RunFrame();
+			InteractiveLocationItem item = Object.FindObjectOfType<InteractiveLocationItem>();
+			List<int> awards = Player.Instance.QueuedAwards;
 			int food = SeedRolling( 90, 94 );
 
-			TapScreenCentre( food );
-			Assert.Equal( new[] { Prefabs.Radish }, Player.Instance.QueuedAwards );
-			Assert.NotEqual( 0, Player.Instance.LastTimeLocationItemWasInteractedWith( 3 ) );
+			TapScenery( item, food );
+			Assert.Contains( Assert.Single( awards ), item.foodIndex );
+			Assert.NotEqual( 0, Player.Instance.LastTimeLocationItemWasInteractedWith( item.locationID ) );
 
-			Player.Instance.QueuedAwards.Clear();
-			TapScreenCentre( food );
-			Assert.Empty( Player.Instance.QueuedAwards );
+			awards.Clear();
+			TapScenery( item, food );
+			Assert.Empty( awards );
 
 			// Once the 60 s cooldown has passed, it rewards again.
-			MiniGameWorld.Get<Dictionary<int, int>>( Player.Instance, "lastInteractiveLocationTime" )[3] -= 61;
-			TapScreenCentre( food );
-			Assert.Equal( new[] { Prefabs.Radish }, Player.Instance.QueuedAwards );
+			MiniGameWorld.Get<Dictionary<int, int>>( Player.Instance, "lastInteractiveLocationTime" )[item.locationID] -= 61;
+			TapScenery( item, food );
+			Assert.Single( awards );
 			Assert.Empty( EngineHost.Exceptions );
 		}
 
@@ -306,27 +307,33 @@ namespace Game.Tests
 
 		// ---- J16 ----
 
+		static void AssertVoice( string line )
+		{
+			EngineHost.RunSeconds( 1.5f );
+			Assert.Equal( line, SoundManager.Instance.IsPlayingVO() ? SoundManager.Instance.voSource.clip.name : null );
+			EngineHost.RunSeconds( 2.5f );
+		}
+
 		[Fact]
 		public void J16_IntroVoicePlaysAndTheFirstTimeLineIsRemembered()
 		{
 			BootGame();
 			Animator animator = Pet.GetComponent<Animator>();
-			EngineHost.RunSeconds( 1.5f );
+			AssertVoice( "Peter_FirstIntro" );
 			Assert.Equal( 1, PlayerPrefs.GetInt( "FirstTimeIntroVOPeter" ) );
 			Assert.True( animator.GetBool( "SoundBiteTrigger" ) );
 
-			// Back to the character screen: the first-time line is not played again.
+			// Back to the same character's screen: no line again.
 			animator.ResetTrigger( "SoundBiteTrigger" );
-			TapTo( "CharacterSelectButton", ScreenType.CharacterSelectScreen );
-			ScreenManager.Instance.SetScreen( ScreenType.CharacterScreen );
-			Assert.True( EngineHost.RunUntil( Program.IsCharacterScreenUp, 300 ) );
-			EngineHost.RunSeconds( 1.5f );
+			Select( CharacterType.Peter );
+			AssertVoice( null );
 			Assert.False( animator.GetBool( "SoundBiteTrigger" ) );
 
-			// Another character, whose first-time line was heard before: its normal intro line (introVO) plays.
-			PlayerPrefs.SetInt( "FirstTimeIntroVOBenjamin", 1 );
-			SwitchTo( CharacterType.Benjamin );
-			EngineHost.RunSeconds( 1.5f );
+			// Another character's first-time line, then back to Peter, whose first-time line was heard: his intro line.
+			Select( CharacterType.Benjamin );
+			AssertVoice( "Benjamin_FirstIntro" );
+			Select( CharacterType.Peter );
+			AssertVoice( "Peter_Intro" );
 			Assert.True( Pet.GetComponent<Animator>().GetBool( "SoundBiteTrigger" ) );
 			Assert.Empty( EngineHost.Exceptions );
 		}
