@@ -634,7 +634,7 @@ public class Player : Singleton<Player>, SaveGameEntity
             }
         }
 
-        // Food usage counts are keyed by index 0..count-1, matching the keys that Load reads.
+        // Food usage counts are reset under the keys 0..count-1 (indices, not the item ids that Load reads).
         for (int i = 0; i < GameItemDatabase.GetDatabaseItemCount(BaseItem.ItemType.Food); ++i)
         {
             if (!itemUsedCount.ContainsKey(i))
@@ -871,11 +871,15 @@ public class Player : Singleton<Player>, SaveGameEntity
             bookTutorialCompletedDict[(BookTutorialType)i] = completed;
         }
 
-        for (int i = 0; i < GameItemDatabase.GetDatabaseItemCount(BaseItem.ItemType.Food); ++i)
+        // Use counts are read back under the item ids that Save writes them with.
+        foreach (GameItemDatabase db in GameItemDatabase.list)
         {
-            int count = 0;
-            serialiser.GetInt(itemUsedCountPrefix + i, out count, 0);
-            SetItemUsedCount(i, count);
+            foreach (BaseItem item in db.items)
+            {
+                int count = 0;
+                serialiser.GetInt(itemUsedCountPrefix + item.id16, out count, 0);
+                SetItemUsedCount(item.id16, count);
+            }
         }
 
         for (Actions action = Actions.MiniGameBegin; action < Actions.MiniGameEnd; ++action)

@@ -54,6 +54,7 @@ namespace Game.Tests
 			Player.Instance.UnlockCharacter(CharacterType.Benjamin);
 			Player.Instance.AddItems(Prefabs.Lettuce, 2);
 			Player.Instance.QueueAward(Prefabs.Radish, 2);
+			Player.Instance.SetItemAsUsed(Prefabs.MusicBox);
 			Player.Instance.CurrentQuest = new Quest(CharacterType.Peter, Prefabs.Lettuce, 2);
 			// The chest screen's claim is switched off, so the day's index is moved on by hand.
 			Scenes.SetField(DailyRewardManager.Instance, "dailyRewardIndex", 1);
@@ -78,6 +79,7 @@ namespace Game.Tests
 			Assert.Equal(3, OwnedCount(Prefabs.Carrot));
 			Assert.Equal(2, OwnedCount(Prefabs.Lettuce));
 			Assert.Equal(new[] { Prefabs.Radish, Prefabs.Radish }, Player.Instance.QueuedAwards);
+			Assert.Equal(1, Player.Instance.GetNumTimesItemUsed(Prefabs.MusicBox));
 			Quest quest = Player.Instance.CurrentQuest;
 			Assert.Equal(new[] { (int)CharacterType.Peter, Prefabs.Lettuce, 2 }, new[] { (int)quest.character, quest.foodID, quest.count });
 			// Day two's prize (DailyRewards.csv row 2: three lettuces in the first chest).
