@@ -407,6 +407,7 @@ public class ColouringScreen : ScreenBase
         // Every save writes to the same file name, so each new save overwrites the previous one
         // before it is handed to the gallery.
         string path = Path.Combine(Application.persistentDataPath, "Saves/PrireVik.jpg");
+        Directory.CreateDirectory(Path.GetDirectoryName(path));
 
         File.WriteAllBytes(path, texture.EncodeToJPG(100));
         Prime31.EtceteraAndroid.saveImageToGallery(path, "PrireVik");

@@ -200,8 +200,6 @@ namespace Game.Tests
 			c.ClearCanvas();
 			Assert.Empty(main.StandInStrokes);
 
-			// The game writes into a "Saves" folder it never makes itself (taken to be the painting library's).
-			Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "Saves"));
 			string log = MiniGameWorld.Logged(() =>
 			{
 				c.SavePictureToGallery();
