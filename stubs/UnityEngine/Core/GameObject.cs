@@ -306,9 +306,14 @@ namespace UnityEngine
 			}
 		}
 
+		// As Unity documents, a message does not reach an inactive object.
 		bool Deliver(string methodName, object value)
 		{
 			bool received = false;
+			if (!activeInHierarchy)
+			{
+				return false;
+			}
 			foreach (Component c in components.ToArray())
 			{
 				if (c is Transform || c.destroyed)
