@@ -195,6 +195,7 @@ public class BaseCharacterGameUI : MonoBehaviour
                 if (tutorialPrefab.hasFinished)
                     break;
             }
+            SetTutorialAsPlayed();
         }
     }
 

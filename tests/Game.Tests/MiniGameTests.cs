@@ -830,6 +830,7 @@ namespace Game.Tests
 			}
 			Assert.True(t.hasFinished);
 			Assert.False(t.collider.activeSelf);
+			Assert.True(EngineHost.RunUntil(ui.HasPlayedTutorial, 5));
 			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<PreGameCounter>() != null, 30));
 			Assert.True(EngineHost.RunUntil(() => t == null, 90));
 			Assert.True(EngineHost.RunUntil(() => ui.gameController.IsRunning, 300));
