@@ -320,6 +320,10 @@ public class BookScreen : ScreenBase {
 
         CurrentPage.GainFocus();
 
+        // The completed-page tutorial is queued the first time a completed page is shown, once at a time.
+        if (!ScreenManager.Instance.IsShowingTutorial) {
+            ShowTutorials(CurrentPageNum);
+        }
     }
 
 

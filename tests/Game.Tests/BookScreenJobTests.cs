@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using GameStart;
 using PaintCraft.Canvas.Configs;
 using PaintCraft.Controllers;
@@ -299,34 +298,11 @@ namespace Game.Tests
 
 		// ---- J42 book tutorial ----
 
-		// Text for NGUI's localisation table, which has no file here, for the span of a test.
-		sealed class Texts : IDisposable
+		static void Turn(PageTurn corner, BookScreen book, int page)
 		{
-			static readonly FieldInfo table = typeof(Localization).GetField("mDictionary", BindingFlags.NonPublic | BindingFlags.Static);
-			static readonly FieldInfo index = typeof(Localization).GetField("mLanguageIndex", BindingFlags.NonPublic | BindingFlags.Static);
-			readonly string[] keys;
-			readonly object oldIndex;
-
-			public Texts(params string[] keyValues)
-			{
-				Localization.Exists("");
-				oldIndex = index.GetValue(null);
-				index.SetValue(null, 0);
-				keys = keyValues.Where((k, i) => i % 2 == 0).ToArray();
-				for (int i = 0; i < keys.Length; i++)
-				{
-					((Dictionary<string, string[]>)table.GetValue(null))[keys[i]] = new[] { keyValues[2 * i + 1] };
-				}
-			}
-
-			public void Dispose()
-			{
-				foreach (string key in keys)
-				{
-					((Dictionary<string, string[]>)table.GetValue(null)).Remove(key);
-				}
-				index.SetValue(null, oldIndex);
-			}
+			corner.MouseDown();
+			corner.MouseUp();
+			Assert.True(EngineHost.RunUntil(() => book.CurrentPageNum == page && !book.IsPageTurning, 60));
 		}
 
 		[Fact]
@@ -336,21 +312,20 @@ namespace Game.Tests
 			ScreenManager sm = ScreenManager.Instance;
 			Player.Instance.AddJournalItem(Sticker);
 			Player.Instance.AddJournalItem(Postcard);
-			using (new Texts("TUTORIAL_BOOK_COMPLETE_PAGE_PANEL_1", "Page done!", "TUTORIAL_BOOK_COMPLETE_PAGE_PANEL_2", "Next page"))
-			{
-				BookScreen book = OpenBook();
-				// Nothing in the code calls it; the entry is the screen's own method, for a completed page.
-				book.ShowTutorials(2);
-				Assert.Equal("Page done!", sm.GetComponentInChildren<InfoOverlay>().InfoLabel.text);
-				sm.HideTutorialInfoOverlay(true);
-				Assert.Equal("Next page", sm.GetComponentInChildren<InfoOverlay>().InfoLabel.text);
-				sm.HideTutorialInfoOverlay(true);
-				Assert.False(sm.IsShowingTutorial);
-				Assert.True(Player.Instance.IsBookTutorialCompleted(BookTutorialType.CompletedPage));
+			BookScreen book = OpenBook();
+			Assert.False(sm.IsShowingTutorial);
 
-				book.ShowTutorials(2);
-				Assert.False(sm.IsShowingTutorial);
-			}
+			// Turning to page 2, whose items are all in, queues the completed-page tutorial's panel.
+			Turn(book.nextPageTurn, book, 2);
+			Assert.Equal("Page complete!", sm.GetComponentInChildren<InfoOverlay>().InfoLabel.text);
+			sm.HideTutorialInfoOverlay(true);
+			Assert.False(sm.IsShowingTutorial);
+			Assert.True(Player.Instance.IsBookTutorialCompleted(BookTutorialType.CompletedPage));
+
+			// Shown once: back on page 2 it does not come again.
+			Turn(book.previousPageTurn, book, 1);
+			Turn(book.nextPageTurn, book, 2);
+			Assert.False(sm.IsShowingTutorial);
 			EngineHost.RunSeconds(1);
 			ShowScreen(ScreenType.CharacterScreen);
 			bool saved;
