@@ -1,4 +1,4 @@
-// Stand-in for the Fyber ads SDK (FyberPlugin): the ad service is not rebuilt; a request finds an ad at once, and showing an ad finishes at once as a completed view.
+// Stand-in for the Fyber ads SDK (FyberPlugin): the ad service is not rebuilt; a request finds an ad at once, and a shown ad stays on screen for two frames, then finishes as a completed view.
 using System;
 using UnityEngine;
 
@@ -102,12 +102,30 @@ namespace FyberPlugin
 
 		public AdFormat AdFormat { get; internal set; }
 
-		// Showing finishes at once: the ad starts, then closes as a view watched to the end.
+		// The ad starts, stays on screen for two frames, then closes as a view watched to the end.
 		public void Start()
 		{
 			Debug.Log("Fyber (stand-in): showing " + AdFormat);
 			FyberCallback.RaiseAdStarted(this);
-			FyberCallback.RaiseAdFinished(new AdResult(AdFormat, AdStatus.OK, "CLOSE_FINISHED"));
+			GameObject screen = new GameObject("FyberAd");
+			UnityEngine.Object.DontDestroyOnLoad(screen);
+			screen.AddComponent<AdOnScreen>().format = AdFormat;
+		}
+	}
+
+	// The shown ad: a hidden object that finishes the ad in its second frame.
+	public class AdOnScreen : MonoBehaviour
+	{
+		internal AdFormat format;
+		int frames;
+
+		void Update()
+		{
+			if (++frames == 2)
+			{
+				Destroy(gameObject);
+				FyberCallback.RaiseAdFinished(new AdResult(format, AdStatus.OK, "CLOSE_FINISHED"));
+			}
 		}
 	}
 

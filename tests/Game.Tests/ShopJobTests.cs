@@ -513,7 +513,7 @@ namespace Game.Tests
 			g.Buy(51);
 			PromptWatchVideo prompt = g.Overlay<PromptWatchVideo>().GetComponent<PromptWatchVideo>();
 			prompt.OK();
-			EngineHost.RunFrame();
+			EngineHost.RunFrames(3);
 			Assert.Equal(2 + 5, g.Player.gems);
 			Assert.NotNull(g.Overlay<PromptCurrencyAwarded>());
 			Assert.True(PlayerPrefs.HasKey("NextAdPlayTime_ShopScreenGem"));
