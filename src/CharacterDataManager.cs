@@ -16,14 +16,25 @@ public class CharacterDataManager : Singleton<CharacterDataManager>, SaveGameEnt
 
     void Start()
     {
+        MessageManager.RegisterListener(new Listener(MessageID.OnConfigFileLoaded, gameObject, "HandleOnLoadConfig"));
         ConfigFile configFile = ConfigFileManager.Instance.GetConfigFile(ConfigFileType.CharacterDataConfig);
         SetupData(configFile);
+    }
+
+    // A replaced (downloaded) table is taken as it is announced.
+    void HandleOnLoadConfig(Message message)
+    {
+        if (message.intMessageValue == (int)ConfigFileType.CharacterDataConfig)
+        {
+            SetupData(message.Source.GetComponent<ConfigFile>());
+        }
     }
 
     public void SetupData(ConfigFile file)
     {
         ConfigFile.CSVData csvData = file.CsvData;
 
+        Dictionary<CharacterType, CharacterData> previous = CharacterDataDict;
         CharacterDataDict = new Dictionary<CharacterType, CharacterData>();
 
         for (int i = 0; i < csvData.numRows; i++)
@@ -33,6 +44,13 @@ public class CharacterDataManager : Singleton<CharacterDataManager>, SaveGameEnt
 			// The type comes from the name text, so two rows naming the same character map to one
 			// key and only the first is kept.
 			cD.TypeofCharacter = ParseCharacterType(cD.CharacterName);
+			// A replaced table updates the data a character already holds, so its saved state stays.
+			CharacterData held;
+			bool known = previous.TryGetValue(cD.TypeofCharacter, out held) && previous.Remove(cD.TypeofCharacter);
+			if (known)
+			{
+				cD = held;
+			}
 			
             csvData.GetIntValue(1, i, out cD.TimeToRestoreFood);
             csvData.GetIntValue(2, i, out cD.TimeToRestoreEnergy);
@@ -52,9 +70,12 @@ public class CharacterDataManager : Singleton<CharacterDataManager>, SaveGameEnt
 
             // Energy starts half recharged from a sleep, as if the character had already slept
             // half the restore time.
-            cD.TimeEnergyFull = GameTimeManager.GetEpochTime() + cD.TimeToRestoreEnergyWhenSleeping / 2;
+            if (!known)
+            {
+                cD.TimeEnergyFull = GameTimeManager.GetEpochTime() + cD.TimeToRestoreEnergyWhenSleeping / 2;
 
-            cD.IsSleepingFromStart = false;
+                cD.IsSleepingFromStart = false;
+            }
             
 			if (!CharacterDataDict.ContainsKey(cD.TypeofCharacter))
             {

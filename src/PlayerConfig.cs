@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class PlayerConfig : ConfigMonoBehaviour
@@ -36,6 +37,7 @@ public class PlayerConfig : ConfigMonoBehaviour
 			data.GetBoolValue(3, row, out bBenjamin);
 			data.GetBoolValue(4, row, out bLily);
 		}
+		player.StartCharacters = new List<CharacterType>();
 		if (bPeter)	player.StartCharacters.Add(CharacterType.Peter);
 		if (bBenjamin)	player.StartCharacters.Add(CharacterType.Benjamin);
 		if (bLily)	player.StartCharacters.Add(CharacterType.Lily);
