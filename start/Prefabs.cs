@@ -20,6 +20,7 @@ namespace GameStart
 		public const int UnlockLily = 41;
 		public const int MusicBox = 60;
 		public const int PetersHouseExterior = 70;
+		public const int GemVideo = 81;
 
 		public static void Register()
 		{
@@ -38,7 +39,7 @@ namespace GameStart
 		// ---- GameModule's prefabs ----
 
 		// The catalogue entries that start-up and the defaults name: the start food (Player.InitDefault), a few
-		// foods, the characters' unlock items, a mini-game item and the first background.
+		// foods, the characters' unlock items, a mini-game item, the first background and the wish shop's gem video.
 		public static GameObject ItemDatabase()
 		{
 			return Plain("GameItemDatabase", db =>
@@ -61,6 +62,12 @@ namespace GameStart
 				background.onUseCustom1 = (int)Backgrounds.PetersHouseExterior;
 				background.unlockLevel = 1;
 				items.Add(background);
+
+				BaseItem video = Item(GemVideo, BaseItem.ItemType.PurchaseCurrency, "ITEM_WATCH_VIDEO_GEMS");
+				video.vendorType = VendorType.WishShop;
+				video.purchaseAction = PurchaseAction.PlayGemRewardVideo;
+				video.unlockLevel = 1;
+				items.Add(video);
 			});
 		}
 

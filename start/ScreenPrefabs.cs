@@ -266,6 +266,8 @@ namespace GameStart
 			p.freeWidget = Scenes.Child(pg, "Free");
 			p.purchasedWidget = Scenes.Child(pg, "Purchased");
 			p.buyButton = Scenes.Child(pg, "Buy");
+			p.buyButton.AddComponent<BoxCollider>();
+			p.buyButton.AddComponent<UIButton>().onClick.Add(new EventDelegate(b.OnPurchase));
 			p.comingSoon = Scenes.Child(pg, "ComingSoon");
 			p.freeGems = Scenes.Child(pg, "FreeGems");
 			p.freeGold = Scenes.Child(pg, "FreeGold");

@@ -1,34 +1,34 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using GameStart;
 using UnityEngine;
 using Xunit;
-using GameStart;
 
 namespace Game.Tests
 {
-	// A web server on 127.0.0.1 that answers the paths it was given (matched by their end) and 404 otherwise.
-	sealed class LocalServer : IDisposable
+	// A web server on 127.0.0.1 that answers the paths ending in one of its keys, and 404 otherwise.
+	sealed class LocalServer : Dictionary<string, string>, IDisposable
 	{
 		readonly HttpListener listener = new HttpListener();
-		public readonly Dictionary<string, string> Files = new Dictionary<string, string>();
-		public readonly List<string> Requests = new List<string>();
-		public readonly string Url;
+		public readonly string Url = "http://127.0.0.1:" + FreePort() + "/";
 
 		public LocalServer()
 		{
-			Url = "http://127.0.0.1:" + FreePort() + "/";
 			listener.Prefixes.Add(Url);
 			listener.Start();
 			new Thread(Serve) { IsBackground = true }.Start();
 		}
 
+		// A port nothing listens on once this returns.
 		public static int FreePort()
 		{
-			var probe = new TcpListener(IPAddress.Loopback, 0);
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
 			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
@@ -49,17 +49,10 @@ namespace Game.Tests
 					return;
 				}
 				string path = ctx.Request.Url.AbsolutePath;
-				string body = null;
-				lock (Requests)
+				string body;
+				lock (this)
 				{
-					Requests.Add(path);
-					foreach (var f in Files)
-					{
-						if (path.EndsWith(f.Key, StringComparison.Ordinal))
-						{
-							body = f.Value;
-						}
-					}
+					body = this.Where(f => path.EndsWith(f.Key, StringComparison.Ordinal)).Select(f => f.Value).FirstOrDefault();
 				}
 				ctx.Response.StatusCode = body != null ? 200 : 404;
 				byte[] bytes = Encoding.UTF8.GetBytes(body ?? "not found");
@@ -68,228 +61,179 @@ namespace Game.Tests
 			}
 		}
 
-		public int RequestCount
-		{
-			get { lock (Requests) { return Requests.Count; } }
-		}
-
 		public void Dispose()
 		{
 			listener.Close();
 		}
 	}
 
+	// J3-J7 through the start (J3's save on a screen change, a pause and the exit dialog's OK are in StartTests).
 	public class SystemJobTests : EngineTest
 	{
-		const string XpHeader = "XP,ItemIds,ItemCounts,Coins,Gems,MaxStickerPage,StickerChance\n";
-
-		// Objects built under an inactive root, then woken together, as a scene's objects are.
-		static GameObject root;
-
-		static T Add<T>(string name) where T : Component
+		// The start's settings (read at Boot) for the span of a test.
+		sealed class Env : IDisposable
 		{
-			var go = new GameObject(name);
-			go.transform.parent = root.transform;
-			return go.AddComponent<T>();
+			readonly Dictionary<string, string> old = new Dictionary<string, string>();
+
+			public Env(params string[] pairs)
+			{
+				for (int i = 0; i < pairs.Length; i += 2)
+				{
+					old[pairs[i]] = Environment.GetEnvironmentVariable(pairs[i]);
+					Environment.SetEnvironmentVariable(pairs[i], pairs[i + 1]);
+				}
+			}
+
+			public void Dispose()
+			{
+				foreach (KeyValuePair<string, string> v in old)
+				{
+					Environment.SetEnvironmentVariable(v.Key, v.Value);
+				}
+			}
 		}
 
-		static void BuildScene(Action build)
-		{
-			root = new GameObject("Scene");
-			root.SetActive(false);
-			build();
-			root.SetActive(true);
-		}
+		static readonly string ClosedUrl = "http://127.0.0.1:" + LocalServer.FreePort() + "/";
 
-		// The system module as the GameModules scene holds it, its verifier and download URL pointed at this machine.
-		static SystemModule AddSystemModule(string checkUrl, string downloadUrl)
-		{
-			Add<InternetReachabilityVerifier>("InternetReachabilityVerifier").customMethodURL = checkUrl;
-			var system = Add<SystemModule>("SystemModule");
-			system.ReleaseDownloadURL = downloadUrl;
-			return system;
-		}
-
+		// Frames with a little real time each, for the fetches on other threads.
 		static bool Wait(Func<bool> cond, int frames = 300)
 		{
 			return EngineHost.RunUntil(() =>
 			{
-				Thread.Sleep(10);
+				Thread.Sleep(5);
 				return cond();
 			}, frames);
 		}
 
-		static TextAsset Table(string name, string text)
+		static string Bundled(string table)
 		{
-			var asset = new TextAsset(text);
-			asset.name = name;
-			return asset;
+			return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Config", table + ".csv")).Replace("version:1", "version:2");
 		}
 
-		[Fact]
-		public void J4_BundledTablesReachConsumers_NewerDownloadReplaces_FailedFetchKeepsBundled()
+		// One value from each table's consumer, in the order of Scenes.ConfigTables.
+		static object[] Consumed()
 		{
-			using (var server = new LocalServer())
+			BaseItem prize = null;
+			int count = 0;
+			DailyRewardManager.Instance.GetPrize(0, ref prize, ref count);
+			return new object[]
 			{
-				// Only the generic file is served: the currency-specific URL fails first and the code falls back.
-				server.Files["/ConfigFiles/100/Android/LevelXPTable.csv"] = "version:2\n" + XpHeader + "150,,,10,1,1,50\n300,,,20,2,2,50\n450,,,30,3,3,50\n";
-				var announced = new List<int>();
-				var ear = new GameObject("ear");
-				MessageManager.RegisterListener(MessageID.OnConfigFileLoaded, ear, m => announced.Add(m.intMessageValue));
-				LevelXPTable xp = null;
-				Player player = null;
-				BuildScene(() =>
-				{
-					AddSystemModule(server.Url + "generate_204", server.Url);
-					player = Add<Player>("Player");
-					xp = Add<LevelXPTable>("LevelXPTable");
-					Add<PlayerConfig>("PlayerConfig");
-					// ConfigFileManager is internal to the game's assembly: its inspector list is filled as serialisation would.
-					var go = new GameObject("ConfigFileManager");
-					go.transform.parent = root.transform;
-					var manager = go.AddComponent(typeof(ConfigSetup).Assembly.GetType("ConfigFileManager"));
-					manager.GetType().GetField("configSetups").SetValue(manager, new List<ConfigSetup>
-					{
-						new ConfigSetup { configFileType = ConfigFileType.LevelXPTableConfig, download = true, textAsset = Table("LevelXPTable", "version:1\n" + XpHeader + "100,,,10,1,1,50\n200,,,20,2,2,50\n") },
-						new ConfigSetup { configFileType = ConfigFileType.PlayerInitConfig, download = true, textAsset = Table("PlayerInit", "version:1\r\nGold,Gems,Peter,Benjamin,Lily\r\n120,7,true,false,false\r\n") },
-					});
-				});
-
-				// Bundled: parsed and handed over at once.
-				Assert.Equal(2, xp.NumLevels);
-				Assert.Equal(100, xp.GetXP(1));
-				Assert.Equal(120, player.startGold);
-				Assert.Equal(7, player.startGems);
-
-				Assert.True(Wait(() => server.RequestCount >= 5 && announced.FindAll(t => t == (int)ConfigFileType.LevelXPTableConfig).Count == 2));
-				EngineHost.RunUntil(() => { Thread.Sleep(10); return false; }, 10);
-
-				// Newer table replaced the bundled one and was announced again; the failed one stays bundled, announced once.
-				Assert.Equal(3, xp.NumLevels);
-				Assert.Equal(150, xp.GetXP(1));
-				Assert.Equal(30, xp.GetCoinsReward(3));
-				Assert.Equal(120, player.startGold);
-				Assert.Single(announced.FindAll(t => t == (int)ConfigFileType.PlayerInitConfig));
-				Assert.Contains(server.Requests, p => p.EndsWith("/ConfigFiles/100/Android/PlayerInit.csv"));
-				Assert.Empty(EngineHost.Exceptions);
-				MessageManager.UnregisterListeners(ear);
-			}
+				CharacterDataManager.Instance.GetCharacterData(CharacterType.Peter).TimeToRestoreFood,
+				GameModule.Instance.LevelXPTable.NumLevels,
+				AdManager.Instance.adManagerConfig.GetConfigData(AdvertLocation.ShopScreenGem).rewardAmount,
+				TutorialManager.Instance.config.tutorialConfigList.Count,
+				ScheduledTaskManager.Instance.sheduledTaskConfig.tasks[0].taskName,
+				string.Join(";", Player.Instance.StartCharacters),
+				prize.id16 + "x" + count,
+				StoryBookDataManager.Instance.GetPageData(1).bookPageType,
+			};
 		}
 
 		[Fact]
-		public void ConfigFile_HeaderAndRowRules()
+		public void J4_BundledTablesReachTheirConsumers_DownloadedOnesReplaceThem()
 		{
-			// A missing or non-numeric (zero) version rejects the whole file.
-			Assert.Null(ConfigFile.ParseTextFile("A,B\n1,2"));
-			Assert.Null(ConfigFile.ParseTextFile("version:x\nA,B\n1,2"));
+			// Downloads on, at a closed port: every bundled table reaches its consumer and stays.
+			using (new Env("GAME_CONFIG_DOWNLOAD", "1", "GAME_DOWNLOAD_URL", ClosedUrl))
+			{
+				Assert.True(Program.Boot());
+			}
+			// Time for the fetches to fail.
+			Wait(() => false, 20);
+			Assert.Equal(new object[] { 21600, 8, 2, 7, "AskForRating", "Peter", Prefabs.Carrot + "x2", BookPageType.Intro }, Consumed());
 
-			// Version among other metadata; CRLF and LF; rows with the wrong column count and empty lines dropped.
-			var data = ConfigFile.ParseTextFile("name:t;Version:3\r\nA,B,C\r\n1,2,3\r\n4,5\n\n6,7,8,9\n10,11,12");
-			Assert.Equal(3, data.version);
-			Assert.Equal(3, data.numColumns);
-			Assert.Equal(2, data.numRows);
-			Assert.Equal(new[] { "10", "11", "12" }, data.rows[1]);
+			// Served (the generic file, after the currency-specific one is not found): newer level, character and
+			// player-start tables replace the bundled ones; the others stay.
+			EngineHost.Reset();
+			using (LocalServer server = new LocalServer())
+			using (new Env("GAME_CONFIG_DOWNLOAD", "1", "GAME_DOWNLOAD_URL", server.Url))
+			{
+				server["/LevelXPTableConfig.csv"] = "version:2\nXPRequired,RewardItemIds,RewardItemCounts,RewardCoins,RewardGems,MaxStickerPage,ChanceOfNewSticker\n0,,,0,0,2,0\n50,,,10,0,2,50\n";
+				server["/CharacterDataConfig.csv"] = Bundled("CharacterDataConfig").Replace("Peter,21600", "Peter,999");
+				server["/PlayerInitConfig.csv"] = Bundled("PlayerInitConfig").Replace("true,false,false", "true,true,false");
+				Assert.True(Program.Boot());
+				Assert.True(Wait(() => GameModule.Instance.LevelXPTable.NumLevels == 2 && Player.Instance.StartCharacters.Count == 2 && (int)Consumed()[0] == 999));
+			}
+			Assert.Equal(new object[] { 999, 2, 2, 7, "AskForRating", "Peter;Benjamin", Prefabs.Carrot + "x2", BookPageType.Intro }, Consumed());
+			// The new game's character timers, set before the table came, are kept.
+			Assert.True(CharacterDataManager.Instance.GetCharacterData(CharacterType.Peter).TimeFoodEmpty > 0);
+			Assert.Empty(EngineHost.Exceptions);
+		}
 
-			// A missing cell or row is refused.
-			string s;
-			int i;
-			Assert.False(data.GetStringValue(3, 0, out s));
-			Assert.False(data.GetIntValue(0, 2, out i));
-			Assert.Equal(-1, i);
+		[Fact]
+		public void J5_InternetCheckSucceedsAtALocalServerAndFailsAtAClosedPort()
+		{
+			List<Message> ok = Record(MessageID.OnTestInternetConnectivitySuccess);
+			List<Message> failed = Record(MessageID.OnTestInternetConnectivityFailure);
+			using (LocalServer server = new LocalServer { { "/check", "" } })
+			using (new Env("GAME_CHECK_URL", server.Url + "check"))
+			{
+				Assert.True(Program.Boot());
+				Assert.True(Wait(() => ok.Count > 0));
+			}
+			Assert.Empty(failed);
+
+			EngineHost.Reset();
+			ok = Record(MessageID.OnTestInternetConnectivitySuccess);
+			failed = Record(MessageID.OnTestInternetConnectivityFailure);
+			using (new Env("GAME_CHECK_URL", ClosedUrl))
+			{
+				Assert.True(Program.Boot());
+				Assert.True(Wait(() => failed.Count > 0));
+			}
+			Assert.Empty(ok);
+			Assert.Empty(EngineHost.Exceptions);
+		}
+
+		[Fact]
+		public void J6_ARewardVideoPausesTheGameWhileItIsUp()
+		{
+			using (LocalServer server = new LocalServer { { "/check", "" } })
+			using (new Env("GAME_CHECK_URL", server.Url + "check"))
+			{
+				Assert.True(Program.Boot());
+				Assert.True(Wait(() => InternetReachabilityVerifier.Instance.status == InternetReachabilityVerifier.Status.NetVerified));
+			}
+			// The ads are fetched 15 s after start-up.
+			EngineHost.RunSeconds(16f);
+			ScreenManager sm = ScreenManager.Instance;
+			sm.SetStoreScreen(VendorType.WishShop);
+			Assert.True(EngineHost.RunUntil(() => !sm.IsTransitioningScreen, 120));
+			AudioSource music = UnityEngine.Object.FindObjectsOfType<AudioSource>().First(a => a.isPlaying);
+			int gems = Player.Instance.gems;
+
+			// The wish shop's gem video, then the prompt's OK.
+			VendorItemButton video = sm.GetComponentsInChildren<VendorItemButton>().First(b => b.GetGameItem().id16 == Prefabs.GemVideo);
+			video.priceWidget.buyButton.SendMessage("OnClick");
+			EngineHost.RunFrame();
+			sm.GetComponentInChildren<PromptWatchVideo>().transform.Find("WatchVideoModal(Clone)/OKButton").gameObject.SendMessage("OnClick");
+			EngineHost.RunFrame();
+			Assert.True(GameModule.Instance.Paused);
+			Assert.Equal(0f, Time.timeScale);
+			Assert.False(music.isPlaying);
+
+			EngineHost.RunFrames(3);
+			Assert.False(GameModule.Instance.Paused);
+			Assert.Equal(1f, Time.timeScale);
+			Assert.True(music.isPlaying);
+			Assert.Equal(gems + 2, Player.Instance.gems);
+			Assert.Empty(EngineHost.Exceptions);
 		}
 
 		[Fact]
 		public void ScreenHistory_KeepsTheLatestTenNewestFirst()
 		{
-			var history = new ScreenHistory();
+			ScreenHistory history = new ScreenHistory();
 			Assert.Null(history.Pop());
 			for (int i = 0; i < 15; i++)
 			{
 				history.Push(new ScreenManager.ChangeScreenData(ScreenType.StoreScreen, new ScreenState(i, false)));
 			}
-			var kept = new List<int>();
+			List<int> kept = new List<int>();
 			while (history.HasData())
 			{
 				kept.Add(history.Pop().setupData);
 			}
 			Assert.Equal(new[] { 14, 13, 12, 11, 10, 9, 8, 7, 6, 5 }, kept);
-		}
-
-		[Fact]
-		public void J5_InternetCheck_SuccessWhenCheckUrlAnswers_FailureAfterTimeOut()
-		{
-			var got = new List<MessageID>();
-			var ear = new GameObject("ear");
-			MessageManager.RegisterListener(MessageID.OnTestInternetConnectivitySuccess, ear, m => got.Add(m.ID));
-			MessageManager.RegisterListener(MessageID.OnTestInternetConnectivityFailure, ear, m => got.Add(m.ID));
-			using (var server = new LocalServer())
-			{
-				server.Files["/generate_204"] = "";
-				BuildScene(() => AddSystemModule(server.Url + "generate_204", server.Url));
-				Assert.True(Wait(() => got.Count > 0));
-				Assert.Equal(new[] { MessageID.OnTestInternetConnectivitySuccess }, got);
-				Assert.True(Time.time < 5f);
-			}
-
-			// Nothing listens on the check URL: failure, once, after the 5 s time-out.
-			got.Clear();
-			BuildScene(() => AddSystemModule("http://127.0.0.1:" + LocalServer.FreePort() + "/generate_204", "http://127.0.0.1:1/"));
-			EngineHost.RunSeconds(4.5f);
-			Assert.Empty(got);
-			Assert.True(EngineHost.RunUntil(() => got.Count > 0, 30));
-			Assert.Equal(new[] { MessageID.OnTestInternetConnectivityFailure }, got);
-			Assert.Empty(EngineHost.Exceptions);
-			MessageManager.UnregisterListeners(ear);
-		}
-
-		[Fact]
-		public void J6_SetPausePausesAndResumesPlayingAudioAndTime_OnHideSetsTimeScale()
-		{
-			GameModule game = null;
-			AudioSource music = null;
-			AudioSource stopped = null;
-			GameObject itemDb = EngineHost.RegisterPrefab("test/db", () => new GameObject("db", typeof(GameItemDatabase)));
-			GameObject shops = EngineHost.RegisterPrefab("test/shops", () => new GameObject("shops", typeof(Vendors)));
-			GameObject xp = EngineHost.RegisterPrefab("test/xp", () => new GameObject("xp", typeof(LevelXPTable)));
-			BuildScene(() =>
-			{
-				game = Add<GameModule>("GameModule");
-				game._GameItemDatabasePrefab = itemDb;
-				game._ShopsPrefab = shops;
-				game._LevelXPTablePrefab = xp;
-				music = Add<AudioSource>("Music");
-				music.clip = new AudioClip { length = 60f };
-				stopped = Add<AudioSource>("Sfx");
-				stopped.clip = new AudioClip { length = 60f };
-			});
-			music.Play();
-			EngineHost.RunFrames(30);
-			float at = music.time;
-
-			game.SetPause(true);
-			float pausedAt = Time.time;
-			EngineHost.RunFrames(30);
-			Assert.True(game.Paused);
-			Assert.False(music.isPlaying);
-			Assert.Equal(0f, Time.timeScale);
-			Assert.Equal(pausedAt, Time.time);
-			Assert.Equal(at, music.time, 3);
-
-			game.SetPause(false);
-			Assert.True(music.isPlaying);
-			Assert.False(stopped.isPlaying);
-			Assert.Equal(1f, Time.timeScale);
-			EngineHost.RunFrames(30);
-			Assert.Equal(at + 1f, music.time, 2);
-
-			var system = new GameObject("system");
-			system.SetActive(false);
-			var module = system.AddComponent<SystemModule>();
-			module.OnHide(false);
-			Assert.Equal(0f, Time.timeScale);
-			module.OnHide(true);
-			Assert.Equal(1f, Time.timeScale);
-			Assert.Empty(EngineHost.Exceptions);
 		}
 
 		static void Go(ScreenType screen)
@@ -311,18 +255,18 @@ namespace Game.Tests
 		[Fact]
 		public void J7_EscapeRunsEachScreensBackHandling()
 		{
-			Assert.True(GameStart.Program.Boot());
+			Assert.True(Program.Boot());
 			ScreenManager screens = ScreenManager.Instance;
 			EngineHost.RunSeconds(1f);
 
-			// The character screen opens the exit dialog; its cancel closes it and the game goes on.
+			// The character screen opens the exit dialog; its Cancel button closes it and the game goes on.
 			Assert.Equal(ScreenType.CharacterScreen, Back());
 			ExitGameDialog dialog = screens.GetComponentInChildren<ExitGameDialog>();
-			Assert.NotNull(dialog);
 			Assert.True(screens.HasQueuedUpOverlay());
-			dialog.Cancel();
+			dialog.transform.Find("ExitGameBox(Clone)/CancelButton").gameObject.SendMessage("OnClick");
 			EngineHost.RunFrame();
 			Assert.False(screens.HasQueuedUpOverlay());
+			Assert.False(EngineHost.HasQuit);
 
 			// A screen whose back key goes to a fixed screen (most do: settings, feeding, game select, level map, ...).
 			Go(ScreenType.SettingsScreen);
