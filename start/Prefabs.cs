@@ -47,6 +47,7 @@ namespace GameStart
 				items.Add(Food(Carrot, "ITEM_CARROT", 10, 20));
 				items.Add(Food(Lettuce, "ITEM_LETTUCE", 15, 30));
 				items.Add(Food(Radish, "ITEM_RADISH", 20, 40));
+				items.AddRange(WishShop());
 				items.Add(Unlock(UnlockBenjamin, "ITEM_UNLOCK_BENJAMIN", "Character.Donkey", 4));
 				items.Add(Unlock(UnlockLily, "ITEM_UNLOCK_LILY", "Character.Puss", 6));
 
@@ -76,9 +77,44 @@ namespace GameStart
 			return item;
 		}
 
+		// The wish shop's items that the code names: the gold pack (bought with gems; the gold top-up prompt prices the
+		// missing gold by it), the gem video, the double-coin boost (an in-app purchase) and the Facebook like.
+		public const int GoldPack = 110;
+		public const int GemVideo = 111;
+		public const int DoubleCoinBoost = 112;
+		public const int FacebookLike = 113;
+		public const string DoubleCoinBoostIap = "com.bratelix.pocketshrek.doublecoinrewardboost";
+
+		static List<BaseItem> WishShop()
+		{
+			BaseItem pack = Wish(GoldPack, BaseItem.ItemType.PurchaseCurrency);
+			pack.purchaseCost = 10;
+			pack.purchaseCurrency = CurrencyTypes.Gems;
+			pack.rewardGold = 1000;
+			BaseItem video = Wish(GemVideo, BaseItem.ItemType.PurchaseCurrency);
+			video.purchaseAction = PurchaseAction.PlayGemRewardVideo;
+			BaseItem boost = Wish(DoubleCoinBoost, BaseItem.ItemType.IAPurchase);
+			boost.inAppPurchaseID = DoubleCoinBoostIap;
+			BaseItem like = Wish(FacebookLike, BaseItem.ItemType.Social);
+			like.purchaseAction = PurchaseAction.LikeUsOnFacebook;
+			like.rewardGold = 100;
+			return new List<BaseItem> { pack, video, boost, like };
+		}
+
+		static BaseItem Wish(int id, BaseItem.ItemType type)
+		{
+			BaseItem item = Item(id, type, "ITEM_WISH_" + id);
+			item.vendorType = VendorType.WishShop;
+			item.unlockLevel = 1;
+			item.numUses = 1;
+			return item;
+		}
+
+		// A food the swamp sells.
 		static BaseItem Food(int id, string nameKey, int cost, int rewardFood)
 		{
 			BaseItem item = Item(id, BaseItem.ItemType.Food, nameKey);
+			item.vendorType = VendorType.Swamp;
 			item.purchaseCost = cost;
 			item.purchaseCurrency = CurrencyTypes.Gold;
 			item.rewardFood = rewardFood;
@@ -148,27 +184,31 @@ namespace GameStart
 		// ---- ScreenManager's dialogs and overlays ----
 
 		// The box a dialog shows: icon, text and button label.
-		public static GameObject MessageBox(string name)
+		public static GameObject MessageBox(string name, params string[] responses)
 		{
-			return Plain(name, go => AddMessageBox(go));
+			return Plain(name, go => AddMessageBox(go, responses));
 		}
 
-		static MessageBox AddMessageBox(GameObject go)
+		// OK, Cancel, and a button for each custom response: the box reports it by the button's name.
+		static MessageBox AddMessageBox(GameObject go, params string[] responses)
 		{
 			MessageBox box = go.AddComponent<MessageBox>();
 			box.iconSprite = ScreenPrefabs.Add<UISprite>(go, "Icon");
 			box.TextLabel = ScreenPrefabs.Add<UILabel>(go, "Text");
 			box.buttonLabel = ScreenPrefabs.Add<UILabel>(go, "ButtonText");
-			Button(go, "OKButton", box.OnOK);
-			Button(go, "CancelButton", box.OnCancel);
+			Button(go, "OKButton", box.OnOK, -150f);
+			Button(go, "CancelButton", box.OnCancel, 150f);
+			for (int i = 0; i < responses.Length; i++)
+			{
+				Button(go, responses[i], box.OnCustomResponse, -150f + 300f * i, -300f);
+			}
 			return box;
 		}
 
-		static void Button(GameObject parent, string name, EventDelegate.Callback onClick)
+		// A button of a box, at its own place; its click calls the cloned box's own handler.
+		static void Button(GameObject parent, string name, EventDelegate.Callback onClick, float x = 0f, float y = -200f)
 		{
-			UIButton button = ScreenPrefabs.Add<UIButton>(parent, name);
-			button.gameObject.AddComponent<BoxCollider>();
-			button.onClick.Add(new EventDelegate(onClick));
+			ScreenPrefabs.Button(parent, name, x, y, (MonoBehaviour)onClick.Target, onClick.Method.Name);
 		}
 
 		public static GameObject ExitGameDialog()
@@ -178,7 +218,7 @@ namespace GameStart
 
 		public static GameObject PromptIAP()
 		{
-			return Plain("PromptIAP", go => go.AddComponent<PromptIAPPanel>().goldModal = MessageBox("GoldModal"));
+			return Plain("PromptIAP", go => go.AddComponent<PromptIAPPanel>().goldModal = MessageBox("GoldModal", "BuyGoldWithGems", "BuyGold"));
 		}
 
 		public static GameObject WatchVideoPrompt()

@@ -203,6 +203,10 @@ namespace GameStart
 			AddScrollView(list);
 			list.DeselectButton = Scenes.Child(list.gameObject, "Deselect");
 			list.gameItemButtonPrefab = Prefabs.Plain("FoodButton", FoodButton);
+			// The list's arrows, and the close button back to the pet.
+			Button(list.gameObject, "LeftButton", -560f, -250f, list, "MoveLeft");
+			Button(list.gameObject, "RightButton", 560f, -250f, list, "MoveRight");
+			ScreenButton(go, "FeedingCloseButton", 560f, 300f, ScreenType.CharacterScreen);
 			// The drop surface over the pet's mouth, on top of the list.
 			UIPanel mouthPanel = Add<UIPanel>(go, "MouthPanel");
 			mouthPanel.depth = 10;
@@ -255,7 +259,24 @@ namespace GameStart
 			store.BackgroundMusic = Scenes.Clip("Music/Shop");
 			store.mainMenu = Scenes.Child(go, "MainMenu");
 			store.mainMenuScrollView = Add<UIScrollView>(store.mainMenu, "Scroll");
-			store.CloseButton = Add<UISprite>(go, "Close");
+			// The main menu: one button a vendor, opening its list, and the restore-purchases button.
+			float x = -500f;
+			foreach (VendorType type in System.Enum.GetValues(typeof(VendorType)))
+			{
+				if (type != VendorType.NotSet)
+				{
+					GameObject b = Control(store.mainMenuScrollView.gameObject, type + "Button", x, 0f);
+					x += 200f;
+					VendorButton vendor = b.AddComponent<VendorButton>();
+					vendor.vendorType = type;
+					vendor.TutorialHand = Add<UISprite>(b, "Hand");
+					vendor.TutorialFadeOut = Add<UISprite>(b, "Fade");
+					vendor.signPost = Scenes.Child(b, "SignPost");
+					b.AddComponent<UIButton>().onClick.Add(new EventDelegate(vendor, "OnGotoVendorMenu"));
+				}
+			}
+			Button(store.mainMenu, "RestoreButton", 0f, -250f, store, "RestoreTransactions");
+			store.CloseButton = ScreenButton(go, "StoreCloseButton", 560f, 300f, ScreenType.CharacterScreen).GetComponent<UISprite>();
 			store.TutorialFadeOut = Scenes.Child(go, "Fade");
 			store.purchaseConfirmAlphaTween = Add<TweenAlpha>(go, "Confirm");
 			store.purchaseConfirmLabel = Add<UILabel>(store.purchaseConfirmAlphaTween.gameObject, "Label");
@@ -264,6 +285,8 @@ namespace GameStart
 			VendorMenu menu = Add<VendorMenu>(go, "VendorMenu");
 			store.vendorMenu = menu;
 			menu.ShopNameLabel = Add<UILabel>(menu.gameObject, "Name");
+			// Leaving a vendor's list: back to the main menu, or to the screen that opened the list.
+			Button(menu.gameObject, "VendorBackButton", -560f, 300f, store, "SetMainMenu");
 			menu.titleImage = Add<UITexture>(menu.gameObject, "Title");
 			menu.scrollView = Add<UIScrollView>(menu.gameObject, "Scroll");
 			menu.scrollPanel = menu.scrollView.gameObject.AddComponent<UIPanel>();
@@ -294,12 +317,13 @@ namespace GameStart
 			p.lockedWidget = Scenes.Child(pg, "Locked");
 			p.freeWidget = Scenes.Child(pg, "Free");
 			p.purchasedWidget = Scenes.Child(pg, "Purchased");
-			p.buyButton = Scenes.Child(pg, "Buy");
+			p.buyButton = Button(pg, "Buy", 0f, 0f, b, "OnPurchase").gameObject;
 			p.comingSoon = Scenes.Child(pg, "ComingSoon");
 			p.freeGems = Scenes.Child(pg, "FreeGems");
 			p.freeGold = Scenes.Child(pg, "FreeGold");
 			p.purchaseCooldown = Scenes.Child(pg, "Cooldown");
-			p.facebookButton = Scenes.Child(pg, "Facebook");
+			// A like item hides the buy button: its Facebook button buys it.
+			p.facebookButton = Button(pg, "Facebook", 0f, 0f, b, "OnPurchase").gameObject;
 			p.costLabel = Add<UILabel>(p.costWidget, "CostLabel");
 			p.inAppPurchaseCostLabel = Add<UILabel>(p.inAppPurchaseWidget, "IAPLabel");
 			p.iapNoInternetConnection = Scenes.Child(p.inAppPurchaseWidget, "NoInternet");
