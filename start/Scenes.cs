@@ -96,8 +96,9 @@ namespace GameStart
 			sm.rateAppModal = Prefabs.RateAppModal();
 			sm.InfoOverlayPrefab = Prefabs.InfoOverlay();
 			sm._AdvertTexture = Child(root, "Advert").AddComponent<UITexture>();
-			sm.itemFiltersBuyGems = new List<int>();
-			sm.itemFiltersBuyGold = new List<int>();
+			// The store's gem and gold offers: the wish shop's gem video and its gold pack.
+			sm.itemFiltersBuyGems = new List<int> { Prefabs.GemVideo };
+			sm.itemFiltersBuyGold = new List<int> { Prefabs.GoldPack };
 
 			// Asks for a rating once, after a long play.
 			RateUsManager rate = Child(root, "RateUsManager").AddComponent<RateUsManager>();

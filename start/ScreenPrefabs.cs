@@ -106,16 +106,19 @@ namespace GameStart
 			CharacterScreen screen = Screen<CharacterScreen>(ScreenType.CharacterScreen, true);
 			GameObject go = screen.gameObject;
 			// The buttons sit along the screen's edges, off the pet: the mini-game button, and those that open a screen.
-			screen.miniGameButton = Button(go, "MiniGameButton", -800f, -500f, screen, "OnMiniGame").gameObject;
-			screen.journalButton = ScreenButton(go, "JournalButton", -800f, 500f, ScreenType.BookScreen);
-			screen.foodButton = ScreenButton(go, "FoodButton", -600f, -500f, ScreenType.FeedingScreen);
-			ScreenButton(go, "CharacterSelectButton", -600f, 500f, ScreenType.CharacterSelectScreen);
-			ScreenButton(go, "StoreButton", -400f, 500f, ScreenType.StoreScreen);
-			ScreenButton(go, "GameSelectButton", -400f, -500f, ScreenType.GameSelectScreen);
-			ScreenButton(go, "LevelMapButton", -200f, 500f, ScreenType.LevelMapScreen);
-			ScreenButton(go, "BackgroundsButton", 0f, 500f, ScreenType.CustomizationScreen);
-			ScreenButton(go, "DailyChestButton", 200f, 500f, ScreenType.DailyRewardScreen);
-			ScreenButton(go, "SettingsButton", 800f, 500f, ScreenType.SettingsScreen);
+			screen.miniGameButton = Button(go, "MiniGameButton", -600f, -300f, screen, "OnMiniGame").gameObject;
+			screen.journalButton = ScreenButton(go, "JournalButton", -600f, 300f, ScreenType.BookScreen);
+			screen.foodButton = ScreenButton(go, "FoodButton", -450f, -300f, ScreenType.FeedingScreen);
+			ScreenButton(go, "CharacterSelectButton", -450f, 300f, ScreenType.CharacterSelectScreen);
+			ScreenButton(go, "StoreButton", -300f, 300f, ScreenType.StoreScreen);
+			ScreenButton(go, "GameSelectButton", -300f, -300f, ScreenType.GameSelectScreen);
+			ScreenButton(go, "LevelMapButton", -150f, 300f, ScreenType.LevelMapScreen);
+			ScreenButton(go, "BackgroundsButton", 0f, 300f, ScreenType.CustomizationScreen);
+			ScreenButton(go, "DailyChestButton", 150f, 300f, ScreenType.DailyRewardScreen);
+			// The currency counters' buttons open the store's gem and gold offers.
+			ScreenButton(go, "GemsButton", 300f, 300f, ScreenType.StoreScreenGems);
+			ScreenButton(go, "GoldButton", 450f, 300f, ScreenType.StoreScreenGold);
+			ScreenButton(go, "SettingsButton", 600f, 300f, ScreenType.SettingsScreen);
 
 			AwardManager awards = Add<AwardManager>(go, "AwardManager");
 			awards.awardRoot = Scenes.Child(awards.gameObject, "AwardRoot");
@@ -127,7 +130,7 @@ namespace GameStart
 			awards.foodDestination = Scenes.Child(go, "FoodDestination");
 
 			QuestManager quests = Add<QuestManager>(go, "QuestManager");
-			quests.thoughtBubbleRoot = Button(quests.gameObject, "ThoughtBubble", 400f, 200f, quests, "OnPressThoughtBubble").gameObject;
+			quests.thoughtBubbleRoot = Button(quests.gameObject, "ThoughtBubble", 300f, 100f, quests, "OnPressThoughtBubble").gameObject;
 			quests.thoughtBubbleIcon = Add<UISprite>(quests.thoughtBubbleRoot, "Icon");
 			quests.thoughtBubbleTexture = Add<UITexture>(quests.thoughtBubbleRoot, "Texture");
 			quests.thoughtBubbleCount = Add<UILabel>(Scenes.Child(quests.thoughtBubbleRoot, "CountRoot"), "Count");
