@@ -205,7 +205,17 @@ namespace GameStart
 		public static void AddRateAppModal(GameObject go)
 		{
 			RateAppModal modal = go.AddComponent<RateAppModal>();
-			modal.modalPrefab = MessageBox("RateAppBox");
+			// The box, in front of the screens, answers by the pressed button's name: "yes" or "no".
+			modal.modalPrefab = Plain("RateAppBox", b =>
+			{
+				b.AddComponent<UIPanel>().depth = 20;
+				MessageBox box = b.AddComponent<MessageBox>();
+				box.iconSprite = ScreenPrefabs.Add<UISprite>(b, "Icon");
+				box.TextLabel = ScreenPrefabs.Add<UILabel>(b, "Text");
+				box.buttonLabel = ScreenPrefabs.Add<UILabel>(b, "ButtonText");
+				ScreenPrefabs.Button(b, "yes", -150f, -100f, box, "OnCustomResponse");
+				ScreenPrefabs.Button(b, "no", 150f, -100f, box, "OnCustomResponse");
+			});
 			modal.localizationStrings = new[] { "RATE_ENJOYING", "RATE_RATE_US", "RATE_FEEDBACK" };
 		}
 

@@ -166,7 +166,22 @@ namespace GameStart
 			tutorial.AddComponent<TutorialManager>().config = tutorial.AddComponent<TutorialConfig>();
 			GameObject tasks = Root("ScheduledTaskManager");
 			tasks.AddComponent<ScheduledTaskManager>().sheduledTaskConfig = tasks.AddComponent<ScheduledTaskConfig>();
-			Root("SignPostManager").AddComponent<SignPostManager>();
+			// The "new" markers' tween settings, which the markers copy: a bounce each, the gauge's glow a fade.
+			SignPostManager signs = Root("SignPostManager").AddComponent<SignPostManager>();
+			Func<string, GameObject> bounce = n =>
+			{
+				TweenScale t = ScreenPrefabs.Tween<TweenScale>(signs.gameObject, n);
+				t.to = Vector3.one * 1.2f;
+				t.style = UITweener.Style.PingPong;
+				return t.gameObject;
+			};
+			signs.defaultSignPostTween = bounce("Default");
+			signs.gaugeTween = bounce("Gauge");
+			signs.dailyChallangeTween = bounce("Daily");
+			signs.bookTween = bounce("Book");
+			signs.chestTween = bounce("Chest");
+			signs.vendorScreenTween = bounce("Vendor");
+			signs.gaugeGlowTween = ScreenPrefabs.Tween<TweenAlpha>(signs.gameObject, "GaugeGlow").gameObject;
 			BuildScreenWipe();
 
 			GameObject ads = Root("AdManager");

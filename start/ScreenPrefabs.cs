@@ -22,7 +22,7 @@ namespace GameStart
 			EngineHost.RegisterPrefab("Screens/LevelMapScreen", LevelMapScreen);
 			EngineHost.RegisterPrefab("Screens/CoverScreen", () => Screen<CoverScreen>(ScreenType.CoverScreen).gameObject);
 			EngineHost.RegisterPrefab("Screens/DailyPrizeScreen", DailyPrizeScreen);
-			EngineHost.RegisterPrefab("Screens/SettingsScreen", () => Screen<SettingsScreen>(ScreenType.SettingsScreen).gameObject);
+			EngineHost.RegisterPrefab("Screens/SettingsScreen", SettingsScreen);
 			EngineHost.RegisterPrefab("Screens/CustomizationScreen", CustomizationScreen);
 			EngineHost.RegisterPrefab("Screens/CharacterSelectScreen", CharacterSelectScreen);
 			EngineHost.RegisterPrefab("Screens/GameSelectScreen", GameSelectScreen);
@@ -116,6 +116,12 @@ namespace GameStart
 			ScreenButton(go, "BackgroundsButton", 0f, 500f, ScreenType.CustomizationScreen);
 			ScreenButton(go, "DailyChestButton", 200f, 500f, ScreenType.DailyRewardScreen);
 			ScreenButton(go, "SettingsButton", 800f, 500f, ScreenType.SettingsScreen);
+			// The "new" markers on the buttons of what they announce.
+			SignPost<BookSignPostToggle>(screen.journalButton, SignPostManager.SignPostType.StoryBook, SignPostTweenType.bookTweenScale).originalBook = screen.journalButton.GetComponent<UISprite>();
+			SignPost<SignPostToggle>(go.transform.Find("StoreButton").gameObject, SignPostManager.SignPostType.ItemShop, SignPostTweenType.defaultTweenScale);
+			SignPost<SignPostToggle>(go.transform.Find("GameSelectButton").gameObject, SignPostManager.SignPostType.Chest, SignPostTweenType.chestTweenScale);
+			SignPost<SignPostToggle>(go.transform.Find("BackgroundsButton").gameObject, SignPostManager.SignPostType.MapButton, SignPostTweenType.defaultTweenScale);
+			SignPost<SignPostToggle>(go.transform.Find("DailyChestButton").gameObject, SignPostManager.SignPostType.DailyChallenge, SignPostTweenType.dailyChallangeTweenScale);
 
 			AwardManager awards = Add<AwardManager>(go, "AwardManager");
 			awards.awardRoot = Scenes.Child(awards.gameObject, "AwardRoot");
@@ -451,6 +457,11 @@ namespace GameStart
 			s.RewardItem = Add<UISprite>(go, "RewardItem");
 			s.ItemCell = Add<UIWidget>(s.RewardGrid.gameObject, "ItemCell");
 			s.GemsCell = Add<UIWidget>(s.RewardGrid.gameObject, "GemsCell");
+			// A tap anywhere on the screen moves on (the screen's OnClick).
+			s.ScreenWidget = go.GetComponent<UIWidget>();
+			s.ScreenWidget.width = 1280;
+			s.ScreenWidget.height = 720;
+			go.AddComponent<BoxCollider>();
 			return go;
 		}
 
@@ -464,14 +475,20 @@ namespace GameStart
 			for (int i = 0; i < 4; i++)
 			{
 				s.chestPos[i] = Scenes.Child(go, "ChestPos" + i);
+				s.chestPos[i].transform.localPosition = new Vector3(-450f + 300f * i, 0f, 0f);
 			}
+			ScreenButton(go, "CloseButton", 560f, 300f, ScreenType.CharacterScreen);
 			s.TimeLabel = Add<UILabel>(go, "Time");
 			s.TimeLeftLabel = Add<UILabel>(go, "TimeLeft");
 			s.pickRewardTextAlphaTween = Tween<TweenAlpha>(go, "Pick");
 			s.nextGiftTimerTween = Tween<TweenPosition>(go, "NextGift");
 			s.prizeItemPrefab = Prefabs.Plain("DailyPrizeItem", c =>
 			{
+				// The chest takes a tap (its OnTap).
+				c.AddComponent<UISprite>();
+				c.AddComponent<BoxCollider>();
 				DailyPrizeItem p = c.AddComponent<DailyPrizeItem>();
+				c.AddComponent<UIButton>().onClick.Add(new EventDelegate(p, "OnTap"));
 				p.faceCamera = Add<FaceCamera>(c, "Face");
 				p.tweenChestRotation = Tween<TweenRotation>(c, "Rot");
 				p.chestCenter = Scenes.Child(c, "Centre");
@@ -496,9 +513,44 @@ namespace GameStart
 			return go;
 		}
 
+		// A "new" marker on a button: a sprite that shows and bounces (with the sign-post manager's tween) while its sign is up.
+		static T SignPost<T>(GameObject button, SignPostManager.SignPostType type, SignPostTweenType tween) where T : SignPostToggleBase
+		{
+			T sign = Add<T>(button, "SignPost");
+			sign.gameObject.AddComponent<UISprite>();
+			sign.gameObject.AddComponent<TweenScale>().enabled = false;
+			sign.type = type;
+			sign.tweenType = tween;
+			sign.hideSprite = sign.tweenScale = sign.getTweenFromManager = true;
+			return sign;
+		}
+
+		// Settings: the way to the debug screen (which opens only in debug builds), to the daily chests (data 5: through
+		// settings) and back.
+		public static GameObject SettingsScreen()
+		{
+			GameObject go = Screen<SettingsScreen>(ScreenType.SettingsScreen).gameObject;
+			ScreenButton(go, "DebugButton", -200f, 0f, ScreenType.DebugScreen);
+			ScreenButton(go, "DailyButton", 0f, 0f, ScreenType.DailyRewardScreen, 5);
+			ScreenButton(go, "CloseButton", 560f, 300f, ScreenType.CharacterScreen);
+			return go;
+		}
+
+		// The cheats, one button each (named after its handler) in rows, the log checkboxes and the way back.
 		public static GameObject DebugScreen()
 		{
 			DebugScreen s = Screen<DebugScreen>(ScreenType.DebugScreen);
+			string[] cheats = ("ToggleHideCharacter LoadDonkey LoadShrek OnDeletePlayerPrefs OnInviteFriendsToPlay OnPublishStorey OnLikePage "
+				+ "OnLoginFacebook OnLogoutFacebook OnRateThisApp OnRestoreEnergyFoodInteract OnResetEnergyFoodInteract AddGoldAndGems SetMaxLevel "
+				+ "AddOneLevels AddTenLevels SaveGameLocal SaveGameCloud LoadGame ToggleSaving UnlockDonkey ToggleCameraRenderPath "
+				+ "ToggleRefAtlasQualtiy ResetInAppPurchases EnableDebugInfo ClearDownloadCache OnRestoreCustom ShowLevelUpScreen StartTutorial "
+				+ "ShowStaticInterstitial ShowRewardVideo ShowFyberTestSuite ResetCharacterGameTutorials LoadPuss UnlockPuss RemoveAllGoldAndGems "
+				+ "GiveOnions NextDailyReward AddFionaFavorItem AddLargeOnion GiveOneOfEachFood RemoveAllFood GiveAllJournalItems").Split(' ');
+			for (int i = 0; i < cheats.Length; i++)
+			{
+				Button(s.gameObject, cheats[i], -480f + 120f * (i % 9), 240f - 120f * (i / 9), s, cheats[i]);
+			}
+			ScreenButton(s.gameObject, "CloseButton", 600f, 330f, ScreenType.CharacterScreen);
 			s.versionLabel = Add<UILabel>(s.gameObject, "Version");
 			s.debugButtons = Scenes.Child(s.gameObject, "Buttons");
 			s.debugCheckBoxPrefab = Prefabs.Plain("DebugCheckBox", c =>
