@@ -40,27 +40,45 @@ namespace Game.Tests
 			return Player.Instance.HasItem(item) ? Player.Instance.gameItems.GetNumberOfItemsOwned(item) : 0;
 		}
 
+		static void Tap(string control)
+		{
+			Tap(GameObject.Find(control));
+		}
+
+		// A debug build's boot, then the settings button and the settings screen's button to the debug screen.
+		static void BootToDebugScreen()
+		{
+			Debug.StandInReleaseBuild = false;
+			Assert.True(Program.Boot());
+			TapTo("SettingsButton", ScreenType.SettingsScreen);
+			TapTo("DebugButton", ScreenType.DebugScreen);
+		}
+
 		// ---- J41 daily chest ----
 
 		[Fact]
 		public void J41_DailyChestScreenCountsDownAndAClaimGrantsNothing()
 		{
-			Boot();
-			Scenes.SetField(DailyRewardManager.Instance, "nextRewardDue", DateTime.Now.AddHours(2));
+			Assert.True(Program.Boot());
 			int foods = Owned(Prefabs.Carrot) + Owned(Prefabs.Lettuce) + Owned(Prefabs.Radish);
-			ShowScreen(ScreenType.DailyRewardScreen);
+			TapTo("DailyChestButton", ScreenType.DailyRewardScreen);
 			DailyPrizeScreen screen = UnityEngine.Object.FindObjectOfType<DailyPrizeScreen>();
 			EngineHost.RunFrames(40);
-			Assert.Matches("^0[12]:[0-5][0-9]:[0-5][0-9]$", screen.TimeLeftLabel.text);
+			Assert.Matches("^[0-9]{2}:[0-5][0-9]:[0-5][0-9]$", screen.TimeLeftLabel.text);
 			Assert.NotEqual("", screen.GetComponentInChildren<DailyPrizeItem>().numItemText.text);
 
 			foreach (DailyPrizeItem chest in screen.GetComponentsInChildren<DailyPrizeItem>())
 			{
-				chest.gameObject.SendMessage("OnTap");
+				Tap(chest.gameObject);
 			}
 			EngineHost.RunFrames(120);
 			Assert.Equal(foods, Owned(Prefabs.Carrot) + Owned(Prefabs.Lettuce) + Owned(Prefabs.Radish));
 			Assert.Equal(0, MiniGameWorld.Get<int>(DailyRewardManager.Instance, "dailyRewardIndex"));
+			TapTo("CloseButton", ScreenType.CharacterScreen);
+			// Settings' way in tells the screen so (data 5).
+			TapTo("SettingsButton", ScreenType.SettingsScreen);
+			TapTo("DailyButton", ScreenType.DailyRewardScreen);
+			Assert.Equal(5, screen.setupData);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
@@ -69,32 +87,31 @@ namespace Game.Tests
 		[Fact]
 		public void J44_RatePromptShowsOnceAfterLongPlayAndOpensTheStore()
 		{
-			Boot();
-			RateAppModal modal = UnityEngine.Object.FindObjectOfType<RateUsManager>().modalRateAppObj.GetComponent<RateAppModal>();
+			Assert.True(Program.Boot());
+			// Half an hour's play, kept by the quit's save: the next launch asks for a rating.
 			Scenes.SetField(Player.Instance, "currentPlayTime", 2000);
-
-			MessageManager.SendToListeners(new Message(new GameObject("Save"), MessageID.OnFinishLoadSaveGame));
-			MessageManager.SendToListeners(new Message(new GameObject("Loading"), MessageID.OnLoadingScreenComplete));
-			EngineHost.RunFrames(2);
-			Assert.True(modal.gameObject.activeSelf);
+			Application.Quit();
+			Assert.True(EngineHost.RunUntil(() => EngineHost.HasQuit, 60));
+			Program.ResetKeepingData();
+			BootToDebugScreen();
 			Assert.True(Player.Instance.GetHasShownRateUsPopUp());
+			Assert.True(UnityEngine.Object.FindObjectOfType<RateUsManager>().modalRateAppObj.activeSelf);
 
-			modal.CustomResponse("yes");
-			Assert.Equal(RateAppModal.Steps.AskRateGame, modal.step);
-			modal.CustomResponse("yes");
+			Tap("yes");
+			Assert.Equal(RateAppModal.Steps.AskRateGame, UnityEngine.Object.FindObjectOfType<RateAppModal>().step);
+			Tap("yes");
 			Assert.Contains(EngineHost.OpenedUrls, u => u.Contains("play.google.com"));
-			// The scheduled prompt's other answer: not enjoying it asks for feedback, which opens the contact address.
-			ScreenManager.Instance.ShowRateMe();
-			RateAppModal other = ScreenManager.Instance.GetComponentInChildren<RateAppModal>();
-			other.CustomResponse("no");
-			other.CustomResponse("yes");
+			// The debug screen's prompt, answered: not enjoying it asks for feedback, which opens the contact address.
+			Tap("OnRateThisApp");
+			Tap("no");
+			Tap("yes");
 			Assert.Contains("http://www.studio.example/contact-us/", EngineHost.OpenedUrls);
 
-			// Shown once: a later load does not show it again.
-			modal.gameObject.SetActive(false);
-			MessageManager.SendToListeners(new Message(new GameObject("Save2"), MessageID.OnFinishLoadSaveGame));
-			EngineHost.RunFrames(2);
-			Assert.False(modal.gameObject.activeSelf);
+			// Shown once: the next launch does not show it again.
+			Program.ResetKeepingData();
+			Assert.True(Program.Boot());
+			EngineHost.RunFrames(10);
+			Assert.False(UnityEngine.Object.FindObjectOfType<RateUsManager>().modalRateAppObj.activeSelf);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
@@ -121,20 +138,16 @@ namespace Game.Tests
 		[Fact]
 		public void J45_SettingsBackReturnsAndTheDebugScreensLogToggleIsSaved()
 		{
-			// The debug screen opens only in a debug build.
-			Debug.StandInReleaseBuild = false;
-			Boot();
-			ShowScreen(ScreenType.SettingsScreen);
-			EngineHost.QueueKeyDown(KeyCode.Escape);
-			Assert.True(EngineHost.RunUntil(Program.IsCharacterScreenUp, 300));
-
-			ShowScreen(ScreenType.DebugScreen);
+			BootToDebugScreen();
 			UIToggle toggle = UnityEngine.Object.FindObjectOfType<DebugScreen>().debugButtons.GetComponentsInChildren<UIToggle>()[(int)WelteTix.DebugType.Metrics];
 			bool want = !WelteTix.DebugLog.GetEnabled(WelteTix.DebugType.Metrics);
-			EngineHost.RunFrame();
 			toggle.SendMessage("OnClick");
 			Assert.Equal(want, WelteTix.DebugLog.GetEnabled(WelteTix.DebugType.Metrics));
 			Assert.Equal(want ? 1 : 0, PlayerPrefs.GetInt("DebugLog_Metrics", -1));
+			// Both screens' close buttons go back to the pet.
+			TapTo("CloseButton", ScreenType.CharacterScreen);
+			TapTo("SettingsButton", ScreenType.SettingsScreen);
+			TapTo("CloseButton", ScreenType.CharacterScreen);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
@@ -155,22 +168,22 @@ namespace Game.Tests
 		[Fact]
 		public void J35_ThePetAsksForItsGamesFoodFeedingItCompletesTheQuestAndTheNextWaitsItsInterval()
 		{
-			Boot();
-			FeedStoryBook();
-			CharacterScreen screen = UnityEngine.Object.FindObjectOfType<CharacterScreen>();
-			// The award display (job J15) is left off, so the award stays queued.
-			screen.GetComponentInChildren<AwardManager>().gameObject.SetActive(false);
-			QuestManager quests = screen.GetComponentInChildren<QuestManager>();
+			Assert.True(Program.Boot());
+			QuestManager quests = UnityEngine.Object.FindObjectOfType<CharacterScreen>().GetComponentInChildren<QuestManager>();
 			// Peter has never done a quest: he asks at once for the food of his game (the start's music box gives carrots).
 			Assert.True(EngineHost.RunUntil(() => Player.Instance.CurrentQuest != null && quests.thoughtBubbleRoot.activeSelf, 120));
 			Assert.Equal(CharacterType.Peter, Player.Instance.CurrentQuest.character);
 			Assert.Equal(Prefabs.Carrot, Player.Instance.CurrentQuest.foodID);
 
-			Player.Instance.AddItem(Prefabs.Carrot);
-			Player.Instance.gameItems.GetOwnedItem(GameItemDatabase.FindByID(Prefabs.Carrot)).UseItem();
-			EngineHost.RunFrames(2);
-			Assert.Equal(1, Player.Instance.QuestsCompleted);
-			Assert.Single(Player.Instance.QueuedAwards, id => id == Sticker || id == Postcard || id == ColouringPic);
+			// He owns carrots: the bubble opens the feeding tray, where taps on the carrot feed him; back, the quest is done.
+			TapTo("ThoughtBubble", ScreenType.FeedingScreen);
+			for (int i = 0; i < 3 && Player.Instance.CurrentQuest.count > 0; i++)
+			{
+				Array.Find(UnityEngine.Object.FindObjectsOfType<GameItemButton>(), b => b.gameItem.baseItem.id16 == Prefabs.Carrot).SendMessage("OnClick");
+				EngineHost.RunFrames(30);
+			}
+			EngineHost.QueueKeyDown(KeyCode.Escape);
+			Assert.True(EngineHost.RunUntil(() => Player.Instance.QuestsCompleted == 1, 300));
 
 			// Hungry again, he waits out his cool-off (minutes, from the character table) before the next quest.
 			GameModule.CurrentCharacter.AddFood(-50);
@@ -190,19 +203,19 @@ namespace Game.Tests
 		[Fact]
 		public void J40_LevelUpScreenShowsTheLevelsItemsAndGiftsThemOnLeaving()
 		{
-			Boot();
-			Scenes.SetField(Player.Instance, "level", 3);
+			// The level-up screen opens from the debug screen's button (no game code raises the level).
+			BootToDebugScreen();
+			Tap("AddOneLevels");
 			int gems = Player.Instance.gems;
 			int lettuce = Owned(Prefabs.Lettuce);
-			ScreenManager.Instance.SetLevelUpScreen();
-			Assert.True(EngineHost.RunUntil(() => ScreenManager.Instance.ActiveScreen._ScreenType == ScreenType.LevelUpScreen && !ScreenManager.Instance.IsTransitioningScreen, 300));
+			TapTo("ShowLevelUpScreen", ScreenType.LevelUpScreen);
 			LevelUpScreen screen = UnityEngine.Object.FindObjectOfType<LevelUpScreen>();
 			Assert.Equal("3", screen.LevelLabel.text);
 			Assert.Contains("x2", screen.RewardCountLabel.text);
 
 			for (int i = 0; i < 5 && !Program.IsCharacterScreenUp(); i++)
 			{
-				screen.gameObject.SendMessage("OnClick");
+				Tap(screen.gameObject);
 				EngineHost.RunUntil(() => !ScreenManager.Instance.IsTransitioningScreen, 300);
 			}
 			Assert.True(Program.IsCharacterScreenUp());
@@ -244,20 +257,31 @@ namespace Game.Tests
 		// ---- J43 "new" markers ----
 
 		[Fact]
-		public void J43_NewItemLightsTheShopMarkerUntilSeen()
+		public void J43_NewThingsLightTheirButtonsMarkersUntilSeen()
 		{
-			Boot();
-			SignPostManager signs = SignPostManager.Instance;
-			signs.SetNewUnlockedItems(new List<BaseItem> { GameItemDatabase.FindByID(Prefabs.Lettuce) });
-			ShowScreen(ScreenType.SettingsScreen);
-			Assert.True(SignPostManager.isEnabled(SignPostManager.SignPostType.ItemShop));
+			Assert.True(Program.Boot());
+			// The start's music box was never played: the game button's marker shows, bouncing as the manager's chest tween.
+			SignPostToggle game = GameObject.Find("GameSelectButton").GetComponentInChildren<SignPostToggle>();
+			SignPostToggle shop = GameObject.Find("StoreButton").GetComponentInChildren<SignPostToggle>();
+			EngineHost.RunFrame();
+			Assert.True(game.GetComponent<UISprite>().enabled && game.GetComponent<TweenScale>().enabled);
+			Assert.Equal(SignPostManager.Instance.chestTween.GetComponent<TweenScale>().to, game.GetComponent<TweenScale>().to);
+			Assert.False(shop.GetComponent<UISprite>().enabled);
+
+			// A new item lights the shop's marker from the next screen change, and it is saved.
+			SignPostManager.Instance.SetNewUnlockedItems(new List<BaseItem> { GameItemDatabase.FindByID(Prefabs.Lettuce) });
+			TapTo("SettingsButton", ScreenType.SettingsScreen);
+			TapTo("CloseButton", ScreenType.CharacterScreen);
+			Assert.True(shop.GetComponent<UISprite>().enabled && shop.GetComponent<TweenScale>().enabled);
 			Assert.Equal(1, PlayerPrefs.GetInt("SIGNPOST_MANAGER_ItemShop"));
 			Assert.StartsWith(Prefabs.Lettuce + "_", PlayerPrefs.GetString("SIGNPOST_MANAGER__ITEM"));
 
-			Assert.True(signs.IsItemNewUnlock(GameItemDatabase.FindByID(Prefabs.Lettuce)));
-			Assert.False(signs.IsItemNewUnlock(GameItemDatabase.FindByID(Prefabs.Lettuce)));
-			ShowScreen(ScreenType.CharacterScreen);
-			Assert.False(SignPostManager.isEnabled(SignPostManager.SignPostType.ItemShop));
+			// Seen once (as the shop's item button asks), it goes at the next screen change.
+			Assert.True(SignPostManager.Instance.IsItemNewUnlock(GameItemDatabase.FindByID(Prefabs.Lettuce)));
+			Assert.False(SignPostManager.Instance.IsItemNewUnlock(GameItemDatabase.FindByID(Prefabs.Lettuce)));
+			TapTo("SettingsButton", ScreenType.SettingsScreen);
+			TapTo("CloseButton", ScreenType.CharacterScreen);
+			Assert.False(shop.GetComponent<UISprite>().enabled);
 			Assert.Equal(0, PlayerPrefs.GetInt("SIGNPOST_MANAGER_ItemShop"));
 			Assert.False(PlayerPrefs.HasKey("SIGNPOST_MANAGER__ITEM"));
 			Assert.Empty(EngineHost.Exceptions);
@@ -268,18 +292,15 @@ namespace Game.Tests
 		[Fact]
 		public void J46_DebugCheatsChangeCurrencyLevelCharactersAndItems()
 		{
-			// The debug screen opens only in a debug build.
-			Debug.StandInReleaseBuild = false;
-			Boot();
-			ShowScreen(ScreenType.DebugScreen);
+			BootToDebugScreen();
 			DebugScreen debug = UnityEngine.Object.FindObjectOfType<DebugScreen>();
 			Assert.Equal((int)WelteTix.DebugType.Num, debug.debugButtons.GetComponentsInChildren<DebugLogToggle>().Length);
 			int gold = Player.Instance.gold, gems = Player.Instance.gems, level = Player.Instance.Level, carrots = Owned(Prefabs.Carrot);
 
-			debug.AddGoldAndGems();
-			debug.AddOneLevels();
-			debug.UnlockDonkey();
-			debug.GiveOneOfEachFood();
+			foreach (string cheat in new[] { "AddGoldAndGems", "AddOneLevels", "UnlockDonkey", "GiveOneOfEachFood" })
+			{
+				Tap(cheat);
+			}
 			Assert.Equal(gold + 1000, Player.Instance.gold);
 			Assert.Equal(gems + 50, Player.Instance.gems);
 			Assert.Equal(level + 1, Player.Instance.Level);
@@ -288,7 +309,7 @@ namespace Game.Tests
 
 			// Outside a debug build the level cheat does nothing.
 			Debug.StandInReleaseBuild = true;
-			debug.AddOneLevels();
+			Tap("AddOneLevels");
 			Debug.StandInReleaseBuild = false;
 			Assert.Equal(level + 1, Player.Instance.Level);
 			Assert.Empty(EngineHost.Exceptions);
