@@ -536,7 +536,8 @@ namespace GameStart
 			return go;
 		}
 
-		// The cheats, one button each (named after its handler) in rows, the log checkboxes and the way back.
+		// The cheats, one button each (named after its handler) in rows, the log checkboxes in a column beside them, and the
+		// way back.
 		public static GameObject DebugScreen()
 		{
 			DebugScreen s = Screen<DebugScreen>(ScreenType.DebugScreen);
@@ -548,13 +549,19 @@ namespace GameStart
 				+ "GiveOnions NextDailyReward AddFionaFavorItem AddLargeOnion GiveOneOfEachFood RemoveAllFood GiveAllJournalItems").Split(' ');
 			for (int i = 0; i < cheats.Length; i++)
 			{
-				Button(s.gameObject, cheats[i], -480f + 120f * (i % 9), 240f - 120f * (i / 9), s, cheats[i]);
+				Button(s.gameObject, cheats[i], -580f + 115f * (i % 8), 280f - 110f * (i / 8), s, cheats[i]);
 			}
-			ScreenButton(s.gameObject, "CloseButton", 600f, 330f, ScreenType.CharacterScreen);
+			ScreenButton(s.gameObject, "CloseButton", 590f, 310f, ScreenType.CharacterScreen);
 			s.versionLabel = Add<UILabel>(s.gameObject, "Version");
 			s.debugButtons = Scenes.Child(s.gameObject, "Buttons");
+			s.debugButtons.transform.localPosition = new Vector3(450f, 315f, 0f);
+			UIGrid column = s.debugButtons.AddComponent<UIGrid>();
+			column.maxPerLine = 1;
+			column.cellHeight = 45f;
 			s.debugCheckBoxPrefab = Prefabs.Plain("DebugCheckBox", c =>
 			{
+				c.AddComponent<UISprite>().height = 40;
+				c.AddComponent<BoxCollider>();
 				UIToggle toggle = c.AddComponent<UIToggle>();
 				Add<UILabel>(c, "Label");
 				toggle.onChange.Add(new EventDelegate(c.AddComponent<DebugLogToggle>().OnToggle));

@@ -141,7 +141,7 @@ namespace Game.Tests
 			BootToDebugScreen();
 			UIToggle toggle = UnityEngine.Object.FindObjectOfType<DebugScreen>().debugButtons.GetComponentsInChildren<UIToggle>()[(int)WelteTix.DebugType.Metrics];
 			bool want = !WelteTix.DebugLog.GetEnabled(WelteTix.DebugType.Metrics);
-			toggle.SendMessage("OnClick");
+			Tap(toggle.gameObject);
 			Assert.Equal(want, WelteTix.DebugLog.GetEnabled(WelteTix.DebugType.Metrics));
 			Assert.Equal(want ? 1 : 0, PlayerPrefs.GetInt("DebugLog_Metrics", -1));
 			// Both screens' close buttons go back to the pet.
