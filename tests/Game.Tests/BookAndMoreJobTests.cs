@@ -75,8 +75,10 @@ namespace Game.Tests
 			Assert.Equal(foods, Owned(Prefabs.Carrot) + Owned(Prefabs.Lettuce) + Owned(Prefabs.Radish));
 			Assert.Equal(0, MiniGameWorld.Get<int>(DailyRewardManager.Instance, "dailyRewardIndex"));
 			TapTo("CloseButton", ScreenType.CharacterScreen);
-			// Settings' way in tells the screen so (data 5).
+			// Settings' way in tells the screen so (data 5); its debug button does nothing in this release build.
 			TapTo("SettingsButton", ScreenType.SettingsScreen);
+			Tap("DebugButton");
+			Assert.Equal(ScreenType.SettingsScreen, ScreenManager.Instance.CurrentScreen);
 			TapTo("DailyButton", ScreenType.DailyRewardScreen);
 			Assert.Equal(5, screen.setupData);
 			Assert.Empty(EngineHost.Exceptions);
