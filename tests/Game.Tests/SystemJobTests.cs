@@ -196,8 +196,8 @@ namespace Game.Tests
 			// The ads are fetched 15 s after start-up.
 			EngineHost.RunSeconds(16f);
 			ScreenManager sm = ScreenManager.Instance;
-			sm.SetStoreScreen(VendorType.WishShop);
-			Assert.True(EngineHost.RunUntil(() => !sm.IsTransitioningScreen, 120));
+			TapTo("StoreButton", ScreenType.StoreScreen);
+			Tap(GameObject.Find("WishShopButton"));
 			AudioSource music = UnityEngine.Object.FindObjectsOfType<AudioSource>().First(a => a.isPlaying);
 			int gems = Player.Instance.gems;
 
@@ -236,10 +236,10 @@ namespace Game.Tests
 			Assert.Equal(new[] { 14, 13, 12, 11, 10, 9, 8, 7, 6, 5 }, kept);
 		}
 
-		static void Go(ScreenType screen)
+		// The character screen's button to the screen.
+		static void Go(string button, ScreenType screen)
 		{
-			ScreenManager.Instance.SetScreen(screen);
-			Assert.True(EngineHost.RunUntil(() => !ScreenManager.Instance.IsTransitioningScreen && ScreenManager.Instance.CurrentScreen == screen, 120), "entering " + screen);
+			TapTo(button, screen);
 			EngineHost.RunSeconds(1f);
 		}
 
@@ -269,34 +269,32 @@ namespace Game.Tests
 			Assert.False(EngineHost.HasQuit);
 
 			// A screen whose back key goes to a fixed screen (most do: settings, feeding, game select, level map, ...).
-			Go(ScreenType.SettingsScreen);
+			Go("SettingsButton", ScreenType.SettingsScreen);
 			Assert.Equal(ScreenType.CharacterScreen, Back());
 
 			// The store, opened to top up gems: its vendor menu goes back through the history: the character screen is
 			// popped (the settings screen is next), nothing is pushed.
 			StoreScreen store = screens.GetComponentInChildren<StoreScreen>(true);
-			screens.GoToBuyGems();
-			Assert.True(EngineHost.RunUntil(() => screens.CurrentScreen == ScreenType.StoreScreen && !screens.IsTransitioningScreen, 120));
-			EngineHost.RunSeconds(1f);
+			Go("GemsButton", ScreenType.StoreScreen);
 			Assert.False(store.mainMenu.activeSelf);
 			Assert.Equal(ScreenType.CharacterScreen, Back());
 			Assert.Equal(ScreenType.SettingsScreen, screens.LastScreenVisited().screen);
 
 			// From its main menu, back leaves the store.
-			Go(ScreenType.StoreScreen);
+			Go("StoreButton", ScreenType.StoreScreen);
 			Assert.True(store.mainMenu.activeSelf);
 			Assert.Equal(ScreenType.CharacterScreen, Back());
 			Assert.Equal(ScreenType.StoreScreen, screens.LastScreenVisited().screen);
 
-			// With the history empty, going back through it falls back to the character screen (not the settings).
-			Go(ScreenType.SettingsScreen);
-			screens.GoToBuyGems();
-			Assert.True(EngineHost.RunUntil(() => screens.CurrentScreen == ScreenType.StoreScreen && !screens.IsTransitioningScreen, 120));
+			// With the history empty, going back through it falls back to the character screen.
+			Go("GemsButton", ScreenType.StoreScreen);
 			Scenes.SetField(screens, "screenHistory", new ScreenHistory());
 			Assert.Equal(ScreenType.CharacterScreen, Back());
 
 			// The colouring screen goes back to the book.
-			Go(ScreenType.ColouringScreen);
+			ScreenManager.Instance.SetScreen(ScreenType.ColouringScreen);
+			Assert.True(EngineHost.RunUntil(() => !screens.IsTransitioningScreen && screens.CurrentScreen == ScreenType.ColouringScreen, 120));
+			EngineHost.RunSeconds(1f);
 			Assert.Equal(ScreenType.BookScreen, Back());
 			// Nothing thrown by the screens' switching and back handling (the store's vendor list is not part of this job).
 			Assert.DoesNotContain(EngineHost.Exceptions, e => e.StackTrace.Contains("ScreenBase") || e.StackTrace.Contains("ScreenManager"));
