@@ -125,7 +125,12 @@ namespace Game.Tests
 			Debug.StandInReleaseBuild = false;
 			BootGame();
 			Assert.False( Player.Instance.IsCharacterAvailable( CharacterType.Benjamin ) );
-			Player.Instance.DebugAddLevels( 4 - Player.Instance.Level );
+			TapTo( "SettingsButton", ScreenType.SettingsScreen );
+			TapTo( "DebugButton", ScreenType.DebugScreen );
+			for( int level = 1; level < 4; level++ )
+			{
+				Tap( GameObject.Find( "AddOneLevels" ) );
+			}
 
 			Relaunch();
 
