@@ -127,7 +127,7 @@ namespace Game.Tests
 			Assert.False( Player.Instance.IsCharacterAvailable( CharacterType.Benjamin ) );
 			TapTo( "SettingsButton", ScreenType.SettingsScreen );
 			TapTo( "DebugButton", ScreenType.DebugScreen );
-			for( int level = 1; level < 4; level++ )
+			for( int level = Player.Instance.Level; level < 4; level++ )
 			{
 				Tap( GameObject.Find( "AddOneLevels" ) );
 			}
