@@ -185,7 +185,7 @@ namespace GameStart
 				button.btnAttract = button.gameObject.AddComponent<CharacterSelectAttract>();
 				button.btnAttract.objectToAnimate = button.gameObject;
 			}
-			ScreenButton(screen.gameObject, "CloseButton", 800f, 500f, ScreenType.CharacterScreen);
+			ScreenButton(screen.gameObject, "CloseButton", 560f, 300f, ScreenType.CharacterScreen);
 			return screen.gameObject;
 		}
 
@@ -205,7 +205,7 @@ namespace GameStart
 				button.signPosting.AddComponent<UISprite>();
 				button.signPosting.AddComponent<TweenScale>();
 			});
-			ScreenButton(screen.gameObject, "CloseButton", 800f, 500f, ScreenType.CharacterScreen);
+			ScreenButton(screen.gameObject, "CloseButton", 560f, 300f, ScreenType.CharacterScreen);
 			return screen.gameObject;
 		}
 
