@@ -62,7 +62,7 @@ namespace GameStart
 				background.onUseCustom1 = (int)Backgrounds.PetersHouseExterior;
 				background.unlockLevel = 1;
 				items.Add(background);
-
+				items.AddRange(BookItems());
 			});
 		}
 
@@ -135,6 +135,66 @@ namespace GameStart
 			item.unlockLevel = level;
 			item.purchaseCost = gems;
 			item.purchaseCurrency = CurrencyTypes.Gems;
+			return item;
+		}
+
+		// The story book's journal items (the bundled StoryBookDataConfig's pages 2-4: awarded, never gifted), the
+		// colouring picture with its PaintCraft page, the colouring screen's paints and stamp (gifted from level 1), two
+		// more backgrounds (their early unlock priced in gems by the wish shop's gold pack).
+		public const int Sticker = 501;
+		public const int Postcard = 502;
+		public const int ColouringPicture = 503;
+		public const int Sticker2 = 504;
+		public const int RedPaint = 511;
+		public const int BluePaint = 512;
+		public const int Stamp = 513;
+		public const int PetersHouseInterior = 71;
+		public const int PetersBedroom = 72;
+
+		static List<BaseItem> BookItems()
+		{
+			BaseItem picture = Journal(ColouringPicture, BaseItem.ItemType.Colouring, "ITEM_COLOURING");
+			picture.colouringConfig = ScriptableObject.CreateInstance<PaintCraft.Canvas.Configs.ColoringPageConfig>();
+			picture.colouringConfig.UniqueId = "page503";
+			BaseItem stamp = Usable(Stamp, BaseItem.ItemType.Stamps, "ITEM_STAMP", Color.white);
+			stamp.iconTexture = new Texture2D(4, 4);
+			return new List<BaseItem>
+			{
+				Journal(Sticker, BaseItem.ItemType.Postcard, "ITEM_STICKER"), Journal(Postcard, BaseItem.ItemType.Print, "ITEM_POSTCARD"), picture,
+				Journal(Sticker2, BaseItem.ItemType.Postcard, "ITEM_STICKER_2"), Usable(RedPaint, BaseItem.ItemType.Paints, "ITEM_RED", Color.red),
+				Usable(BluePaint, BaseItem.ItemType.Paints, "ITEM_BLUE", Color.blue), stamp,
+				BackgroundItem(PetersHouseInterior, Backgrounds.PetersHouseInterior, 1, 100, 0),
+				BackgroundItem(PetersBedroom, Backgrounds.PetersBedroom, 5, 300, 200),
+			};
+		}
+
+		// A journal item: one use, so the player is not gifted it with the free items of a level.
+		static BaseItem Journal(int id, BaseItem.ItemType type, string nameKey)
+		{
+			BaseItem item = Item(id, type, nameKey);
+			item.numUses = 1;
+			return item;
+		}
+
+		// A paint (its colour) or stamp that any character's colouring screen lists.
+		static BaseItem Usable(int id, BaseItem.ItemType type, string nameKey, Color colour)
+		{
+			BaseItem item = Item(id, type, nameKey);
+			item.usableCharacters.Add(CharacterType.AnyCharacter);
+			item.unlockLevel = 1;
+			item.onUseCustom2 = colour;
+			return item;
+		}
+
+		// A background bought for gold from its level, or unlocked early before it.
+		static BaseItem BackgroundItem(int id, Backgrounds b, int level, int cost, int earlyCost)
+		{
+			BaseItem item = Item(id, BaseItem.ItemType.Background, "ITEM_BG_" + b.ToString().ToUpperInvariant());
+			item.onUseCustom1 = (int)b;
+			item.unlockLevel = level;
+			item.purchaseCost = cost;
+			item.purchaseEarlyCost = earlyCost;
+			item.purchaseCurrency = CurrencyTypes.Gold;
 			return item;
 		}
 

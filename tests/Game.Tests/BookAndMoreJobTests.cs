@@ -9,31 +9,6 @@ namespace Game.Tests
 	// Jobs J35-J47: the game booted as the start does.
 	public class BookAndMoreJobTests : EngineTest
 	{
-		public const int Sticker = 501;
-		public const int Postcard = 502;
-		public const int ColouringPic = 503;
-
-		// The story book's journal items, added to the start's catalogue.
-		static IEnumerable<BaseItem> ExtraItems()
-		{
-			yield return Prefabs.Item(Sticker, BaseItem.ItemType.Postcard, "ITEM_STICKER");
-			yield return Prefabs.Item(Postcard, BaseItem.ItemType.Print, "ITEM_POSTCARD");
-			yield return Prefabs.Item(ColouringPic, BaseItem.ItemType.Colouring, "ITEM_COLOURING");
-		}
-
-		// Boots the start's game, with this file's catalogue items.
-		internal static void Boot()
-		{
-			Assert.True(Program.Boot());
-			GameModule.Instance.GameItemDatabase.items.AddRange(ExtraItems());
-		}
-
-		internal static void ShowScreen(ScreenType type, int data = 0)
-		{
-			ScreenManager.Instance.SetScreen(type, data);
-			Assert.True(EngineHost.RunUntil(() => ScreenManager.Instance.ActiveScreen._ScreenType == type && !ScreenManager.Instance.IsTransitioningScreen, 300));
-		}
-
 		static int Owned(int id)
 		{
 			BaseItem item = GameItemDatabase.FindByID(id);
@@ -123,14 +98,14 @@ namespace Game.Tests
 		public void J45_RussianGetsCyrillicFontsUnsupportedFallsBackToEnglish()
 		{
 			EngineHost.Language = SystemLanguage.Russian;
-			Boot();
+			Assert.True(Program.Boot());
 			LanguageManager lm = LanguageManager.Instance;
 			Assert.Equal("Russian", Localization.language);
 			Assert.Same(lm.body1ReplacementCyrillic, lm.body1Ref.replacement);
 
 			EngineHost.Reset();
 			EngineHost.Language = SystemLanguage.Japanese;
-			Boot();
+			Assert.True(Program.Boot());
 			lm = LanguageManager.Instance;
 			Assert.Equal("English", Localization.language);
 			Assert.Same(lm.header1ReplacementDefault, lm.header1Ref.replacement);
@@ -151,18 +126,6 @@ namespace Game.Tests
 			TapTo("SettingsButton", ScreenType.SettingsScreen);
 			TapTo("CloseButton", ScreenType.CharacterScreen);
 			Assert.Empty(EngineHost.Exceptions);
-		}
-
-		// The story book's table fed as the config file manager delivers it (pages 1-3 unlocked, 4 in the next group).
-		const string StoryBook = "version:1\nPage,JournalItem1,JournalItem2,JournalItem3,JournalItem4,Title,Notes,PageType,UnlockGroup\n"
-			+ "1,-1,-1,-1,-1,Intro,,Intro,1\n2,501,502,-1,-1,Stickers,,Stickers,1\n3,-1,-1,-1,503,Colour,,Colouring,1\n4,-1,-1,-1,-1,Soon,,ComingSoon,2\n";
-
-		internal static void FeedStoryBook(string table = StoryBook)
-		{
-			StoryBookData data = StoryBookDataManager.Instance.storyBookData;
-			data.dictUnlockGroup.Clear();
-			data.SendMessage("SetConfig", ConfigFile.ParseTextFile(table));
-			Scenes.SetField(StoryBookDataManager.Instance, "highestPage", -1);
 		}
 
 		// ---- J35 food quests ----
@@ -186,6 +149,8 @@ namespace Game.Tests
 			}
 			EngineHost.QueueKeyDown(KeyCode.Escape);
 			Assert.True(EngineHost.RunUntil(() => Player.Instance.QuestsCompleted == 1, 300));
+			// Its reward, one of the book's first journal items, is handed over: it waits to be stuck in.
+			Assert.True(EngineHost.RunUntil(() => Player.Instance.GetPendingJournalItems().Count == 1, 300));
 
 			// Hungry again, he waits out his cool-off (minutes, from the character table) before the next quest.
 			GameModule.CurrentCharacter.AddFood(-50);
@@ -235,7 +200,7 @@ namespace Game.Tests
 		[Fact]
 		public void J42_TutorialRunsItsCsvStepsEachWaitingForItsMessage()
 		{
-			Boot();
+			Assert.True(Program.Boot());
 			TutorialManager.Instance.config.SendMessage("SetConfig", ConfigFile.ParseTextFile(TutorialSteps));
 			bool finished = false;
 			GameObject ear = new GameObject("Ear");
@@ -324,9 +289,9 @@ namespace Game.Tests
 		{
 			// Events are logged only in a debug build.
 			Debug.StandInReleaseBuild = false;
-			Boot();
+			Assert.True(Program.Boot());
 			WelteTix.DebugLog.SetEnabled(WelteTix.DebugType.Metrics, true);
-			string log = MiniGameWorld.Logged(() => ShowScreen(ScreenType.SettingsScreen));
+			string log = MiniGameWorld.Logged(() => TapTo("SettingsButton", ScreenType.SettingsScreen));
 			Assert.Contains("ChangeScreen=>Screen=SettingsScreen;ScreenSetupData=0;UserLevel=" + Player.Instance.Level + ";PlayTimeTotal=", log);
 			Assert.Empty(EngineHost.Exceptions);
 		}

@@ -3,63 +3,17 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using GameStart;
-using PaintCraft.Canvas.Configs;
 using PaintCraft.Controllers;
 using PaintCraft.Tools;
 using UnityEngine;
 using Xunit;
-using static Game.Tests.BookAndMoreJobTests;
+using static GameStart.Prefabs;
 
 namespace Game.Tests
 {
-	// Jobs J36-J39, J42 (book tutorial), J44 (scheduled tasks): the booted game with the book's pages and items.
+	// Jobs J36-J39, J42 (book tutorial), J44 (scheduled tasks): the game booted as the start does, with its book and items.
 	public class BookScreenJobTests : EngineTest
 	{
-		const int RedPaint = 511, BluePaint = 512, Stamp = 513, Interior = 71, Bedroom = 72, GemPack = 80;
-
-		// Pages 1-3 make the first unlock group; page 4 (a sticker page) is in the next one.
-		const string Book = "version:1\nPage,JournalItem1,JournalItem2,JournalItem3,JournalItem4,Title,Notes,PageType,UnlockGroup\n"
-			+ "1,-1,-1,-1,-1,Intro,,Intro,1\n2,501,502,-1,-1,Stickers,,Stickers,1\n3,-1,-1,-1,503,Colour,,Colouring,1\n4,504,-1,-1,-1,More,,Stickers,2\n";
-
-		static void BootAll()
-		{
-			Boot();
-			FeedStoryBook(Book);
-			List<BaseItem> items = GameModule.Instance.GameItemDatabase.items;
-			GameItemDatabase.FindByID(ColouringPic).colouringConfig = ScriptableObject.CreateInstance<ColoringPageConfig>();
-			GameItemDatabase.FindByID(ColouringPic).colouringConfig.UniqueId = "page503";
-			items.Add(Usable(RedPaint, BaseItem.ItemType.Paints, "ITEM_RED", i => i.onUseCustom2 = Color.red));
-			items.Add(Usable(BluePaint, BaseItem.ItemType.Paints, "ITEM_BLUE", i => i.onUseCustom2 = Color.blue));
-			items.Add(Usable(Stamp, BaseItem.ItemType.Stamps, "ITEM_STAMP", i => i.iconTexture = new Texture2D(4, 4)));
-			items.Add(Background(Interior, Backgrounds.PetersHouseInterior, 1, 100, 0));
-			items.Add(Background(Bedroom, Backgrounds.PetersBedroom, 5, 300, 200));
-			BaseItem pack = Prefabs.Item(GemPack, BaseItem.ItemType.PurchaseCurrency, "ITEM_GOLD_PACK");
-			pack.purchaseCurrency = CurrencyTypes.Gems;
-			pack.purchaseCost = 100;
-			pack.rewardGold = 10000;
-			items.Add(pack);
-		}
-
-		static BaseItem Usable(int id, BaseItem.ItemType type, string key, Action<BaseItem> set)
-		{
-			BaseItem item = Prefabs.Item(id, type, key);
-			item.usableCharacters.Add(CharacterType.AnyCharacter);
-			item.voClips = new AudioClip[0];
-			set(item);
-			return item;
-		}
-
-		static BaseItem Background(int id, Backgrounds b, int level, int cost, int earlyCost)
-		{
-			BaseItem item = Prefabs.Item(id, BaseItem.ItemType.Background, "ITEM_BG_" + b.ToString().ToUpperInvariant());
-			item.onUseCustom1 = (int)b;
-			item.unlockLevel = level;
-			item.purchaseCost = cost;
-			item.purchaseEarlyCost = earlyCost;
-			item.purchaseCurrency = CurrencyTypes.Gold;
-			return item;
-		}
-
 		static T Find<T>() where T : UnityEngine.Object
 		{
 			return UnityEngine.Object.FindObjectOfType<T>();
@@ -117,7 +71,7 @@ namespace Game.Tests
 		[Fact]
 		public void J36_BookOpensOnItsPagesSticksInCollectedItemsOneByOneAndSavesThem()
 		{
-			BootAll();
+			Assert.True(Program.Boot());
 			Player.Instance.AddItem(Sticker);
 			Player.Instance.AddItem(Postcard);
 			// The first opening starts on page 1, whatever is pending.
@@ -156,13 +110,9 @@ namespace Game.Tests
 
 		// ---- J37 colouring ----
 
-		// Owning two paints and a stamp, the player slides to the book's colouring page (3) and taps its paint icon.
+		// With the start's two paints and stamp, the player slides to the book's colouring page (3) and taps its paint icon.
 		static ColouringScreen OpenColouringPage()
 		{
-			foreach (int id in new[] { RedPaint, BluePaint, Stamp })
-			{
-				Player.Instance.AddItem(id);
-			}
 			BookScreen book = OpenBook();
 			TapSlider(100f);
 			Assert.Equal(3, book.CurrentPageNum);
@@ -174,13 +124,13 @@ namespace Game.Tests
 		[Fact]
 		public void J37_ColouringPageTakesPencilInkFillAndStampsUndoesClearsAndSavesToTheGallery()
 		{
-			BootAll();
+			Assert.True(Program.Boot());
 			ColouringScreen c = OpenColouringPage();
 			CanvasController main = c.mainCanvasRoot.GetComponentInChildren<CanvasController>();
 			LineConfig line = c.mainCanvasRoot.GetComponentInChildren<LineConfig>();
 			CanvasController stickers = c.stickerCanvasRoot.GetComponentInChildren<CanvasController>(true);
 			LineConfig stickerLine = c.stickerCanvasRoot.GetComponentInChildren<LineConfig>(true);
-			Assert.Same(GameItemDatabase.FindByID(ColouringPic).colouringConfig, main.StandInPageConfig);
+			Assert.Same(GameItemDatabase.FindByID(ColouringPicture).colouringConfig, main.StandInPageConfig);
 			Assert.Equal("page503_stickers", stickers.StandInPageConfig.UniqueId);
 			Color first = GameItemDatabase.FindByID(c.coloursList.idOfSelected).onUseCustom2;
 
@@ -245,7 +195,7 @@ namespace Game.Tests
 		[Fact]
 		public void J38_BackgroundsAreBrowsedBoughtOrUnlockedEarlyAndTheActiveOneIsSaved()
 		{
-			BootAll();
+			Assert.True(Program.Boot());
 			TapTo("BackgroundsButton", ScreenType.CustomizationScreen);
 			CustomizationScreen screen = Find<CustomizationScreen>();
 
@@ -255,12 +205,12 @@ namespace Game.Tests
 			Assert.True(screen.purchaseWidget.activeSelf);
 			SetMoney(50, 0);
 			Tap("BuyBackgroundButton");
-			Assert.False(Owns(Interior));
+			Assert.False(Owns(PetersHouseInterior));
 			Assert.Equal(50, Player.Instance.gold);
 			Assert.True(ScreenManager.Instance.HasQueuedUpOverlay());
 			SetMoney(150, 0);
 			Tap("BuyBackgroundButton");
-			Assert.True(Owns(Interior));
+			Assert.True(Owns(PetersHouseInterior));
 			Assert.Equal(50, Player.Instance.gold);
 			Assert.False(screen.purchaseWidget.activeSelf);
 
@@ -274,7 +224,7 @@ namespace Game.Tests
 			Assert.True(early.buyButtonGems.activeSelf && !early.buyButtonGold.activeSelf);
 			Assert.Equal("2", early.priceLabelGems.text);
 			Tap("BuyEarlyGemsButton");
-			Assert.True(Owns(Bedroom));
+			Assert.True(Owns(PetersBedroom));
 			Assert.Equal(3, Player.Instance.gems);
 			Assert.Equal(50, Player.Instance.gold);
 
@@ -284,7 +234,7 @@ namespace Game.Tests
 			Assert.True(EngineHost.RunUntil(Program.IsCharacterScreenUp, 120));
 			Assert.Equal((int)Backgrounds.PetersHouseInterior, PlayerPrefs.GetInt("Background_Zenrevo"));
 			Assert.StartsWith("PetersHouseInterior", CustomizationManager.Instance.CurrentBackground.name);
-			Assert.Contains(SavedInts("GameItemSaveData"), d => d >> 16 == Bedroom);
+			Assert.Contains(SavedInts("GameItemSaveData"), d => d >> 16 == PetersBedroom);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
@@ -293,7 +243,7 @@ namespace Game.Tests
 		[Fact]
 		public void J39_LevelMapShowsEachLevelWithItsUnlocksAndTheCharactersPin()
 		{
-			BootAll();
+			Assert.True(Program.Boot());
 			TapTo("LevelMapButton", ScreenType.LevelMapScreen);
 			LevelMapScreen map = Find<LevelMapScreen>();
 			Dictionary<int, LevelMapIcon> icons = map.bezierRenderer.GetComponentsInChildren<LevelMapIcon>().ToDictionary(i => i.Level);
@@ -322,22 +272,24 @@ namespace Game.Tests
 
 		static void Turn(PageTurn corner, BookScreen book, int page)
 		{
-			corner.MouseDown();
-			corner.MouseUp();
+			Tap(corner.gameObject);
 			Assert.True(EngineHost.RunUntil(() => book.CurrentPageNum == page && !book.IsPageTurning, 60));
 		}
 
 		[Fact]
 		public void J42_BookTutorialShowsItsPanelsOnceForACompletedPage()
 		{
-			BootAll();
+			Assert.True(Program.Boot());
 			ScreenManager sm = ScreenManager.Instance;
-			Player.Instance.AddJournalItem(Sticker);
-			Player.Instance.AddJournalItem(Postcard);
+			Player.Instance.AddItem(Sticker);
+			Player.Instance.AddItem(Postcard);
 			BookScreen book = OpenBook();
+			Turn(book.nextPageTurn, book, 2);
+			Assert.True(EngineHost.RunUntil(() => Player.Instance.JournalItems.Count == 2 && !book.IsInteractionBlocked, 120));
 			Assert.False(sm.IsShowingTutorial);
 
-			// Turning to page 2, whose items are all in, queues the completed-page tutorial's panel.
+			// Turning back to page 2, whose items are all in now, queues the completed-page tutorial's panel.
+			Turn(book.previousPageTurn, book, 1);
 			Turn(book.nextPageTurn, book, 2);
 			Assert.Equal("Page complete!", sm.GetComponentInChildren<InfoOverlay>().InfoLabel.text);
 			sm.HideTutorialInfoOverlay(true);
@@ -348,8 +300,8 @@ namespace Game.Tests
 			Turn(book.previousPageTurn, book, 1);
 			Turn(book.nextPageTurn, book, 2);
 			Assert.False(sm.IsShowingTutorial);
-			EngineHost.RunSeconds(1);
-			ShowScreen(ScreenType.CharacterScreen);
+			Tap("BookExitButton");
+			Assert.True(EngineHost.RunUntil(Program.IsCharacterScreenUp, 120));
 			bool saved;
 			new Serialiser(null).GetBool(Player.bookTutorialCompletedPrefix + "CompletedPage", out saved);
 			Assert.True(saved);
@@ -360,39 +312,39 @@ namespace Game.Tests
 
 		const string TaskHeader = "version:1\nTaskName,AllowedCharacters,Description,Notes,Delay,FirstCallDelay,RepeatInterval,MaxOccurrences,MinLevel,OnEnterIdleState,OnFinishCharacterGame,CharacterFallAsleep,CharacterWakeUp,OnLevelUp,OnCharacterTap\n";
 
-		// Boots with the task table fed and the pet idle.
+		// Boots with the task table fed and the pet idle; returns the pet's head, which the player taps.
 		static GameObject BootWithTasks(string table)
 		{
-			BootAll();
+			Assert.True(Program.Boot());
 			ScheduledTaskManager.Instance.sheduledTaskConfig.SendMessage("SetConfig", ConfigFile.ParseTextFile(TaskHeader + table));
 			GameModule.CurrentCharacter.GetComponent<Animator>().Play("IdleBreath");
 			EngineHost.RunFrame();
-			return GameModule.CurrentCharacter.gameObject;
+			return GameObject.Find("HeadCollider");
 		}
 
 		[Fact]
 		public void J44_ScheduledRatingPromptFiresOnItsTriggerAfterItsDelayAndWaitsItsInterval()
 		{
 			// The rating prompt after a tap on the pet, 1 s later; again after a minute's play at the earliest.
-			GameObject pet = BootWithTasks("AskForRating,AnyCharacter,,,1,0,1,2,2,false,false,false,false,false,true\n");
+			GameObject head = BootWithTasks("AskForRating,AnyCharacter,,,1,0,1,2,2,false,false,false,false,false,true\n");
 			Func<int> prompts = () => ScreenManager.Instance.GetComponentsInChildren<RateAppModal>().Length;
 			const string calls = "SHEDULEDTASK_NUMBER_OF_CALLSAskForRating";
 
 			// Other messages do not trigger it.
-			MessageManager.SendToListeners(new Message(pet, MessageID.OnLevelUp));
-			pet.SendMessage("OnClickHead");
+			MessageManager.SendToListeners(new Message(head, MessageID.OnLevelUp));
+			head.SendMessage("OnClick");
 			EngineHost.RunSeconds(0.5f);
 			Assert.Equal(0, prompts());
 			Assert.True(EngineHost.RunUntil(() => prompts() == 1, 60));
 			Assert.Equal(1, PlayerPrefs.GetInt(calls));
 
-			pet.SendMessage("OnClickHead");
+			head.SendMessage("OnClick");
 			EngineHost.RunSeconds(3);
 			Assert.Equal(1, PlayerPrefs.GetInt(calls));
 			EngineHost.RunSeconds(60);
 			GameModule.CurrentCharacter.GetComponent<Animator>().Play("IdleBreath");
 			EngineHost.RunFrame();
-			pet.SendMessage("OnClickHead");
+			head.SendMessage("OnClick");
 			Assert.True(EngineHost.RunUntil(() => prompts() == 2, 90));
 			Assert.Equal(2, PlayerPrefs.GetInt(calls));
 			Assert.Empty(EngineHost.Exceptions);
@@ -401,15 +353,15 @@ namespace Game.Tests
 		[Fact]
 		public void J44_TasksWaitForTheirMinimumLevelAndStopAtTheirMaximumCalls()
 		{
-			GameObject pet = BootWithTasks("AskForRating,AnyCharacter,,,0,0,0,0,3,false,false,false,false,false,true\n"
+			GameObject head = BootWithTasks("AskForRating,AnyCharacter,,,0,0,0,0,3,false,false,false,false,false,true\n"
 				+ "DebugCall,AnyCharacter,,,0,0,0,1,1,false,false,false,false,false,true\n");
-			pet.SendMessage("OnClickHead");
+			head.SendMessage("OnClick");
 			EngineHost.RunSeconds(4);
 			Assert.Equal(1, PlayerPrefs.GetInt("SHEDULEDTASK_NUMBER_OF_CALLSDebugCall"));
 			Assert.False(PlayerPrefs.HasKey("SHEDULEDTASK_NUMBER_OF_CALLSAskForRating"));
 
 			Scenes.SetField(Player.Instance, "level", 3);
-			pet.SendMessage("OnClickHead");
+			head.SendMessage("OnClick");
 			EngineHost.RunSeconds(4);
 			Assert.Equal(1, PlayerPrefs.GetInt("SHEDULEDTASK_NUMBER_OF_CALLSDebugCall"));
 			Assert.Equal(1, PlayerPrefs.GetInt("SHEDULEDTASK_NUMBER_OF_CALLSAskForRating"));

@@ -295,8 +295,15 @@ namespace Game.Tests
 			Scenes.SetField(screens, "screenHistory", new ScreenHistory());
 			Assert.Equal(ScreenType.CharacterScreen, Back());
 
-			// The colouring screen goes back to the book.
-			Go(ScreenType.ColouringScreen);
+			// The colouring screen, opened from the book's colouring page (3), goes back to the book.
+			TapTo("JournalButton", ScreenType.BookScreen);
+			for (int i = 0; i < 2; i++)
+			{
+				Tap(GameObject.Find("NextTurn"));
+				EngineHost.RunSeconds(1f);
+			}
+			TapTo("PaintButton", ScreenType.ColouringScreen);
+			EngineHost.RunSeconds(1f);
 			Assert.Equal(ScreenType.BookScreen, Back());
 			// Nothing thrown by the screens' switching and back handling (the store's vendor list is not part of this job).
 			Assert.DoesNotContain(EngineHost.Exceptions, e => e.StackTrace.Contains("ScreenBase") || e.StackTrace.Contains("ScreenManager"));
