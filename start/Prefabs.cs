@@ -328,7 +328,15 @@ namespace GameStart
 			return Plain("InfoOverlay", go =>
 			{
 				InfoOverlay o = go.AddComponent<InfoOverlay>();
+				// In front of the screens.
+				go.AddComponent<UIPanel>().depth = 20;
+				o.CloseOverlaySound = GameUISounds.SoundFXs.CloseWindow;
 				o.DeselectButton = ScreenPrefabs.Add<UIWidget>(go, "Deselect");
+				// A tap on it dismisses the panel: Hide, its argument (immediatly) left unlinked, so false.
+				o.DeselectButton.gameObject.AddComponent<BoxCollider>();
+				EventDelegate hide = new EventDelegate(o, "Hide");
+				hide.parameters[0] = new EventDelegate.Parameter();
+				o.DeselectButton.gameObject.AddComponent<UIButton>().onClick.Add(hide);
 				o.InfoLabel = ScreenPrefabs.Add<UILabel>(go, "Label");
 				o.InfoBox = ScreenPrefabs.Add<UISprite>(go, "Box");
 				o.CheckWidget = ScreenPrefabs.Add<UISprite>(go, "Check");

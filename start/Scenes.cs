@@ -141,8 +141,11 @@ namespace GameStart
 			gm.metricPlayTime = playTime;
 
 			BuildSoundManager();
-			// The interface's sound bank: the quest's thought bubble sound (the other clip lists are art, empty here).
-			Root("GameUISounds").AddComponent<GameUISounds>().audioClipsThoughtBubble.Add(new AudioClipInfo { audioClip = Clip("SFX/ThoughtBubble") });
+			// The interface's sound bank: the quest's thought bubble sound and the info panel's close sound (the other
+			// clip lists are art, empty here).
+			GameUISounds sounds = Root("GameUISounds").AddComponent<GameUISounds>();
+			sounds.audioClipsThoughtBubble.Add(new AudioClipInfo { audioClip = Clip("SFX/ThoughtBubble") });
+			sounds.audioClipsCloseWindow.Add(new AudioClipInfo { audioClip = Clip("SFX/CloseWindow") });
 			BuildLanguageManager();
 			Root("GameItemFactory").AddComponent<GameItemFactory>();
 

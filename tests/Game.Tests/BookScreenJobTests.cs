@@ -292,7 +292,8 @@ namespace Game.Tests
 			Turn(book.previousPageTurn, book, 1);
 			Turn(book.nextPageTurn, book, 2);
 			Assert.Equal("Page complete!", sm.GetComponentInChildren<InfoOverlay>().InfoLabel.text);
-			sm.HideTutorialInfoOverlay(true);
+			Tap(sm.GetComponentInChildren<InfoOverlay>().DeselectButton.gameObject);
+			EngineHost.RunSeconds(0.5f);
 			Assert.False(sm.IsShowingTutorial);
 			Assert.True(Player.Instance.IsBookTutorialCompleted(BookTutorialType.CompletedPage));
 
