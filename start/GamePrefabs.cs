@@ -1,16 +1,77 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace GameStart
 {
 	// The mini-game UI prefabs that the code loads by name (CharacterGames/Prefab UIs/UI_…) for the catalogue's
-	// mini-game items, with the game prefab each names, and the parts every game UI prefab holds.
-	public static class GamePrefabs
+	// mini-game items, with the game prefab each names, and the parts every game UI prefab holds; the other games'
+	// UIs are in MiniGamePrefabs.cs.
+	public static partial class GamePrefabs
 	{
 		public const string UIPath = "CharacterGames/Prefab UIs/";
 
 		public static void Register()
 		{
 			EngineHost.RegisterPrefab(UIPath + "UI_MusicBox", MusicBoxUI);
+			EngineHost.RegisterPrefab(UIPath + "UI_LilysLadybird", LadybirdUI);
+			EngineHost.RegisterPrefab(UIPath + "UI_VegetableRaid", VegetableRaidUI);
+			// Mr Tod's item opens food fall: no action names food fall, so its UI is the prefab at Mr Tod's path.
+			EngineHost.RegisterPrefab(UIPath + "UI_VegetableRaidMrTod", FoodFallUI);
+			EngineHost.RegisterPrefab(UIPath + "UI_MatchItems", () => MatchUI("MatchItems", Actions.EnterMiniGame_MatchItems, CharacterMiniGameScreen.CharacterGameType.MatchItems, 15, 2));
+			EngineHost.RegisterPrefab(UIPath + "UI_MatchCharacters", () => MatchUI("MatchCharacters", Actions.EnterMiniGame_MatchCharacters, CharacterMiniGameScreen.CharacterGameType.MatchCharacters, 60, 0));
+			EngineHost.RegisterPrefab(UIPath + "UI_Balloons", BalloonsUI);
+			EngineHost.RegisterPrefab(UIPath + "UI_Bowling", BowlingUI);
+			EngineHost.RegisterPrefab(UIPath + "UI_PlayBlocks", PlayBlocksUI);
+			EngineHost.RegisterPrefab(UIPath + "UI_Train", TrainUI);
+		}
+
+		// ---- the mini-games' catalogue items ----
+
+		public const int BonusFood = 102;
+		public const int MatchTileFirst = 301;
+		public const int MatchAltFirst = 321;
+
+		// The item that starts a game (the music box's is Prefabs.MusicBox).
+		public static int GameItemId(Actions game)
+		{
+			return 200 + (int)game - (int)Actions.MiniGameBegin;
+		}
+
+		// Peter's bonus food, an item for each game but the music box (given, two by two, at levels 4 to 8), and the
+		// match games' tiles.
+		public static List<BaseItem> MiniGameItems()
+		{
+			List<BaseItem> items = new List<BaseItem>();
+			BaseItem bonus = CatalogueItem(BonusFood, BaseItem.ItemType.BonusFood, "ITEM_BONUS_PETER");
+			bonus.onUseCustom1 = (int)CharacterType.Peter;
+			items.Add(bonus);
+			int n = 0;
+			for (Actions a = Actions.MiniGameBegin + 1; a < Actions.MiniGameEnd; a++)
+			{
+				if (a != Actions.EnterMiniGame_MusicBox)
+				{
+					BaseItem game = CatalogueItem(GameItemId(a), BaseItem.ItemType.MiniGameObjects, "ITEM_GAME_" + a.ToString().Substring(a.ToString().IndexOf('_') + 1).ToUpperInvariant());
+					game.actions.Add(a);
+					game.numUses = 0;
+					game.unlockLevel = 4 + n++ / 2;
+					items.Add(game);
+				}
+			}
+			for (int i = 0; i < 6; i++)
+			{
+				items.Add(CatalogueItem(MatchTileFirst + i, BaseItem.ItemType.MatchTiles, "ITEM_TILE_" + i));
+				items.Add(CatalogueItem(MatchAltFirst + i, BaseItem.ItemType.MatchTilesAlternate, "ITEM_TILE_ALT_" + i));
+			}
+			return items;
+		}
+
+		// An item used up once used (so not given with the start level).
+		static BaseItem CatalogueItem(int id, BaseItem.ItemType type, string nameKey)
+		{
+			BaseItem item = Prefabs.Item(id, type, nameKey);
+			item.usableCharacters.Add(CharacterType.AnyCharacter);
+			item.numUses = 1;
+			return item;
 		}
 
 		// ---- music box ----

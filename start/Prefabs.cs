@@ -57,6 +57,7 @@ namespace GameStart
 				game.numUses = 0;
 				game.unlockLevel = 1;
 				items.Add(game);
+				items.AddRange(GamePrefabs.MiniGameItems());
 
 				BaseItem background = Item(PetersHouseExterior, BaseItem.ItemType.Background, "ITEM_BG_PETERSHOUSEEXTERIOR");
 				background.onUseCustom1 = (int)Backgrounds.PetersHouseExterior;

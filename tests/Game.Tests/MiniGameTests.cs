@@ -10,63 +10,40 @@ namespace Game.Tests
 	// Jobs J24-J34: the mini-games, from the item that starts them to the rewards queued on the character screen.
 	public class MiniGameTests : EngineTest
 	{
+		// The games' food.
+		const int C = GameStart.Prefabs.Carrot;
+
 		static void NoExceptions()
 		{
 			Assert.True(EngineHost.Exceptions.Count == 0, string.Join("\n", EngineHost.Exceptions.Select(e => e.ToString())));
 		}
 
+		// The player owns the game's item; entered again, the character screen offers it on its mini-game button, and a
+		// tap starts it. The character reaches the game's start.
+		static T Open<T>(W w, int item) where T : BaseCharacterGameUI
+		{
+			Player.Instance.AddItem(item);
+			TapTo("GameSelectButton", ScreenType.GameSelectScreen);
+			TapTo("CloseButton", ScreenType.CharacterScreen);
+			Tap(GameObject.Find("MiniGameButton"));
+			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<T>() != null && Object.FindObjectOfType<T>().gameController != null, 60));
+			Assert.Equal(ScreenType.CharacterMiniGameScreen, w.Screens.CurrentScreen);
+			w.PlayState("Character Game.Start");
+			return Object.FindObjectOfType<T>();
+		}
+
+		static T Open<T>(W w, Actions game) where T : BaseCharacterGameUI
+		{
+			return Open<T>(w, G.GameItemId(game));
+		}
+
+		// A tap on the tutorial that is up.
+		static void TapTutorial()
+		{
+			Tap(Object.FindObjectOfType<BaseCharacterGameTutorial>().transform.Find("TapCollider").gameObject);
+		}
+
 		// ---- Match items / match characters ----
-
-		static GameObject MatchTile()
-		{
-			GameObject tile = G.Go("Tile");
-			tile.AddComponent<UITexture>();
-			tile.AddComponent<TweenRotation>().enabled = false;
-			PatchTileButton button = tile.AddComponent<PatchTileButton>();
-			button.tileBackfaceSprites = new Texture2D[] { new Texture2D(1, 1) };
-			GameStart.Scenes.SetField(button, "itemTexture", G.Go("Item", tile).AddComponent<UITexture>());
-			return tile;
-		}
-
-		static void RegisterMatch(string prefab, Actions action, CharacterMiniGameScreen.CharacterGameType type, bool withTutorial, int maxFood = 15)
-		{
-			GameObject game = EngineHost.RegisterPrefab("Test/Game_" + prefab, () => W.Game<CharacterGame_Match>(prefab, action, 120, maxFood, 1).gameObject);
-			GameObject countdown = EngineHost.RegisterPrefab("Test/Countdown_" + prefab, () => G.Countdown(3));
-			GameObject tile = EngineHost.RegisterPrefab("Test/Tile_" + prefab, MatchTile);
-			GameObject tutorial = withTutorial ? EngineHost.RegisterPrefab("Test/Tutorial_" + prefab, () => TutorialPanels(2)) : null;
-			EngineHost.RegisterPrefab("CharacterGames/Prefab UIs/UI_" + prefab, () =>
-			{
-				CharacterGameUI_Match ui = G.GameUI<CharacterGameUI_Match>("UI_" + prefab, game, type);
-				ui.counter = countdown;
-				ui.exitCollider = G.ExitCollider(ui.gameObject).GetComponent<Collider>();
-				ui.patchBackgroundBase = G.Widget("PatchBase", ui.gameObject);
-				ui.patchBackgroundBase.AddComponent<TweenScale>().enabled = false;
-				ui.patchBackground = G.Widget("Patch", ui.gameObject);
-				ui.patchBackground.AddComponent<TweenScale>().enabled = false;
-				GameObject grid = G.Widget("Grid", ui.patchBackground);
-				grid.AddComponent<GridCreator>().cellPrefab = tile;
-				if (tutorial != null)
-				{
-					ui.tutorialPrefab = tutorial.GetComponent<BaseCharacterGameTutorial>();
-				}
-				return ui.gameObject;
-			});
-		}
-
-		static GameObject TutorialPanels(int count)
-		{
-			GameObject go = G.Widget("Tutorial", null);
-			Tutorial_Panels t = go.AddComponent<Tutorial_Panels>();
-			t.checkIcon = new List<GameObject>();
-			for (int i = 0; i < count; i++)
-			{
-				GameObject panel = G.Widget("Panel" + i, go);
-				panel.AddComponent<TweenAlpha>().enabled = false;
-				t.panelList.Add(panel);
-				t.checkIcon.Add(G.Go("Check" + i, panel));
-			}
-			return go;
-		}
 
 		// Waits for the first board to appear and finish its tween in, as the player does before tapping.
 		static void WaitForBoard(CharacterGameUI_Match ui, int tiles)
@@ -87,28 +64,17 @@ namespace Game.Tests
 			List<PatchTileButton> tiles = Tiles(ui);
 			PatchTileButton first = tiles[0];
 			PatchTileButton second = tiles.First(t => t != first && t.BaseItem == first.BaseItem);
-			first.SendMessage("TilePressed");
-			second.SendMessage("TilePressed");
+			Tap(first.gameObject);
+			Tap(second.gameObject);
 			EngineHost.RunSeconds(0.6f);
 		}
 
 		[Fact]
 		public void J24_GameItemOpensMiniGameScreenPlaysAndQueuesRewardsOnTheCharacterScreen()
 		{
-			RegisterMatch("MatchItems", Actions.EnterMiniGame_MatchItems, CharacterMiniGameScreen.CharacterGameType.MatchItems, true);
 			W w = W.Build();
-			Player.Instance.AddItem(W.ItemId(Actions.EnterMiniGame_MatchItems));
-
-			// Entered again, the character screen offers the owned game on its mini-game button; a tap starts it.
-			w.Show(ScreenType.SettingsScreen);
-			w.Show(ScreenType.CharacterScreen);
-			GameObject button = Object.FindObjectOfType<CharacterScreen>().miniGameButton;
-			Assert.True(button.activeSelf);
-			button.SendMessage("OnClick");
-			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<CharacterGameUI_Match>() != null && Object.FindObjectOfType<CharacterGameUI_Match>().gameController != null, 60));
-			Assert.Equal(ScreenType.CharacterMiniGameScreen, w.Screens.CurrentScreen);
-			w.PlayState("Character Game.Start");
-			CharacterGameUI_Match ui = Object.FindObjectOfType<CharacterGameUI_Match>();
+			int item = G.GameItemId(Actions.EnterMiniGame_MatchItems);
+			CharacterGameUI_Match ui = Open<CharacterGameUI_Match>(w, item);
 			Assert.Same(w.Screens.CharacterMiniGameScreen.safeAreaRoot.transform, ui.transform.parent);
 
 			// The tutorial is due: its panels are shown and the countdown waits for them.
@@ -116,8 +82,8 @@ namespace Game.Tests
 			Tutorial_Panels tutorial = Object.FindObjectOfType<Tutorial_Panels>();
 			EngineHost.RunSeconds(1f);
 			Assert.Null(Object.FindObjectOfType<PreGameCounter>());
-			tutorial.NextPanelHit();
-			tutorial.NextPanelHit();
+			TapTutorial();
+			TapTutorial();
 			Assert.True(tutorial.hasFinished);
 
 			// Countdown, then the counters and the board.
@@ -128,8 +94,8 @@ namespace Game.Tests
 			List<PatchTileButton> tiles = Tiles(ui);
 			PatchTileButton a = tiles[0];
 			PatchTileButton b = tiles.First(t => t.BaseItem != a.BaseItem);
-			a.SendMessage("TilePressed");
-			b.SendMessage("TilePressed");
+			Tap(a.gameObject);
+			Tap(b.gameObject);
 			EngineHost.RunSeconds(0.7f);
 			Assert.False(a.Revealed);
 			Assert.Equal(0, ui.gameController.currentFood);
@@ -141,19 +107,19 @@ namespace Game.Tests
 			Assert.Equal(3, ui.miniGameCounter.foodCounter.NormalItemsEarned);
 
 			// Leaving early (the exit button) finishes the game and writes the results.
-			ui.SendMessage("CancelPlaying");
+			Tap(GameObject.Find("ExitButton"));
 			Assert.Equal(3, ResultScreenData.foodReward);
-			Assert.Equal(W.FoodId, ResultScreenData.foodItem.id16);
-			Assert.Equal(W.BonusFoodId, ResultScreenData.specialItem.id16);
+			Assert.Equal(C, ResultScreenData.foodItem.id16);
+			Assert.Equal(G.BonusFood, ResultScreenData.specialItem.id16);
 
 			w.FinishToCharacterScreen();
 			Assert.Equal(ScreenType.CharacterScreen, w.Screens.CurrentScreen);
-			Assert.Equal(new[] { W.FoodId, W.FoodId, W.FoodId, W.BonusFoodId }, Player.Instance.QueuedAwards.ToArray());
+			Assert.Equal(new[] { C, C, C, G.BonusFood }, Player.Instance.QueuedAwards.ToArray());
 			Assert.Null(Object.FindObjectOfType<CharacterGameUI_Match>());
 
 			// The game select screen lists the owned game; its button starts it too.
 			TapTo("GameSelectButton", ScreenType.GameSelectScreen);
-			Object.FindObjectOfType<GameSelectScreen>().GetComponentsInChildren<GameItemButton>().Single(b => b.gameItem.baseItem.id16 == W.ItemId(Actions.EnterMiniGame_MatchItems)).SendMessage("OnClick");
+			Object.FindObjectOfType<GameSelectScreen>().GetComponentsInChildren<GameItemButton>().Single(b => b.gameItem.baseItem.id16 == item).SendMessage("OnClick");
 			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<CharacterGameUI_Match>() != null, 60));
 			Assert.Equal(ScreenType.CharacterMiniGameScreen, w.Screens.CurrentScreen);
 			NoExceptions();
@@ -162,9 +128,8 @@ namespace Game.Tests
 		[Fact]
 		public void J28_MatchCharactersThreeStagesOfAlternateTilesThenFinishes()
 		{
-			RegisterMatch("MatchCharacters", Actions.EnterMiniGame_MatchCharacters, CharacterMiniGameScreen.CharacterGameType.MatchCharacters, false, 60);
 			W w = W.Build();
-			CharacterGameUI_Match ui = w.Open<CharacterGameUI_Match>(Actions.EnterMiniGame_MatchCharacters);
+			CharacterGameUI_Match ui = Open<CharacterGameUI_Match>(w, Actions.EnterMiniGame_MatchCharacters);
 			CharacterGame_Match game = (CharacterGame_Match)ui.gameController;
 
 			// Stages of 3x2, 4x2 and 4x3 tiles, from the alternate tiles, 1 + {4, 3, 2} food a pair.
@@ -186,62 +151,27 @@ namespace Game.Tests
 			Assert.Equal(2, ResultScreenData.foodReward);
 			Assert.Null(ResultScreenData.specialItem);
 			w.FinishToCharacterScreen();
-			Assert.Equal(new[] { W.FoodId, W.FoodId }, Player.Instance.QueuedAwards.ToArray());
+			Assert.Equal(new[] { C, C }, Player.Instance.QueuedAwards.ToArray());
 			NoExceptions();
 		}
 
 		// ---- Vegetable raid ----
 
-		static void RegisterVegetableRaid(string prefab, Actions action, CharacterMiniGameScreen.CharacterGameType type, GameObject tutorial = null)
-		{
-			GameObject game = EngineHost.RegisterPrefab("Test/Game_" + prefab, () =>
-			{
-				CharacterGame_VegetableRaid g = W.Game<CharacterGame_VegetableRaid>(prefab, action, 10, 12, 2);
-				g.foodMistake = 1;
-				g.scoreXPMultiplier = 10f;
-				g.scoreGoldMultplier = 10f;
-				g.loseScoreMultiplier = 5f;
-				g.time_Success = 3;
-				return g.gameObject;
-			});
-			GameObject countdown = EngineHost.RegisterPrefab("Test/Countdown_" + prefab, () => G.Countdown(3));
-			EngineHost.RegisterPrefab("CharacterGames/Prefab UIs/UI_" + prefab, () =>
-			{
-				CharacterGameUI_VegetableRaid ui = G.GameUI<CharacterGameUI_VegetableRaid>("UI_" + prefab, game, type);
-				ui.counter = countdown;
-				ui.exitCollider = G.ExitCollider(ui.gameObject).GetComponent<Collider>();
-				if (tutorial != null)
-				{
-					ui.tutorialPrefab = tutorial.GetComponent<BaseCharacterGameTutorial>();
-				}
-				foreach (VegetableRaidButton.buttonType t in new[] { VegetableRaidButton.buttonType.RIGHT, VegetableRaidButton.buttonType.WRONG, VegetableRaidButton.buttonType.GOLD, VegetableRaidButton.buttonType.TIME })
-				{
-					GameObject b = G.Widget("Button" + t, ui.gameObject);
-					b.AddComponent<BoxCollider>();
-					b.transform.localPosition = new Vector3(100f * (int)t, 0f, 0f);
-					VegetableRaidButton button = b.AddComponent<VegetableRaidButton>();
-					button.type = t;
-					button.time = 0.2f;
-				}
-				return ui.gameObject;
-			});
-		}
-
 		[Fact]
-		public void J27_VegetableRaidBothPrefabsScoreHitsAndEndWhenTimeRunsOut()
+		public void J27_VegetableRaidScoresHitsAndEndsWhenTimeRunsOut()
 		{
-			RegisterVegetableRaid("VegetableRaid", Actions.EnterMiniGame_VegetableRaid, CharacterMiniGameScreen.CharacterGameType.VegetableRaid);
-			RegisterVegetableRaid("VegetableRaidMrTod", Actions.EnterMiniGame_VegetableRaidMrTod, CharacterMiniGameScreen.CharacterGameType.VegetableRaidMrTod);
 			W w = W.Build();
 
-			// The player taps every board that pops up, until the time runs out.
-			CharacterGameUI_VegetableRaid ui = w.Open<CharacterGameUI_VegetableRaid>(Actions.EnterMiniGame_VegetableRaid);
+			// Past the tutorial, the player taps every board that pops up, until the time runs out.
+			CharacterGameUI_VegetableRaid ui = Open<CharacterGameUI_VegetableRaid>(w, Actions.EnterMiniGame_VegetableRaid);
+			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<Tutorial_Default>() != null, 30));
+			TapTutorial();
 			Assert.True(EngineHost.RunUntil(() => ui.gameController != null && ui.gameController.IsRunning, 300));
 			BaseCharacterGame game = ui.gameController;
 			int food = 0, score = 0, hits = 0;
 			while (game.IsRunning && EngineHost.FrameCount < 2000)
 			{
-				VegetableRaidButton shown = ui.buttons.FirstOrDefault(b => b.isEnabled);
+				VegetableRaidButton shown = ui.buttons.FirstOrDefault(b => b.isEnabled && b.transform.position == b.revealedPosition);
 				if (shown == null)
 				{
 					EngineHost.RunFrame();
@@ -263,7 +193,7 @@ namespace Game.Tests
 						break;
 				}
 				hits++;
-				shown.SendMessage("Hit");
+				Tap(shown.gameObject);
 				Assert.False(shown.isEnabled);
 			}
 			Assert.True(hits > 3);
@@ -275,60 +205,19 @@ namespace Game.Tests
 			Assert.Equal(ResultScreenData.foodReward, ui.miniGameCounter.foodCounter.NormalItemsEarned);
 			int reward = ResultScreenData.foodReward;
 			w.FinishToCharacterScreen();
-			Assert.Equal(System.Math.Max(1, reward), Player.Instance.QueuedAwards.Count(id => id == W.FoodId));
-
-			// Mr Tod's board, left alone: time runs out with no food, and one food is still given.
-			Player.Instance.QueuedAwards.Clear();
-			CharacterGameUI_VegetableRaid tod = w.Open<CharacterGameUI_VegetableRaid>(Actions.EnterMiniGame_VegetableRaidMrTod);
-			Assert.NotSame(ui, tod);
-			Assert.True(EngineHost.RunUntil(() => ResultScreenData.name == "VegetableRaidMrTod", 600));
-			Assert.Equal(0, ResultScreenData.foodReward);
-			w.FinishToCharacterScreen();
-			Assert.Equal(new[] { W.FoodId }, Player.Instance.QueuedAwards.ToArray());
+			Assert.Equal(System.Math.Max(1, reward), Player.Instance.QueuedAwards.Count(id => id == C));
 			NoExceptions();
 		}
 
 		// ---- Balloons ----
 
-		static GameObject Balloon(string name, GameObject parent, Vector3 position)
-		{
-			GameObject b = G.Go(name, parent);
-			b.tag = "Balloon";
-			b.transform.position = position;
-			b.AddComponent<SphereCollider>();
-			b.AddComponent<Rigidbody>();
-			b.AddComponent<AudioSource>();
-			Balloon balloon = b.AddComponent<Balloon>();
-			balloon.node = G.Go("Node", b).transform;
-			balloon.deflateClips = new[] { new AudioClip() };
-			balloon.bounceClips = new[] { new AudioClip() };
-			return b;
-		}
-
 		[Fact]
 		public void J30_BalloonsFoodForDragBouncesAndTimeEndsWhenNoBalloonIsLeft()
 		{
-			GameObject game = EngineHost.RegisterPrefab("Test/Game_Balloons", () =>
-			{
-				CharacterGame_Activity_Balloons g = W.Game<CharacterGame_Activity_Balloons>("Balloons", Actions.EnterMiniGameActivity_Balloons, 0, 3, 1);
-				Balloon("A", g.gameObject, new Vector3(-2f, 0f, 10f));
-				Balloon("B", g.gameObject, new Vector3(0f, 0f, 10f));
-				Balloon("C", g.gameObject, new Vector3(2f, 0f, 10f));
-				GameObject spikes = G.Go("Spikes", g.gameObject);
-				spikes.AddComponent<AudioSource>();
-				spikes.AddComponent<DestroyBalloon>().popSFX = new[] { new AudioClip() };
-				return g.gameObject;
-			});
-			EngineHost.RegisterPrefab("CharacterGames/Prefab UIs/UI_Balloons", () =>
-			{
-				CharacterGameUI_Activity_Balloons ui = G.GameUI<CharacterGameUI_Activity_Balloons>("UI_Balloons", game, CharacterMiniGameScreen.CharacterGameType.Balloons);
-				ui.exitCollider = G.ExitCollider(ui.gameObject).GetComponent<Collider>();
-				return ui.gameObject;
-			});
 			W w = W.Build();
 			// An earlier game gave a bonus food just now: none is due this time.
 			Player.Instance.HasBeenAwardedBonusFood((int)CharacterType.Peter);
-			CharacterGameUI_Activity_Balloons ui = w.Open<CharacterGameUI_Activity_Balloons>(Actions.EnterMiniGameActivity_Balloons);
+			CharacterGameUI_Activity_Balloons ui = Open<CharacterGameUI_Activity_Balloons>(w, Actions.EnterMiniGameActivity_Balloons);
 			Assert.True(EngineHost.RunUntil(() => ui.miniGameCounter != null, 60));
 			CharacterGame_Activity_Balloons g = (CharacterGame_Activity_Balloons)ui.gameController;
 			Assert.Equal(3, g.numberOfBalloonsRemaining);
@@ -363,56 +252,19 @@ namespace Game.Tests
 			spikes.SendMessage("OnTriggerEnter", b.GetComponent<Collider>());
 			Assert.True(EngineHost.RunUntil(() => !g.IsRunning, 10));
 			Assert.Equal(3, ResultScreenData.foodReward);
-			Assert.Equal(W.BonusFoodId, ResultScreenData.specialItem.id16);
+			Assert.Equal(G.BonusFood, ResultScreenData.specialItem.id16);
 			w.FinishToCharacterScreen();
-			Assert.Equal(new[] { W.FoodId, W.FoodId, W.FoodId }, Player.Instance.QueuedAwards.ToArray());
+			Assert.Equal(new[] { C, C, C }, Player.Instance.QueuedAwards.ToArray());
 			NoExceptions();
 		}
 
 		// ---- Train ----
 
-		static GameObject TrainSet()
-		{
-			GameObject set = G.Go("TrainSet");
-			set.tag = "TrainSet";
-			GameObject trainGo = W.Solid("Train", set, new Vector3(2f, 0f, 10f), "train");
-			trainGo.AddComponent<Rigidbody>();
-			trainGo.AddComponent<Animator>();
-			trainGo.AddComponent<AudioSource>();
-			Train train = trainGo.AddComponent<Train>();
-			train.speed = 10f;
-			train.lookAtTarget = G.Go("LookAt", trainGo).transform;
-			train.trainMoveAudioSource = G.Go("MoveAudio", trainGo).AddComponent<AudioSource>();
-			train.hornSFX = new[] { new AudioClip() };
-			train.whistleSFX = new[] { new AudioClip(), new AudioClip() };
-			GameObject lever = W.Solid("Controller", set, new Vector3(-2f, 0f, 10f));
-			lever.AddComponent<Animator>();
-			lever.AddComponent<AudioSource>();
-			TrainController controller = lever.AddComponent<TrainController>();
-			controller.onClips = new[] { new AudioClip() };
-			controller.offClips = new[] { new AudioClip() };
-			W.Solid("Station", set, new Vector3(6f, 0f, 10f), "Station").GetComponent<Collider>().isTrigger = true;
-			return set;
-		}
-
 		[Fact]
 		public void J33_TrainFoodForLeverTrainTapsAndStationStopUntilTheExit()
 		{
-			GameObject set = EngineHost.RegisterPrefab("Test/TrainSet", TrainSet);
-			GameObject game = EngineHost.RegisterPrefab("Test/Game_Train", () =>
-			{
-				CharacterGame_Activity_Train g = W.Game<CharacterGame_Activity_Train>("Train", Actions.EnterMiniGameActivity_Train, 0, 3, 1);
-				g.trainPrefabs = new[] { set, set, set };
-				return g.gameObject;
-			});
-			EngineHost.RegisterPrefab("CharacterGames/Prefab UIs/UI_Train", () =>
-			{
-				CharacterGameUI_Activity_Train ui = G.GameUI<CharacterGameUI_Activity_Train>("UI_Train", game, CharacterMiniGameScreen.CharacterGameType.Train);
-				ui.exitCollider = G.ExitCollider(ui.gameObject).GetComponent<Collider>();
-				return ui.gameObject;
-			});
 			W w = W.Build();
-			CharacterGameUI_Activity_Train ui = w.Open<CharacterGameUI_Activity_Train>(Actions.EnterMiniGameActivity_Train);
+			CharacterGameUI_Activity_Train ui = Open<CharacterGameUI_Activity_Train>(w, Actions.EnterMiniGameActivity_Train);
 
 			// The train set comes in behind the leaf wipe.
 			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<Train>() != null && !ScreenWipeManager.Instance.isInWipeState, 120));
@@ -445,55 +297,19 @@ namespace Game.Tests
 			Assert.Equal(3, g.currentFood);
 
 			// The exit ends the activity and takes the train set away.
-			ui.SendMessage("CancelPlaying");
+			Tap(GameObject.Find("ExitButton"));
 			Assert.Equal(3, ResultScreenData.foodReward);
 			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<Train>() == null, 60));
 			w.FinishToCharacterScreen();
-			Assert.Equal(new[] { W.FoodId, W.FoodId, W.FoodId, W.BonusFoodId }, Player.Instance.QueuedAwards.ToArray());
+			Assert.Equal(new[] { C, C, C, G.BonusFood }, Player.Instance.QueuedAwards.ToArray());
 			NoExceptions();
 		}
 
 		// ---- Play blocks ----
 
-		static GameObject Block(int id)
-		{
-			GameObject block = G.Go("Block" + id);
-			block.tag = "Block";
-			block.AddComponent<BoxCollider>().size = Vector3.one * 0.3f;
-			block.AddComponent<Rigidbody>();
-			block.AddComponent<AudioSource>();
-			block.AddComponent<PlayBlockMovement>().collisionClips = new[] { new AudioClip() };
-			PlayBlockReward reward = block.AddComponent<PlayBlockReward>();
-			reward.playArea = PlayBlocksCharacter.Peter;
-			reward.id = id;
-			return block;
-		}
-
 		[Fact]
 		public void J32_PlayBlocksFoodForMovingABlockAndSpellingPeterThenTheExit()
 		{
-			GameObject[] blocks = new GameObject[5];
-			for (int i = 0; i < 5; i++)
-			{
-				int id = i + 1;
-				blocks[i] = EngineHost.RegisterPrefab("Test/Block" + id, () => Block(id));
-			}
-			GameObject game = EngineHost.RegisterPrefab("Test/Game_PlayBlocks", () =>
-			{
-				CharacterGame_Activity_PlayBlocks g = W.Game<CharacterGame_Activity_PlayBlocks>("PlayBlocks", Actions.EnterMiniGameActivity_PlayBlocks, 0, 4, 1);
-				g.peterBlockPrefabs = blocks;
-				g.benjaminBlockPrefabs = blocks;
-				g.lilyBlockPrefabs = blocks;
-				return g.gameObject;
-			});
-			EngineHost.RegisterPrefab("CharacterGames/Prefab UIs/UI_PlayBlocks", () =>
-			{
-				CharacterGameUI_Activity_PlayBlocks ui = G.GameUI<CharacterGameUI_Activity_PlayBlocks>("UI_PlayBlocks", game, CharacterMiniGameScreen.CharacterGameType.PlayBlocks);
-				ui.exitCollider = G.ExitCollider(ui.gameObject).GetComponent<Collider>();
-				ui.horizontalBlocks = new bool[6];
-				ui.verticalBlocks = new bool[6];
-				return ui.gameObject;
-			});
 			W w = W.Build();
 			// The character scene's play areas and spawn points.
 			PlayArea area = G.Go("PlayArea").AddComponent<PlayArea>();
@@ -504,7 +320,7 @@ namespace Game.Tests
 				area.spawnPositions[i] = G.Go("Spawn" + i);
 				area.spawnPositions[i].transform.position = new Vector3(-4f + 2f * (i % 5), i < 5 ? 0f : 3f, 10f);
 			}
-			CharacterGameUI_Activity_PlayBlocks ui = w.Open<CharacterGameUI_Activity_PlayBlocks>(Actions.EnterMiniGameActivity_PlayBlocks);
+			CharacterGameUI_Activity_PlayBlocks ui = Open<CharacterGameUI_Activity_PlayBlocks>(w, Actions.EnterMiniGameActivity_PlayBlocks);
 			Assert.True(EngineHost.RunUntil(() => GameObject.FindGameObjectsWithTag("Block").Length == 5 && !ScreenWipeManager.Instance.isInWipeState, 120));
 			Assert.True(area.playAreas[0].activeSelf);
 			BaseCharacterGame g = ui.gameController;
@@ -528,30 +344,16 @@ namespace Game.Tests
 			Assert.Equal(2, g.currentFood);
 
 			// The exit ends the activity and clears the blocks away.
-			ui.SendMessage("CancelPlaying");
+			Tap(GameObject.Find("ExitButton"));
 			Assert.Equal(1, ResultScreenData.foodReward);
 			Assert.True(EngineHost.RunUntil(() => GameObject.FindGameObjectsWithTag("Block").Length == 0, 60));
 			Assert.False(area.playAreas[0].activeSelf);
 			w.FinishToCharacterScreen();
-			Assert.Equal(new[] { W.FoodId }, Player.Instance.QueuedAwards.ToArray());
+			Assert.Equal(new[] { C }, Player.Instance.QueuedAwards.ToArray());
 			NoExceptions();
 		}
 
 		// ---- Bowling ----
-
-		static GameObject BowlingBallPrefab()
-		{
-			GameObject ball = G.Go("BowlingBall");
-			ball.tag = "BowlingBall";
-			ball.AddComponent<SphereCollider>();
-			ball.AddComponent<Rigidbody>();
-			BowlingBall b = ball.AddComponent<BowlingBall>();
-			b.bowlingArrowPivot = G.Go("Arrow", ball);
-			b.rollSfx = new[] { new AudioClip() };
-			GameStart.Scenes.SetField(b, "rollAudioSource", ball.AddComponent<AudioSource>());
-			GameStart.Scenes.SetField(b, "rollLoopAudioSource", ball.AddComponent<AudioSource>());
-			return ball;
-		}
 
 		// The character scene's bowling lane: ten pins and the reset trigger behind them.
 		static PlayArea BowlingLane()
@@ -595,25 +397,10 @@ namespace Game.Tests
 		[Fact]
 		public void J31_BowlingFoodForFirstPinsTheRestAndAStrikeThenTheExit()
 		{
-			GameObject ballPrefab = EngineHost.RegisterPrefab("Test/BowlingBall", BowlingBallPrefab);
-			GameObject game = EngineHost.RegisterPrefab("Test/Game_Bowling", () =>
-			{
-				CharacterGame_Activity_Bowling g = W.Game<CharacterGame_Activity_Bowling>("Bowling", Actions.EnterMiniGameActivity_Bowling, 0, 5, 1);
-				g.bowlingBallPrefab = ballPrefab;
-				g.successSfx = new[] { new AudioClip() };
-				GameStart.Scenes.SetField(g, "successAudioSource", g.gameObject.AddComponent<AudioSource>());
-				return g.gameObject;
-			});
-			EngineHost.RegisterPrefab("CharacterGames/Prefab UIs/UI_Bowling", () =>
-			{
-				CharacterGameUI_Activity_Bowling ui = G.GameUI<CharacterGameUI_Activity_Bowling>("UI_Bowling", game, CharacterMiniGameScreen.CharacterGameType.Bowling);
-				ui.exitCollider = G.ExitCollider(ui.gameObject).GetComponent<Collider>();
-				return ui.gameObject;
-			});
 			W w = W.Build();
 			PlayArea area = BowlingLane();
 			Vector3 characterPos = w.Character.transform.position;
-			CharacterGameUI_Activity_Bowling ui = w.Open<CharacterGameUI_Activity_Bowling>(Actions.EnterMiniGameActivity_Bowling);
+			CharacterGameUI_Activity_Bowling ui = Open<CharacterGameUI_Activity_Bowling>(w, Actions.EnterMiniGameActivity_Bowling);
 			Assert.True(EngineHost.RunUntil(() => ui.miniGameCounter != null && !ScreenWipeManager.Instance.isInWipeState, 120));
 			Assert.True(area.playAreas[0].activeSelf);
 			Assert.NotEqual(characterPos, w.Character.transform.position);
@@ -634,12 +421,12 @@ namespace Game.Tests
 			Assert.Equal(5, g.currentFood);
 
 			// The exit ends the activity behind the wipe: character back in place, results written.
-			ui.SendMessage("CancelPlaying");
+			Tap(GameObject.Find("ExitButton"));
 			Assert.True(EngineHost.RunUntil(() => ResultScreenData.name == "Bowling", 60));
 			Assert.Equal(characterPos, w.Character.transform.position);
 			Assert.Equal(3, ResultScreenData.foodReward);
 			w.FinishToCharacterScreen();
-			Assert.Equal(new[] { W.FoodId, W.FoodId, W.FoodId, W.BonusFoodId }, Player.Instance.QueuedAwards.ToArray());
+			Assert.Equal(new[] { C, C, C, G.BonusFood }, Player.Instance.QueuedAwards.ToArray());
 			NoExceptions();
 		}
 
@@ -656,7 +443,7 @@ namespace Game.Tests
 			gramophone.onScreenPosition = new Vector3(2f, 0f, 0f);
 			gramophone.transform.localPosition = gramophone.offScreenPosition;
 
-			CharacterGameUI_MusicBox ui = w.Open<CharacterGameUI_MusicBox>(Actions.EnterMiniGame_MusicBox);
+			CharacterGameUI_MusicBox ui = Open<CharacterGameUI_MusicBox>(w, GameStart.Prefabs.MusicBox);
 			Assert.True(EngineHost.RunUntil(() => ui.gameController.IsRunning, 300));
 			Assert.True(w.Character.IsPlayingCharacterGame);
 			Assert.Equal(gramophone.onScreenPosition, gramophone.transform.localPosition);
@@ -700,7 +487,7 @@ namespace Game.Tests
 			Assert.Empty(Object.FindObjectsOfType<NoteBehaviour>());
 			int reward = ResultScreenData.foodReward;
 			w.FinishToCharacterScreen();
-			Assert.Equal(System.Math.Max(1, reward), Player.Instance.QueuedAwards.Count(id => id == GameStart.Prefabs.Carrot));
+			Assert.Equal(System.Math.Max(1, reward), Player.Instance.QueuedAwards.Count(id => id == C));
 			NoExceptions();
 		}
 
@@ -709,9 +496,8 @@ namespace Game.Tests
 		[Fact]
 		public void J25_LadybirdTapsFillTheCounterAndTheSpitEventShowsABonusPattern()
 		{
-			MiniGameUIs.RegisterLadybird();
 			W w = W.Build();
-			CharacterGameUI_LilysLadybird ui = w.Open<CharacterGameUI_LilysLadybird>(Actions.EnterMiniGame_LilysLadybird);
+			CharacterGameUI_LilysLadybird ui = Open<CharacterGameUI_LilysLadybird>(w, Actions.EnterMiniGame_LilysLadybird);
 			Assert.True(EngineHost.RunUntil(() => ui.gameController.IsRunning, 300));
 			BaseCharacterGame g = ui.gameController;
 
@@ -756,21 +542,18 @@ namespace Game.Tests
 			Assert.Equal(ui.miniGameCounter.foodCounter.NormalItemsEarned, ResultScreenData.foodReward);
 			int reward = ResultScreenData.foodReward;
 			w.FinishToCharacterScreen();
-			Assert.Equal(System.Math.Max(1, reward), Player.Instance.QueuedAwards.Count(id => id == W.FoodId));
+			Assert.Equal(System.Math.Max(1, reward), Player.Instance.QueuedAwards.Count(id => id == C));
 			NoExceptions();
 		}
 
 		// ---- Food fall ----
 
-		// No action names food fall, so no item reaches it by the screen's own mapping; its prefab is named in the
-		// screen's Mr Tod slot (an inspector string of CharacterMiniGameScreen) to open it there.
+		// No action names food fall: Mr Tod's item opens it (its UI is the prefab at Mr Tod's path).
 		[Fact]
 		public void J29_FoodFallTapsGiveFoodOrCostXPAndLostTreatsEndTheGame()
 		{
-			MiniGameUIs.RegisterFoodFall();
 			W w = W.Build();
-			w.Screens.CharacterMiniGameScreen.vegetableRaidMrTod = "UI_FoodFall";
-			CharacterGameUI_FoodFallNoTimer ui = w.Open<CharacterGameUI_FoodFallNoTimer>(Actions.EnterMiniGame_VegetableRaidMrTod);
+			CharacterGameUI_FoodFallNoTimer ui = Open<CharacterGameUI_FoodFallNoTimer>(w, Actions.EnterMiniGame_VegetableRaidMrTod);
 			Assert.True(EngineHost.RunUntil(() => ui.CreatedObjects.Count >= 6, 300));
 			Assert.False(GameObject.Find("TimeCounter"));
 			BaseCharacterGame g = ui.gameController;
@@ -788,7 +571,7 @@ namespace Game.Tests
 			Assert.Equal(7, g.currentXP);
 
 			// Treats reaching the floor are lost (swamp food is not); the third lost treat ends the game.
-			GameObject floor = W.Solid("Floor", null, Vector3.zero);
+			GameObject floor = GameObject.Find("Floor");
 			live(FoodFallItem.FoodType.Swamp)[0].SendMessage("OnTriggerEnter", floor.GetComponent<Collider>());
 			FoodFallItem[] treats = live(FoodFallItem.FoodType.Sweet);
 			treats[0].SendMessage("OnTriggerEnter", floor.GetComponent<Collider>());
@@ -801,7 +584,7 @@ namespace Game.Tests
 			Assert.Equal("FoodFall", ResultScreenData.name);
 			Assert.Equal(0, ResultScreenData.foodReward);
 			w.FinishToCharacterScreen();
-			Assert.Equal(new[] { W.FoodId }, Player.Instance.QueuedAwards.ToArray());
+			Assert.Equal(new[] { C }, Player.Instance.QueuedAwards.ToArray());
 			NoExceptions();
 		}
 
@@ -810,9 +593,8 @@ namespace Game.Tests
 		[Fact]
 		public void J34_TutorialPanelsAdvanceAndCloseAndTheHighScoreTableShowsTheSavedScore()
 		{
-			RegisterVegetableRaid("VegetableRaid", Actions.EnterMiniGame_VegetableRaid, CharacterMiniGameScreen.CharacterGameType.VegetableRaid, MiniGameUIs.TutorialDefault());
 			W w = W.Build();
-			CharacterGameUI_VegetableRaid ui = w.Open<CharacterGameUI_VegetableRaid>(Actions.EnterMiniGame_VegetableRaid);
+			CharacterGameUI_VegetableRaid ui = Open<CharacterGameUI_VegetableRaid>(w, Actions.EnterMiniGame_VegetableRaid);
 
 			// A new player has not played it, so the tutorial comes first, with its panels' texts; the countdown waits.
 			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<Tutorial_Default>() != null, 30));
@@ -826,7 +608,7 @@ namespace Game.Tests
 			for (int i = 0; i < texts.Length; i++)
 			{
 				Assert.False(t.hasFinished);
-				t.ProcessHit();
+				TapTutorial();
 			}
 			Assert.True(t.hasFinished);
 			Assert.False(t.collider.activeSelf);
@@ -837,22 +619,23 @@ namespace Game.Tests
 
 			// An earlier game's 150 stands against this one's 0 and a later 80; the score is saved with the game.
 			Assert.True(Player.Instance.SetNewMiniGameHighScore(Actions.EnterMiniGame_VegetableRaid, 150));
-			ui.SendMessage("CancelPlaying");
-			Assert.False(ResultScreenData.newHighScore);
-			Assert.Equal(150, ResultScreenData.highScore);
-			Assert.False(Player.Instance.SetNewMiniGameHighScore(Actions.EnterMiniGame_VegetableRaid, 80));
-			w.FinishToCharacterScreen();
-			EngineHost.RunFrames(2);
-			Assert.Equal(150, PlayerPrefs.GetInt(Player.GetMiniGameHighScoreTag(Actions.EnterMiniGame_VegetableRaid)));
 
-			// The high score table lists the player's best for the game.
-			MiniGameHighScoreTable table = MiniGameUIs.HighScoreTable(w.UiRoot);
+			// The game's high score table lists the player's best for the game.
+			MiniGameHighScoreTable table = ui.GetComponentInChildren<MiniGameHighScoreTable>();
 			table.SetLeaderBoard(Actions.EnterMiniGame_VegetableRaid);
 			HighScoreTableEntry[] shown = table.table.GetComponentsInChildren<HighScoreTableEntry>();
 			Assert.Single(shown);
 			Assert.Equal("1st", shown[0].rank.text);
 			Assert.Equal(Localization.Get("YOU"), shown[0].playerName.text);
 			Assert.Equal("150", shown[0].score.text);
+
+			Tap(GameObject.Find("ExitButton"));
+			Assert.False(ResultScreenData.newHighScore);
+			Assert.Equal(150, ResultScreenData.highScore);
+			Assert.False(Player.Instance.SetNewMiniGameHighScore(Actions.EnterMiniGame_VegetableRaid, 80));
+			w.FinishToCharacterScreen();
+			EngineHost.RunFrames(2);
+			Assert.Equal(150, PlayerPrefs.GetInt(Player.GetMiniGameHighScoreTag(Actions.EnterMiniGame_VegetableRaid)));
 			NoExceptions();
 		}
 	}
