@@ -533,7 +533,7 @@ namespace Game.Tests
 				}
 				food = System.Math.Max(0, System.Math.Min(100, food + gain));
 				hits++;
-				button.SendMessage("Hit");
+				Tap(button.gameObject);
 				Assert.False(button.GetComponent<Collider>().enabled);
 			}
 			Assert.True(hits > 5);
