@@ -194,30 +194,33 @@ namespace Game.Tests
 
 		// ---- J42 guided tutorial ----
 
-		const string TutorialSteps = "version:1\nStepType,StringData,IntData\n"
-			+ "AddItem,,26\nWaitForPlayerToCompleteAction,OnConsumeItemDoAction,26\nChangeScreen,SettingsScreen,0\n";
-
 		[Fact]
 		public void J42_TutorialRunsItsCsvStepsEachWaitingForItsMessage()
 		{
-			Assert.True(Program.Boot());
-			TutorialManager.Instance.config.SendMessage("SetConfig", ConfigFile.ParseTextFile(TutorialSteps));
-			bool finished = false;
-			GameObject ear = new GameObject("Ear");
-			ear.AddComponent<MessageProbe>().OnMessage = () => finished = true;
-			MessageManager.RegisterListener(new Listener(MessageID.OnTutorialFinished, ear, "Heard"));
-
-			TutorialManager.Instance.StartTutorial();
-			Assert.Equal(1, Owned(Prefabs.Lettuce));
-			MessageManager.SendToListeners(new Message(ear, MessageID.OnConsumeItemDoAction, Prefabs.Carrot));
-			EngineHost.RunFrames(30);
+			BootToDebugScreen();
+			List<Message> finished = Record(MessageID.OnTutorialFinished);
+			Tap("StartTutorial");
+			// The bundled steps: the pet's screen, the pet hungry, the feeding text, the feeding screen, then a carrot.
+			ScreenManager sm = ScreenManager.Instance;
+			Assert.True(EngineHost.RunUntil(() => sm.CurrentScreen == ScreenType.FeedingScreen && !sm.IsTransitioningScreen, 300));
 			Assert.True(TutorialManager.Instance.IsPlayingTutorial);
-			Assert.True(Program.IsCharacterScreenUp());
+			Assert.Equal("TUTORIAL_FEED_PETER", sm.GetComponentInChildren<InfoOverlay>().InfoLabel.text);
 
-			MessageManager.SendToListeners(new Message(ear, MessageID.OnConsumeItemDoAction, Prefabs.Lettuce));
-			Assert.True(EngineHost.RunUntil(() => finished, 300));
+			// A tap does nothing in a tutorial: the carrot is dragged into the mouth.
+			GameObject carrot = sm.FeedingScreen.itemList.GetAllGameItemButtons()[0].gameObject;
+			carrot.SendMessage("OnClick");
+			EngineHost.RunFrames(10);
+			Assert.Empty(finished);
+			UICamera.MouseOrTouch touch = new UICamera.MouseOrTouch();
+			UICamera.currentTouch = touch;
+			touch.pressed = touch.dragged = carrot;
+			carrot.SendMessage("OnPress", true);
+			carrot.SendMessage("OnDragStart");
+			touch.dragged.SendMessage("OnDrag", new Vector2(0f, 200f));
+			touch.dragged.SendMessage("OnDragEnd");
+			UICamera.currentTouch = null;
+			Assert.True(EngineHost.RunUntil(() => finished.Count == 1, 300));
 			Assert.False(TutorialManager.Instance.IsPlayingTutorial);
-			Assert.Equal(ScreenType.SettingsScreen, ScreenManager.Instance.CurrentScreen);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
@@ -294,17 +297,6 @@ namespace Game.Tests
 			string log = MiniGameWorld.Logged(() => TapTo("SettingsButton", ScreenType.SettingsScreen));
 			Assert.Contains("ChangeScreen=>Screen=SettingsScreen;ScreenSetupData=0;UserLevel=" + Player.Instance.Level + ";PlayTimeTotal=", log);
 			Assert.Empty(EngineHost.Exceptions);
-		}
-	}
-
-	// Hears a bus message sent to its object.
-	public class MessageProbe : MonoBehaviour
-	{
-		public Action OnMessage;
-
-		void Heard()
-		{
-			OnMessage();
 		}
 	}
 }
