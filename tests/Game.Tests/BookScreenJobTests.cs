@@ -11,7 +11,7 @@ using static GameStart.Prefabs;
 
 namespace Game.Tests
 {
-	// Jobs J36-J39, J42 (book tutorial), J44 (scheduled tasks): the game booted as the start does, with its book and items.
+	// Jobs J36-J39, J42 (book tutorial) and the scheduled tasks' rules: the game booted as the start does, with its book and items.
 	public class BookScreenJobTests : EngineTest
 	{
 		static T Find<T>() where T : UnityEngine.Object
@@ -309,7 +309,7 @@ namespace Game.Tests
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
-		// ---- J44 scheduled tasks ----
+		// ---- the scheduled tasks' rules, with tables of their own ----
 
 		const string TaskHeader = "version:1\nTaskName,AllowedCharacters,Description,Notes,Delay,FirstCallDelay,RepeatInterval,MaxOccurrences,MinLevel,OnEnterIdleState,OnFinishCharacterGame,CharacterFallAsleep,CharacterWakeUp,OnLevelUp,OnCharacterTap\n";
 
@@ -324,7 +324,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J44_ScheduledRatingPromptFiresOnItsTriggerAfterItsDelayAndWaitsItsInterval()
+		public void ScheduledTaskRules_FiresOnItsTriggerAfterItsDelayAndWaitsItsInterval()
 		{
 			// The rating prompt after a tap on the pet, 1 s later; again after a minute's play at the earliest.
 			GameObject head = BootWithTasks("AskForRating,AnyCharacter,,,1,0,1,2,2,false,false,false,false,false,true\n");
@@ -352,7 +352,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J44_TasksWaitForTheirMinimumLevelAndStopAtTheirMaximumCalls()
+		public void ScheduledTaskRules_WaitForTheirMinimumLevelAndStopAtTheirMaximumCalls()
 		{
 			GameObject head = BootWithTasks("AskForRating,AnyCharacter,,,0,0,0,0,3,false,false,false,false,false,true\n"
 				+ "DebugCall,AnyCharacter,,,0,0,0,1,1,false,false,false,false,false,true\n");
