@@ -4,8 +4,8 @@ using UnityEngine;
 namespace GameStart
 {
 	// The mini-game UI prefabs besides the music box's, each with its game prefab and the prefabs they name: the
-	// countdown, the tutorial, the match tiles, the ladybirds, the falling food, the balloons, the bowling ball, the
-	// blocks and the train set. A game gives carrots (Peter's food, which his quests ask for).
+	// countdown, the tutorial, the match tiles, the ladybirds, the falling food, the balloons, the bowling ball and
+	// lane, the blocks and their play area, and the train set. A game gives carrots (Peter's food, which his quests ask for).
 	public static partial class GamePrefabs
 	{
 		// ---- Lily's ladybird ----
@@ -195,21 +195,21 @@ namespace GameStart
 				g.foodMistake = 5;
 				return g.gameObject;
 			});
-			GameObject holder = EngineHost.RegisterPrefab("Inspector/FoodFallItem", () =>
-			{
-				GameObject item = Widget("Falling", null);
-				item.AddComponent<BoxCollider>();
-				item.AddComponent<Rigidbody>();
-				item.AddComponent<TweenAlpha>().enabled = false;
-				item.AddComponent<FoodFallItem>();
-				return item;
-			});
 			GameObject cake = EngineHost.RegisterPrefab("Inspector/Cake", () => { GameObject c = Widget("Cake", null); c.AddComponent<UISprite>(); return c; });
 			GameObject swamp = EngineHost.RegisterPrefab("Inspector/Swamp", () => { GameObject c = Widget("Swamp", null); c.AddComponent<UISprite>(); return c; });
 			CharacterGameUI_FoodFallNoTimer ui = GameUI<CharacterGameUI_FoodFallNoTimer>("UI_FoodFall", game, CharacterMiniGameScreen.CharacterGameType.VegetableRaidMrTod);
 			GameObject go = ui.gameObject;
 			ui.counter = Countdown("FoodFall");
 			ui.StartPosition = Widget("StartPosition", go).GetComponent<UIWidget>();
+			// The falling item, an inactive child that the UI copies and turns on: a tap on it calls the UI's ClickItem with it.
+			GameObject holder = Widget("Falling", go);
+			holder.AddComponent<BoxCollider>();
+			holder.AddComponent<Rigidbody>();
+			holder.AddComponent<TweenAlpha>().enabled = false;
+			EventDelegate click = new EventDelegate(ui, "ClickItem");
+			click.parameters[0] = new EventDelegate.Parameter(holder.AddComponent<FoodFallItem>(), null);
+			holder.AddComponent<UIButton>().onClick.Add(click);
+			holder.SetActive(false);
 			ui.DefaultItem = holder;
 			ui.GoodItems = new List<GameObject> { cake };
 			ui.BadItems = new List<GameObject> { swamp };
@@ -380,6 +380,7 @@ namespace GameStart
 			{
 				CharacterGame_Activity_Bowling g = Game<CharacterGame_Activity_Bowling>("Bowling", Actions.EnterMiniGameActivity_Bowling, Prefabs.Carrot, 0, 5, 1);
 				g.bowlingBallPrefab = ball;
+				BowlingLane(g.gameObject);
 				g.successSfx = new[] { new AudioClip() };
 				Scenes.SetField(g, "successAudioSource", g.gameObject.AddComponent<AudioSource>());
 				return g.gameObject;
@@ -387,6 +388,30 @@ namespace GameStart
 			CharacterGameUI_Activity_Bowling ui = GameUI<CharacterGameUI_Activity_Bowling>("UI_Bowling", game, CharacterMiniGameScreen.CharacterGameType.Bowling);
 			ui.exitCollider = ExitButton(ui);
 			return ui.gameObject;
+		}
+
+		// The lane that the game finds (its PlayArea) and turns on: ten pins and the reset trigger behind them.
+		static void BowlingLane(GameObject game)
+		{
+			PlayArea area = Go("PlayArea", game).AddComponent<PlayArea>();
+			GameObject lane = Go("Lane", area.gameObject);
+			lane.tag = "PlayArea";
+			area.playAreas = new[] { lane };
+			for (int i = 0; i < 10; i++)
+			{
+				GameObject pin = Solid("Pin" + i, lane, new Vector3(-1.5f + 0.35f * i, 0f, 15f), "Pin");
+				BowlingPineConePin p = pin.AddComponent<BowlingPineConePin>();
+				p.pinNumber = i;
+				p.offscreenYOffset = 50f;
+				p.volumeDampen = 10f;
+				p.pineConeHitSfx = new[] { new AudioClip() };
+				Scenes.SetField(p, "pinRigidbody", pin.AddComponent<Rigidbody>());
+				Scenes.SetField(p, "pineConeAudioSource", pin.AddComponent<AudioSource>());
+			}
+			GameObject reset = Solid("BowlingResetCollider", lane, new Vector3(0f, 0f, 20f), null);
+			reset.GetComponent<Collider>().isTrigger = true;
+			reset.AddComponent<BowlingResetTrigger>();
+			lane.SetActive(false);
 		}
 
 		// ---- play blocks ----
@@ -406,6 +431,20 @@ namespace GameStart
 				g.peterBlockPrefabs = blocks;
 				g.benjaminBlockPrefabs = blocks;
 				g.lilyBlockPrefabs = blocks;
+				// The play area that the game finds: each character's area (by CharacterType), turned on while it
+				// plays, and the spawn points (the second five for tall screens).
+				PlayArea area = Go("PlayArea", g.gameObject).AddComponent<PlayArea>();
+				area.playAreas = new[] { Go("PeterArea", area.gameObject), Go("BenjaminArea", area.gameObject), Go("LilyArea", area.gameObject) };
+				foreach (GameObject a in area.playAreas)
+				{
+					a.SetActive(false);
+				}
+				area.spawnPositions = new GameObject[10];
+				for (int i = 0; i < 10; i++)
+				{
+					area.spawnPositions[i] = Go("Spawn" + i, area.gameObject);
+					area.spawnPositions[i].transform.position = new Vector3(-4f + 2f * (i % 5), i < 5 ? 0f : 3f, 10f);
+				}
 				return g.gameObject;
 			});
 			CharacterGameUI_Activity_PlayBlocks ui = GameUI<CharacterGameUI_Activity_PlayBlocks>("UI_PlayBlocks", game, CharacterMiniGameScreen.CharacterGameType.PlayBlocks);

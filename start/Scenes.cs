@@ -314,6 +314,12 @@ namespace GameStart
 				CharacterIntertactionBlocker tap = blocker.AddComponent<CharacterIntertactionBlocker>();
 				blocker.AddComponent<UIButton>().onClick.Add(new EventDelegate(tap, "OnTap"));
 			}
+
+			// The gramophone beside the pet, off screen until the music box's UI (which finds it) moves it in.
+			LerpObject gramophone = new GameObject("Gramophone").AddComponent<LerpObject>();
+			gramophone.offScreenPosition = new Vector3(10f, 0f, 0f);
+			gramophone.onScreenPosition = new Vector3(2f, 0f, 0f);
+			gramophone.transform.localPosition = gramophone.offScreenPosition;
 		}
 
 		// A body part's collider, in front of the camera, one above another.

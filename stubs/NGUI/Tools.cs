@@ -428,7 +428,8 @@ public class EventDelegate
 		{
 			get
 			{
-				return obj == null ? null : new PropertyReference(obj as Component, this.field).Get();
+				// Linked without a field, the argument is the object itself.
+				return obj == null ? null : string.IsNullOrEmpty(this.field) ? obj : new PropertyReference(obj as Component, this.field).Get();
 			}
 		}
 	}

@@ -311,16 +311,8 @@ namespace Game.Tests
 		public void J32_PlayBlocksFoodForMovingABlockAndSpellingPeterThenTheExit()
 		{
 			W w = W.Build();
-			// The character scene's play areas and spawn points.
-			PlayArea area = G.Go("PlayArea").AddComponent<PlayArea>();
-			area.playAreas = new[] { G.Go("PeterArea"), G.Go("BenjaminArea"), G.Go("LilyArea") };
-			area.spawnPositions = new GameObject[10];
-			for (int i = 0; i < 10; i++)
-			{
-				area.spawnPositions[i] = G.Go("Spawn" + i);
-				area.spawnPositions[i].transform.position = new Vector3(-4f + 2f * (i % 5), i < 5 ? 0f : 3f, 10f);
-			}
 			CharacterGameUI_Activity_PlayBlocks ui = Open<CharacterGameUI_Activity_PlayBlocks>(w, Actions.EnterMiniGameActivity_PlayBlocks);
+			PlayArea area = Object.FindObjectOfType<PlayArea>();
 			Assert.True(EngineHost.RunUntil(() => GameObject.FindGameObjectsWithTag("Block").Length == 5 && !ScreenWipeManager.Instance.isInWipeState, 120));
 			Assert.True(area.playAreas[0].activeSelf);
 			BaseCharacterGame g = ui.gameController;
@@ -355,31 +347,6 @@ namespace Game.Tests
 
 		// ---- Bowling ----
 
-		// The character scene's bowling lane: ten pins and the reset trigger behind them.
-		static PlayArea BowlingLane()
-		{
-			PlayArea area = G.Go("PlayArea").AddComponent<PlayArea>();
-			GameObject lane = G.Go("Lane", area.gameObject);
-			lane.tag = "PlayArea";
-			area.playAreas = new[] { lane };
-			for (int i = 0; i < 10; i++)
-			{
-				GameObject pin = W.Solid("Pin" + i, lane, new Vector3(-1.5f + 0.35f * i, 0f, 15f), "Pin");
-				BowlingPineConePin p = pin.AddComponent<BowlingPineConePin>();
-				p.pinNumber = i;
-				p.offscreenYOffset = 50f;
-				p.volumeDampen = 10f;
-				p.pineConeHitSfx = new[] { new AudioClip() };
-				GameStart.Scenes.SetField(p, "pinRigidbody", pin.AddComponent<Rigidbody>());
-				GameStart.Scenes.SetField(p, "pineConeAudioSource", pin.AddComponent<AudioSource>());
-			}
-			GameObject reset = W.Solid("BowlingResetCollider", lane, new Vector3(0f, 0f, 20f));
-			reset.GetComponent<Collider>().isTrigger = true;
-			reset.AddComponent<BowlingResetTrigger>();
-			lane.SetActive(false);
-			return area;
-		}
-
 		// One roll: the player flicks the ball; the lane knocks the given pins over and the ball reaches the reset trigger.
 		static void Roll(BaseCharacterGame game, params int[] pins)
 		{
@@ -398,9 +365,9 @@ namespace Game.Tests
 		public void J31_BowlingFoodForFirstPinsTheRestAndAStrikeThenTheExit()
 		{
 			W w = W.Build();
-			PlayArea area = BowlingLane();
 			Vector3 characterPos = w.Character.transform.position;
 			CharacterGameUI_Activity_Bowling ui = Open<CharacterGameUI_Activity_Bowling>(w, Actions.EnterMiniGameActivity_Bowling);
+			PlayArea area = Object.FindObjectOfType<PlayArea>();
 			Assert.True(EngineHost.RunUntil(() => ui.miniGameCounter != null && !ScreenWipeManager.Instance.isInWipeState, 120));
 			Assert.True(area.playAreas[0].activeSelf);
 			Assert.NotEqual(characterPos, w.Character.transform.position);
@@ -437,12 +404,8 @@ namespace Game.Tests
 		public void J26_MusicBoxNotesScoreAndFoodUntilTimeRunsOutWithTheGramophoneInAndOut()
 		{
 			W w = W.Build();
-			// The character scene's gramophone.
-			LerpObject gramophone = G.Go("Gramophone").AddComponent<LerpObject>();
-			gramophone.offScreenPosition = new Vector3(10f, 0f, 0f);
-			gramophone.onScreenPosition = new Vector3(2f, 0f, 0f);
-			gramophone.transform.localPosition = gramophone.offScreenPosition;
-
+			LerpObject gramophone = Object.FindObjectOfType<LerpObject>();
+			Assert.Equal(gramophone.offScreenPosition, gramophone.transform.localPosition);
 			CharacterGameUI_MusicBox ui = Open<CharacterGameUI_MusicBox>(w, GameStart.Prefabs.MusicBox);
 			Assert.True(EngineHost.RunUntil(() => ui.gameController.IsRunning, 300));
 			Assert.True(w.Character.IsPlayingCharacterGame);
@@ -564,9 +527,9 @@ namespace Game.Tests
 			Assert.True(EngineHost.RunUntil(() => live(FoodFallItem.FoodType.Sweet).Length >= 3 && live(FoodFallItem.FoodType.Swamp).Length >= 2, 600));
 			FoodFallItem sweet = live(FoodFallItem.FoodType.Sweet)[0];
 			Assert.True(sweet.isCake);
-			ui.ClickItem(sweet);
-			ui.ClickItem(sweet);
-			ui.ClickItem(live(FoodFallItem.FoodType.Swamp)[0]);
+			sweet.SendMessage("OnClick");
+			sweet.SendMessage("OnClick");
+			live(FoodFallItem.FoodType.Swamp)[0].SendMessage("OnClick");
 			Assert.Equal(1, g.currentFood);
 			Assert.Equal(7, g.currentXP);
 
