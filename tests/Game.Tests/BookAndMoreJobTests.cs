@@ -15,11 +15,6 @@ namespace Game.Tests
 			return Player.Instance.HasItem(item) ? Player.Instance.gameItems.GetNumberOfItemsOwned(item) : 0;
 		}
 
-		static void Tap(string control)
-		{
-			Tap(GameObject.Find(control));
-		}
-
 		// A debug build's boot, then the settings button and the settings screen's button to the debug screen.
 		static void BootToDebugScreen()
 		{
@@ -211,14 +206,7 @@ namespace Game.Tests
 			carrot.SendMessage("OnClick");
 			EngineHost.RunFrames(10);
 			Assert.Empty(finished);
-			UICamera.MouseOrTouch touch = new UICamera.MouseOrTouch();
-			UICamera.currentTouch = touch;
-			touch.pressed = touch.dragged = carrot;
-			carrot.SendMessage("OnPress", true);
-			carrot.SendMessage("OnDragStart");
-			touch.dragged.SendMessage("OnDrag", new Vector2(0f, 200f));
-			touch.dragged.SendMessage("OnDragEnd");
-			UICamera.currentTouch = null;
+			Drag(carrot);
 			Assert.True(EngineHost.RunUntil(() => finished.Count == 1, 300));
 			Assert.False(TutorialManager.Instance.IsPlayingTutorial);
 			Assert.Empty(EngineHost.Exceptions);

@@ -53,11 +53,6 @@ namespace Game.Tests
 			return book;
 		}
 
-		static void Tap(string control)
-		{
-			Tap(GameObject.Find(control));
-		}
-
 		// A tap on the book's page slider, x units right of its middle (the slider is 400 wide).
 		static void TapSlider(float x)
 		{

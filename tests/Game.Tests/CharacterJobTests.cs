@@ -129,7 +129,7 @@ namespace Game.Tests
 			TapTo( "DebugButton", ScreenType.DebugScreen );
 			for( int level = Player.Instance.Level; level < 4; level++ )
 			{
-				Tap( GameObject.Find( "AddOneLevels" ) );
+				Tap( "AddOneLevels" );
 			}
 
 			Relaunch();

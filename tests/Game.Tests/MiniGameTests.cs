@@ -25,7 +25,7 @@ namespace Game.Tests
 			Player.Instance.AddItem(item);
 			TapTo("GameSelectButton", ScreenType.GameSelectScreen);
 			TapTo("CloseButton", ScreenType.CharacterScreen);
-			Tap(GameObject.Find("MiniGameButton"));
+			Tap("MiniGameButton");
 			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<T>() != null && Object.FindObjectOfType<T>().gameController != null, 60));
 			Assert.Equal(ScreenType.CharacterMiniGameScreen, w.Screens.CurrentScreen);
 			w.PlayState("Character Game.Start");
@@ -107,7 +107,7 @@ namespace Game.Tests
 			Assert.Equal(3, ui.miniGameCounter.foodCounter.NormalItemsEarned);
 
 			// Leaving early (the exit button) finishes the game and writes the results.
-			Tap(GameObject.Find("ExitButton"));
+			Tap("ExitButton");
 			Assert.Equal(3, ResultScreenData.foodReward);
 			Assert.Equal(C, ResultScreenData.foodItem.id16);
 			Assert.Equal(G.BonusFood, ResultScreenData.specialItem.id16);
@@ -297,7 +297,7 @@ namespace Game.Tests
 			Assert.Equal(3, g.currentFood);
 
 			// The exit ends the activity and takes the train set away.
-			Tap(GameObject.Find("ExitButton"));
+			Tap("ExitButton");
 			Assert.Equal(3, ResultScreenData.foodReward);
 			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<Train>() == null, 60));
 			w.FinishToCharacterScreen();
@@ -336,7 +336,7 @@ namespace Game.Tests
 			Assert.Equal(2, g.currentFood);
 
 			// The exit ends the activity and clears the blocks away.
-			Tap(GameObject.Find("ExitButton"));
+			Tap("ExitButton");
 			Assert.Equal(1, ResultScreenData.foodReward);
 			Assert.True(EngineHost.RunUntil(() => GameObject.FindGameObjectsWithTag("Block").Length == 0, 60));
 			Assert.False(area.playAreas[0].activeSelf);
@@ -388,7 +388,7 @@ namespace Game.Tests
 			Assert.Equal(5, g.currentFood);
 
 			// The exit ends the activity behind the wipe: character back in place, results written.
-			Tap(GameObject.Find("ExitButton"));
+			Tap("ExitButton");
 			Assert.True(EngineHost.RunUntil(() => ResultScreenData.name == "Bowling", 60));
 			Assert.Equal(characterPos, w.Character.transform.position);
 			Assert.Equal(3, ResultScreenData.foodReward);
@@ -592,7 +592,7 @@ namespace Game.Tests
 			Assert.Equal(Localization.Get("YOU"), shown[0].playerName.text);
 			Assert.Equal("150", shown[0].score.text);
 
-			Tap(GameObject.Find("ExitButton"));
+			Tap("ExitButton");
 			Assert.False(ResultScreenData.newHighScore);
 			Assert.Equal(150, ResultScreenData.highScore);
 			Assert.False(Player.Instance.SetNewMiniGameHighScore(Actions.EnterMiniGame_VegetableRaid, 80));

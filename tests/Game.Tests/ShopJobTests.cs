@@ -41,9 +41,9 @@ namespace Game.Tests
 			}
 			else if (Store.vendorMenu.gameObject.activeSelf)
 			{
-				Tap(GameObject.Find("VendorBackButton"));
+				Tap("VendorBackButton");
 			}
-			Tap(GameObject.Find(vendor + "Button"));
+			Tap(vendor + "Button");
 			Assert.Equal(vendor, Store.vendorMenu.currentVendor.vendorType);
 		}
 
@@ -139,16 +139,7 @@ namespace Game.Tests
 
 			pet.AddFood(-60); // hungry again
 			food = pet.Food;
-			UICamera.MouseOrTouch touch = new UICamera.MouseOrTouch();
-			UICamera.currentTouch = touch;
-			GameObject button = buttons()[Prefabs.Carrot].gameObject;
-			touch.pressed = touch.dragged = button;
-			button.SendMessage("OnPress", true);
-			button.SendMessage("OnDragStart");
-			GameObject copy = touch.dragged;
-			copy.SendMessage("OnDrag", new Vector2(0f, 200f));
-			copy.SendMessage("OnDragEnd");
-			UICamera.currentTouch = null;
+			GameObject copy = Drag(buttons()[Prefabs.Carrot].gameObject);
 			EngineHost.RunFrames(10);
 			Assert.Equal(food + 0.2f, pet.Food, 3);
 			Assert.Equal(1, Owned(Prefabs.Carrot));
@@ -233,7 +224,7 @@ namespace Game.Tests
 			Answer<PromptIAPPanel>("BuyGold");
 			EngineHost.RunFrames(2);
 			Assert.Equal(VendorType.WishShop, Store.vendorMenu.currentVendor.vendorType);
-			Tap(GameObject.Find("VendorBackButton")); // leaving the gold shop goes back to the store it came from
+			Tap("VendorBackButton"); // leaving the gold shop goes back to the store it came from
 			Assert.True(EngineHost.RunUntil(() => !ScreenManager.Instance.IsTransitioningScreen, 300));
 			Assert.Equal(ScreenType.StoreScreen, ScreenManager.Instance.CurrentScreen);
 			Assert.Equal(VendorType.Swamp, Store.vendorMenu.currentVendor.vendorType);
@@ -246,7 +237,7 @@ namespace Game.Tests
 			Assert.True(Program.Boot());
 			InAppPurchaseFeedback feedback = GameObject.Find("UI Root").GetComponentInChildren<InAppPurchaseFeedback>(true);
 			TapTo("StoreButton", ScreenType.StoreScreen);
-			Tap(GameObject.Find("RestoreButton"));
+			Tap("RestoreButton");
 			Assert.True(feedback.gameObject.activeSelf);
 			Assert.Equal("IAP_TRANSACTIONS_RESTORED_DESCRIPION_NO_PURCHASES", feedback.messageBody.text);
 
@@ -269,8 +260,8 @@ namespace Game.Tests
 			// On a fresh install the billing record restores the owned unlock.
 			Scenes.SetField(Player, "doubleCoinReward", false);
 			Scenes.SetField(Player, "noAdsUnlocked", false);
-			Tap(GameObject.Find("VendorBackButton"));
-			Tap(GameObject.Find("RestoreButton"));
+			Tap("VendorBackButton");
+			Tap("RestoreButton");
 			Assert.Equal("IAP_TRANSACTIONS_RESTORED_DESCRIPION_SUCCESS", feedback.messageBody.text);
 			Assert.True(Player.DoubleCoinReward);
 			Assert.True(Player.NoAdsUnlocked);

@@ -197,7 +197,7 @@ namespace Game.Tests
 			EngineHost.RunSeconds(16f);
 			ScreenManager sm = ScreenManager.Instance;
 			TapTo("StoreButton", ScreenType.StoreScreen);
-			Tap(GameObject.Find("WishShopButton"));
+			Tap("WishShopButton");
 			AudioSource music = UnityEngine.Object.FindObjectsOfType<AudioSource>().First(a => a.isPlaying);
 			int gems = Player.Instance.gems;
 
@@ -295,7 +295,7 @@ namespace Game.Tests
 			TapTo("JournalButton", ScreenType.BookScreen);
 			for (int i = 0; i < 2; i++)
 			{
-				Tap(GameObject.Find("NextTurn"));
+				Tap("NextTurn");
 				EngineHost.RunSeconds(1f);
 			}
 			TapTo("PaintButton", ScreenType.ColouringScreen);
