@@ -110,21 +110,21 @@ namespace GameStart
 			screen.journalButton = ScreenButton(go, "JournalButton", -600f, 300f, ScreenType.BookScreen);
 			screen.foodButton = ScreenButton(go, "FoodButton", -450f, -300f, ScreenType.FeedingScreen);
 			ScreenButton(go, "CharacterSelectButton", -450f, 300f, ScreenType.CharacterSelectScreen);
-			ScreenButton(go, "StoreButton", -300f, 300f, ScreenType.StoreScreen);
-			ScreenButton(go, "GameSelectButton", -300f, -300f, ScreenType.GameSelectScreen);
+			GameObject storeButton = ScreenButton(go, "StoreButton", -300f, 300f, ScreenType.StoreScreen);
+			GameObject gameSelectButton = ScreenButton(go, "GameSelectButton", -300f, -300f, ScreenType.GameSelectScreen);
 			ScreenButton(go, "LevelMapButton", -150f, 300f, ScreenType.LevelMapScreen);
-			ScreenButton(go, "BackgroundsButton", 0f, 300f, ScreenType.CustomizationScreen);
-			ScreenButton(go, "DailyChestButton", 150f, 300f, ScreenType.DailyRewardScreen);
+			GameObject backgroundsButton = ScreenButton(go, "BackgroundsButton", 0f, 300f, ScreenType.CustomizationScreen);
+			GameObject dailyChestButton = ScreenButton(go, "DailyChestButton", 150f, 300f, ScreenType.DailyRewardScreen);
 			// The currency counters' buttons open the store's gem and gold offers.
 			ScreenButton(go, "GemsButton", 300f, 300f, ScreenType.StoreScreenGems);
 			ScreenButton(go, "GoldButton", 450f, 300f, ScreenType.StoreScreenGold);
 			ScreenButton(go, "SettingsButton", 600f, 300f, ScreenType.SettingsScreen);
 			// The "new" markers on the buttons of what they announce.
 			SignPost<BookSignPostToggle>(screen.journalButton, SignPostManager.SignPostType.StoryBook, SignPostTweenType.bookTweenScale).originalBook = screen.journalButton.GetComponent<UISprite>();
-			SignPost<SignPostToggle>(go.transform.Find("StoreButton").gameObject, SignPostManager.SignPostType.ItemShop, SignPostTweenType.defaultTweenScale);
-			SignPost<SignPostToggle>(go.transform.Find("GameSelectButton").gameObject, SignPostManager.SignPostType.Chest, SignPostTweenType.chestTweenScale);
-			SignPost<SignPostToggle>(go.transform.Find("BackgroundsButton").gameObject, SignPostManager.SignPostType.MapButton, SignPostTweenType.defaultTweenScale);
-			SignPost<SignPostToggle>(go.transform.Find("DailyChestButton").gameObject, SignPostManager.SignPostType.DailyChallenge, SignPostTweenType.dailyChallangeTweenScale);
+			SignPost<SignPostToggle>(storeButton, SignPostManager.SignPostType.ItemShop, SignPostTweenType.defaultTweenScale);
+			SignPost<SignPostToggle>(gameSelectButton, SignPostManager.SignPostType.Chest, SignPostTweenType.chestTweenScale);
+			SignPost<SignPostToggle>(backgroundsButton, SignPostManager.SignPostType.MapButton, SignPostTweenType.defaultTweenScale);
+			SignPost<SignPostToggle>(dailyChestButton, SignPostManager.SignPostType.DailyChallenge, SignPostTweenType.dailyChallangeTweenScale);
 
 			AwardManager awards = Add<AwardManager>(go, "AwardManager");
 			awards.awardRoot = Scenes.Child(awards.gameObject, "AwardRoot");
