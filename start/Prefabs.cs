@@ -47,6 +47,7 @@ namespace GameStart
 				items.Add(Food(Carrot, "ITEM_CARROT", 10, 20));
 				items.Add(Food(Lettuce, "ITEM_LETTUCE", 15, 30));
 				items.Add(Food(Radish, "ITEM_RADISH", 20, 40));
+				items.AddRange(MoreFoods());
 				items.AddRange(WishShop());
 				items.Add(Unlock(UnlockBenjamin, "ITEM_UNLOCK_BENJAMIN", "Character.Donkey", 4, 100));
 				items.Add(Unlock(UnlockLily, "ITEM_UNLOCK_LILY", "Character.Puss", 6, 150));
@@ -79,13 +80,41 @@ namespace GameStart
 			return item;
 		}
 
+		// The foods the debug screen's cheats name, as the swamp and the bakery sell them: Benjamin's favourite (only he
+		// eats it), the onion plus (for gems, once every ten minutes), the large onion (from level 3) and one coming soon.
+		public const int BenjaminsFavourite = 34;
+		public const int ComingSoonCake = 35;
+		public const int OnionPlus = 81;
+		public const int LargeOnion = 110;
+
+		static List<BaseItem> MoreFoods()
+		{
+			BaseItem favourite = Food(BenjaminsFavourite, "ITEM_FAVOURITE_BENJAMIN", 30, 40);
+			favourite.usableCharacters[0] = CharacterType.Benjamin;
+			BaseItem onionPlus = Food(OnionPlus, "ITEM_ONION_PLUS", 2, 60);
+			onionPlus.vendorType = VendorType.Bakery;
+			onionPlus.purchaseCurrency = CurrencyTypes.Gems;
+			onionPlus.purchaseCooldown = 600;
+			BaseItem largeOnion = Food(LargeOnion, "ITEM_LARGE_ONION", 50, 80);
+			largeOnion.vendorType = VendorType.Bakery;
+			largeOnion.unlockLevel = 3;
+			BaseItem cake = Food(ComingSoonCake, "ITEM_CAKE", 40, 50);
+			cake.vendorType = VendorType.Bakery;
+			cake.comingSoon = true;
+			return new List<BaseItem> { favourite, onionPlus, largeOnion, cake };
+		}
+
 		// The wish shop's items that the code names: the gold pack (bought with gems; the gold top-up prompt prices the
-		// missing gold by it), the gem video, the double-coin boost (an in-app purchase) and the Facebook like.
-		public const int GoldPack = 110;
-		public const int GemVideo = 111;
-		public const int DoubleCoinBoost = 112;
-		public const int FacebookLike = 113;
+		// missing gold by it), the gem and gold videos, the double-coin boost and the gem pack (in-app purchases; the
+		// billing inventory, start/Resources/unibillInventory.json, credits the pack's gems) and the Facebook like.
+		public const int GoldPack = 120;
+		public const int GemVideo = 121;
+		public const int DoubleCoinBoost = 122;
+		public const int FacebookLike = 123;
+		public const int GoldVideo = 124;
+		public const int GemPack = 125;
 		public const string DoubleCoinBoostIap = "com.bratelix.pocketshrek.doublecoinrewardboost";
+		public const string GemPackIap = "com.bratelix.pocketshrek.gems.small";
 
 		static List<BaseItem> WishShop()
 		{
@@ -100,7 +129,11 @@ namespace GameStart
 			BaseItem like = Wish(FacebookLike, BaseItem.ItemType.Social);
 			like.purchaseAction = PurchaseAction.LikeUsOnFacebook;
 			like.rewardGold = 100;
-			return new List<BaseItem> { pack, video, boost, like };
+			BaseItem goldVideo = Wish(GoldVideo, BaseItem.ItemType.PurchaseCurrency);
+			goldVideo.purchaseAction = PurchaseAction.PlayGoldRewardVideo;
+			BaseItem gems = Wish(GemPack, BaseItem.ItemType.IAPurchase);
+			gems.inAppPurchaseID = GemPackIap;
+			return new List<BaseItem> { pack, video, boost, like, goldVideo, gems };
 		}
 
 		static BaseItem Wish(int id, BaseItem.ItemType type)

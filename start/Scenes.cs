@@ -97,8 +97,8 @@ namespace GameStart
 			sm.InfoOverlayPrefab = Prefabs.InfoOverlay();
 			sm._AdvertTexture = Child(root, "Advert").AddComponent<UITexture>();
 			// The store's gem and gold offers: the wish shop's gem video and its gold pack.
-			sm.itemFiltersBuyGems = new List<int> { Prefabs.GemVideo };
-			sm.itemFiltersBuyGold = new List<int> { Prefabs.GoldPack };
+			sm.itemFiltersBuyGems = new List<int> { Prefabs.GemVideo, Prefabs.GemPack };
+			sm.itemFiltersBuyGold = new List<int> { Prefabs.GoldPack, Prefabs.GoldVideo };
 
 			// Asks for a rating once, after a long play.
 			RateUsManager rate = Child(root, "RateUsManager").AddComponent<RateUsManager>();

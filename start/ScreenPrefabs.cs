@@ -104,6 +104,8 @@ namespace GameStart
 		public static GameObject CharacterScreen()
 		{
 			CharacterScreen screen = Screen<CharacterScreen>(ScreenType.CharacterScreen, true);
+			// The screen the advert table's GameMainMenuScreen banner row names: it shows the banner.
+			screen._HasAdvertising = true;
 			GameObject go = screen.gameObject;
 			// The buttons sit along the screen's edges, off the pet: the mini-game button, and those that open a screen.
 			screen.miniGameButton = Button(go, "MiniGameButton", -600f, -300f, screen, "OnMiniGame").gameObject;
@@ -494,6 +496,7 @@ namespace GameStart
 		public static GameObject LevelMapScreen()
 		{
 			LevelMapScreen s = Screen<LevelMapScreen>(ScreenType.LevelMapScreen);
+			s._HasAdvertising = true; // the WorldMapScreen banner row
 			GameObject go = s.gameObject;
 			s.mapBack = Add<UITexture>(go, "MapBack");
 			s.mapBack.width = 1541;

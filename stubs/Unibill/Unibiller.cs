@@ -1,7 +1,8 @@
-// Stand-in for Unibill's billing front (global Unibiller): the store is a service that is not rebuilt; it initialises and reports ready, every purchase answers unpaid and fails unless a test's own call lets it through, and restoring finds nothing.
+// Stand-in for Unibill's billing front (global Unibiller): the store is a service that is not rebuilt; it initialises and reports ready, every purchase answers unpaid and fails unless a test's own call lets it through, and a restore hands back the purchases it recorded (kept in PlayerPrefs). A let-through currency pack credits what the shipped inventory (Resources/unibillInventory) maps to it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json;
 using UnityEngine;
 using Unibill.Impl;
 
@@ -16,6 +17,8 @@ public class Unibiller
 
 	private static readonly Dictionary<string, PurchasableItem> items = new Dictionary<string, PurchasableItem>();
 	private static readonly HashSet<string> allowedPurchases = new HashSet<string>();
+	private static readonly Dictionary<string, KeyValuePair<string, decimal>> currencyMappings = new Dictionary<string, KeyValuePair<string, decimal>>();
+	private static readonly Dictionary<string, decimal> balances = new Dictionary<string, decimal>();
 
 	public static bool Initialised { get; private set; }
 
@@ -38,6 +41,7 @@ public class Unibiller
 	public static void Initialise()
 	{
 		Initialised = true;
+		LoadCurrencyMappings();
 		Debug.Log("Unibiller (stand-in): ready; purchases answer unpaid");
 		if (onBillerReady != null)
 		{
@@ -79,6 +83,11 @@ public class Unibiller
 		{
 			Debug.Log("Unibiller (stand-in): purchase of " + purchasable.Id + " let through by the test");
 			PlayerPrefs.SetInt(CountKey(purchasable.Id), GetPurchaseCount(purchasable) + 1);
+			KeyValuePair<string, decimal> credit;
+			if (currencyMappings.TryGetValue(purchasable.Id.ToLowerInvariant(), out credit))
+			{
+				balances[credit.Key] = GetCurrencyBalance(credit.Key) + credit.Value;
+			}
 			if (onPurchaseCompleteEvent != null)
 			{
 				onPurchaseCompleteEvent(new PurchaseEvent(purchasable));
@@ -94,22 +103,49 @@ public class Unibiller
 
 	public static void restoreTransactions()
 	{
-		Debug.Log("Unibiller (stand-in): restore finds nothing new");
+		Debug.Log("Unibiller (stand-in): restore hands back the recorded purchases");
 		if (onTransactionsRestored != null)
 		{
 			onTransactionsRestored(true);
 		}
 	}
 
-	// Unibill credits a virtual currency from its store inventory, which is not here: no balance is ever credited.
 	public static decimal GetCurrencyBalance(string currencyIdentifier)
 	{
-		return 0m;
+		decimal balance;
+		return balances.TryGetValue(currencyIdentifier, out balance) ? balance : 0m;
 	}
 
 	public static bool DebitBalance(string currencyIdentifier, decimal amount)
 	{
-		return amount <= 0m;
+		decimal balance = GetCurrencyBalance(currencyIdentifier);
+		if (amount > balance)
+		{
+			return false;
+		}
+		balances[currencyIdentifier] = balance - amount;
+		return true;
+	}
+
+	// The inventory's virtual currencies: each maps purchasable ids to the amount a purchase credits.
+	private static void LoadCurrencyMappings()
+	{
+		TextAsset inventory = Resources.Load<TextAsset>("unibillInventory");
+		if (inventory == null)
+		{
+			return;
+		}
+		using (JsonDocument doc = JsonDocument.Parse(inventory.text))
+		{
+			foreach (JsonElement currency in doc.RootElement.GetProperty("currencies").EnumerateArray())
+			{
+				string currencyId = currency.GetProperty("currencyId").GetString();
+				foreach (JsonProperty mapping in currency.GetProperty("mappings").EnumerateObject())
+				{
+					currencyMappings[mapping.Name.ToLowerInvariant()] = new KeyValuePair<string, decimal>(currencyId, mapping.Value.GetDecimal());
+				}
+			}
+		}
 	}
 
 	// Stand-in only, for tests: the next purchase of this item succeeds instead of failing.
@@ -118,7 +154,7 @@ public class Unibiller
 		allowedPurchases.Add(itemId.ToLowerInvariant());
 	}
 
-	// Stand-in only, for EngineHost.Reset: forgets the handlers, the catalogue, let-through purchases and the ready state.
+	// Stand-in only, for EngineHost.Reset: forgets the handlers, the catalogue, let-through purchases, the inventory, the balances and the ready state.
 	internal static void StandInReset()
 	{
 		onBillerReady = null;
@@ -129,6 +165,8 @@ public class Unibiller
 		onTransactionsRestored = null;
 		items.Clear();
 		allowedPurchases.Clear();
+		currencyMappings.Clear();
+		balances.Clear();
 		Initialised = false;
 	}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using GameStart;
 using UnityEngine;
@@ -173,6 +174,8 @@ namespace Game.Tests
 			TapTo("ShowLevelUpScreen", ScreenType.LevelUpScreen);
 			LevelUpScreen screen = UnityEngine.Object.FindObjectOfType<LevelUpScreen>();
 			Assert.Equal("3", screen.LevelLabel.text);
+			Assert.Equal(GameItemDatabase.FindByID(Prefabs.LargeOnion).NameAlt, screen.ItemLabel.text); // unlocked at level 3
+			Tap(screen.gameObject);
 			Assert.Contains("x2", screen.RewardCountLabel.text);
 
 			for (int i = 0; i < 5 && !Program.IsCharacterScreenUp(); i++)
@@ -255,7 +258,7 @@ namespace Game.Tests
 			Assert.Equal((int)WelteTix.DebugType.Num, debug.debugButtons.GetComponentsInChildren<DebugLogToggle>().Length);
 			int gold = Player.Instance.gold, gems = Player.Instance.gems, level = Player.Instance.Level, carrots = Owned(Prefabs.Carrot);
 
-			foreach (string cheat in new[] { "AddGoldAndGems", "AddOneLevels", "UnlockDonkey", "GiveOneOfEachFood" })
+			foreach (string cheat in new[] { "AddGoldAndGems", "AddOneLevels", "UnlockDonkey", "GiveOneOfEachFood", "GiveOnions", "AddFionaFavorItem", "AddLargeOnion" })
 			{
 				Tap(cheat);
 			}
@@ -264,6 +267,7 @@ namespace Game.Tests
 			Assert.Equal(level + 1, Player.Instance.Level);
 			Assert.True(Player.Instance.IsCharacterAvailable(CharacterType.Benjamin));
 			Assert.Equal(carrots + 1, Owned(Prefabs.Carrot));
+			Assert.Equal(new[] { 2, 2, 2 }, new[] { Prefabs.OnionPlus, Prefabs.BenjaminsFavourite, Prefabs.LargeOnion }.Select(Owned));
 
 			// Outside a debug build the level cheat does nothing.
 			Debug.StandInReleaseBuild = true;

@@ -230,6 +230,13 @@ namespace Game.Tests
 			Assert.Equal((int)Backgrounds.PetersHouseInterior, PlayerPrefs.GetInt("Background_Zenrevo"));
 			Assert.StartsWith("PetersHouseInterior", CustomizationManager.Instance.CurrentBackground.name);
 			Assert.Contains(SavedInts("GameItemSaveData"), d => d >> 16 == PetersBedroom);
+
+			// The next launch shows the saved background.
+			Program.Quit();
+			Program.ResetKeepingData();
+			Assert.True(Program.Boot());
+			Assert.Equal(Backgrounds.PetersHouseInterior, CustomizationManager.Instance.CurrentBackgroundType);
+			Assert.StartsWith("PetersHouseInterior", CustomizationManager.Instance.CurrentBackground.name);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 

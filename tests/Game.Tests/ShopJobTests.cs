@@ -122,12 +122,23 @@ namespace Game.Tests
 			Assert.True(Program.Boot());
 			Character pet = GameModule.CurrentCharacter;
 			Animator animator = pet.GetComponent<Animator>();
+			OpenVendor(VendorType.Swamp);
+			Buy(Prefabs.BenjaminsFavourite);
+			TapTo("StoreCloseButton", ScreenType.CharacterScreen);
 			TapTo("FoodButton", ScreenType.FeedingScreen);
 			Func<Dictionary<int, GameItemButton>> buttons = () => ScreenManager.Instance.FeedingScreen.itemList.GetAllGameItemButtons().ToDictionary(b => b.gameItem.baseItem.id16);
-			Assert.Equal(new[] { Prefabs.Carrot }, buttons().Keys);
+			Assert.Equal(new[] { Prefabs.Carrot, Prefabs.BenjaminsFavourite }, buttons().Keys.OrderBy(k => k));
 			Assert.Equal("3", buttons()[Prefabs.Carrot].usesRemainingLabel.text);
 
+			// Only Benjamin eats his favourite: Peter rejects it.
 			float food = pet.Food;
+			List<Message> rejected = Record(MessageID.OnRejectItem);
+			Click(buttons()[Prefabs.BenjaminsFavourite].gameObject, 2);
+			Assert.All(rejected, m => Assert.Equal("WrongCharacter", m.MessageValue));
+			Assert.NotEmpty(rejected);
+			Assert.Equal(food, pet.Food, 3);
+			Assert.Equal(1, Owned(Prefabs.BenjaminsFavourite));
+
 			Click(buttons()[Prefabs.Carrot].gameObject, 2);
 			Assert.Equal(food + 0.2f, pet.Food, 3);
 			Assert.Equal(2, Owned(Prefabs.Carrot));
@@ -147,7 +158,7 @@ namespace Game.Tests
 
 			Click(buttons()[Prefabs.Carrot].gameObject, 2);
 			Assert.Equal(food + 0.4f, pet.Food, 3);
-			Assert.Empty(buttons());
+			Assert.Equal(new[] { Prefabs.BenjaminsFavourite }, buttons().Keys);
 
 			TapTo("FeedingCloseButton", ScreenType.CharacterScreen);
 			int[] saved;
@@ -161,14 +172,22 @@ namespace Game.Tests
 			BootOnline();
 			OpenVendor(VendorType.Swamp);
 			var swamp = Listed();
-			Assert.Equal(new[] { Prefabs.Carrot, Prefabs.Lettuce, Prefabs.Radish }, swamp.Keys.OrderBy(k => k));
+			Assert.Equal(new[] { Prefabs.Carrot, Prefabs.Lettuce, Prefabs.Radish, Prefabs.BenjaminsFavourite }, swamp.Keys.OrderBy(k => k));
 			Assert.Equal("gold", PriceState(swamp[Prefabs.Carrot]));
-			Assert.Equal(new[] { "10", "15", "20" }, swamp.Values.OrderBy(b => b.GetGameItem().id16).Select(b => b.priceWidget.costLabel.text));
+			Assert.Equal(new[] { "10", "15", "20", "30" }, swamp.Values.OrderBy(b => b.GetGameItem().id16).Select(b => b.priceWidget.costLabel.text));
+
+			OpenVendor(VendorType.Bakery);
+			var bakery = Listed();
+			Assert.Equal("gems", PriceState(bakery[Prefabs.OnionPlus]));
+			Assert.Equal("locked", PriceState(bakery[Prefabs.LargeOnion]));
+			Assert.Equal("3", bakery[Prefabs.LargeOnion].priceWidget.lockedLevelLabel.text);
+			Assert.Equal("soon", PriceState(bakery[Prefabs.ComingSoonCake]));
 
 			OpenVendor(VendorType.WishShop);
 			var wish = Listed();
 			Assert.Equal("gems", PriceState(wish[Prefabs.GoldPack]));
 			Assert.Equal("video-gems", PriceState(wish[Prefabs.GemVideo]));
+			Assert.Equal("video-gold", PriceState(wish[Prefabs.GoldVideo]));
 			Assert.Equal("iap", PriceState(wish[Prefabs.DoubleCoinBoost]));
 			Assert.True(wish[Prefabs.DoubleCoinBoost].priceWidget.iapNoInternetConnection.activeSelf); // the billing stand-in has no store price
 			Assert.Equal("facebook", PriceState(wish[Prefabs.FacebookLike]));
@@ -194,14 +213,24 @@ namespace Game.Tests
 			Answer<PromptIAPPanel>("CancelButton");
 			Assert.Null(Overlay<PromptIAPPanel>());
 
+			// The bakery refuses what is above the player's level or coming soon; the onion plus waits its cooldown.
+			OpenVendor(VendorType.Bakery);
+			Buy(Prefabs.LargeOnion);
+			Buy(Prefabs.ComingSoonCake);
+			Buy(Prefabs.OnionPlus);
+			Assert.Equal(8, Player.gems);
+			Assert.Equal("cooldown", PriceState(Listed()[Prefabs.OnionPlus]));
+			Buy(Prefabs.OnionPlus);
+			Assert.Equal(8, Player.gems);
+			Assert.Equal(new[] { 0, 0, 1 }, new[] { Prefabs.LargeOnion, Prefabs.ComingSoonCake, Prefabs.OnionPlus }.Select(Owned));
+			Assert.Equal(10, Player.gold);
+
 			OpenVendor(VendorType.WishShop);
-			Buy(Prefabs.GoldPack); // exactly the 10 gems it costs
-			Assert.Equal(0, Player.gems);
-			Assert.Equal(1010, Player.gold);
-			Assert.Equal(0, Owned(Prefabs.GoldPack)); // currency is credited, not stored
-			Buy(Prefabs.GoldPack, 3); // no gems: the gem shop opens
-			Assert.Equal(1010, Player.gold);
+			Buy(Prefabs.GoldPack, 3); // 10 gems, of 8: the gem shop opens
+			Assert.Equal(8, Player.gems);
+			Assert.Equal(10, Player.gold);
 			Assert.Equal(ScreenType.StoreScreen, ScreenManager.Instance.CurrentScreen);
+			Assert.Equal(new[] { Prefabs.GemPack }, Listed().Keys); // the gem shop's filter (offline, no gem video is cached)
 			Assert.True(((StoreScreenState)Store.GetSetupState()).returnToPreviousScreen);
 			Assert.Empty(EngineHost.Exceptions);
 		}
@@ -224,6 +253,7 @@ namespace Game.Tests
 			Answer<PromptIAPPanel>("BuyGold");
 			EngineHost.RunFrames(2);
 			Assert.Equal(VendorType.WishShop, Store.vendorMenu.currentVendor.vendorType);
+			Assert.Equal(new[] { Prefabs.GoldPack }, Listed().Keys); // the gold shop's filter (offline, no gold video is cached)
 			Tap("VendorBackButton"); // leaving the gold shop goes back to the store it came from
 			Assert.True(EngineHost.RunUntil(() => !ScreenManager.Instance.IsTransitioningScreen, 300));
 			Assert.Equal(ScreenType.StoreScreen, ScreenManager.Instance.CurrentScreen);
@@ -236,6 +266,8 @@ namespace Game.Tests
 		{
 			Assert.True(Program.Boot());
 			InAppPurchaseFeedback feedback = GameObject.Find("UI Root").GetComponentInChildren<InAppPurchaseFeedback>(true);
+			GameObject banner = ScreenManager.Instance._AdvertTexture.gameObject;
+			Assert.True(banner.activeSelf); // the character screen shows the banner
 			TapTo("StoreButton", ScreenType.StoreScreen);
 			Tap("RestoreButton");
 			Assert.True(feedback.gameObject.activeSelf);
@@ -257,6 +289,12 @@ namespace Game.Tests
 			Assert.Equal(1, PlayerPrefs.GetInt("NoAdsUnlocked"));
 			Assert.False(Listed().ContainsKey(Prefabs.DoubleCoinBoost)); // an owned unlock leaves the list
 
+			// A gem pack let through credits the gems that the billing inventory maps to it.
+			Unibiller.StandInAllowNextPurchase(Prefabs.GemPackIap);
+			Buy(Prefabs.GemPack, 2);
+			Assert.Equal(10 + 50, Player.gems);
+			Assert.Equal(0m, Unibiller.GetCurrencyBalance("Gems"));
+
 			// On a fresh install the billing record restores the owned unlock.
 			Scenes.SetField(Player, "doubleCoinReward", false);
 			Scenes.SetField(Player, "noAdsUnlocked", false);
@@ -265,6 +303,8 @@ namespace Game.Tests
 			Assert.Equal("IAP_TRANSACTIONS_RESTORED_DESCRIPION_SUCCESS", feedback.messageBody.text);
 			Assert.True(Player.DoubleCoinReward);
 			Assert.True(Player.NoAdsUnlocked);
+			TapTo("StoreCloseButton", ScreenType.CharacterScreen);
+			Assert.False(banner.activeSelf);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
