@@ -96,7 +96,7 @@ namespace GameStart
 			sm.rateAppModal = Prefabs.RateAppModal();
 			sm.InfoOverlayPrefab = Prefabs.InfoOverlay();
 			sm._AdvertTexture = Child(root, "Advert").AddComponent<UITexture>();
-			// The store's gem and gold offers: the wish shop's gem video and its gold pack.
+			// The store's gem and gold offers: the wish shop's gem video and gem pack, its gold pack and gold video.
 			sm.itemFiltersBuyGems = new List<int> { Prefabs.GemVideo, Prefabs.GemPack };
 			sm.itemFiltersBuyGold = new List<int> { Prefabs.GoldPack, Prefabs.GoldVideo };
 
