@@ -1,15 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds a panel reference and adds no behaviour beyond the base class.
+/// The music box's tutorial: the default tutorial's panels, tapped through to the end.
 /// </summary>
-public class Tutorial_MusicBox : BaseCharacterGameTutorial {
-
-    public GameObject panel;
-
-	// Use this for initialization
-	void Start () {
-	
-	}
+public class Tutorial_MusicBox : Tutorial_Default {
 
 }

@@ -95,7 +95,8 @@ namespace GameStart
 			});
 			CharacterGameUI_MusicBox ui = GameUI<CharacterGameUI_MusicBox>("UI_MusicBox", game, CharacterMiniGameScreen.CharacterGameType.MusicBox);
 			ui.counter = EngineHost.RegisterPrefab("Inspector/Countdown_MusicBox", () => Countdown(3));
-			ui.exitCollider = ExitCollider(ui.gameObject).GetComponent<Collider>();
+			ui.exitCollider = ExitButton(ui, "CancellPlaying");
+			ui.tutorialPrefab = EngineHost.RegisterPrefab("Inspector/Tutorial_MusicBox", Tutorial<Tutorial_MusicBox>).GetComponent<BaseCharacterGameTutorial>();
 			ui.notesSpawnPos = Go("NotesSpawn", ui.gameObject).transform;
 			return ui.gameObject;
 		}
@@ -107,7 +108,9 @@ namespace GameStart
 				GameObject n = Widget("Note" + type, null);
 				n.AddComponent<BoxCollider>();
 				n.AddComponent<Rigidbody>();
-				n.AddComponent<NoteBehaviour>().type = type;
+				NoteBehaviour behaviour = n.AddComponent<NoteBehaviour>();
+				behaviour.type = type;
+				n.AddComponent<UIButton>().onClick.Add(new EventDelegate(behaviour, "Hit"));
 				return n;
 			});
 			SimplePool pool = Go("Pool" + type, parent).AddComponent<SimplePool>();
@@ -202,13 +205,6 @@ namespace GameStart
 			time.audioSource = timeGo.AddComponent<AudioSource>();
 			counters.TimeCounter = time;
 			Widget("GoldCounter", go);
-			return go;
-		}
-
-		public static GameObject ExitCollider(GameObject parent)
-		{
-			GameObject go = Go("Exit", parent);
-			go.AddComponent<BoxCollider>();
 			return go;
 		}
 

@@ -31,6 +31,7 @@ namespace GameStart
 			GameObject go = ui.gameObject;
 			ui.counter = Countdown("LilysLadybird");
 			ui.exitCollider = ExitButton(ui);
+			ui.tutorialPrefab = DefaultTutorial();
 			ui.x_Offset = 10f;
 			ui.y_Offset = 10f;
 			ui.minDist = 0f;
@@ -127,7 +128,7 @@ namespace GameStart
 			CharacterGameUI_VegetableRaid ui = GameUI<CharacterGameUI_VegetableRaid>("UI_VegetableRaid", game, CharacterMiniGameScreen.CharacterGameType.VegetableRaid);
 			ui.counter = Countdown("VegetableRaid");
 			ui.exitCollider = ExitButton(ui);
-			ui.tutorialPrefab = EngineHost.RegisterPrefab("Inspector/Tutorial_Default", TutorialDefault).GetComponent<BaseCharacterGameTutorial>();
+			ui.tutorialPrefab = DefaultTutorial();
 			foreach (VegetableRaidButton.buttonType t in new[] { VegetableRaidButton.buttonType.RIGHT, VegetableRaidButton.buttonType.WRONG, VegetableRaidButton.buttonType.GOLD, VegetableRaidButton.buttonType.TIME })
 			{
 				GameObject b = Widget("Button" + t, ui.gameObject);
@@ -142,11 +143,17 @@ namespace GameStart
 			return ui.gameObject;
 		}
 
-		// The one-panel tutorial: a tap on it moves to the next panel.
-		static GameObject TutorialDefault()
+		// The start's Tutorial_Default, which the ladybird, the vegetable raid and food fall hold.
+		static BaseCharacterGameTutorial DefaultTutorial()
+		{
+			return EngineHost.RegisterPrefab("Inspector/Tutorial_Default", Tutorial<Tutorial_Default>).GetComponent<BaseCharacterGameTutorial>();
+		}
+
+		// The tutorial of a panel for each of the game's panel keys: a tap on it moves to the next panel.
+		static GameObject Tutorial<T>() where T : Tutorial_Default
 		{
 			GameObject go = Widget("Tutorial", null);
-			Tutorial_Default t = go.AddComponent<Tutorial_Default>();
+			T t = go.AddComponent<T>();
 			t.panel = Widget("Panel", go);
 			t.panel.AddComponent<TweenAlpha>().enabled = false;
 			Go("Text", t.panel).AddComponent<UILabel>();
@@ -200,6 +207,7 @@ namespace GameStart
 			CharacterGameUI_FoodFallNoTimer ui = GameUI<CharacterGameUI_FoodFallNoTimer>("UI_FoodFall", game, CharacterMiniGameScreen.CharacterGameType.VegetableRaidMrTod);
 			GameObject go = ui.gameObject;
 			ui.counter = Countdown("FoodFall");
+			ui.tutorialPrefab = DefaultTutorial();
 			ui.StartPosition = Widget("StartPosition", go).GetComponent<UIWidget>();
 			// The falling item, an inactive child that the UI copies and turns on: a tap on it calls the UI's ClickItem with it.
 			GameObject holder = Widget("Falling", go);
@@ -528,10 +536,10 @@ namespace GameStart
 			return EngineHost.RegisterPrefab("Inspector/Countdown_" + game, () => Countdown(3));
 		}
 
-		// The exit button: a tap leaves the game early.
-		static Collider ExitButton(BaseCharacterGameUI ui)
+		// The exit button: a tap leaves the game early (the music box's handler is CancellPlaying).
+		static Collider ExitButton(BaseCharacterGameUI ui, string method = "CancelPlaying")
 		{
-			return ScreenPrefabs.Button(ui.gameObject, "ExitButton", 560f, 300f, ui, "CancelPlaying").GetComponent<Collider>();
+			return ScreenPrefabs.Button(ui.gameObject, "ExitButton", 560f, 300f, ui, method).GetComponent<Collider>();
 		}
 	}
 }

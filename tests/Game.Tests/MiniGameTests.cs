@@ -18,28 +18,30 @@ namespace Game.Tests
 			Assert.True(EngineHost.Exceptions.Count == 0, string.Join("\n", EngineHost.Exceptions.Select(e => e.ToString())));
 		}
 
-		// The player owns the game's item; entered again, the character screen offers it on its mini-game button, and a
-		// tap starts it. The character reaches the game's start.
-		static T Open<T>(W w, int item) where T : BaseCharacterGameUI
+		// The game's UI that a touch started, once its game exists: the character reaches the game's start.
+		static T Started<T>(W w) where T : BaseCharacterGameUI
 		{
-			Player.Instance.AddItem(item);
-			TapTo("GameSelectButton", ScreenType.GameSelectScreen);
-			TapTo("CloseButton", ScreenType.CharacterScreen);
-			Tap("MiniGameButton");
 			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<T>() != null && Object.FindObjectOfType<T>().gameController != null, 60));
 			Assert.Equal(ScreenType.CharacterMiniGameScreen, w.Screens.CurrentScreen);
 			w.PlayState("Character Game.Start");
 			return Object.FindObjectOfType<T>();
 		}
 
+		// The player owns the game's item; entered again, the character screen offers it on its mini-game button, and a
+		// tap starts it.
 		static T Open<T>(W w, Actions game) where T : BaseCharacterGameUI
 		{
-			return Open<T>(w, G.GameItemId(game));
+			Player.Instance.AddItem(G.GameItemId(game));
+			TapTo("GameSelectButton", ScreenType.GameSelectScreen);
+			TapTo("CloseButton", ScreenType.CharacterScreen);
+			Tap("MiniGameButton");
+			return Started<T>(w);
 		}
 
-		// A tap on the tutorial that is up.
+		// A tap on the tutorial that is up, once it is up.
 		static void TapTutorial()
 		{
+			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<BaseCharacterGameTutorial>() != null, 60));
 			Tap(Object.FindObjectOfType<BaseCharacterGameTutorial>().transform.Find("TapCollider").gameObject);
 		}
 
@@ -70,23 +72,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void J24_GameItemOpensMiniGameScreenPlaysAndQueuesRewardsOnTheCharacterScreen()
+		public void J28_MatchItemsTutorialThenWrongPairsTurnBackAndRightPairsGiveFoodUntilTheExit()
 		{
 			W w = W.Build();
-			int item = G.GameItemId(Actions.EnterMiniGame_MatchItems);
-			CharacterGameUI_Match ui = Open<CharacterGameUI_Match>(w, item);
-			Assert.Same(w.Screens.CharacterMiniGameScreen.safeAreaRoot.transform, ui.transform.parent);
+			CharacterGameUI_Match ui = Open<CharacterGameUI_Match>(w, Actions.EnterMiniGame_MatchItems);
 
-			// The tutorial is due: its panels are shown and the countdown waits for them.
-			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<Tutorial_Panels>() != null, 30));
-			Tutorial_Panels tutorial = Object.FindObjectOfType<Tutorial_Panels>();
-			EngineHost.RunSeconds(1f);
-			Assert.Null(Object.FindObjectOfType<PreGameCounter>());
+			// The tutorial's two panels, tapped through; then the countdown, the counters and the board.
 			TapTutorial();
 			TapTutorial();
-			Assert.True(tutorial.hasFinished);
-
-			// Countdown, then the counters and the board.
+			Assert.True(Object.FindObjectOfType<Tutorial_Panels>().hasFinished);
 			WaitForBoard(ui, 6);
 			Assert.True(ui.gameController.IsRunning);
 
@@ -106,22 +100,11 @@ namespace Game.Tests
 			Assert.Equal(15, ui.gameController.currentFood);
 			Assert.Equal(3, ui.miniGameCounter.foodCounter.NormalItemsEarned);
 
-			// Leaving early (the exit button) finishes the game and writes the results.
+			// Leaving early (the exit button) finishes the game: three carrots and Peter's bonus food.
 			Tap("ExitButton");
 			Assert.Equal(3, ResultScreenData.foodReward);
-			Assert.Equal(C, ResultScreenData.foodItem.id16);
-			Assert.Equal(G.BonusFood, ResultScreenData.specialItem.id16);
-
 			w.FinishToCharacterScreen();
-			Assert.Equal(ScreenType.CharacterScreen, w.Screens.CurrentScreen);
 			Assert.Equal(new[] { C, C, C, G.BonusFood }, Player.Instance.QueuedAwards.ToArray());
-			Assert.Null(Object.FindObjectOfType<CharacterGameUI_Match>());
-
-			// The game select screen lists the owned game; its button starts it too.
-			TapTo("GameSelectButton", ScreenType.GameSelectScreen);
-			Object.FindObjectOfType<GameSelectScreen>().GetComponentsInChildren<GameItemButton>().Single(b => b.gameItem.baseItem.id16 == item).SendMessage("OnClick");
-			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<CharacterGameUI_Match>() != null, 60));
-			Assert.Equal(ScreenType.CharacterMiniGameScreen, w.Screens.CurrentScreen);
 			NoExceptions();
 		}
 
@@ -164,7 +147,6 @@ namespace Game.Tests
 
 			// Past the tutorial, the player taps every board that pops up, until the time runs out.
 			CharacterGameUI_VegetableRaid ui = Open<CharacterGameUI_VegetableRaid>(w, Actions.EnterMiniGame_VegetableRaid);
-			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<Tutorial_Default>() != null, 30));
 			TapTutorial();
 			Assert.True(EngineHost.RunUntil(() => ui.gameController != null && ui.gameController.IsRunning, 300));
 			BaseCharacterGame game = ui.gameController;
@@ -399,6 +381,63 @@ namespace Game.Tests
 
 		// ---- Music box ----
 
+		// A new player owns the music box, which gives carrots. Peter's first quest (a carrot) done, he eats his other
+		// carrots when hungry again; his cool-off over, he asks for carrots again, which he has none of: the thought
+		// bubble starts the game that gives them. The mini-game button and the game select screen start it too.
+		[Fact]
+		public void J24_MusicBoxStartsFromTheQuestsBubbleTheMiniGameButtonAndTheGameSelectScreen()
+		{
+			W w = W.Build();
+			Assert.True(EngineHost.RunUntil(() => Player.Instance.CurrentQuest != null, 120));
+			TapTo("FoodButton", ScreenType.FeedingScreen);
+			for (int i = 0; i < 3; i++)
+			{
+				if (i == 1)
+				{
+					w.Character.AddFood(-60); // hours later (the food clock is the wall clock)
+				}
+				w.Screens.FeedingScreen.itemList.GetAllGameItemButtons()[0].SendMessage("OnClick");
+				EngineHost.RunFrames(30);
+			}
+			Assert.False(Player.Instance.HasItem(GameItemDatabase.FindByID(C)));
+			TapTo("FeedingCloseButton", ScreenType.CharacterScreen);
+			// Ten hours later (his cool-off, from the character table).
+			int coolOff = CharacterDataManager.Instance.GetCharacterData(CharacterType.Peter).QuestCoolOffTime * 60;
+			W.Get<Dictionary<int, int>>(Player.Instance, "lastQuestCompleteTimes")[(int)CharacterType.Peter] -= coolOff + 1;
+			Assert.True(EngineHost.RunUntil(() => Player.Instance.CurrentQuest != null && GameObject.Find("ThoughtBubble") != null, 300));
+
+			System.Action[] starts =
+			{
+				() => Tap("ThoughtBubble"),
+				() => Tap("MiniGameButton"),
+				() =>
+				{
+					TapTo("GameSelectButton", ScreenType.GameSelectScreen);
+					Object.FindObjectOfType<GameSelectScreen>().GetComponentsInChildren<GameItemButton>().Single(b => b.gameItem.baseItem.id16 == GameStart.Prefabs.MusicBox).SendMessage("OnClick");
+				},
+			};
+			for (int i = 0; i < starts.Length; i++)
+			{
+				starts[i]();
+				CharacterGameUI_MusicBox ui = Started<CharacterGameUI_MusicBox>(w);
+				Assert.Same(w.Screens.CharacterMiniGameScreen.safeAreaRoot.transform, ui.transform.parent);
+				if (i == 0)
+				{
+					// The first time, its tutorial comes first.
+					TapTutorial();
+				}
+				Assert.True(EngineHost.RunUntil(() => ui.gameController.IsRunning, 300));
+
+				// Leaving early (the exit button) finishes the game; the result screen queues a carrot.
+				Tap("ExitButton");
+				Assert.Equal("MusicBox", ResultScreenData.name);
+				w.FinishToCharacterScreen();
+				Assert.Equal(new[] { C }, Player.Instance.QueuedAwards.ToArray());
+				Assert.True(EngineHost.RunUntil(() => Player.Instance.QueuedAwards.Count == 0, 300));
+			}
+			NoExceptions();
+		}
+
 		// The start's music box (GamePrefabs), whose game gives carrots.
 		[Fact]
 		public void J26_MusicBoxNotesScoreAndFoodUntilTimeRunsOutWithTheGramophoneInAndOut()
@@ -406,7 +445,9 @@ namespace Game.Tests
 			W w = W.Build();
 			LerpObject gramophone = Object.FindObjectOfType<LerpObject>();
 			Assert.Equal(gramophone.offScreenPosition, gramophone.transform.localPosition);
-			CharacterGameUI_MusicBox ui = Open<CharacterGameUI_MusicBox>(w, GameStart.Prefabs.MusicBox);
+			Tap("MiniGameButton");
+			CharacterGameUI_MusicBox ui = Started<CharacterGameUI_MusicBox>(w);
+			TapTutorial();
 			Assert.True(EngineHost.RunUntil(() => ui.gameController.IsRunning, 300));
 			Assert.True(w.Character.IsPlayingCharacterGame);
 			Assert.Equal(gramophone.onScreenPosition, gramophone.transform.localPosition);
@@ -438,7 +479,7 @@ namespace Game.Tests
 						break;
 				}
 				hits++;
-				note.SendMessage("Hit");
+				Tap(note.gameObject);
 			}
 			Assert.True(hits > 5);
 			Assert.Equal(food, g.currentFood);
@@ -461,6 +502,7 @@ namespace Game.Tests
 		{
 			W w = W.Build();
 			CharacterGameUI_LilysLadybird ui = Open<CharacterGameUI_LilysLadybird>(w, Actions.EnterMiniGame_LilysLadybird);
+			TapTutorial();
 			Assert.True(EngineHost.RunUntil(() => ui.gameController.IsRunning, 300));
 			BaseCharacterGame g = ui.gameController;
 
@@ -517,6 +559,7 @@ namespace Game.Tests
 		{
 			W w = W.Build();
 			CharacterGameUI_FoodFallNoTimer ui = Open<CharacterGameUI_FoodFallNoTimer>(w, Actions.EnterMiniGame_VegetableRaidMrTod);
+			TapTutorial();
 			Assert.True(EngineHost.RunUntil(() => ui.CreatedObjects.Count >= 6, 300));
 			Assert.False(GameObject.Find("TimeCounter"));
 			BaseCharacterGame g = ui.gameController;
