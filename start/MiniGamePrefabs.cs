@@ -282,7 +282,7 @@ namespace GameStart
 
 		// ---- match items / match characters ----
 
-		// The board of tiles (a grid of tile buttons) and, with panels, the tutorial of that many panels.
+		// The board of tiles (a grid of tile buttons) and the tutorial: with panels, of that many; else the default one.
 		static GameObject MatchUI(string name, Actions action, CharacterMiniGameScreen.CharacterGameType type, int maxFood, int tutorialPanels)
 		{
 			GameObject game = EngineHost.RegisterPrefab("Inspector/Game_" + name, () => Game<CharacterGame_Match>(name, action, Prefabs.Carrot, 120, maxFood, 1).gameObject);
@@ -295,10 +295,7 @@ namespace GameStart
 			ui.patchBackground = Widget("Patch", ui.gameObject);
 			ui.patchBackground.AddComponent<TweenScale>().enabled = false;
 			Widget("Grid", ui.patchBackground).AddComponent<GridCreator>().cellPrefab = tile;
-			if (tutorialPanels > 0)
-			{
-				ui.tutorialPrefab = EngineHost.RegisterPrefab("Inspector/Tutorial_" + name, () => TutorialPanels(tutorialPanels)).GetComponent<BaseCharacterGameTutorial>();
-			}
+			ui.tutorialPrefab = tutorialPanels > 0 ? EngineHost.RegisterPrefab("Inspector/Tutorial_" + name, () => TutorialPanels(tutorialPanels)).GetComponent<BaseCharacterGameTutorial>() : DefaultTutorial();
 			return ui.gameObject;
 		}
 

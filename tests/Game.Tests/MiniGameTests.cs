@@ -114,6 +114,7 @@ namespace Game.Tests
 			W w = W.Build();
 			CharacterGameUI_Match ui = Open<CharacterGameUI_Match>(w, Actions.EnterMiniGame_MatchCharacters);
 			CharacterGame_Match game = (CharacterGame_Match)ui.gameController;
+			TapTutorial();
 
 			// Stages of 3x2, 4x2 and 4x3 tiles, from the alternate tiles, 1 + {4, 3, 2} food a pair.
 			int[] pairs = { 3, 4, 6 };
