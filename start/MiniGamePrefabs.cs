@@ -143,10 +143,13 @@ namespace GameStart
 			return ui.gameObject;
 		}
 
-		// The start's Tutorial_Default, which the ladybird, the vegetable raid and food fall hold.
+		// The start's one Tutorial_Default prefab, which the ladybird, the vegetable raid, food fall and match characters
+		// hold: built by the first UI that names it.
 		static BaseCharacterGameTutorial DefaultTutorial()
 		{
-			return EngineHost.RegisterPrefab("Inspector/Tutorial_Default", Tutorial<Tutorial_Default>).GetComponent<BaseCharacterGameTutorial>();
+			const string path = "Inspector/Tutorial_Default";
+			GameObject prefab = Resources.Load<GameObject>(path) ?? EngineHost.RegisterPrefab(path, Tutorial<Tutorial_Default>);
+			return prefab.GetComponent<BaseCharacterGameTutorial>();
 		}
 
 		// The tutorial of a panel for each of the game's panel keys: a tap on it moves to the next panel.
