@@ -22,12 +22,42 @@ namespace Game.Tests
 			{
 				EngineHost.RunSeconds(0.7f);
 			}
-			Vector2 screen = UICamera.mainCamera.WorldToScreenPoint(control.transform.position);
-			EngineHost.QueueTouches(new Touch { fingerId = 1, position = screen, phase = TouchPhase.Began });
+			Vector2 screen = ScreenPoint(control);
+			Finger(screen, TouchPhase.Began);
+			Finger(screen, TouchPhase.Ended);
 			EngineHost.RunFrame();
-			EngineHost.QueueTouches(new Touch { fingerId = 1, position = screen, phase = TouchPhase.Ended });
+		}
+
+		// Where the object is drawn on the screen, seen through the UI camera.
+		protected static Vector2 ScreenPoint(GameObject go)
+		{
+			return UICamera.mainCamera.WorldToScreenPoint(go.transform.position);
+		}
+
+		// One frame with the finger at that point in that phase.
+		protected static void Finger(Vector2 screen, TouchPhase phase)
+		{
+			EngineHost.QueueTouches(new Touch { fingerId = 1, position = screen, phase = phase });
 			EngineHost.RunFrame();
+		}
+
+		// A finger's drag, as a player makes it: down on the control, moved in steps to the screen point, lifted there.
+		protected static void DragTo(GameObject control, Vector2 to, int steps = 10)
+		{
+			Vector2 from = ScreenPoint(control);
+			Finger(from, TouchPhase.Began);
+			for (int i = 1; i <= steps; i++)
+			{
+				Finger(from + (to - from) * ((float)i / steps), TouchPhase.Moved);
+			}
+			Finger(to, TouchPhase.Ended);
 			EngineHost.RunFrame();
+		}
+
+		// A finger's drag from one control onto another.
+		protected static void DragTo(GameObject control, GameObject target)
+		{
+			DragTo(control, ScreenPoint(target));
 		}
 
 		// Taps the active control of that name.
