@@ -60,5 +60,9 @@ public static class LevelUpRewards
 
 		player.AddGems(gems);
 		player.AddGold(gold);
+
+		// The level's items are new: the sign-post manager lists them, and lights the store's or the map's marker.
+		SignPostManager.Instance.SetNewUnlockedItems(unlockedItems);
+		MessageManager.SendToListeners(MessageID.OnRewardItem, player.gameObject);
 	}
 }

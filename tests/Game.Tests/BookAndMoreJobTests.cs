@@ -25,6 +25,18 @@ namespace Game.Tests
 			TapTo("DebugButton", ScreenType.DebugScreen);
 		}
 
+		// Taps on the level-up screen until it gives way to the pet's screen.
+		static void LeaveLevelUpScreen()
+		{
+			GameObject screen = UnityEngine.Object.FindObjectOfType<LevelUpScreen>().gameObject;
+			for (int i = 0; i < 5 && !Program.IsCharacterScreenUp(); i++)
+			{
+				Tap(screen);
+				EngineHost.RunUntil(() => !ScreenManager.Instance.IsTransitioningScreen, 300);
+			}
+			Assert.True(Program.IsCharacterScreenUp());
+		}
+
 		// ---- J41 daily chest ----
 
 		[Fact]
@@ -178,12 +190,7 @@ namespace Game.Tests
 			Tap(screen.gameObject);
 			Assert.Contains("x2", screen.RewardCountLabel.text);
 
-			for (int i = 0; i < 5 && !Program.IsCharacterScreenUp(); i++)
-			{
-				Tap(screen.gameObject);
-				EngineHost.RunUntil(() => !ScreenManager.Instance.IsTransitioningScreen, 300);
-			}
-			Assert.True(Program.IsCharacterScreenUp());
+			LeaveLevelUpScreen();
 			Assert.Equal(lettuce + 2, Owned(Prefabs.Lettuce));
 			Assert.Equal(gems + LevelUpRewards.gems, Player.Instance.gems);
 			Assert.True(LevelUpRewards.gems > 0);
@@ -220,28 +227,30 @@ namespace Game.Tests
 		[Fact]
 		public void J43_NewThingsLightTheirButtonsMarkersUntilSeen()
 		{
-			Assert.True(Program.Boot());
+			// The level cheat of a debug build, then the level-up screen, which hands out level 3's items on leaving.
+			BootToDebugScreen();
+			Tap("AddOneLevels");
+			TapTo("ShowLevelUpScreen", ScreenType.LevelUpScreen);
+			LeaveLevelUpScreen();
 			// The start's music box was never played: the game button's marker shows, bouncing as the manager's chest tween.
 			SignPostToggle game = GameObject.Find("GameSelectButton").GetComponentInChildren<SignPostToggle>();
 			SignPostToggle shop = GameObject.Find("StoreButton").GetComponentInChildren<SignPostToggle>();
 			EngineHost.RunFrame();
 			Assert.True(game.GetComponent<UISprite>().enabled && game.GetComponent<TweenScale>().enabled);
 			Assert.Equal(SignPostManager.Instance.chestTween.GetComponent<TweenScale>().to, game.GetComponent<TweenScale>().to);
-			Assert.False(shop.GetComponent<UISprite>().enabled);
 
-			// A new item lights the shop's marker from the next screen change, and it is saved.
-			SignPostManager.Instance.SetNewUnlockedItems(new List<BaseItem> { GameItemDatabase.FindByID(Prefabs.Lettuce) });
-			TapTo("SettingsButton", ScreenType.SettingsScreen);
-			TapTo("CloseButton", ScreenType.CharacterScreen);
+			// The level's new item (the large onion) lights the shop's marker, and it is saved.
 			Assert.True(shop.GetComponent<UISprite>().enabled && shop.GetComponent<TweenScale>().enabled);
 			Assert.Equal(1, PlayerPrefs.GetInt("SIGNPOST_MANAGER_ItemShop"));
-			Assert.StartsWith(Prefabs.Lettuce + "_", PlayerPrefs.GetString("SIGNPOST_MANAGER__ITEM"));
+			Assert.StartsWith(Prefabs.LargeOnion + "_", PlayerPrefs.GetString("SIGNPOST_MANAGER__ITEM"));
 
-			// Seen once (as the shop's item button asks), it goes at the next screen change.
-			Assert.True(SignPostManager.Instance.IsItemNewUnlock(GameItemDatabase.FindByID(Prefabs.Lettuce)));
-			Assert.False(SignPostManager.Instance.IsItemNewUnlock(GameItemDatabase.FindByID(Prefabs.Lettuce)));
-			TapTo("SettingsButton", ScreenType.SettingsScreen);
-			TapTo("CloseButton", ScreenType.CharacterScreen);
+			// The bakery shows it as new once; back on the pet's screen the marker is gone.
+			TapTo("StoreButton", ScreenType.StoreScreen);
+			Tap("BakeryButton");
+			VendorItemButton[] listed = UnityEngine.Object.FindObjectsOfType<VendorItemButton>();
+			Assert.True(Array.Find(listed, b => b.GetGameItem().id16 == Prefabs.LargeOnion).signPost.activeSelf);
+			Assert.False(Array.Find(listed, b => b.GetGameItem().id16 == Prefabs.OnionPlus).signPost.activeSelf);
+			TapTo("StoreCloseButton", ScreenType.CharacterScreen);
 			Assert.False(shop.GetComponent<UISprite>().enabled);
 			Assert.Equal(0, PlayerPrefs.GetInt("SIGNPOST_MANAGER_ItemShop"));
 			Assert.False(PlayerPrefs.HasKey("SIGNPOST_MANAGER__ITEM"));

@@ -263,8 +263,7 @@ namespace Game.Tests
 			Assert.Equal(ScreenType.CharacterScreen, Back());
 			ExitGameDialog dialog = screens.GetComponentInChildren<ExitGameDialog>();
 			Assert.True(screens.HasQueuedUpOverlay());
-			dialog.transform.Find("ExitGameBox(Clone)/CancelButton").gameObject.SendMessage("OnClick");
-			EngineHost.RunFrame();
+			Tap(dialog.transform.Find("ExitGameBox(Clone)/CancelButton").gameObject);
 			Assert.False(screens.HasQueuedUpOverlay());
 			Assert.False(EngineHost.HasQuit);
 
@@ -301,8 +300,7 @@ namespace Game.Tests
 			TapTo("PaintButton", ScreenType.ColouringScreen);
 			EngineHost.RunSeconds(1f);
 			Assert.Equal(ScreenType.BookScreen, Back());
-			// Nothing thrown by the screens' switching and back handling (the store's vendor list is not part of this job).
-			Assert.DoesNotContain(EngineHost.Exceptions, e => e.StackTrace.Contains("ScreenBase") || e.StackTrace.Contains("ScreenManager"));
+			Assert.Empty(EngineHost.Exceptions);
 		}
 	}
 }
