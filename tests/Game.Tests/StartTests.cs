@@ -118,7 +118,7 @@ namespace Game.Tests
 			EngineHost.QueueKeyDown(KeyCode.Escape);
 			EngineHost.RunFrames(3);
 			ExitGameDialog dialog = ScreenManager.Instance.GetComponentInChildren<ExitGameDialog>();
-			dialog.transform.Find("ExitGameBox(Clone)/OKButton").gameObject.SendMessage("OnClick");
+			Tap(dialog.transform.Find("ExitGameBox(Clone)/OKButton").gameObject);
 			Assert.True(EngineHost.RunUntil(() => EngineHost.HasQuit, 60));
 			Assert.Equal(215, PlayerPrefs.GetInt("PlayerGold"));
 			Assert.Empty(EngineHost.Exceptions);
