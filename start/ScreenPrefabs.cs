@@ -180,9 +180,12 @@ namespace GameStart
 		public static GameObject CharacterSelectScreen()
 		{
 			CharacterSelectScreen screen = Screen<CharacterSelectScreen>(ScreenType.CharacterSelectScreen);
+			// The pets' buttons side by side.
+			float x = -300f;
 			foreach (CharacterType c in new[] { CharacterType.Peter, CharacterType.Benjamin, CharacterType.Lily })
 			{
-				SelectCharacterButton button = Add<SelectCharacterButton>(screen.gameObject, "Select" + c);
+				SelectCharacterButton button = Control(screen.gameObject, "Select" + c, x, 0f).AddComponent<SelectCharacterButton>();
+				x += 300f;
 				button.characterType = c;
 				button.btnAttract = button.gameObject.AddComponent<CharacterSelectAttract>();
 				button.btnAttract.objectToAnimate = button.gameObject;
@@ -191,17 +194,19 @@ namespace GameStart
 			return screen.gameObject;
 		}
 
-		// The owned mini-games, one button a slot.
+		// The owned mini-games, one button a slot: a slot for each of the catalogue's mini-game items, in rows of five.
 		public static GameObject GameSelectScreen()
 		{
 			GameSelectScreen screen = Screen<GameSelectScreen>(ScreenType.GameSelectScreen);
-			screen.gameSlots = new GameObject[4];
+			screen.gameSlots = new GameObject[Prefabs.Catalogue().FindAll(i => i.itemType == BaseItem.ItemType.MiniGameObjects).Count];
 			for (int i = 0; i < screen.gameSlots.Length; i++)
 			{
 				screen.gameSlots[i] = Scenes.Child(screen.gameObject, "Slot" + i);
+				screen.gameSlots[i].transform.localPosition = new Vector3(-400f + 200f * (i % 5), 150f - 200f * (i / 5), 0f);
 			}
 			screen.gameItemButtonPrefab = Prefabs.Plain("GameButton", b =>
 			{
+				b.AddComponent<UISprite>();
 				b.AddComponent<BoxCollider>();
 				GameItemButton button = ItemButton(b);
 				button.signPosting.AddComponent<UISprite>();

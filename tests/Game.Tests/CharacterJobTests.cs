@@ -31,13 +31,7 @@ namespace Game.Tests
 		static void Select( CharacterType type )
 		{
 			TapTo( "CharacterSelectButton", ScreenType.CharacterSelectScreen );
-			foreach( SelectCharacterButton button in ScreenManager.Instance.ActiveScreen.GetComponentsInChildren<SelectCharacterButton>() )
-			{
-				if( button.characterType == type )
-				{
-					button.SendMessage( "OnClick" );
-				}
-			}
+			Tap( "Select" + type );
 			Assert.True( EngineHost.RunUntil( () => GameModule.CurrentCharacterType == type && Program.IsCharacterScreenUp(), 900 ) );
 			GameModule.CurrentCharacter.GetComponent<Animator>().Play( "IdleBreath" );
 		}

@@ -27,15 +27,36 @@ namespace Game.Tests
 			return Object.FindObjectOfType<T>();
 		}
 
-		// The player owns the game's item; entered again, the character screen offers it on its mini-game button, and a
-		// tap starts it.
+		// The player owns the game's item: the game select screen offers it, and a tap on its button starts it.
 		static T Open<T>(W w, Actions game) where T : BaseCharacterGameUI
 		{
 			Player.Instance.AddItem(G.GameItemId(game));
-			TapTo("GameSelectButton", ScreenType.GameSelectScreen);
-			TapTo("CloseButton", ScreenType.CharacterScreen);
-			Tap("MiniGameButton");
+			Tap(GameButton(G.GameItemId(game)));
 			return Started<T>(w);
+		}
+
+		// The game select screen, opened from the character screen, and the button there of the game's item.
+		static GameObject GameButton(int item)
+		{
+			TapTo("GameSelectButton", ScreenType.GameSelectScreen);
+			return Object.FindObjectOfType<GameSelectScreen>().GetComponentsInChildren<GameItemButton>().Single(b => b.gameItem.baseItem.id16 == item).gameObject;
+		}
+
+		// A player who has reached the level that gives the game's item (the debug screen's level cheat in a debug
+		// build), in the next launch: the item is gifted on load.
+		static W AtLevelOf(Actions game)
+		{
+			Debug.StandInReleaseBuild = false;
+			W.Build();
+			TapTo("SettingsButton", ScreenType.SettingsScreen);
+			TapTo("DebugButton", ScreenType.DebugScreen);
+			while (Player.Instance.Level < GameItemDatabase.FindByID(G.GameItemId(game)).unlockLevel)
+			{
+				Tap("AddOneLevels");
+			}
+			GameStart.Program.Quit();
+			GameStart.Program.ResetKeepingData();
+			return W.Build();
 		}
 
 		// A tap on the tutorial that is up, once it is up.
@@ -246,8 +267,9 @@ namespace Game.Tests
 		[Fact]
 		public void J33_TrainFoodForLeverTrainTapsAndStationStopUntilTheExit()
 		{
-			W w = W.Build();
-			CharacterGameUI_Activity_Train ui = Open<CharacterGameUI_Activity_Train>(w, Actions.EnterMiniGameActivity_Train);
+			W w = AtLevelOf(Actions.EnterMiniGameActivity_Train);
+			Tap(GameButton(G.GameItemId(Actions.EnterMiniGameActivity_Train)));
+			CharacterGameUI_Activity_Train ui = Started<CharacterGameUI_Activity_Train>(w);
 
 			// The train set comes in behind the leaf wipe.
 			Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<Train>() != null && !ScreenWipeManager.Instance.isInWipeState, 120));
@@ -347,9 +369,10 @@ namespace Game.Tests
 		[Fact]
 		public void J31_BowlingFoodForFirstPinsTheRestAndAStrikeThenTheExit()
 		{
-			W w = W.Build();
+			W w = AtLevelOf(Actions.EnterMiniGameActivity_Bowling);
 			Vector3 characterPos = w.Character.transform.position;
-			CharacterGameUI_Activity_Bowling ui = Open<CharacterGameUI_Activity_Bowling>(w, Actions.EnterMiniGameActivity_Bowling);
+			Tap(GameButton(G.GameItemId(Actions.EnterMiniGameActivity_Bowling)));
+			CharacterGameUI_Activity_Bowling ui = Started<CharacterGameUI_Activity_Bowling>(w);
 			PlayArea area = Object.FindObjectOfType<PlayArea>();
 			Assert.True(EngineHost.RunUntil(() => ui.miniGameCounter != null && !ScreenWipeManager.Instance.isInWipeState, 120));
 			Assert.True(area.playAreas[0].activeSelf);
@@ -411,11 +434,7 @@ namespace Game.Tests
 			{
 				() => Tap("ThoughtBubble"),
 				() => Tap("MiniGameButton"),
-				() =>
-				{
-					TapTo("GameSelectButton", ScreenType.GameSelectScreen);
-					Object.FindObjectOfType<GameSelectScreen>().GetComponentsInChildren<GameItemButton>().Single(b => b.gameItem.baseItem.id16 == GameStart.Prefabs.MusicBox).SendMessage("OnClick");
-				},
+				() => Tap(GameButton(GameStart.Prefabs.MusicBox)),
 			};
 			for (int i = 0; i < starts.Length; i++)
 			{
