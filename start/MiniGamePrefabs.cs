@@ -316,7 +316,8 @@ namespace GameStart
 			return tile;
 		}
 
-		// The tutorial's panels, each with its check icon; a tap moves to the next.
+		// The tutorial's panels, each with its check icon; a tap moves to the next. A panel's fade plays forward to show
+		// it and in reverse to hide it.
 		static GameObject TutorialPanels(int count)
 		{
 			GameObject go = Widget("Tutorial", null);
@@ -325,7 +326,9 @@ namespace GameStart
 			for (int i = 0; i < count; i++)
 			{
 				GameObject panel = Widget("Panel" + i, go);
-				panel.AddComponent<TweenAlpha>().enabled = false;
+				TweenAlpha fade = panel.AddComponent<TweenAlpha>();
+				fade.enabled = false;
+				fade.from = 0f;
 				t.panelList.Add(panel);
 				t.checkIcon.Add(Go("Check" + i, panel));
 			}

@@ -77,8 +77,12 @@ namespace Game.Tests
 			W w = W.Build();
 			CharacterGameUI_Match ui = Open<CharacterGameUI_Match>(w, Actions.EnterMiniGame_MatchItems);
 
-			// The tutorial's two panels, tapped through; then the countdown, the counters and the board.
+			// The tutorial's two panels, tapped through (a tapped panel fades out as the next fades in); then the countdown,
+			// the counters and the board.
 			TapTutorial();
+			List<GameObject> panels = Object.FindObjectOfType<Tutorial_Panels>().panelList;
+			EngineHost.RunSeconds(1.1f);
+			Assert.Equal(new[] { 0f, 1f }, panels.Select(p => p.GetComponent<UIWidget>().alpha));
 			TapTutorial();
 			Assert.True(Object.FindObjectOfType<Tutorial_Panels>().hasFinished);
 			WaitForBoard(ui, 6);
