@@ -443,7 +443,8 @@ namespace GameStart
 				g.benjaminBlockPrefabs = blocks;
 				g.lilyBlockPrefabs = blocks;
 				// The play area that the game finds: each character's area (by CharacterType), turned on while it
-				// plays, and the spawn points (the second five for tall screens).
+				// plays, and the spawn points: a row below the pet, and for tall screens (the second five) a narrower
+				// row above it, so that no body part's collider lies between the camera and a block.
 				PlayArea area = Go("PlayArea", g.gameObject).AddComponent<PlayArea>();
 				area.playAreas = new[] { Go("PeterArea", area.gameObject), Go("BenjaminArea", area.gameObject), Go("LilyArea", area.gameObject) };
 				foreach (GameObject a in area.playAreas)
@@ -454,7 +455,7 @@ namespace GameStart
 				for (int i = 0; i < 10; i++)
 				{
 					area.spawnPositions[i] = Go("Spawn" + i, area.gameObject);
-					area.spawnPositions[i].transform.position = new Vector3(-4f + 2f * (i % 5), i < 5 ? 0f : 3f, 10f);
+					area.spawnPositions[i].transform.position = i < 5 ? new Vector3(-4f + 2f * i, -4f, 10f) : new Vector3(-7f + i, 4.5f, 10f);
 				}
 				return g.gameObject;
 			});

@@ -294,6 +294,20 @@ namespace Game.Tests
 
 		// ---- Play blocks ----
 
+		// A finger's drag of a block to a point, through the game's camera that the blocks read: down on the block, moved
+		// there in steps, held while the block catches up, lifted.
+		static void DragBlock(int id, Vector3 to)
+		{
+			Vector2 from = Camera.main.WorldToScreenPoint(GameObject.Find("Block" + id + "(Clone)").transform.position);
+			Vector2 end = Camera.main.WorldToScreenPoint(to);
+			Finger(from, TouchPhase.Began);
+			for (int i = 1; i <= 30; i++)
+			{
+				Finger(from + (end - from) * Mathf.Min(i / 10f, 1f), i <= 10 ? TouchPhase.Moved : TouchPhase.Stationary);
+			}
+			Finger(end, TouchPhase.Ended);
+		}
+
 		[Fact]
 		public void J32_PlayBlocksFoodForMovingABlockAndSpellingPeterThenTheExit()
 		{
@@ -306,14 +320,13 @@ namespace Game.Tests
 			EngineHost.RunFrame();
 
 			// Dragging a block: one food.
-			W.Touch(GameObject.Find("Block1(Clone)").transform.position, 5);
-			EngineHost.RunFrame();
+			DragBlock(1, new Vector3(3.2f, -2.5f, 10f));
 			Assert.Equal(1, g.currentFood);
 
-			// Blocks 5, 4, 3, 2, 1 side by side (each looking left at the next id up) spell the name: one food, once.
-			for (int id = 1; id <= 5; id++)
+			// Blocks 5, 4, 3, 2, 1 dragged side by side (each looking left at the next id up) spell the name: one food, once.
+			for (int id = 2; id <= 5; id++)
 			{
-				GameObject.Find("Block" + id + "(Clone)").transform.position = new Vector3(2f - 0.3f * id, -2f, 10f);
+				DragBlock(id, new Vector3(3.5f - 0.3f * id, -2.5f, 10f));
 			}
 			EngineHost.RunFrames(2);
 			Assert.True(ui.hasSpeltPeterHorizontal);

@@ -164,6 +164,7 @@ namespace UnityEngine
 			FinishOperations();
 			RunStarts();
 			CallAll("FixedUpdate");
+			Rigidbody.Step();
 			StepCoroutines(Coroutine.Wait.FixedUpdate);
 			CallAll("Update");
 			StepCoroutines(Coroutine.Wait.NextFrame);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (colliders, rigidbodies, Physics): no simulation; a raycast tests the ray against enabled box and sphere colliders.
+// Stand-in for Unity's engine (colliders, rigidbodies, Physics): a body moves by its velocity, with no gravity or collisions; a raycast tests the ray against enabled box and sphere colliders.
 using System;
 using System.Collections.Generic;
 
@@ -207,7 +207,7 @@ namespace UnityEngine
 		public RigidbodyConstraints constraints;
 		public Vector3 centerOfMass;
 
-		// Forces change the velocity as one physics step would; nothing moves the body.
+		// Forces change the velocity as one physics step would.
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			if (isKinematic)
@@ -236,6 +236,27 @@ namespace UnityEngine
 		public void AddTorque(Vector3 torque)
 		{
 			AddTorque(torque, ForceMode.Force);
+		}
+
+		// The physics step after FixedUpdate, once a frame (paused at time scale 0): a body that is not kinematic moves by
+		// its velocity on the axes it is free on. No gravity, no collisions.
+		internal static void Step()
+		{
+			if (Time.timeScale == 0f)
+			{
+				return;
+			}
+			foreach (Object o in Object.FindObjectsOfType(typeof(Rigidbody)))
+			{
+				Rigidbody rb = (Rigidbody)o;
+				if (!rb.isKinematic)
+				{
+					Vector3 v = rb.velocity;
+					RigidbodyConstraints c = rb.constraints;
+					v = new Vector3((c & RigidbodyConstraints.FreezePositionX) != 0 ? 0f : v.x, (c & RigidbodyConstraints.FreezePositionY) != 0 ? 0f : v.y, (c & RigidbodyConstraints.FreezePositionZ) != 0 ? 0f : v.z);
+					rb.transform.position += v * Time.fixedDeltaTime;
+				}
+			}
 		}
 
 		Vector3 Change(Vector3 amount, ForceMode mode)
