@@ -316,7 +316,8 @@ namespace GameStart
 			return tile;
 		}
 
-		// The tutorial's panels, each with its check icon; a tap moves to the next.
+		// The tutorial's panels, each with its check icon; a tap moves to the next. A panel's fade plays forward to show
+		// it and in reverse to hide it.
 		static GameObject TutorialPanels(int count)
 		{
 			GameObject go = Widget("Tutorial", null);
@@ -325,7 +326,9 @@ namespace GameStart
 			for (int i = 0; i < count; i++)
 			{
 				GameObject panel = Widget("Panel" + i, go);
-				panel.AddComponent<TweenAlpha>().enabled = false;
+				TweenAlpha fade = panel.AddComponent<TweenAlpha>();
+				fade.enabled = false;
+				fade.from = 0f;
 				t.panelList.Add(panel);
 				t.checkIcon.Add(Go("Check" + i, panel));
 			}
@@ -440,7 +443,8 @@ namespace GameStart
 				g.benjaminBlockPrefabs = blocks;
 				g.lilyBlockPrefabs = blocks;
 				// The play area that the game finds: each character's area (by CharacterType), turned on while it
-				// plays, and the spawn points (the second five for tall screens).
+				// plays, and the spawn points: a row below the pet, and for tall screens (the second five) a narrower
+				// row above it, so that no body part's collider lies between the camera and a block.
 				PlayArea area = Go("PlayArea", g.gameObject).AddComponent<PlayArea>();
 				area.playAreas = new[] { Go("PeterArea", area.gameObject), Go("BenjaminArea", area.gameObject), Go("LilyArea", area.gameObject) };
 				foreach (GameObject a in area.playAreas)
@@ -451,7 +455,7 @@ namespace GameStart
 				for (int i = 0; i < 10; i++)
 				{
 					area.spawnPositions[i] = Go("Spawn" + i, area.gameObject);
-					area.spawnPositions[i].transform.position = new Vector3(-4f + 2f * (i % 5), i < 5 ? 0f : 3f, 10f);
+					area.spawnPositions[i].transform.position = i < 5 ? new Vector3(-4f + 2f * i, -4f, 10f) : new Vector3(-7f + i, 4.5f, 10f);
 				}
 				return g.gameObject;
 			});

@@ -98,8 +98,12 @@ namespace Game.Tests
 			W w = W.Build();
 			CharacterGameUI_Match ui = Open<CharacterGameUI_Match>(w, Actions.EnterMiniGame_MatchItems);
 
-			// The tutorial's two panels, tapped through; then the countdown, the counters and the board.
+			// The tutorial's two panels, tapped through (a tapped panel fades out as the next fades in); then the countdown,
+			// the counters and the board.
 			TapTutorial();
+			List<GameObject> panels = Object.FindObjectOfType<Tutorial_Panels>().panelList;
+			EngineHost.RunSeconds(1.1f);
+			Assert.Equal(new[] { 0f, 1f }, panels.Select(p => p.GetComponent<UIWidget>().alpha));
 			TapTutorial();
 			Assert.True(Object.FindObjectOfType<Tutorial_Panels>().hasFinished);
 			WaitForBoard(ui, 6);
@@ -312,6 +316,20 @@ namespace Game.Tests
 
 		// ---- Play blocks ----
 
+		// A finger's drag of a block to a point, through the game's camera that the blocks read: down on the block, moved
+		// there in steps, held while the block catches up, lifted.
+		static void DragBlock(int id, Vector3 to)
+		{
+			Vector2 from = Camera.main.WorldToScreenPoint(GameObject.Find("Block" + id + "(Clone)").transform.position);
+			Vector2 end = Camera.main.WorldToScreenPoint(to);
+			Finger(from, TouchPhase.Began);
+			for (int i = 1; i <= 30; i++)
+			{
+				Finger(from + (end - from) * Mathf.Min(i / 10f, 1f), i <= 10 ? TouchPhase.Moved : TouchPhase.Stationary);
+			}
+			Finger(end, TouchPhase.Ended);
+		}
+
 		[Fact]
 		public void J32_PlayBlocksFoodForMovingABlockAndSpellingPeterThenTheExit()
 		{
@@ -324,14 +342,13 @@ namespace Game.Tests
 			EngineHost.RunFrame();
 
 			// Dragging a block: one food.
-			W.Touch(GameObject.Find("Block1(Clone)").transform.position, 5);
-			EngineHost.RunFrame();
+			DragBlock(1, new Vector3(3.2f, -2.5f, 10f));
 			Assert.Equal(1, g.currentFood);
 
-			// Blocks 5, 4, 3, 2, 1 side by side (each looking left at the next id up) spell the name: one food, once.
-			for (int id = 1; id <= 5; id++)
+			// Blocks 5, 4, 3, 2, 1 dragged side by side (each looking left at the next id up) spell the name: one food, once.
+			for (int id = 2; id <= 5; id++)
 			{
-				GameObject.Find("Block" + id + "(Clone)").transform.position = new Vector3(2f - 0.3f * id, -2f, 10f);
+				DragBlock(id, new Vector3(3.5f - 0.3f * id, -2.5f, 10f));
 			}
 			EngineHost.RunFrames(2);
 			Assert.True(ui.hasSpeltPeterHorizontal);
