@@ -607,9 +607,9 @@ namespace Game.Tests
 			Assert.True(EngineHost.RunUntil(() => live(FoodFallItem.FoodType.Sweet).Length >= 3 && live(FoodFallItem.FoodType.Swamp).Length >= 2, 600));
 			FoodFallItem sweet = live(FoodFallItem.FoodType.Sweet)[0];
 			Assert.True(sweet.isCake);
-			sweet.SendMessage("OnClick");
-			sweet.SendMessage("OnClick");
-			live(FoodFallItem.FoodType.Swamp)[0].SendMessage("OnClick");
+			Tap(sweet.gameObject);
+			Tap(sweet.gameObject);
+			Tap(live(FoodFallItem.FoodType.Swamp)[0].gameObject);
 			Assert.Equal(1, g.currentFood);
 			Assert.Equal(7, g.currentXP);
 
