@@ -73,6 +73,8 @@ namespace GameStart
 			camGo.layer = uiLayer;
 			Camera cam = camGo.AddComponent<Camera>();
 			cam.orthographic = true;
+			// Two units high, as the UI root is: one unit of the UI is a pixel of a 720-pixel-high screen.
+			cam.orthographicSize = 1f;
 			// NGUI's UI camera sees (and casts rays from) in front of the UI plane.
 			cam.nearClipPlane = -10f;
 			cam.cullingMask = 1 << uiLayer;

@@ -225,6 +225,7 @@ namespace GameStart
 		{
 			FeedingScreen screen = Screen<FeedingScreen>(ScreenType.FeedingScreen, true);
 			GameObject go = screen.gameObject;
+			// The tray along the bottom: the foods between the list's arrows.
 			ItemList list = Add<ItemList>(go, "ItemList");
 			screen.itemList = list;
 			list.flyIntoMouth = true;
@@ -232,36 +233,48 @@ namespace GameStart
 			list.DeselectButton = Scenes.Child(list.gameObject, "Deselect");
 			list.gameItemButtonPrefab = Prefabs.Plain("FoodButton", FoodButton);
 			// The list's arrows, and the close button back to the pet.
-			Button(list.gameObject, "LeftButton", -560f, -250f, list, "MoveLeft");
-			Button(list.gameObject, "RightButton", 560f, -250f, list, "MoveRight");
+			Button(list.gameObject, "LeftButton", -560f, 0f, list, "MoveLeft");
+			Button(list.gameObject, "RightButton", 560f, 0f, list, "MoveRight");
+			// Placed once its children are made (a child made later would keep its place on the screen, not in the tray).
+			list.transform.localPosition = new Vector3(0f, -250f, 0f);
 			ScreenButton(go, "FeedingCloseButton", 560f, 300f, ScreenType.CharacterScreen);
-			// The drop surface over the pet's mouth, on top of the list.
+			// The drop surface over the pet's mouth (the feeding code sees the mouth node in the screen's middle), above the tray.
 			UIPanel mouthPanel = Add<UIPanel>(go, "MouthPanel");
 			mouthPanel.depth = 10;
 			UIWidget mouth = Add<UIWidget>(mouthPanel.gameObject, "Mouth");
-			mouth.width = 100000;
-			mouth.height = 100000;
+			mouth.width = 320;
+			mouth.height = 240;
 			mouth.gameObject.AddComponent<BoxCollider>();
 			mouth.gameObject.AddComponent<MouthDropSurface>();
 			return go;
 		}
 
+		// A list's scroll view, showing its items within 480 of its middle, clear of the controls beside it.
 		static void AddScrollView(ItemList list)
 		{
 			list.scrollViewPanel = Add<UIPanel>(list.gameObject, "ScrollView");
+			list.scrollViewPanel.clipping = UIDrawCall.Clipping.SoftClip;
+			list.scrollViewPanel.baseClipRegion = new Vector4(0f, 0f, 960f, 200f);
 			list.scrollViewPanel.gameObject.AddComponent<UIScrollView>();
 			Add<UIGrid>(list.scrollViewPanel.gameObject, "Grid").gameObject.AddComponent<UICenterOnChild>();
 		}
 
 		static void FoodButton(GameObject go)
 		{
-			go.AddComponent<UISprite>();
-			go.AddComponent<BoxCollider>();
-			GameItemButton button = ItemButton(go);
+			GameItemButton button = ItemButton(TouchedItem(go));
 			go.AddComponent<GameItemDragDrop>().cloneOnDrag = true;
 			Add<UISprite>(button.iconSprite.gameObject, "ItemSprite");
 			button.signPosting.AddComponent<UISprite>();
 			button.signPosting.AddComponent<TweenScale>();
+		}
+
+		// A list's item that a finger touches: a sprite the size of the list's cell less a margin, with its collider.
+		static GameObject TouchedItem(GameObject go)
+		{
+			UISprite sprite = go.AddComponent<UISprite>();
+			sprite.width = sprite.height = 160;
+			go.AddComponent<BoxCollider>();
+			return go;
 		}
 
 		// A list's item button: icon, count and "new" marker.
@@ -444,12 +457,16 @@ namespace GameStart
 			return go;
 		}
 
-		// A list in a panel that slides in and out (the screen finds that tween above the list).
+		// A list in a panel that slides in and out (the screen finds that tween above the list): played forward, it
+		// rises from below the screen to the bottom edge, left of the tools.
 		static ItemList SlidingList(GameObject parent, string name)
 		{
-			ItemList list = Add<ItemList>(Tween<TweenPosition>(parent, name).gameObject, "List");
+			TweenPosition slide = Tween<TweenPosition>(parent, name);
+			slide.from = new Vector3(0f, -500f, 0f);
+			slide.to = new Vector3(0f, -260f, 0f);
+			ItemList list = Add<ItemList>(slide.gameObject, "List");
 			AddScrollView(list);
-			list.gameItemButtonPrefab = Prefabs.Plain(name + "Button", b => ItemButton(b));
+			list.gameItemButtonPrefab = Prefabs.Plain(name + "Button", b => ItemButton(TouchedItem(b)));
 			return list;
 		}
 

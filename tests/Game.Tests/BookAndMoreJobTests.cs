@@ -140,7 +140,7 @@ namespace Game.Tests
 			TapTo("ThoughtBubble", ScreenType.FeedingScreen);
 			for (int i = 0; i < 3 && Player.Instance.CurrentQuest.count > 0; i++)
 			{
-				Array.Find(UnityEngine.Object.FindObjectsOfType<GameItemButton>(), b => b.gameItem.baseItem.id16 == Prefabs.Carrot).SendMessage("OnClick");
+				Tap(Array.Find(UnityEngine.Object.FindObjectsOfType<GameItemButton>(), b => b.gameItem.baseItem.id16 == Prefabs.Carrot).gameObject);
 				EngineHost.RunFrames(30);
 			}
 			EngineHost.QueueKeyDown(KeyCode.Escape);
@@ -206,10 +206,10 @@ namespace Game.Tests
 
 			// A tap does nothing in a tutorial: the carrot is dragged into the mouth.
 			GameObject carrot = sm.FeedingScreen.itemList.GetAllGameItemButtons()[0].gameObject;
-			carrot.SendMessage("OnClick");
+			Tap(carrot);
 			EngineHost.RunFrames(10);
 			Assert.Empty(finished);
-			Drag(carrot);
+			DragTo(carrot, sm.FeedingScreen.GetComponentInChildren<MouthDropSurface>().gameObject);
 			Assert.True(EngineHost.RunUntil(() => finished.Count == 1, 300));
 			Assert.False(TutorialManager.Instance.IsPlayingTutorial);
 			Assert.Empty(EngineHost.Exceptions);

@@ -113,6 +113,7 @@ namespace Game.Tests
 			Assert.Equal(3, book.CurrentPageNum);
 			EngineHost.RunSeconds(1);
 			TapTo("PaintButton", ScreenType.ColouringScreen);
+			EngineHost.RunSeconds(1); // the palette slides in
 			return Find<ColouringScreen>();
 		}
 
@@ -136,7 +137,7 @@ namespace Game.Tests
 			Tap("BrushButton");
 			Assert.Equal("button_paintbucket", c.brushButton.normalSprite);
 			GameItemButton other = c.coloursList.GetAllGameItemButtons().First(b => b.gameItem.baseItem.id16 != c.coloursList.idOfSelected);
-			other.SendMessage("OnClick");
+			Tap(other.gameObject);
 			main.StandInDraw(line);
 			Assert.Equal(new[] { c.pencilBrush, c.inkBrush, c.fillBrush }, main.StandInStrokes.Select(s => s.Brush));
 			Assert.Equal(new[] { 0.15f, 1f, 1f }, main.StandInStrokes.Select(s => s.Scale));
@@ -148,7 +149,9 @@ namespace Game.Tests
 			Tap("StampButton");
 			Assert.True(c.stickerCanvasRoot.activeSelf);
 			Assert.False(c.mainCanvasRoot.activeSelf);
-			c.stampsList.GetAllGameItemButtons().Single().SendMessage("OnClick");
+			EngineHost.RunSeconds(1); // the stamps slide in
+			Tap(c.stampsList.GetAllGameItemButtons().Single().gameObject);
+			Assert.Equal(1, Player.Instance.GetNumTimesItemUsed(Stamp));
 			stickers.StandInDraw(stickerLine);
 			Assert.Same(GameItemDatabase.FindByID(Stamp).iconTexture, stickers.StandInStrokes.Single().Texture);
 			Assert.Same(c.stickerBrush, stickers.StandInStrokes.Single().Brush);

@@ -73,22 +73,6 @@ namespace Game.Tests
 			Assert.True(EngineHost.RunUntil(() => ScreenManager.Instance.CurrentScreen == screen && !ScreenManager.Instance.IsTransitioningScreen, 300), control + " opens " + screen);
 		}
 
-		// A finger's drag of an item up the screen, as NGUI sends it; returns the object that was dragged (a drag-drop
-		// item may hand on a copy of itself).
-		protected static GameObject Drag(GameObject item)
-		{
-			UICamera.MouseOrTouch touch = new UICamera.MouseOrTouch();
-			UICamera.currentTouch = touch;
-			touch.pressed = touch.dragged = item;
-			item.SendMessage("OnPress", true);
-			item.SendMessage("OnDragStart");
-			GameObject dragged = touch.dragged;
-			dragged.SendMessage("OnDrag", new Vector2(0f, 200f));
-			dragged.SendMessage("OnDragEnd");
-			UICamera.currentTouch = null;
-			return dragged;
-		}
-
 		// Messages of one kind sent from now on (the listener survives the scene loads).
 		protected static List<Message> Record(MessageID id)
 		{

@@ -397,7 +397,7 @@ namespace Game.Tests
 				{
 					w.Character.AddFood(-60); // hours later (the food clock is the wall clock)
 				}
-				w.Screens.FeedingScreen.itemList.GetAllGameItemButtons()[0].SendMessage("OnClick");
+				Tap(w.Screens.FeedingScreen.itemList.GetAllGameItemButtons()[0].gameObject);
 				EngineHost.RunFrames(30);
 			}
 			Assert.False(Player.Instance.HasItem(GameItemDatabase.FindByID(C)));

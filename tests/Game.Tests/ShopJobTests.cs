@@ -133,30 +133,31 @@ namespace Game.Tests
 			// Only Benjamin eats his favourite: Peter rejects it.
 			float food = pet.Food;
 			List<Message> rejected = Record(MessageID.OnRejectItem);
-			Click(buttons()[Prefabs.BenjaminsFavourite].gameObject, 2);
+			Tap(buttons()[Prefabs.BenjaminsFavourite].gameObject);
 			Assert.All(rejected, m => Assert.Equal("WrongCharacter", m.MessageValue));
 			Assert.NotEmpty(rejected);
 			Assert.Equal(food, pet.Food, 3);
 			Assert.Equal(1, Owned(Prefabs.BenjaminsFavourite));
 
-			Click(buttons()[Prefabs.Carrot].gameObject, 2);
+			Tap(buttons()[Prefabs.Carrot].gameObject);
 			Assert.Equal(food + 0.2f, pet.Food, 3);
 			Assert.Equal(2, Owned(Prefabs.Carrot));
 			Assert.True(animator.GetBool("FoodAcceptedBool"));
-			Click(buttons()[Prefabs.Carrot].gameObject, 2); // a full pet refuses it
+			Tap(buttons()[Prefabs.Carrot].gameObject); // a full pet refuses it
 			Assert.Equal(food + 0.2f, pet.Food, 3);
 			Assert.Equal(2, Owned(Prefabs.Carrot));
 			Assert.False(animator.GetBool("FoodAcceptedBool"));
 
 			pet.AddFood(-60); // hungry again
 			food = pet.Food;
-			GameObject copy = Drag(buttons()[Prefabs.Carrot].gameObject);
+			// A finger drags the carrot from the tray into the pet's mouth.
+			DragTo(buttons()[Prefabs.Carrot].gameObject, ScreenManager.Instance.FeedingScreen.GetComponentInChildren<MouthDropSurface>().gameObject);
 			EngineHost.RunFrames(10);
 			Assert.Equal(food + 0.2f, pet.Food, 3);
 			Assert.Equal(1, Owned(Prefabs.Carrot));
-			Assert.True(copy == null); // the dragged copy shrinks away
+			Assert.Equal(0, ScreenManager.Instance.DragDropPanel.transform.childCount); // the dragged copy shrinks away
 
-			Click(buttons()[Prefabs.Carrot].gameObject, 2);
+			Tap(buttons()[Prefabs.Carrot].gameObject);
 			Assert.Equal(food + 0.4f, pet.Food, 3);
 			Assert.Equal(new[] { Prefabs.BenjaminsFavourite }, buttons().Keys);
 
