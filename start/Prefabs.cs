@@ -105,16 +105,19 @@ namespace GameStart
 		}
 
 		// The wish shop's items that the code names: the gold pack (bought with gems; the gold top-up prompt prices the
-		// missing gold by it), the gem and gold videos, the double-coin boost and the gem pack (in-app purchases; the
-		// billing inventory, start/Resources/unibillInventory.json, credits the pack's gems) and the Facebook like.
+		// missing gold by it), the gem and gold videos, the in-app purchases (the double-coin boost and Lily's unlock,
+		// one-time, and the gem pack, whose gems the billing inventory, start/Resources/unibillInventory.json, credits)
+		// and the Facebook like.
 		public const int GoldPack = 120;
 		public const int GemVideo = 121;
 		public const int DoubleCoinBoost = 122;
 		public const int FacebookLike = 123;
 		public const int GoldVideo = 124;
 		public const int GemPack = 125;
+		public const int LilyInApp = 126;
 		public const string DoubleCoinBoostIap = "com.bratelix.pocketshrek.doublecoinrewardboost";
 		public const string GemPackIap = "com.bratelix.pocketshrek.gems.small";
+		public const string LilyIap = "com.bratelix.pocketshrek.unlockpuss";
 
 		static List<BaseItem> WishShop()
 		{
@@ -133,7 +136,9 @@ namespace GameStart
 			goldVideo.purchaseAction = PurchaseAction.PlayGoldRewardVideo;
 			BaseItem gems = Wish(GemPack, BaseItem.ItemType.IAPurchase);
 			gems.inAppPurchaseID = GemPackIap;
-			return new List<BaseItem> { pack, video, boost, like, goldVideo, gems };
+			BaseItem lily = Wish(LilyInApp, BaseItem.ItemType.IAPurchase);
+			lily.inAppPurchaseID = LilyIap;
+			return new List<BaseItem> { pack, video, boost, like, goldVideo, gems, lily };
 		}
 
 		static BaseItem Wish(int id, BaseItem.ItemType type)
@@ -256,6 +261,9 @@ namespace GameStart
 			return Plain("InAppPurchaseFeedback", go =>
 			{
 				InAppPurchaseFeedback feedback = go.AddComponent<InAppPurchaseFeedback>();
+				// In front of the screens, with its close button at a place of its own.
+				go.AddComponent<UIPanel>().depth = 20;
+				ScreenPrefabs.Button(go, "FeedbackCloseButton", 0f, 150f, feedback, "OnClose");
 				feedback.title = Scenes.Child(go, "Title").AddComponent<UILabel>();
 				feedback.messageBody = Scenes.Child(go, "Body").AddComponent<UILabel>();
 				feedback.itemSprite = Scenes.Child(go, "ItemSprite").AddComponent<UISprite>();

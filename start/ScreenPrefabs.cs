@@ -121,6 +121,7 @@ namespace GameStart
 			ScreenButton(go, "GemsButton", 300f, 300f, ScreenType.StoreScreenGems);
 			ScreenButton(go, "GoldButton", 450f, 300f, ScreenType.StoreScreenGold);
 			ScreenButton(go, "SettingsButton", 600f, 300f, ScreenType.SettingsScreen);
+			AdBubble(go);
 			// The "new" markers on the buttons of what they announce.
 			SignPost<BookSignPostToggle>(screen.journalButton, SignPostManager.SignPostType.StoryBook, SignPostTweenType.bookTweenScale).originalBook = screen.journalButton.GetComponent<UISprite>();
 			SignPost<SignPostToggle>(storeButton, SignPostManager.SignPostType.ItemShop, SignPostTweenType.defaultTweenScale);
@@ -161,6 +162,33 @@ namespace GameStart
 			box.donkeyUnlockPopupPrefab = Prefabs.Plain("DonkeyUnlockPopup", p => UnlockDialog(p, CharacterType.Benjamin, "OnPurchaseDonkeyUnlockEarly"));
 			box.pussUnlockPopupPrefab = Prefabs.Plain("PussUnlockPopup", p => UnlockDialog(p, CharacterType.Lily, "OnPurchasePussUnlockEarly"));
 			return go;
+		}
+
+		// The bubble that offers a gem or gold reward video while one can be shown, at the bottom right clear of the other
+		// buttons: a tap pops it (PopBubble), which opens the watch-video prompt.
+		static void AdBubble(GameObject screen)
+		{
+			AdBubbleButton ad = Add<AdBubbleButton>(screen, "AdBubble");
+			ad.onOffToggleObject = Scenes.Child(ad.gameObject, "Shown");
+			UIButton pop = Button(ad.onOffToggleObject, "AdBubbleButton", 0f, 0f, ad, "PopBubble");
+			ad.bubble = pop.GetComponent<UISprite>();
+			ad.bubbleAlphaTween = Fade(pop.gameObject);
+			ad.gem = Add<UISprite>(pop.gameObject, "Gem");
+			ad.gemAlphaTween = Fade(ad.gem.gameObject);
+			ad.gold = Add<UISprite>(pop.gameObject, "Gold");
+			ad.goldAlphaTween = Fade(ad.gold.gameObject);
+			ad.particles = Add<ParticleSystem>(pop.gameObject, "Particles");
+			// Moved once built, so that its parts move with it.
+			ad.transform.localPosition = new Vector3(450f, -300f, 0f);
+		}
+
+		// A widget's fade that waits to be played: forward hides the widget, reverse shows it.
+		static TweenAlpha Fade(GameObject widget)
+		{
+			TweenAlpha fade = widget.AddComponent<TweenAlpha>();
+			fade.to = 0f;
+			fade.enabled = false;
+			return fade;
 		}
 
 		// A character's unlock popup: its unlock level, and the button that buys it early, whose click goes up to the
@@ -316,10 +344,20 @@ namespace GameStart
 			// Leaving a vendor's list: back to the main menu, or to the screen that opened the list.
 			Button(menu.gameObject, "VendorBackButton", -560f, 300f, store, "SetMainMenu");
 			menu.titleImage = Add<UITexture>(menu.gameObject, "Title");
+			// The items in a column below the title, one a row, clipped to the view under the title; the table hangs the
+			// rows from the view's top left corner, and each row stretches to the view's width.
 			menu.scrollView = Add<UIScrollView>(menu.gameObject, "Scroll");
+			menu.scrollView.movement = UIScrollView.Movement.Vertical;
 			menu.scrollPanel = menu.scrollView.gameObject.AddComponent<UIPanel>();
+			menu.scrollPanel.clipping = UIDrawCall.Clipping.SoftClip;
+			menu.scrollPanel.baseClipRegion = new Vector4(0f, -60f, 1280f, 600f);
 			menu.table = Add<UITable>(menu.scrollView.gameObject, "Table");
-			menu.screenWidthWidget = Scenes.Child(menu.gameObject, "Width");
+			menu.table.columns = 1;
+			menu.table.transform.localPosition = new Vector3(-640f, 240f, 0f);
+			UIWidget width = Add<UIWidget>(menu.gameObject, "Width");
+			width.width = 1280;
+			width.height = 720;
+			menu.screenWidthWidget = width.gameObject;
 			menu.TutorialFadeOut = Add<UISprite>(menu.gameObject, "Fade");
 			menu.vendorItemDrops = Scenes.Child(menu.gameObject, "Drops");
 			menu.vendorItemDropPrefab = Prefabs.Plain("VendorItemDrop", typeof(UISprite), typeof(VendorItemDrop));
@@ -327,17 +365,24 @@ namespace GameStart
 			return go;
 		}
 
+		// A row of the vendor's list, 85 high from its top edge (the wish shop's seven rows fill the view under the title);
+		// its icon, name and description along its middle, and the price with the Buy button at its right.
 		static void VendorItemButton(GameObject go)
 		{
-			go.AddComponent<UISprite>();
+			UISprite row = go.AddComponent<UISprite>();
+			row.pivot = UIWidget.Pivot.Top;
+			row.width = 1280;
+			row.height = 85;
 			VendorItemButton b = go.AddComponent<VendorItemButton>();
-			b.itemIcon = Add<UISprite>(go, "Icon");
-			b.itemName = Add<UILabel>(go, "Name");
-			b.itemDescription = Add<UILabel>(go, "Description");
-			b.shopBackSprite = Add<UISprite>(go, "Back");
-			b.TutorialFadeOut = Scenes.Child(go, "Fade");
-			b.signPost = Scenes.Child(go, "SignPost");
-			PriceWidget p = Add<PriceWidget>(go, "Price");
+			GameObject middle = Scenes.Child(go, "Middle");
+			b.itemIcon = Add<UISprite>(middle, "Icon");
+			b.itemIcon.transform.localPosition = new Vector3(-540f, 0f, 0f);
+			b.itemName = Add<UILabel>(middle, "Name");
+			b.itemDescription = Add<UILabel>(middle, "Description");
+			b.shopBackSprite = Add<UISprite>(middle, "Back");
+			b.TutorialFadeOut = Scenes.Child(middle, "Fade");
+			b.signPost = Scenes.Child(middle, "SignPost");
+			PriceWidget p = Add<PriceWidget>(middle, "Price");
 			b.priceWidget = p;
 			GameObject pg = p.gameObject;
 			p.costWidget = Scenes.Child(pg, "Cost");
@@ -359,6 +404,14 @@ namespace GameStart
 			p.gemIcon = Add<UISprite>(pg, "Gem");
 			p.goldIcon = Add<UISprite>(pg, "Gold");
 			p.handIcon = Add<UISprite>(pg, "Hand");
+			foreach (GameObject button in new[] { p.buyButton, p.facebookButton })
+			{
+				button.GetComponent<UISprite>().width = 160;
+				button.GetComponent<UISprite>().height = 70;
+			}
+			// Moved once built, so that their children move with them.
+			pg.transform.localPosition = new Vector3(450f, 0f, 0f);
+			middle.transform.localPosition = new Vector3(0f, -42.5f, 0f);
 		}
 
 		// ---- story book and colouring (both finish their set-up after their fade in) ----

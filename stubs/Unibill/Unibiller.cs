@@ -1,4 +1,4 @@
-// Stand-in for Unibill's billing front (global Unibiller): the store is a service that is not rebuilt; it initialises and reports ready, every purchase answers unpaid and fails unless a test's own call lets it through, and a restore hands back the purchases it recorded (kept in PlayerPrefs). A let-through currency pack credits what the shipped inventory (Resources/unibillInventory) maps to it.
+// Stand-in for Unibill's billing front (global Unibiller): the store is a service that is not rebuilt; it initialises from the shipped inventory (Resources/unibillInventory: the items, consumable or not, and the currencies) and reports ready, every purchase answers unpaid and fails unless a test's own call lets it through, and a restore hands back the purchases it recorded (kept in PlayerPrefs). A let-through currency pack credits what the inventory maps to it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -41,7 +41,7 @@ public class Unibiller
 	public static void Initialise()
 	{
 		Initialised = true;
-		LoadCurrencyMappings();
+		LoadInventory();
 		Debug.Log("Unibiller (stand-in): ready; purchases answer unpaid");
 		if (onBillerReady != null)
 		{
@@ -49,18 +49,12 @@ public class Unibiller
 		}
 	}
 
-	// The store's catalogue is not here, so an item is made for any id asked for: currency packs and the starter pack
-	// are consumable, everything else is a one-time unlock. No price has come from a store (price 1, no price text).
+	// The inventory's item of that id, or null for an id it does not list. No price has come from a store (price 1, no
+	// price text).
 	public static PurchasableItem GetPurchasableItemById(string unibillPurchasableId)
 	{
 		PurchasableItem item;
-		if (!items.TryGetValue(unibillPurchasableId, out item))
-		{
-			bool consumable = unibillPurchasableId.Contains("gold.") || unibillPurchasableId.Contains("gems.") || unibillPurchasableId.EndsWith("starterpack");
-			item = new PurchasableItem(unibillPurchasableId, consumable ? PurchaseType.Consumable : PurchaseType.NonConsumable);
-			items[unibillPurchasableId] = item;
-		}
-		return item;
+		return items.TryGetValue(unibillPurchasableId, out item) ? item : null;
 	}
 
 	// Purchases are kept in PlayerPrefs, as Unibill keeps its transaction record.
@@ -127,8 +121,9 @@ public class Unibiller
 		return true;
 	}
 
-	// The inventory's virtual currencies: each maps purchasable ids to the amount a purchase credits.
-	private static void LoadCurrencyMappings()
+	// The inventory's purchasable items, and its virtual currencies: each maps purchasable ids to the amount a purchase
+	// credits.
+	private static void LoadInventory()
 	{
 		TextAsset inventory = Resources.Load<TextAsset>("unibillInventory");
 		if (inventory == null)
@@ -137,6 +132,11 @@ public class Unibiller
 		}
 		using (JsonDocument doc = JsonDocument.Parse(inventory.text))
 		{
+			foreach (JsonElement item in doc.RootElement.GetProperty("purchasableItems").EnumerateArray())
+			{
+				string id = item.GetProperty("id").GetString();
+				items[id] = new PurchasableItem(id, Enum.Parse<PurchaseType>(item.GetProperty("purchaseType").GetString()));
+			}
 			foreach (JsonElement currency in doc.RootElement.GetProperty("currencies").EnumerateArray())
 			{
 				string currencyId = currency.GetProperty("currencyId").GetString();

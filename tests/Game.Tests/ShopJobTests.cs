@@ -53,11 +53,11 @@ namespace Game.Tests
 			return Store.vendorMenu.table.GetComponentsInChildren<VendorItemButton>().ToDictionary(b => b.GetGameItem().id16);
 		}
 
-		// The price widget's buy button (or, for a like item, its Facebook button).
-		static void Buy(int id, int frames = 1)
+		// A tap on the price widget's buy button (or, for a like item, its Facebook button).
+		static void Buy(int id)
 		{
 			PriceWidget p = Listed()[id].priceWidget;
-			Click(p.buyButton.activeSelf ? p.buyButton : p.facebookButton, frames);
+			Tap(p.buyButton.activeSelf ? p.buyButton : p.facebookButton);
 		}
 
 		static T Overlay<T>() where T : Component
@@ -68,7 +68,7 @@ namespace Game.Tests
 		// The dialog's box reports the pressed button by its name.
 		static void Answer<T>(string button) where T : Component
 		{
-			Click(Overlay<T>().GetComponentInChildren<MessageBox>().transform.Find(button).gameObject);
+			Tap(Overlay<T>().GetComponentInChildren<MessageBox>().transform.Find(button).gameObject);
 		}
 
 		// Spends the gold on radishes (20 gold) down to what is left under one.
@@ -226,7 +226,7 @@ namespace Game.Tests
 			Assert.Equal(10, Player.gold);
 
 			OpenVendor(VendorType.WishShop);
-			Buy(Prefabs.GoldPack, 3); // 10 gems, of 8: the gem shop opens
+			Buy(Prefabs.GoldPack); // 10 gems, of 8: the gem shop opens
 			Assert.Equal(8, Player.gems);
 			Assert.Equal(10, Player.gold);
 			Assert.Equal(ScreenType.StoreScreen, ScreenManager.Instance.CurrentScreen);
@@ -272,15 +272,18 @@ namespace Game.Tests
 			Tap("RestoreButton");
 			Assert.True(feedback.gameObject.activeSelf);
 			Assert.Equal("IAP_TRANSACTIONS_RESTORED_DESCRIPION_NO_PURCHASES", feedback.messageBody.text);
+			Tap("FeedbackCloseButton");
+			Assert.False(feedback.gameObject.activeSelf);
 
 			OpenVendor(VendorType.WishShop);
 			Buy(Prefabs.DoubleCoinBoost);
 			Assert.Equal("IAP_PURCHASE_FAILED_TITLE", feedback.title.text);
 			Assert.False(Player.DoubleCoinReward);
 			Assert.False(Player.NoAdsUnlocked);
+			Tap("FeedbackCloseButton");
 
 			Unibiller.StandInAllowNextPurchase(Prefabs.DoubleCoinBoostIap);
-			Buy(Prefabs.DoubleCoinBoost, 2);
+			Buy(Prefabs.DoubleCoinBoost);
 			Assert.Equal("IAP_PURCHASE_COMPLETE_TITLE", feedback.title.text);
 			Assert.True(Player.DoubleCoinReward);
 			Assert.True(Player.NoAdsUnlocked);
@@ -288,23 +291,30 @@ namespace Game.Tests
 			Assert.Equal(1, PlayerPrefs.GetInt("DoubleCoinReward"));
 			Assert.Equal(1, PlayerPrefs.GetInt("NoAdsUnlocked"));
 			Assert.False(Listed().ContainsKey(Prefabs.DoubleCoinBoost)); // an owned unlock leaves the list
+			Tap("FeedbackCloseButton");
+			Unibiller.StandInAllowNextPurchase(Prefabs.LilyIap);
+			Buy(Prefabs.LilyInApp);
+			Assert.True(Player.IsCharacterAvailable(CharacterType.Lily));
+			Tap("FeedbackCloseButton");
 
 			// A gem pack let through credits the gems that the billing inventory maps to it.
 			Unibiller.StandInAllowNextPurchase(Prefabs.GemPackIap);
-			Buy(Prefabs.GemPack, 2);
+			Buy(Prefabs.GemPack);
 			Assert.Equal(10 + 50, Player.gems);
 			Assert.Equal(0m, Unibiller.GetCurrencyBalance("Gems"));
 
-			// On a fresh install the billing record restores the owned unlock.
-			Scenes.SetField(Player, "doubleCoinReward", false);
-			Scenes.SetField(Player, "noAdsUnlocked", false);
-			Tap("VendorBackButton");
+			// Relaunched, a restore from the store's main menu hands back both one-time purchases.
+			Program.Quit();
+			Program.ResetKeepingData();
+			Assert.True(Program.Boot());
+			feedback = GameObject.Find("UI Root").GetComponentInChildren<InAppPurchaseFeedback>(true);
+			TapTo("StoreButton", ScreenType.StoreScreen);
 			Tap("RestoreButton");
 			Assert.Equal("IAP_TRANSACTIONS_RESTORED_DESCRIPION_SUCCESS", feedback.messageBody.text);
-			Assert.True(Player.DoubleCoinReward);
-			Assert.True(Player.NoAdsUnlocked);
+			Assert.Equal(new[] { "item_wish_122", "item_wish_126" }, feedback.restoreItemTable.GetComponentsInChildren<UISprite>().Select(s => s.spriteName).OrderBy(n => n));
+			Tap("FeedbackCloseButton");
 			TapTo("StoreCloseButton", ScreenType.CharacterScreen);
-			Assert.False(banner.activeSelf);
+			Assert.False(ScreenManager.Instance._AdvertTexture.gameObject.activeSelf);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
@@ -328,6 +338,18 @@ namespace Game.Tests
 			Assert.Null(Overlay<PromptWatchVideo>());
 			Assert.Equal(10 + 2, Player.gems);
 			Assert.True(AdManager.Instance.CanDisplayAd(AdvertLocation.ShopScreenGold)); // each location keeps its own cooldown
+
+			// The pet's screen's bubble offers the gold video then; a tap on it opens the prompt.
+			TapTo("StoreCloseButton", ScreenType.CharacterScreen);
+			EngineHost.RunSeconds(2.5f);
+			AdBubbleButton bubble = ScreenManager.Instance.ActiveScreen.GetComponentInChildren<AdBubbleButton>();
+			Assert.True(bubble.gold.gameObject.activeInHierarchy);
+			Assert.False(bubble.gem.gameObject.activeInHierarchy);
+			int gold = Player.gold;
+			Tap(bubble.bubble.gameObject);
+			Answer<PromptWatchVideo>("OKButton");
+			EngineHost.RunFrames(3);
+			Assert.Equal(gold + 50, Player.gold); // the advert table's gold reward
 			Assert.Empty(EngineHost.Exceptions);
 		}
 

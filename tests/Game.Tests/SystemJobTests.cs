@@ -203,10 +203,8 @@ namespace Game.Tests
 
 			// The wish shop's gem video, then the prompt's OK.
 			VendorItemButton video = sm.GetComponentsInChildren<VendorItemButton>().First(b => b.GetGameItem().id16 == Prefabs.GemVideo);
-			video.priceWidget.buyButton.SendMessage("OnClick");
-			EngineHost.RunFrame();
-			sm.GetComponentInChildren<PromptWatchVideo>().transform.Find("WatchVideoModal(Clone)/OKButton").gameObject.SendMessage("OnClick");
-			EngineHost.RunFrame();
+			Tap(video.priceWidget.buyButton);
+			Tap(sm.GetComponentInChildren<PromptWatchVideo>().transform.Find("WatchVideoModal(Clone)/OKButton").gameObject);
 			Assert.True(GameModule.Instance.Paused);
 			Assert.Equal(0f, Time.timeScale);
 			Assert.False(music.isPlaying);
