@@ -109,19 +109,16 @@ namespace GameStart
 		}
 
 		// The wish shop's items that the code names: the gold pack (bought with gems; the gold top-up prompt prices the
-		// missing gold by it), the gem and gold videos, the in-app purchases (the double-coin boost and Lily's unlock,
-		// one-time, and the gem pack, whose gems the billing inventory, start/Resources/unibillInventory.json, credits)
-		// and the Facebook like.
+		// missing gold by it), the gem and gold videos, the in-app purchases (the double-coin boost, one-time, and the gem
+		// pack, whose gems the billing inventory, start/Resources/unibillInventory.json, credits) and the Facebook like.
 		public const int GoldPack = 120;
 		public const int GemVideo = 121;
 		public const int DoubleCoinBoost = 122;
 		public const int FacebookLike = 123;
 		public const int GoldVideo = 124;
 		public const int GemPack = 125;
-		public const int LilyInApp = 126;
 		public const string DoubleCoinBoostIap = "com.bratelix.pocketshrek.doublecoinrewardboost";
 		public const string GemPackIap = "com.bratelix.pocketshrek.gems.small";
-		public const string LilyIap = "com.bratelix.pocketshrek.unlockpuss";
 
 		static List<BaseItem> WishShop()
 		{
@@ -140,9 +137,7 @@ namespace GameStart
 			goldVideo.purchaseAction = PurchaseAction.PlayGoldRewardVideo;
 			BaseItem gems = Wish(GemPack, BaseItem.ItemType.IAPurchase);
 			gems.inAppPurchaseID = GemPackIap;
-			BaseItem lily = Wish(LilyInApp, BaseItem.ItemType.IAPurchase);
-			lily.inAppPurchaseID = LilyIap;
-			return new List<BaseItem> { pack, video, boost, like, goldVideo, gems, lily };
+			return new List<BaseItem> { pack, video, boost, like, goldVideo, gems };
 		}
 
 		static BaseItem Wish(int id, BaseItem.ItemType type)

@@ -25,13 +25,6 @@ namespace Game.Tests
 			get { return ScreenManager.Instance.ActiveScreen as StoreScreen; }
 		}
 
-		// NGUI's click on a control of the start's prefabs.
-		static void Click(GameObject control, int frames = 1)
-		{
-			control.SendMessage("OnClick");
-			EngineHost.RunFrames(frames);
-		}
-
 		// From the pet's screen or the store: the store button, then the vendor's button on the store's main menu.
 		static void OpenVendor(VendorType vendor)
 		{
@@ -293,10 +286,6 @@ namespace Game.Tests
 			Assert.Equal(1, PlayerPrefs.GetInt("NoAdsUnlocked"));
 			Assert.False(Listed().ContainsKey(Prefabs.DoubleCoinBoost)); // an owned unlock leaves the list
 			Tap("FeedbackCloseButton");
-			Unibiller.StandInAllowNextPurchase(Prefabs.LilyIap);
-			Buy(Prefabs.LilyInApp);
-			Assert.True(Player.IsCharacterAvailable(CharacterType.Lily));
-			Tap("FeedbackCloseButton");
 
 			// A gem pack let through credits the gems that the billing inventory maps to it.
 			Unibiller.StandInAllowNextPurchase(Prefabs.GemPackIap);
@@ -304,7 +293,8 @@ namespace Game.Tests
 			Assert.Equal(10 + 50, Player.gems);
 			Assert.Equal(0m, Unibiller.GetCurrencyBalance("Gems"));
 
-			// Relaunched, a restore from the store's main menu hands back both one-time purchases.
+			// Relaunched, a restore from the store's main menu hands back the one-time boost (double coins and no adverts),
+			// not the gem pack.
 			Program.Quit();
 			Program.ResetKeepingData();
 			Assert.True(Program.Boot());
@@ -312,7 +302,8 @@ namespace Game.Tests
 			TapTo("StoreButton", ScreenType.StoreScreen);
 			Tap("RestoreButton");
 			Assert.Equal("IAP_TRANSACTIONS_RESTORED_DESCRIPION_SUCCESS", feedback.messageBody.text);
-			Assert.Equal(new[] { "item_wish_122", "item_wish_126" }, feedback.restoreItemTable.GetComponentsInChildren<UISprite>().Select(s => s.spriteName).OrderBy(n => n));
+			Assert.Equal(new[] { "item_wish_122" }, feedback.restoreItemTable.GetComponentsInChildren<UISprite>().Select(s => s.spriteName));
+			Assert.True(Player.DoubleCoinReward && Player.NoAdsUnlocked);
 			Tap("FeedbackCloseButton");
 			TapTo("StoreCloseButton", ScreenType.CharacterScreen);
 			Assert.False(ScreenManager.Instance._AdvertTexture.gameObject.activeSelf);
