@@ -37,39 +37,35 @@ namespace GameStart
 
 		// ---- GameModule's prefabs ----
 
-		// GameModule's item database, holding the catalogue.
-		public static GameObject ItemDatabase()
-		{
-			return Plain("GameItemDatabase", db => db.AddComponent<GameItemDatabase>().items.AddRange(Catalogue()));
-		}
-
 		// The catalogue entries that start-up and the defaults name: the start food (Player.InitDefault), a few
 		// foods, the characters' unlock items, a mini-game item, the first background and the wish shop.
-		public static List<BaseItem> Catalogue()
+		public static GameObject ItemDatabase()
 		{
-			List<BaseItem> items = new List<BaseItem>();
-			items.Add(Food(Carrot, "ITEM_CARROT", 10, 20));
-			items.Add(Food(Lettuce, "ITEM_LETTUCE", 15, 30));
-			items.Add(Food(Radish, "ITEM_RADISH", 20, 40));
-			items.AddRange(MoreFoods());
-			items.AddRange(WishShop());
-			items.Add(Unlock(UnlockBenjamin, "ITEM_UNLOCK_BENJAMIN", "Character.Donkey", 4, 100));
-			items.Add(Unlock(UnlockLily, "ITEM_UNLOCK_LILY", "Character.Puss", 6, 150));
+			return Plain("GameItemDatabase", db =>
+			{
+				List<BaseItem> items = db.AddComponent<GameItemDatabase>().items;
+				items.Add(Food(Carrot, "ITEM_CARROT", 10, 20));
+				items.Add(Food(Lettuce, "ITEM_LETTUCE", 15, 30));
+				items.Add(Food(Radish, "ITEM_RADISH", 20, 40));
+				items.AddRange(MoreFoods());
+				items.AddRange(WishShop());
+				items.Add(Unlock(UnlockBenjamin, "ITEM_UNLOCK_BENJAMIN", "Character.Donkey", 4, 100));
+				items.Add(Unlock(UnlockLily, "ITEM_UNLOCK_LILY", "Character.Puss", 6, 150));
 
-			BaseItem game = Item(MusicBox, BaseItem.ItemType.MiniGameObjects, "ITEM_MUSICBOX");
-			game.actions.Add(Actions.EnterMiniGame_MusicBox);
-			game.usableCharacters.Add(CharacterType.Peter);
-			game.numUses = 0;
-			game.unlockLevel = 1;
-			items.Add(game);
-			items.AddRange(GamePrefabs.MiniGameItems());
+				BaseItem game = Item(MusicBox, BaseItem.ItemType.MiniGameObjects, "ITEM_MUSICBOX");
+				game.actions.Add(Actions.EnterMiniGame_MusicBox);
+				game.usableCharacters.Add(CharacterType.Peter);
+				game.numUses = 0;
+				game.unlockLevel = 1;
+				items.Add(game);
+				items.AddRange(GamePrefabs.MiniGameItems());
 
-			BaseItem background = Item(PetersHouseExterior, BaseItem.ItemType.Background, "ITEM_BG_PETERSHOUSEEXTERIOR");
-			background.onUseCustom1 = (int)Backgrounds.PetersHouseExterior;
-			background.unlockLevel = 1;
-			items.Add(background);
-			items.AddRange(BookItems());
-			return items;
+				BaseItem background = Item(PetersHouseExterior, BaseItem.ItemType.Background, "ITEM_BG_PETERSHOUSEEXTERIOR");
+				background.onUseCustom1 = (int)Backgrounds.PetersHouseExterior;
+				background.unlockLevel = 1;
+				items.Add(background);
+				items.AddRange(BookItems());
+			});
 		}
 
 		public static BaseItem Item(int id, BaseItem.ItemType type, string nameKey)

@@ -222,11 +222,12 @@ namespace GameStart
 			return screen.gameObject;
 		}
 
-		// The owned mini-games, one button a slot: a slot for each of the catalogue's mini-game items, in rows of five.
+		// The owned mini-games, one button a slot: a slot for each of the catalogue's mini-game items (one a mini-game
+		// action, the music box's among them), in rows of five.
 		public static GameObject GameSelectScreen()
 		{
 			GameSelectScreen screen = Screen<GameSelectScreen>(ScreenType.GameSelectScreen);
-			screen.gameSlots = new GameObject[Prefabs.Catalogue().FindAll(i => i.itemType == BaseItem.ItemType.MiniGameObjects).Count];
+			screen.gameSlots = new GameObject[Actions.MiniGameEnd - Actions.MiniGameBegin - 1];
 			for (int i = 0; i < screen.gameSlots.Length; i++)
 			{
 				screen.gameSlots[i] = Scenes.Child(screen.gameObject, "Slot" + i);
