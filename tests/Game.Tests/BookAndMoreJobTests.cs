@@ -16,15 +16,6 @@ namespace Game.Tests
 			return Player.Instance.HasItem(item) ? Player.Instance.gameItems.GetNumberOfItemsOwned(item) : 0;
 		}
 
-		// A debug build's boot, then the settings button and the settings screen's button to the debug screen.
-		static void BootToDebugScreen()
-		{
-			Debug.StandInReleaseBuild = false;
-			Assert.True(Program.Boot());
-			TapTo("SettingsButton", ScreenType.SettingsScreen);
-			TapTo("DebugButton", ScreenType.DebugScreen);
-		}
-
 		// Taps on the level-up screen until it gives way to the pet's screen.
 		static void LeaveLevelUpScreen()
 		{

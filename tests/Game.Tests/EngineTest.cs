@@ -41,14 +41,18 @@ namespace Game.Tests
 			EngineHost.RunFrame();
 		}
 
-		// A finger's drag, as a player makes it: down on the control, moved in steps to the screen point, lifted there.
-		protected static void DragTo(GameObject control, Vector2 to, int steps = 10)
+		// A finger's drag, as a player makes it: down at one screen point, moved there in ten steps to the other, held
+		// there for some frames, lifted.
+		protected static void Drag(Vector2 from, Vector2 to, int heldFrames = 0)
 		{
-			Vector2 from = ScreenPoint(control);
 			Finger(from, TouchPhase.Began);
-			for (int i = 1; i <= steps; i++)
+			for (int i = 1; i <= 10; i++)
 			{
-				Finger(from + (to - from) * ((float)i / steps), TouchPhase.Moved);
+				Finger(from + (to - from) * (i / 10f), TouchPhase.Moved);
+			}
+			for (int i = 0; i < heldFrames; i++)
+			{
+				Finger(to, TouchPhase.Stationary);
 			}
 			Finger(to, TouchPhase.Ended);
 			EngineHost.RunFrame();
@@ -57,7 +61,16 @@ namespace Game.Tests
 		// A finger's drag from one control onto another.
 		protected static void DragTo(GameObject control, GameObject target)
 		{
-			DragTo(control, ScreenPoint(target));
+			Drag(ScreenPoint(control), ScreenPoint(target));
+		}
+
+		// A debug build's boot, then the settings button and the settings screen's button to the debug screen.
+		protected static void BootToDebugScreen()
+		{
+			Debug.StandInReleaseBuild = false;
+			Assert.True(GameStart.Program.Boot());
+			TapTo("SettingsButton", ScreenType.SettingsScreen);
+			TapTo("DebugButton", ScreenType.DebugScreen);
 		}
 
 		// Taps the active control of that name.

@@ -46,10 +46,7 @@ namespace Game.Tests
 		// build), in the next launch: the item is gifted on load.
 		static W AtLevelOf(Actions game)
 		{
-			Debug.StandInReleaseBuild = false;
-			W.Build();
-			TapTo("SettingsButton", ScreenType.SettingsScreen);
-			TapTo("DebugButton", ScreenType.DebugScreen);
+			BootToDebugScreen();
 			while (Player.Instance.Level < GameItemDatabase.FindByID(G.GameItemId(game)).unlockLevel)
 			{
 				Tap("AddOneLevels");
@@ -316,18 +313,11 @@ namespace Game.Tests
 
 		// ---- Play blocks ----
 
-		// A finger's drag of a block to a point, through the game's camera that the blocks read: down on the block, moved
-		// there in steps, held while the block catches up, lifted.
+		// A finger's drag of a block to a point, through the game's camera that the blocks read, held while the block
+		// catches up.
 		static void DragBlock(int id, Vector3 to)
 		{
-			Vector2 from = Camera.main.WorldToScreenPoint(GameObject.Find("Block" + id + "(Clone)").transform.position);
-			Vector2 end = Camera.main.WorldToScreenPoint(to);
-			Finger(from, TouchPhase.Began);
-			for (int i = 1; i <= 30; i++)
-			{
-				Finger(from + (end - from) * Mathf.Min(i / 10f, 1f), i <= 10 ? TouchPhase.Moved : TouchPhase.Stationary);
-			}
-			Finger(end, TouchPhase.Ended);
+			Drag(Camera.main.WorldToScreenPoint(GameObject.Find("Block" + id + "(Clone)").transform.position), Camera.main.WorldToScreenPoint(to), 20);
 		}
 
 		[Fact]
