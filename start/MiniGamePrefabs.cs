@@ -232,10 +232,10 @@ namespace GameStart
 			ui.ForceMultiplier = 1f;
 			ui.forceRange = new Vector2(1f, 2f);
 			ui.MaxMistakes = 3;
-			ui.GoodParticles = FoodFallPool("GoodParticle", go, false);
-			ui.BadParticles = FoodFallPool("BadParticle", go, false);
-			ui.AddXpParticles = FoodFallPool("AddXpLabel", go, true);
-			ui.LoseXpParticles = FoodFallPool("LoseXpLabel", go, true);
+			ui.GoodParticles = ParticlePool("GoodParticle", go);
+			ui.BadParticles = ParticlePool("BadParticle", go);
+			ui.AddXpParticles = LabelPool("AddXpLabel", go);
+			ui.LoseXpParticles = LabelPool("LoseXpLabel", go);
 			ui.GoodShot = Go("GoodShot", go).AddComponent<SoundShot>();
 			ui.BadShot = Go("BadShot", go).AddComponent<SoundShot>();
 			ui.FoodLostShot = Go("LostShot", go).AddComponent<SoundShot>();
@@ -252,23 +252,16 @@ namespace GameStart
 			return go;
 		}
 
-		static SimplePool FoodFallPool(string name, GameObject ui, bool label)
+		// A pool of the food fall's moving labels (+XP, -XP).
+		static SimplePool LabelPool(string name, GameObject ui)
 		{
 			GameObject original = EngineHost.RegisterPrefab("Inspector/FoodFall" + name, () =>
 			{
 				GameObject p = Widget(name, null);
-				if (label)
-				{
-					MovingFadedLabel l = p.AddComponent<MovingFadedLabel>();
-					l.label = p.AddComponent<UILabel>();
-					l.alphaTween = p.AddComponent<TweenAlpha>();
-					l.alphaTween.enabled = false;
-				}
-				else
-				{
-					p.AddComponent<ParticleSystem>();
-					p.AddComponent<PoolableParticle>();
-				}
+				MovingFadedLabel l = p.AddComponent<MovingFadedLabel>();
+				l.label = p.AddComponent<UILabel>();
+				l.alphaTween = p.AddComponent<TweenAlpha>();
+				l.alphaTween.enabled = false;
 				return p;
 			});
 			SimplePool pool = Go(name + "Pool", ui).AddComponent<SimplePool>();
