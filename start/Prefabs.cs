@@ -113,8 +113,8 @@ namespace GameStart
 		public const int FacebookLike = 123;
 		public const int GoldVideo = 124;
 		public const int GemPack = 125;
-		public const string DoubleCoinBoostIap = "com.bratelix.pocketshrek.doublecoinrewardboost";
-		public const string GemPackIap = "com.bratelix.pocketshrek.gems.small";
+		public const string DoubleCoinBoostIap = "doublecoinrewardboost";
+		public const string GemPackIap = "gems.small";
 
 		static List<BaseItem> WishShop()
 		{
