@@ -16,9 +16,9 @@ public class Unibiller
 	public static event Action<bool> onTransactionsRestored;
 
 	private static readonly Dictionary<string, PurchasableItem> items = new Dictionary<string, PurchasableItem>();
+	private static readonly Dictionary<string, decimal> balances = new Dictionary<string, decimal>();
 	private static readonly HashSet<string> allowedPurchases = new HashSet<string>();
 	private static readonly Dictionary<string, KeyValuePair<string, decimal>> currencyMappings = new Dictionary<string, KeyValuePair<string, decimal>>();
-	private static readonly Dictionary<string, decimal> balances = new Dictionary<string, decimal>();
 
 	public static bool Initialised { get; private set; }
 
@@ -107,13 +107,14 @@ public class Unibiller
 	public static decimal GetCurrencyBalance(string currencyIdentifier)
 	{
 		decimal balance;
-		return balances.TryGetValue(currencyIdentifier, out balance) ? balance : 0m;
+		balances.TryGetValue(currencyIdentifier, out balance);
+		return balance;
 	}
 
 	public static bool DebitBalance(string currencyIdentifier, decimal amount)
 	{
 		decimal balance = GetCurrencyBalance(currencyIdentifier);
-		if (amount > balance)
+		if (balance < amount)
 		{
 			return false;
 		}
@@ -164,9 +165,9 @@ public class Unibiller
 		onPurchaseRefunded = null;
 		onTransactionsRestored = null;
 		items.Clear();
+		balances.Clear();
 		allowedPurchases.Clear();
 		currencyMappings.Clear();
-		balances.Clear();
 		Initialised = false;
 	}
 
