@@ -94,7 +94,7 @@ namespace GameStart
 				return g.gameObject;
 			});
 			CharacterGameUI_MusicBox ui = GameUI<CharacterGameUI_MusicBox>("UI_MusicBox", game, CharacterMiniGameScreen.CharacterGameType.MusicBox);
-			ui.counter = EngineHost.RegisterPrefab("Inspector/Countdown_MusicBox", () => Countdown(3));
+			ui.counter = Countdown("MusicBox");
 			ui.exitCollider = ExitButton(ui, "CancellPlaying");
 			ui.tutorialPrefab = EngineHost.RegisterPrefab("Inspector/Tutorial_MusicBox", Tutorial<Tutorial_MusicBox>).GetComponent<BaseCharacterGameTutorial>();
 			ui.notesSpawnPos = Go("NotesSpawn", ui.gameObject).transform;

@@ -292,16 +292,23 @@ namespace GameStart
 		// OK, Cancel, and a button for each custom response: the box reports it by the button's name.
 		static MessageBox AddMessageBox(GameObject go, params string[] responses)
 		{
-			MessageBox box = go.AddComponent<MessageBox>();
-			box.iconSprite = ScreenPrefabs.Add<UISprite>(go, "Icon");
-			box.TextLabel = ScreenPrefabs.Add<UILabel>(go, "Text");
-			box.buttonLabel = ScreenPrefabs.Add<UILabel>(go, "ButtonText");
+			MessageBox box = AddBox(go);
 			Button(go, "OKButton", box.OnOK, -150f);
 			Button(go, "CancelButton", box.OnCancel, 150f);
 			for (int i = 0; i < responses.Length; i++)
 			{
 				Button(go, responses[i], box.OnCustomResponse, -150f + 300f * i, -300f);
 			}
+			return box;
+		}
+
+		// The box's icon, text and button label.
+		static MessageBox AddBox(GameObject go)
+		{
+			MessageBox box = go.AddComponent<MessageBox>();
+			box.iconSprite = ScreenPrefabs.Add<UISprite>(go, "Icon");
+			box.TextLabel = ScreenPrefabs.Add<UILabel>(go, "Text");
+			box.buttonLabel = ScreenPrefabs.Add<UILabel>(go, "ButtonText");
 			return box;
 		}
 
@@ -349,10 +356,7 @@ namespace GameStart
 			modal.modalPrefab = Plain("RateAppBox", b =>
 			{
 				b.AddComponent<UIPanel>().depth = 20;
-				MessageBox box = b.AddComponent<MessageBox>();
-				box.iconSprite = ScreenPrefabs.Add<UISprite>(b, "Icon");
-				box.TextLabel = ScreenPrefabs.Add<UILabel>(b, "Text");
-				box.buttonLabel = ScreenPrefabs.Add<UILabel>(b, "ButtonText");
+				MessageBox box = AddBox(b);
 				ScreenPrefabs.Button(b, "yes", -150f, -100f, box, "OnCustomResponse");
 				ScreenPrefabs.Button(b, "no", 150f, -100f, box, "OnCustomResponse");
 			});
