@@ -10,12 +10,6 @@ namespace Game.Tests
 	// Jobs J35-J47: the game booted as the start does.
 	public class BookAndMoreJobTests : EngineTest
 	{
-		static int Owned(int id)
-		{
-			BaseItem item = GameItemDatabase.FindByID(id);
-			return Player.Instance.HasItem(item) ? Player.Instance.gameItems.GetNumberOfItemsOwned(item) : 0;
-		}
-
 		// Taps on the level-up screen until it gives way to the pet's screen.
 		static void LeaveLevelUpScreen()
 		{

@@ -57,10 +57,9 @@ namespace Game.Tests
 		static void TapSlider(float x)
 		{
 			Vector2 screen = UICamera.mainCamera.WorldToScreenPoint(GameObject.Find("Slider").transform.TransformPoint(new Vector3(x, 0f, 0f)));
-			EngineHost.QueueTouches(new Touch { fingerId = 1, position = screen, phase = TouchPhase.Began });
+			Finger(screen, TouchPhase.Began);
+			Finger(screen, TouchPhase.Ended);
 			EngineHost.RunFrame();
-			EngineHost.QueueTouches(new Touch { fingerId = 1, position = screen, phase = TouchPhase.Ended });
-			EngineHost.RunFrames(2);
 		}
 
 		[Fact]

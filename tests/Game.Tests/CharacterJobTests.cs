@@ -154,8 +154,7 @@ namespace Game.Tests
 			Part( "LowerTorso" ).SendMessage( "OnPress", true );
 			for( int i = 0; i < 150; i++ )
 			{
-				EngineHost.QueueTouches( new Touch { fingerId = 1, position = new Vector2( i % 2 == 0 ? 600 : 640, 300 ), phase = TouchPhase.Moved } );
-				EngineHost.RunFrame();
+				Finger( new Vector2( i % 2 == 0 ? 600 : 640, 300 ), TouchPhase.Moved );
 			}
 			Assert.True( animator.GetBool( "Tickling" ) );
 			Assert.True( GameModule.CurrentCharacter.IsBeingTickled );
@@ -256,11 +255,9 @@ namespace Game.Tests
 		static void TapScenery( InteractiveLocationItem item, int seed )
 		{
 			Vector2 at = Camera.main.WorldToScreenPoint( item.transform.position );
-			EngineHost.QueueTouches( new Touch { fingerId = 1, position = at, phase = TouchPhase.Began } );
-			EngineHost.RunFrame();
+			Finger( at, TouchPhase.Began );
 			Random.InitState( seed );
-			EngineHost.QueueTouches( new Touch { fingerId = 1, position = at, phase = TouchPhase.Ended } );
-			EngineHost.RunFrame();
+			Finger( at, TouchPhase.Ended );
 		}
 
 		[Fact]

@@ -35,7 +35,7 @@ namespace Game.Tests
 		}
 
 		// One frame with the finger at that point in that phase.
-		protected static void Finger(Vector2 screen, TouchPhase phase)
+		protected internal static void Finger(Vector2 screen, TouchPhase phase)
 		{
 			EngineHost.QueueTouches(new Touch { fingerId = 1, position = screen, phase = phase });
 			EngineHost.RunFrame();
@@ -84,6 +84,12 @@ namespace Game.Tests
 		{
 			Tap(control);
 			Assert.True(EngineHost.RunUntil(() => ScreenManager.Instance.CurrentScreen == screen && !ScreenManager.Instance.IsTransitioningScreen, 300), control + " opens " + screen);
+		}
+
+		// How many of the catalogue item the player owns (its uses), 0 for none.
+		protected static int Owned(int id)
+		{
+			return Player.Instance.gameItems.GetNumberOfItemsOwned(GameItemDatabase.FindByID(id));
 		}
 
 		// Messages of one kind sent from now on (the listener survives the scene loads).

@@ -15,11 +15,6 @@ namespace Game.Tests
 			get { return Player.Instance; }
 		}
 
-		static int Owned(int id)
-		{
-			return Player.gameItems.GetNumberOfItemsOwned(GameItemDatabase.FindByID(id));
-		}
-
 		static StoreScreen Store
 		{
 			get { return ScreenManager.Instance.ActiveScreen as StoreScreen; }

@@ -9,11 +9,6 @@ namespace Game.Tests
 	// the quit path's hard save restored on the next launch.
 	public class StartTests : EngineTest
 	{
-		static int OwnedCount(int itemId)
-		{
-			return Player.Instance.gameItems.GetNumberOfItemsOwned(GameModule.Instance.GameItemDatabase.GetItem(itemId));
-		}
-
 		[Fact]
 		public void LaunchReachesCharacterScreenWithPlayerInitDefaults()
 		{
@@ -41,7 +36,7 @@ namespace Game.Tests
 			Assert.Equal(2, Player.Instance.Level);
 			Assert.True(Player.Instance.IsCharacterAvailable(CharacterType.Peter));
 			Assert.False(Player.Instance.IsCharacterAvailable(CharacterType.Benjamin));
-			Assert.Equal(3, OwnedCount(Prefabs.Carrot));
+			Assert.Equal(3, Owned(Prefabs.Carrot));
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
@@ -76,8 +71,8 @@ namespace Game.Tests
 
 			Assert.Equal(255, Player.Instance.gold);
 			Assert.True(Player.Instance.IsCharacterAvailable(CharacterType.Benjamin));
-			Assert.Equal(3, OwnedCount(Prefabs.Carrot));
-			Assert.Equal(2, OwnedCount(Prefabs.Lettuce));
+			Assert.Equal(3, Owned(Prefabs.Carrot));
+			Assert.Equal(2, Owned(Prefabs.Lettuce));
 			Assert.Equal(new[] { Prefabs.Radish, Prefabs.Radish }, Player.Instance.QueuedAwards);
 			Assert.Equal(1, Player.Instance.GetNumTimesItemUsed(Prefabs.MusicBox));
 			Quest quest = Player.Instance.CurrentQuest;
