@@ -464,7 +464,7 @@ public class AdManager : Singleton<AdManager>
             return new TimeSpan(0);
         }
 
-        if(nextAdTimes[adLocation] > DateTime.Now)
+        if(started && nextAdTimes[adLocation] > DateTime.Now)
         {
             return nextAdTimes[adLocation] - DateTime.Now;
         }
