@@ -163,6 +163,10 @@ public class BowlingBall : MonoBehaviour
         //Bowling ball is too slow, add more velocity so it is below max velocity
         else if (velocity.z < 15)
         {
+            if (velocity.z <= 0)
+            {
+                velocity = new Vector3(0, 0, 15);
+            }
             dampen = 15 / velocity.z;
             launchVelocityWithDampen = new Vector3(velocity.x * dampen, 0, velocity.z * dampen);
             rb.velocity = launchVelocityWithDampen;
