@@ -201,14 +201,14 @@ public class CharacterGameUI_LilysLadybird : BaseCharacterGameUI {
 			return g;
 		}
 		
-		if(rand > patternXpButtonChance && rand < patternXpButtonChance + patternLooseXpButtonChance)
+		if(rand > patternXpButtonChance && rand <= patternXpButtonChance + patternLooseXpButtonChance)
 		{
 			g = loseXpool.CreateObject(Vector3.zero, Quaternion.identity, true) as GameObject;
 			g.transform.parent = loseXpool.transform;
 			return g;
 		}
 		
-		if(rand > patternXpButtonChance + patternLooseXpButtonChance && rand < patternXpButtonChance + patternLooseXpButtonChance + patternGoldButtonChance)
+		if(rand > patternXpButtonChance + patternLooseXpButtonChance && rand <= patternXpButtonChance + patternLooseXpButtonChance + patternGoldButtonChance)
 		{
 			g = goldPool.CreateObject(Vector3.zero, Quaternion.identity, true) as GameObject;
 			g.transform.parent = goldPool.transform;
@@ -523,13 +523,10 @@ public class CharacterGameUI_LilysLadybird : BaseCharacterGameUI {
 		
 		// Resetting here discards progress from any earlier unfinished pattern.
 		currentHitPatternButtons = 0;
-		patternNumberOfButtons = 0;
+		patternNumberOfButtons = patternTransform.childCount;
 		
 		foreach(Transform child in patternTransform)
 		{
-			// Counted as buttons are placed, so the total is final only after the loop ends.
-			patternNumberOfButtons++;
-			
 			GameObject g = null;
 			
 			
