@@ -410,6 +410,7 @@ public class ColouringScreen : ScreenBase
         Directory.CreateDirectory(Path.GetDirectoryName(path));
 
         File.WriteAllBytes(path, texture.EncodeToJPG(100));
+        Destroy(texture);
         Prime31.EtceteraAndroid.saveImageToGallery(path, "PrireVik");
 
         // Because the flag is cleared just above, this wait loop never runs, and the temporary
