@@ -59,6 +59,7 @@ public class CustomizationScreen : ScreenBase
         if (SignPostManager.Instance.IsSignPostingMap())
         {
             SignPostManager.Instance.StopSignPostingMap();
+            currentBackground = GetItemIndex(CustomizationManager.Instance.CurrentBackgroundType);
             previewBackground = backgroundUnlockItems.IndexOf(GetLastUnlockedBackground());
             SetBackgroundItem(previewBackground);
         }

@@ -11,7 +11,7 @@ namespace Game.Tests
 	public class BookAndMoreJobTests : EngineTest
 	{
 		// Taps on the level-up screen until it gives way to the pet's screen.
-		static void LeaveLevelUpScreen()
+		internal static void LeaveLevelUpScreen()
 		{
 			GameObject screen = UnityEngine.Object.FindObjectOfType<LevelUpScreen>().gameObject;
 			for (int i = 0; i < 5 && !Program.IsCharacterScreenUp(); i++)

@@ -236,9 +236,23 @@ namespace Game.Tests
 			// The next launch shows the saved background.
 			Program.Quit();
 			Program.ResetKeepingData();
-			Assert.True(Program.Boot());
+			BootToDebugScreen();
 			Assert.Equal(Backgrounds.PetersHouseInterior, CustomizationManager.Instance.CurrentBackgroundType);
 			Assert.StartsWith("PetersHouseInterior", CustomizationManager.Instance.CurrentBackground.name);
+
+			// Level 5 (the level cheat, then the level-up screen) brings the bedroom and lights the button's marker: the
+			// screen previews the bedroom, and leaving it keeps the chosen background.
+			for (int i = 0; i < 3; i++)
+			{
+				Tap("AddOneLevels");
+			}
+			TapTo("ShowLevelUpScreen", ScreenType.LevelUpScreen);
+			BookAndMoreJobTests.LeaveLevelUpScreen();
+			TapTo("BackgroundsButton", ScreenType.CustomizationScreen);
+			Assert.Equal(Backgrounds.PetersBedroom, CustomizationManager.Instance.CurrentBackgroundType);
+			Tap("BackgroundsExitButton");
+			Assert.True(EngineHost.RunUntil(Program.IsCharacterScreenUp, 120));
+			Assert.Equal((int)Backgrounds.PetersHouseInterior, PlayerPrefs.GetInt("Background_Zenrevo"));
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
