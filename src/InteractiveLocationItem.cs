@@ -56,6 +56,11 @@ public class InteractiveLocationItem : MonoBehaviour
 	{
 		if(tweenType == ETweenType.Rotation)
 		{
+			if(tweenRotation == null)
+			{
+				tweenRotation = GetComponent<TweenRotation>();
+			}
+			
 			if(transform.rotation.y > 0)
 			{
 				StartCoroutine (Delay());
