@@ -306,6 +306,7 @@ public class LevelMapScreen : ScreenBase
         if (lastScrollPos != scrollViewPanel.clipOffset.y)
         {
             lastScrollPos = scrollViewPanel.clipOffset.y;
+            SetVisibleLevelIcons();
         }
     }
 
