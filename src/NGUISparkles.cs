@@ -59,6 +59,7 @@ public class NGUISparkles : MonoBehaviour {
 			NGUISparkle s = sparkle.GetComponent<NGUISparkle>();
 
 			if (s != null && !s.Playing) {
+				NGUITools.SetActive(sparkle, true);
 				s.transform.localPosition = new Vector3(Random.Range(minX, maxX), Random.Range(minY, maxY), 0f);
 				StartCoroutine(s.Play(Random.Range(minDuration, maxDuration)));
 				return;
