@@ -104,12 +104,12 @@ public class NewScaleTransition : MonoBehaviour {
 
         Vector3 topPOS = center.transform.position;
         topPOS.y = center.GetComponent<Renderer>().bounds.max.y;
-        topPOS.y += right.transform.localScale.y / 2;
+        topPOS.y += top.transform.localScale.y / 2;
         top.transform.position = topPOS;
 
         Vector3 bottomPOS = center.transform.position;
         bottomPOS.y = center.GetComponent<Renderer>().bounds.min.y;
-        bottomPOS.y -= right.transform.localScale.y / 2;
+        bottomPOS.y -= bottom.transform.localScale.y / 2;
         bottom.transform.position = bottomPOS;
 
     }
