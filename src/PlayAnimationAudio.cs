@@ -311,6 +311,8 @@ public class PlayAnimationAudio : MonoBehaviour
             return;
         }
 
+        List<int> selected = new List<int>();
+
         List<int> clipNames = GetClipNamesHash(audioClipNames);
 
         List<int> vo = new List<int>();
@@ -345,20 +347,20 @@ public class PlayAnimationAudio : MonoBehaviour
             switch (selectionMode)
             {
                 case ESelectionMode.All:
-                    PlayAudioHash(sfx);
+                    selected.AddRange(sfx);
                     break;
 
                 case ESelectionMode.Random:
                     // Range with int arguments excludes the upper bound, so the index stays within
                     // the list.
-                    PlayAudioHash(sfx[UnityEngine.Random.Range(0, sfx.Count)]);
+                    selected.Add(sfx[UnityEngine.Random.Range(0, sfx.Count)]);
                     break;
                     
                 case ESelectionMode.LeastUsed:
                     // GetOldestClip returns 0 when the cooldown has not passed. Hash 0 then fails
                     // LookUp and nothing plays for this group, but the other channel may still be
                     // stopped.
-                    PlayAudioHash(GetOldestClip(sfx, audioLookupSFX, leastUsedMinTimeBeforeRepeat));
+                    selected.Add(GetOldestClip(sfx, audioLookupSFX, leastUsedMinTimeBeforeRepeat));
                     break;
             }
         }
@@ -368,15 +370,15 @@ public class PlayAnimationAudio : MonoBehaviour
             switch (selectionMode)
             {
                 case ESelectionMode.All:
-                    PlayAudioHash(vo);
+                    selected.AddRange(vo);
                     break;
 
                 case ESelectionMode.Random:
-                    PlayAudioHash(vo[UnityEngine.Random.Range(0, vo.Count)]);
+                    selected.Add(vo[UnityEngine.Random.Range(0, vo.Count)]);
                     break;
                     
                 case ESelectionMode.LeastUsed:
-                    PlayAudioHash(GetOldestClip(vo, audioLookupVO, leastUsedMinTimeBeforeRepeat));
+                    selected.Add(GetOldestClip(vo, audioLookupVO, leastUsedMinTimeBeforeRepeat));
                     break;
             }
         }
@@ -386,18 +388,20 @@ public class PlayAnimationAudio : MonoBehaviour
             switch (selectionMode)
             {
                 case ESelectionMode.All:
-                    PlayAudioHash(oneShot);
+                    selected.AddRange(oneShot);
                     break;
 
                 case ESelectionMode.Random:
-                    PlayAudioHash(oneShot[UnityEngine.Random.Range(0, oneShot.Count)]);
+                    selected.Add(oneShot[UnityEngine.Random.Range(0, oneShot.Count)]);
                     break;
                     
                 case ESelectionMode.LeastUsed:
-                    PlayAudioHash(GetOldestClip(oneShot, audioLookupOneShot, leastUsedMinTimeBeforeRepeat));
+                    selected.Add(GetOldestClip(oneShot, audioLookupOneShot, leastUsedMinTimeBeforeRepeat));
                     break;
             }
         }
+
+        PlayAudioHash(selected);
 
         if (vo.Count == 0 && sfx.Count == 0 && oneShot.Count == 0)
         {
@@ -596,7 +600,7 @@ public class PlayAnimationAudio : MonoBehaviour
     AudioClip FindMatching(AudioClip[] clips, string searchName)
     {
         foreach (AudioClip clip in clips)
-            if (clip.name == searchName)
+            if (clip != null && clip.name == searchName)
                 return clip;
         return null;
     }
