@@ -229,6 +229,8 @@ public class PlayBlockReward : MonoBehaviour {
 					}
 					break;
 				}
+			}else if(id >= 1 && id <= 6){
+				game.horizontalBlocks[id - 1] = false;
 			}
 		}
 
@@ -302,6 +304,8 @@ public class PlayBlockReward : MonoBehaviour {
 					}
 					break;
 				}
+			}else if(id >= 1 && id <= 6){
+				game.verticalBlocks[id - 1] = false;
 			}
 		}
 	}
