@@ -61,6 +61,7 @@ public class QuestManager : MonoBehaviour
 		if( Player.Instance.CurrentQuest == null ){
 			if( IsDisplaying ){
 				StopQuestAlert();
+				hasAlertedPlayer = false;
 			}else{
 				ChooseNewQuest();
 			}

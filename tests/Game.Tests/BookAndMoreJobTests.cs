@@ -155,6 +155,13 @@ namespace Game.Tests
 			done[(int)CharacterType.Peter] = GameTimeManager.GetEpochTime() - coolOff - 1;
 			Assert.True(EngineHost.RunUntil(() => Player.Instance.CurrentQuest != null, 10));
 			Assert.Equal(CharacterType.Peter, Player.Instance.CurrentQuest.character);
+
+			// Full while its bubble shows, he drops that quest; hungry again, he shows the bubble of the next.
+			Assert.True(EngineHost.RunUntil(() => quests.thoughtBubbleRoot.activeSelf, 120));
+			GameModule.CurrentCharacter.AddFood(100);
+			Assert.True(EngineHost.RunUntil(() => Player.Instance.CurrentQuest == null && !quests.thoughtBubbleRoot.activeSelf, 10));
+			GameModule.CurrentCharacter.AddFood(-50);
+			Assert.True(EngineHost.RunUntil(() => Player.Instance.CurrentQuest != null && quests.thoughtBubbleRoot.activeSelf, 120));
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
