@@ -9,6 +9,7 @@ public class RotateAngleTimer : MonoBehaviour
 	public float			IntervalTime			= 3.8f;	// set to 3.8f above 15.2f we hit slow-down
 	
 	private bool			_rotating				= false;
+	private float			_rotatedAngle			= 0.0f;
 
 	// Use this for initialization
 	void Start ()
@@ -19,6 +20,7 @@ public class RotateAngleTimer : MonoBehaviour
 	void TriggerRotation()
 	{
 		transform.localRotation = Quaternion.identity;
+		_rotatedAngle = 0.0f;
 		_rotating = true;
 	}
 	
@@ -31,11 +33,13 @@ public class RotateAngleTimer : MonoBehaviour
 		}
 		
 		transform.Rotate(RotationVector * Time.deltaTime);
+		_rotatedAngle += Mathf.Abs(RotationVector.z * Time.deltaTime);
 
-		// Spinning stops once the z angle passes 359. At 360 degrees per second that takes about
+		// Spinning stops once the accumulated z rotation passes 359. At 360 degrees per second that takes about
 		// one second, which must stay shorter than IntervalTime.
-		if (transform.localRotation.eulerAngles.z > 359.0f)
+		if (_rotatedAngle > 359.0f)
 		{
+			transform.localRotation = Quaternion.identity;
 			_rotating = false;
 		}
 	}
