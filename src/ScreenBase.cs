@@ -179,7 +179,7 @@ public abstract class ScreenBase : MonoBehaviour
 	
 	virtual public void OnPreTransitionIn() {}
 	/// <summary>
-	/// Records when the screen arrived. Without a fade, completion is reported at once.
+	/// Records when the screen arrived. Without a fade, completion is reported at once unless blocking animations are awaited.
 	/// </summary>
 	virtual public void OnTransitionIn()
 	{
@@ -190,6 +190,10 @@ public abstract class ScreenBase : MonoBehaviour
 			fadeIn.ResetToBeginning();
 			fadeIn.PlayForward();
 			state = EState.FadingIn;
+		}
+		else if(waitForBlockingAnimations)
+		{
+			state = EState.WaitingForAnimation;
 		}
 		else
 		{
