@@ -267,8 +267,8 @@ public class Serialiser {
 	
 	public void SetIntDictionary(string variableName, Dictionary<int, int> dictionary)
 	{
-		// An empty dictionary writes nothing, so whatever was stored under this name before stays
-		// in place.
+		// An empty dictionary removes whatever was stored under this name, which reads back as an
+		// empty dictionary.
 		if (dictionary.Count > 0)
 		{
 			int[] intArray = new int[dictionary.Count * 2];
@@ -282,6 +282,10 @@ public class Serialiser {
 			}
 			
 			SetIntArray(variableName, intArray);
+		}
+		else if (mode == Mode.LocalPlayerPrefs)
+		{
+			PlayerPrefs.DeleteKey(variableName);
 		}
 	}
 	
