@@ -41,7 +41,7 @@ public class SignPostToggle : SignPostToggleBase
 
 	void Show()
 	{
-		// With ignoreManagerCheck set, Show does nothing while Hide still runs.
+		// With ignoreManagerCheck set, Show and Hide both do nothing.
 		if (ignoreManagerCheck)
 		{
 			return;
@@ -58,6 +58,11 @@ public class SignPostToggle : SignPostToggleBase
 
 	void Hide()
 	{
+		if (ignoreManagerCheck)
+		{
+			return;
+		}
+
 		if (hideSprite && signSprite != null)
 		{	
 			signSprite.enabled = false;
