@@ -304,7 +304,12 @@ public class SignPostManager : Singleton<SignPostManager>
 		}
 
 		if (!hasShowDailyQuestSign) {
-			// This only sends a refresh; nothing on this path adds DailyChallenge to enabledSigns.
+			// Lights the daily marker, then sends a refresh.
+			if (!enabledSigns.Contains(SignPostType.DailyChallenge))
+			{
+				enabledSigns.Add(SignPostType.DailyChallenge);
+				TogglePlayerPref(SignPostType.DailyChallenge, true);
+			}
 			OnNewDailyChallange ();
 		}
 	}

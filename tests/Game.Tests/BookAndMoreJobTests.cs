@@ -29,6 +29,10 @@ namespace Game.Tests
 		{
 			Assert.True(Program.Boot());
 			int foods = Owned(Prefabs.Carrot) + Owned(Prefabs.Lettuce) + Owned(Prefabs.Radish);
+			// A new day with nothing to claim lights the chest button's marker.
+			UISprite marker = GameObject.Find("DailyChestButton").GetComponentInChildren<SignPostToggle>().GetComponent<UISprite>();
+			EngineHost.RunFrame();
+			Assert.True(marker.enabled);
 			TapTo("DailyChestButton", ScreenType.DailyRewardScreen);
 			DailyPrizeScreen screen = UnityEngine.Object.FindObjectOfType<DailyPrizeScreen>();
 			EngineHost.RunFrames(40);
@@ -49,6 +53,9 @@ namespace Game.Tests
 			Assert.Equal(ScreenType.SettingsScreen, ScreenManager.Instance.CurrentScreen);
 			TapTo("DailyButton", ScreenType.DailyRewardScreen);
 			Assert.Equal(5, screen.setupData);
+			// That way in marks the day's chest as seen: back on the pet's screen, the marker is off.
+			TapTo("CloseButton", ScreenType.CharacterScreen);
+			Assert.False(marker.enabled);
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
