@@ -30,6 +30,9 @@ public class SimplePool : MonoBehaviour
 
     private static UIRoot root;
 
+    //true when parent is the holder shared by every pool without an assigned parent
+    private bool sharedParent;
+
     /// <summary>
     /// Layer 8 is treated as the UI layer; CreateObjectAtMousePos refuses to work on any other
     /// layer.
@@ -39,6 +42,8 @@ public class SimplePool : MonoBehaviour
     // Use this for initialization
     void Start()
     {
+
+        sharedParent = parent == null;
 
         //does a poorly minded name-find
         if (!GameObject.Find("_PoolHolder") && parent == null)
@@ -206,9 +211,22 @@ public class SimplePool : MonoBehaviour
 
     private void OnDestroy()
     {
-        if (parent)
+        if (parent && !sharedParent)
         {
             Destroy(parent);
+        }
+        else if (parent)
+        {
+            foreach (GameObject obj in available)
+            {
+                if (obj != null && obj.transform.parent == parent.transform)
+                    Destroy(obj);
+            }
+            foreach (GameObject obj in currentActive)
+            {
+                if (obj != null && obj.transform.parent == parent.transform)
+                    Destroy(obj);
+            }
         }
     }
 
