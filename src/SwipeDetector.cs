@@ -13,7 +13,7 @@ public class SwipeDetector : MonoBehaviour
 	void OnPress(bool down) 
 	{
 		isDown = down;
-		if (isDown) lastDragTime = Time.time;
+		if (isDown) { lastDragTime = Time.time; deltaPos = Vector2.zero; }
 	}
 	
 	void OnDrag() 
