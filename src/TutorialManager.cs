@@ -279,6 +279,12 @@ public class TutorialManager : Singleton< TutorialManager >
 		MetricsManager.Instance.TrackEvent( MetricsManager.TrackingEvent.FinishedTutorial, string.Empty );
 		isPlayingTutorial = false;
 		blockDailyChallenge = true;
+		this.CancelInvoke( "ExecuteNextTutorialStep" );
+		if ( currentStepListener != null )
+		{
+			MessageManager.UnregisterListener( currentStepListener );
+			currentStepListener = null;
+		}
 		
 		// make sure we start the next game wiht full energy.
 		GameModule.CurrentCharacter.AddEnergy( 100 );
