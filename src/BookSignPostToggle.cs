@@ -53,6 +53,8 @@ public class BookSignPostToggle : SignPostToggleBase
 
     private void Hide()
     {
+        if(ignoreManagerCheck) return;
+
         if(hideSprite && signSprite != null) signSprite.enabled = false;
 
         if(tweenScale && GetComponent<TweenScale>() != null)
