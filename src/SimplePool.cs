@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Linq;
 
 
 using WelteTix;
@@ -217,12 +218,7 @@ public class SimplePool : MonoBehaviour
         }
         else if (parent)
         {
-            foreach (GameObject obj in available)
-            {
-                if (obj != null && obj.transform.parent == parent.transform)
-                    Destroy(obj);
-            }
-            foreach (GameObject obj in currentActive)
+            foreach (GameObject obj in available.Concat(currentActive))
             {
                 if (obj != null && obj.transform.parent == parent.transform)
                     Destroy(obj);
