@@ -10,18 +10,6 @@ namespace Game.Tests
 	// Jobs J35-J47: the game booted as the start does.
 	public class BookAndMoreJobTests : EngineTest
 	{
-		// Taps on the level-up screen until it gives way to the pet's screen.
-		internal static void LeaveLevelUpScreen()
-		{
-			GameObject screen = UnityEngine.Object.FindObjectOfType<LevelUpScreen>().gameObject;
-			for (int i = 0; i < 5 && !Program.IsCharacterScreenUp(); i++)
-			{
-				Tap(screen);
-				EngineHost.RunUntil(() => !ScreenManager.Instance.IsTransitioningScreen, 300);
-			}
-			Assert.True(Program.IsCharacterScreenUp());
-		}
-
 		// ---- J41 daily chest ----
 
 		[Fact]

@@ -247,7 +247,7 @@ namespace Game.Tests
 				Tap("AddOneLevels");
 			}
 			TapTo("ShowLevelUpScreen", ScreenType.LevelUpScreen);
-			BookAndMoreJobTests.LeaveLevelUpScreen();
+			LeaveLevelUpScreen();
 			TapTo("BackgroundsButton", ScreenType.CustomizationScreen);
 			Assert.Equal(Backgrounds.PetersBedroom, CustomizationManager.Instance.CurrentBackgroundType);
 			Tap("BackgroundsExitButton");

@@ -73,6 +73,18 @@ namespace Game.Tests
 			TapTo("DebugButton", ScreenType.DebugScreen);
 		}
 
+		// Taps on the level-up screen until it gives way to the pet's screen.
+		protected static void LeaveLevelUpScreen()
+		{
+			GameObject screen = Object.FindObjectOfType<LevelUpScreen>().gameObject;
+			for (int i = 0; i < 5 && !GameStart.Program.IsCharacterScreenUp(); i++)
+			{
+				Tap(screen);
+				EngineHost.RunUntil(() => !ScreenManager.Instance.IsTransitioningScreen, 300);
+			}
+			Assert.True(GameStart.Program.IsCharacterScreenUp());
+		}
+
 		// Taps the active control of that name.
 		protected static void Tap(string control)
 		{
