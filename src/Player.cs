@@ -598,9 +598,8 @@ public class Player : Singleton<Player>, SaveGameEntity
     public void InitDefault()
     {
         level = 2;
-        // This assigns the same list instance as StartCharacters, so any unlock added later also
-        // changes StartCharacters.
-        availableCharacters = StartCharacters;
+        // A copy, so that unlocks added later leave StartCharacters as it is.
+        availableCharacters = new List<CharacterType>(StartCharacters);
         gold = startGold;
         gems = startGems;
         spentGold = 0;

@@ -191,7 +191,10 @@ namespace Game.Tests
 		{
 			BootToDebugScreen();
 			List<Message> finished = Record(MessageID.OnTutorialFinished);
+			Tap("UnlockDonkey");
 			Tap("StartTutorial");
+			// The tutorial starts from a fresh profile: the character unlocked just before is locked again.
+			Assert.False(Player.Instance.IsCharacterAvailable(CharacterType.Benjamin));
 			// The bundled steps: the pet's screen, the pet hungry, the feeding text, the feeding screen, then a carrot.
 			ScreenManager sm = ScreenManager.Instance;
 			Assert.True(EngineHost.RunUntil(() => sm.CurrentScreen == ScreenType.FeedingScreen && !sm.IsTransitioningScreen, 300));
