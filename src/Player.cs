@@ -440,7 +440,7 @@ public class Player : Singleton<Player>, SaveGameEntity
             didExitAppToLikeUsOnFB = false;
             // Play time is tracked as whole epoch seconds. While the app is paused, tempPlayTime
             // holds the seconds played since startEpochTime, and on resume they are folded into
-            // currentPlayTime. Returning from the Facebook like page takes this branch instead, so
+            // currentPlayTime unless a save while paused already has. Returning from the Facebook like page takes this branch instead, so
             // the time held in tempPlayTime stays there until the next ordinary pause and resume.
             MetricsManager.Instance.TrackEvent(MetricsManager.TrackingEvent.DidClickFBLikeUS, string.Empty);
             MessageManager.SendToListeners(MessageID.OnReturnedFromFBLike, gameObject);
@@ -756,11 +756,12 @@ public class Player : Singleton<Player>, SaveGameEntity
 
         // Play time is folded in on every save, and startEpochTime is then reset so the next save
         // does not count the same seconds twice. While paused, the value captured at pause time is
-        // used instead of the current clock.
+        // used instead of the current clock, and cleared so that the resume does not add it again.
         int tempPlayPlaytime = 0;
         if (useTempPlayTime)
         {
             tempPlayPlaytime = tempPlayTime;
+            tempPlayTime = 0;
         }
         else
         {

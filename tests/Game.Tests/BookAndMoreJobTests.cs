@@ -80,6 +80,17 @@ namespace Game.Tests
 			Assert.Empty(EngineHost.Exceptions);
 		}
 
+		[Fact]
+		public void J44_PlayTimeSavedWhileInTheBackgroundIsCountedOnce()
+		{
+			Assert.True(Program.Boot());
+			// 1000 seconds played, then the app goes to the background (which saves) and comes back.
+			Scenes.SetField(Player.Instance, "startEpochTime", GameTimeManager.GetEpochTime() - 1000);
+			EngineHost.Pause(true);
+			EngineHost.Pause(false);
+			Assert.InRange(Player.Instance.GetCurrentPlayTime(), 1000, 1010);
+		}
+
 		// ---- J45 language, settings, debug-log toggles ----
 
 		[Fact]
