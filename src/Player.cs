@@ -415,17 +415,16 @@ public class Player : Singleton<Player>, SaveGameEntity
         MessageManager.RegisterListener(new Listener(MessageID.OnSocialFetchedUserDetails, gameObject, "OnSocialHasUserDetails"));
         MessageManager.RegisterListener(new Listener(MessageID.PurchaseCompleteEvent, gameObject, "OnPurchaseComplete"));
         MessageManager.RegisterListener(new Listener(MessageID.ExitLevelUpScreen, gameObject, "GiftLevelUpItems"));
+
+        // Cleared here, before any Load can fill them; Start may run after Load.
+        characterGameTutorialCompletedDict.Clear();
+        itemUsedCount.Clear();
     }
 
     void Start()
     {
         iTween.Init(gameObject);
         MessageManager.RegisterListener(new Listener(MessageID.SocialReward, gameObject, "OnSocialReward"));
-
-        // This runs after Awake but may run after Load too; it clears dictionaries that Load
-        // fills.
-        characterGameTutorialCompletedDict.Clear();
-        itemUsedCount.Clear();
 
         startEpochTime = GameTimeManager.GetEpochTime();
     }
