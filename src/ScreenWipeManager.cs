@@ -114,6 +114,8 @@ public void StartWipe()
 			StopCoroutine(entryRoutine);
 
 		isInWipeState = true;
+		// Set here and not in the loop, so an ExitWipe during the entry still ends the loop.
+		inLoop = true;
 
 		//randomize the direction every time
 		wipeDirection = (WipeDirection)Random.Range (0, 3);
@@ -207,7 +209,6 @@ public void StartWipe()
 	/// </summary>
 	private IEnumerator LoopRoutine(WipeDirection direction)
 	{
-		inLoop = true;
 		switch(direction)
 		{
 		case WipeDirection.RightToLeft:
