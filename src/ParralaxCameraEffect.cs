@@ -176,8 +176,8 @@ public class ParralaxCameraEffect : MonoBehaviour
 		// ends.
 		restorePosition = this.transform.localPosition;
 
-		this.transform.LookAt(lookAt);
 		this.transform.localPosition = position;
+		this.transform.LookAt(lookAt);
 
 		cameraOverride = true;
 	}
