@@ -439,8 +439,9 @@ public class Player : Singleton<Player>, SaveGameEntity
             didExitAppToLikeUsOnFB = false;
             // Play time is tracked as whole epoch seconds. While the app is paused, tempPlayTime
             // holds the seconds played since startEpochTime, and on resume they are folded into
-            // currentPlayTime unless a save while paused already has. Returning from the Facebook like page takes this branch instead, so
-            // the time held in tempPlayTime stays there until the next ordinary pause and resume.
+            // currentPlayTime unless a save while paused already has. Returning from the Facebook
+            // like page takes this branch instead, so the time held in tempPlayTime stays there
+            // until the next ordinary pause and resume.
             MetricsManager.Instance.TrackEvent(MetricsManager.TrackingEvent.DidClickFBLikeUS, string.Empty);
             MessageManager.SendToListeners(MessageID.OnReturnedFromFBLike, gameObject);
         }
